@@ -1,4 +1,3 @@
-using MarinePlotter.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;

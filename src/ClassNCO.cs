@@ -1,4 +1,3 @@
-using Microsoft.AppCenter.Analytics;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using ChartTileTools;
 using MarinePlotter.Properties;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using ClassLibrary;
-using ClassNCV;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

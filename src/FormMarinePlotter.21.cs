@@ -1,6 +1,5 @@
 using MarinePlotter.Properties;
 using Microsoft.AppCenter;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
 using System.Collections.Generic;
@@ -22,10 +21,6 @@ using System.Windows.Forms;
 namespace MarinePlotter {
 	public partial class FormMarinePlotter : Form {
 
-		// globals
-		//
-		public ClassMercatorProjection MP;               // Chart projection instance
-		bool bTerminate;
 
 		/// <summary>
 		/// Builds tile caches from every ".xyz" file for each zoom level from level up to levelMax.

@@ -1,7 +1,5 @@
 using MarinePlotter.Properties;
-using MarinePlotter.Utilities;
 using Microsoft.AppCenter;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using Microsoft.AppCenter.Crashes;
 using Microsoft.AppCenter;
 using System.Globalization;
 using System.Drawing;
-using Microsoft.AppCenter.Analytics;
 
 namespace MarinePlotter {
 	public partial class FormMarinePlotter : Form {

@@ -1,4 +1,3 @@
-using Microsoft.AppCenter.Analytics;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

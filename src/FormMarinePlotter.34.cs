@@ -1,6 +1,4 @@
-using MarinePlotter.Controls;
 using MarinePlotter.Properties;
-using MarinePlotter.Startup;
 using Microsoft.AppCenter.Crashes;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Resources;
 using System.Speech.Synthesis;
-using Microsoft.AppCenter.Analytics;
 
 namespace MarinePlotter
 {

@@ -13,7 +13,6 @@ namespace MarinePlotter
     using System.Timers;
     using System.Windows.Forms;
     using Microsoft.AppCenter;
-    using Microsoft.AppCenter.Analytics;
     using Microsoft.AppCenter.Crashes;
     using System.Speech.Synthesis;
     using Microsoft.VisualBasic;
@@ -316,7 +315,6 @@ namespace MarinePlotter
             }
         }
 
-        private delegate void ShowWaitDelegate(bool show, string text, bool showProgressBar, bool showStopButton);
 
         public void ShowWait(bool show, string text = "", bool showProgressBar = true, bool showStopButton = true)
         {
@@ -652,7 +650,6 @@ namespace MarinePlotter
             blockSetPlotLevel = false;
         }
 
-        private delegate void SetPlotLevelDelegate(float value, bool shouldRedraw = true);
 
         public void SetPlotScale(float value, bool shouldRedraw = true)
         {

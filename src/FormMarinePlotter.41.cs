@@ -1,5 +1,3 @@
-using MarinePlotter.Utilities;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
 using System.ComponentModel;

@@ -11,7 +11,6 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Globalization;
 using Microsoft.AppCenter;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
 namespace MarinePlotter

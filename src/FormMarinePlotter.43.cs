@@ -11,7 +11,6 @@ using System.Runtime;
 using System.Speech.Synthesis;
 using System.Windows.Forms;
 using Microsoft.AppCenter;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
 namespace MarinePlotter

@@ -12,7 +12,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Ionic.Zip;
 using Microsoft.AppCenter;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
 namespace MarinePlotter

@@ -1,4 +1,3 @@
-using MarinePlotter.Controllers;
 using Microsoft.AppCenter.Crashes;
 using Microsoft.Win32;
 using System;
@@ -10,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Speech.Synthesis;
 using System.Windows.Forms;
-using MarinePlotter.MasterCatalogue;
 
 namespace MarinePlotter
 {

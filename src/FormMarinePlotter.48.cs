@@ -9,7 +9,6 @@ using System.Speech.Synthesis;
 using System.Windows.Forms;
 using Ionic.Zip;
 using Microsoft.AppCenter;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Microsoft.Win32;
 
@@ -972,16 +971,12 @@ namespace MarinePlotter
 		private delegate void DisplayCoordinateDelegate(string lat, string lon);
 		private delegate string DownloadGoogleMapsSatelliteImagesAutomaticallyDelegate(bool value);
 		private delegate void EnableAutomaticDownloadDelegate(bool value);
-		private delegate void EnableToolsDelegate(bool value);
 		private delegate bool FileCloseAllDelegate();
 		private delegate string GetBrightnessDelegate();
 		private delegate string GetBrightnessModeDelegate();
-		private delegate float GetNciTileTransparencyDelegate();
 		private delegate float GetNcoTransparencyDelegate();
-		private delegate float GetNcvTileTransparencyDelegate();
 		private delegate void GetReportPermissionDelegate(string reportText);
 		private delegate float GetTileTransparencyDelegate();
-		private delegate void PlotButtonFitChartEnabledDelegate(bool value);
 		private delegate void PlotEnabledDelegate(bool value);
 		private delegate void ProgressBarAdjustMaximumDelegate(int maxValue);
 		private delegate void ProgressBarIncrementDelegate();
@@ -990,7 +985,6 @@ namespace MarinePlotter
 		private delegate void ProgressBarShowDelegate(bool visible);
 		private delegate bool ProgressBarVisibleDelegate();
 		private delegate void SetAisMenuBackColorDelegate(Color color);
-		private delegate void SetBrightnessDelegate(string value);
 		private delegate void SetCOGDelegate(string text);
 		private delegate void SetDTGDelegate(double distance, ToolStripLabel routeDTG);
 		private delegate void SetETADelegate(DateTime dt);
@@ -1010,16 +1004,12 @@ namespace MarinePlotter
 		/// through an argument array.
 		/// </summary>
 		private delegate void SetPlotLevelDelegate(float value, bool shouldRedraw = true);
-		private delegate void SetRedrawBackColorDelegate(Color color);
 		private delegate void SetSOGDelegate(string text);
 		private delegate void SetTTGDelegate(int days, int hours, int minutes, int seconds, ToolStripLabel routeTTG);
 		private delegate float SetTileTransparencyDelegate(float transparency);
 		private delegate void SetVMGDelegate(double VMG);
 		private delegate void ShouldRedrawDelegate();
-		private delegate void ShowAttributionDelegate(bool show);
-		private delegate void ShowDeleteBusyWaitDelegate(string text, int i);
 		private delegate void ShowMcgModifiedOptionDelegate();
-		private delegate void ShowNavBarDelegate(bool show);
 		private delegate void ShowStopButtonDelegate(bool value);
 		/// <summary>
 		/// All four arguments must be supplied when this is invoked through an argument array; the
@@ -1029,7 +1019,6 @@ namespace MarinePlotter
 		private delegate void TileDownloadAutomaticDelegate();
 		private delegate void TileDownloadEnableDelegate();
 		private delegate void UpdateAlarmIndicatorsDelegate();
-		private delegate void VerifyEncStartFilterDelegate();
 		/// <summary>
 		/// As with the other optional-parameter delegates, shouldRedraw must be passed explicitly
 		/// when invoked through an argument array.

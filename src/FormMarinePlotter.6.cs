@@ -12,7 +12,6 @@ using System.Windows.Markup;
 
 using Ionic.Zip;
 
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Microsoft.AppCenter;
 

@@ -8,8 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Forms;
 using Ionic.Zip;
-using Menus;
-using Shapefile;
 
 namespace MarinePlotter {
     ///<summary>Marine Plotter form.</summary>

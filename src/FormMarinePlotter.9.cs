@@ -10,7 +10,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Microsoft.AppCenter;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
 using System.Net.Security;

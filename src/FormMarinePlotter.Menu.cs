@@ -1,5 +1,3 @@
-using ClassLibrary;
-using ClassLibraryMap;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using MarinePlotter.Forms;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

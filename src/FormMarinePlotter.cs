@@ -7,19 +7,6 @@ namespace MarinePlotter {
     using System.Threading;
     using MarinePlotter.Properties;
     using System.Drawing.Imaging;
-    using ShapefileHeader;
-    using MarinePlotter.Forms;
-    using Xml;
-    using Tool.MarinePlotter;
-    using AutoScale;
-    using EcColorMapSpace;
-    using GnuPlot.MarinePlotter;
-    using Symbol;
-    using Obtavel_Fendetro.Algorithms;
-    using AisDecoderEncoder.MarinePlotter;
-    using AisDecoderEncoder;
-    using AisFilter;
-    using AisType;
     using Microsoft.AppCenter.Crashes;
 
     public partial class FormMarinePlotter : Form {
@@ -98,7 +85,6 @@ namespace MarinePlotter {
         private FormImgAlignWnd formImgAligner;
 
 
-        private ClassRectangleLatLon selectedChartRectangle;
 
         private ClassEncData EncChart;
         private ClassSymbol vectorArrow;
