@@ -134,7 +134,7 @@ namespace MarinePlotter
             Draw(g, true, false);
          }
 
-         ClassForms.formMarinePlotter.SetImage(overlay, invalidate: false);
+         ClassForms.formMarinePlotter.SetImage(overlay, false);
       }
 
       public ClassMcgNode Add(uint nid)

@@ -75,10 +75,10 @@ namespace MarinePlotter
 
             if (acronym == "RESARE")
             {
-                ad = new ClassAreaData("NCO area", frid);
+                ad = new ClassAreaData("NCO area", frid, vector);
             }
             else
-                ad = new ClassAreaData("NCO area", frid);
+                ad = new ClassAreaData("NCO area", frid, vector);
         }
         #endregion
 

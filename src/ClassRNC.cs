@@ -227,7 +227,7 @@ namespace MarinePlotter
             string depthUnits = "";
             var references = new List<ClassPixelLatLonRef>();
             var rnC = new ClassRncData();
-            var col = ClassColors.Colors.GetColor(thisDefault: "CHBLK");
+            var col = ClassColors.Colors.GetColor("CHBLK");
             var j = 1;
 
             rnC.header = data;

@@ -858,7 +858,7 @@ namespace MarinePlotter
         // ReSharper disable once InconsistentNaming
         public void NcvSelectTileLocations(bool value)
         {
-            ShouldTerminate();
+            ShouldTerminate(false);
             if (value)
             {
                 plot.ContextMenuStrip = contextNcvTileSelect;
@@ -874,7 +874,7 @@ namespace MarinePlotter
         // ReSharper disable once InconsistentNaming
         public void NcvSelectEditLocation(bool value)
         {
-            ShouldTerminate();
+            ShouldTerminate(false);
             if (value)
             {
                 plot.ContextMenuStrip = contextNcvTileEdit;

@@ -123,7 +123,7 @@ namespace MarinePlotter
                     // the whole loop ends, not only this file, and the method still returns true.
                     if (encDataNullable == null)
                     {
-                        bool b = FileOpenENC(encFilePathname);
+                        bool b = FileOpenENC(encFilePathname, "");
                         if (!b) { break; }
                         encDataNullable = ClassENC.GetEncData(encFilePathname);
                         if (encDataNullable == null) { break; }

@@ -92,7 +92,7 @@ namespace MarinePlotter
                 }
 
                 ShowWait(true, "Converting the GPX track to a MarinePlotter Route . . . Please wait.",
-                    writeOut: true, writeErr: true);
+                    showProgressBar: true, showStopButton: true);
 
                 int pos, end;
 
@@ -175,7 +175,7 @@ namespace MarinePlotter
                 } while (!string.IsNullOrWhiteSpace(body));
 
                 ShowWait(true, string.Format("Found {0} GPX route points.", ClassRoute.points.Count),
-                    writeOut: true, writeErr: true);
+                    showProgressBar: true, showStopButton: true);
 
                 // IsModified is set only if at least one point was appended, so a GPX file without
                 // usable track points is not saved.
@@ -237,7 +237,7 @@ namespace MarinePlotter
                 gpxDlgOpen.FileName = "*.gpx";
 
                 ShowWait(false, "",
-                    writeOut: true, writeErr: true);
+                    showProgressBar: true, showStopButton: true);
             }
 
 

@@ -696,7 +696,7 @@ namespace MarinePlotter
         private void Menu_GpsSimulationSetVesselPosition(object sender, EventArgs e)
         {
             // Start point: Use the rite mouse down value to determine the simulation start location to start
-            ClassTrack.Clear(clearWaypoints: true);
+            ClassTrack.Clear(all: true);
             ClearProximityAlarms();
             if (ClassForms.formGPS.PortOpened())
             {

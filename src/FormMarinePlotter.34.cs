@@ -173,7 +173,7 @@ namespace MarinePlotter
                     {
                         if (ClassENC.IsLoaded(path))
                         {
-                            _ = FileClose(path, true);
+                            FileClose(path, true);
                         }
                         else
                         {
@@ -194,7 +194,7 @@ namespace MarinePlotter
                     {
                         if (ClassMCG.IsLoaded(path))
                         {
-                            _ = FileClose(path, true);
+                            FileClose(path, true);
                         }
                         else
                         {
@@ -209,7 +209,7 @@ namespace MarinePlotter
                     {
                         if (ClassRNC.IsLoaded(path))
                         {
-                            _ = FileClose(path, true);
+                            FileClose(path, true);
                         }
                         else
                         {
@@ -224,7 +224,7 @@ namespace MarinePlotter
                     {
                         if (ClassIMG.IsLoaded(path))
                         {
-                            _ = FileClose(path, true);
+                            FileClose(path, true);
                         }
                         else
                         {

@@ -1368,7 +1368,7 @@ namespace MarinePlotter
                         if (!ClassForms.formNcoEditor.Visible) ClassForms.formNcoEditor.Show(this);
                         ClassForms.formNcoEditor.SetNCO(NCO);
                         FormNcoEditor formPlotNCO = ClassForms.formNcoEditor;
-                        NCOMODE coverageMode = NCOMODE.AddCoverageName;
+                        NCOMODE coverageMode = NCOMODE.AddPlaceName;
                         // The editor switches into place-name mode, so the user can name the new
                         // coverage.
                         NcoMode = coverageMode;

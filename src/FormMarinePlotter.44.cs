@@ -33,7 +33,7 @@ namespace MarinePlotter
 
     private void Form_Closing(object sender, FormClosingEventArgs e)
     {
-      if (this.IsDisposed || FormMarinePlotter.MarinePlotterClosed)
+      if (this.IsDisposed || this.MarinePlotterClosed)
       {
         e.Cancel = false;
       }
@@ -41,8 +41,8 @@ namespace MarinePlotter
       {
         try
         {
-          if (this.ThisIsHost() && !FormMarinePlotter.classSingleInstanceHost.IsDisposed())
-            FormMarinePlotter.classSingleInstanceHost.Write("CLOSED");
+          if (this.ThisIsHost() && !this.classSingleInstanceHost.IsDisposed())
+            this.classSingleInstanceHost.Write("CLOSED");
         }
         catch (Exception ex)
         {
@@ -54,38 +54,38 @@ namespace MarinePlotter
         if (FormMarinePlotter.bSystemShutDown)
         {
           ClassErrors.Log("Error0430 FormMarinePlotter.FormClosing: System ShutDown. Changes not saved.");
-          FormMarinePlotter.MarinePlotterClosed = true;
+          this.MarinePlotterClosed = true;
           e.Cancel = false;
         }
         else if (e.CloseReason == CloseReason.ApplicationExitCall)
         {
-          FormMarinePlotter.MarinePlotterClosed = true;
+          this.MarinePlotterClosed = true;
           e.Cancel = false;
         }
         else if (e.CloseReason == CloseReason.WindowsShutDown)
         {
           ClassErrors.Write("Error0432", nameof(FormMarinePlotter), ".FormClosing ... CloseReason.WindowsShutDown\r\nChanges not saved.");
-          FormMarinePlotter.MarinePlotterClosed = true;
+          this.MarinePlotterClosed = true;
           e.Cancel = false;
         }
         else if (e.CloseReason == CloseReason.TaskManagerClosing)
         {
           ClassErrors.Write("Error0433", nameof(FormMarinePlotter), ".FormClosing ... CloseReason.TaskManagerClosing (End Process!)\r\nChanges not saved.");
-          FormMarinePlotter.MarinePlotterClosed = true;
+          this.MarinePlotterClosed = true;
           e.Cancel = false;
         }
-        else if (FormMarinePlotter.bLoadFailureExit)
+        else if (this.bLoadFailureExit)
         {
-          FormMarinePlotter.MarinePlotterClosed = true;
+          this.MarinePlotterClosed = true;
           e.Cancel = false;
         }
         else
         {
           // Answering No during start-up cancels the close and leaves bProgramStarting set;
           // answering Yes goes on with a full shutdown and save.
-          if (FormMarinePlotter.bProgramStarting && MessageBox.Show((IWin32Window) this, "The MarinePlotter has not finished initializing. Please wait.\r\n\r\nIf you shutdown the Marineplotter now, your program settings will become invalid.\r\n\r\nDo you still want to shutdown now?", "Invalid MarinePlotter Shutdown", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
+          if (this.bProgramStarting && MessageBox.Show((IWin32Window) this, "The MarinePlotter has not finished initializing. Please wait.\r\n\r\nIf you shutdown the Marineplotter now, your program settings will become invalid.\r\n\r\nDo you still want to shutdown now?", "Invalid MarinePlotter Shutdown", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
           {
-            FormMarinePlotter.bProgramStarting = true;
+            this.bProgramStarting = true;
             e.Cancel = true;
           }
           else
@@ -109,17 +109,17 @@ namespace MarinePlotter
               // event raised again later, including by the Application.Exit call below, takes the
               // first branch and closes without saving a second time.
               this.ShouldTerminate(true);
-              FormMarinePlotter.MarinePlotterClosed = true;
+              this.MarinePlotterClosed = true;
               this.ShowWait(true, "MarinePlotter is shutting down  . . .", true, true);
               this.ProgressBarShow(false);
               this.ShowStopButton(false);
               this.StopTimers();
-              FormMarinePlotter.GpsSimulatorStop();
+              this.GpsSimulatorStop();
               ClassInternet.WatchInternetConnection(false);
               ClassForms.formGpsClock.SaveClockSettings();
               ClassForms.formCM93toMCG.ShouldTerminate();
               ClassHelp.Close(this, "contents.htm");
-              Thread threadCheckForUpdate = FormMarinePlotter.threadCheckForUpdate;
+              Thread threadCheckForUpdate = this.threadCheckForUpdate;
               if (threadCheckForUpdate != null)
                 threadCheckForUpdate.Abort();
               try
@@ -149,10 +149,10 @@ namespace MarinePlotter
               // When this instance runs as a single-instance client it saves only its placement
               // and closes the client; clientClosed then skips the whole settings, chart and
               // catalogue save below.
-              if (FormMarinePlotter.classSingleInstanceClient.Exists())
+              if (this.classSingleInstanceClient.Exists())
               {
                 this.SaveClientPlacement();
-                FormMarinePlotter.classSingleInstanceClient.Close();
+                this.classSingleInstanceClient.Close();
                 e.Cancel = false;
                 clientClosed = true;
               }
@@ -180,25 +180,25 @@ namespace MarinePlotter
               try
               {
                 ClassTiles.AttributionsSave();
-                FormMarinePlotter.ShouldSaveCoastlineSegmentsFile();
-                FormMarinePlotter.formSettings.BViewMarinePlotterCOPY = flag;
-                FormMarinePlotter.formSettings.CenterLat = FormMarinePlotter.MP.GetCenterLat();
-                FormMarinePlotter.formSettings.CenterLon = FormMarinePlotter.MP.GetCenterLon();
-                FormMarinePlotter.formSettings.PlotScale = FormMarinePlotter.MP.GetScale();
-                FormMarinePlotter.formSettings.NorthArrowX = this.northArrowX;
-                FormMarinePlotter.formSettings.NorthArrowY = this.northArrowY;
-                FormMarinePlotter.formSettings.BScaleAisShips = this.menuAisAutoScale.Checked;
+                this.ShouldSaveCoastlineSegmentsFile();
+                this.formSettings.BViewMarinePlotterCOPY = flag;
+                this.formSettings.CenterLat = this.MP.GetCenterLat();
+                this.formSettings.CenterLon = this.MP.GetCenterLon();
+                this.formSettings.PlotScale = this.MP.GetScale();
+                this.formSettings.NorthArrowX = this.northArrowX;
+                this.formSettings.NorthArrowY = this.northArrowY;
+                this.formSettings.BScaleAisShips = this.menuAisAutoScale.Checked;
                 if (this.menuDisplayFollowingVesselEnabled.Checked)
                 {
                   if (this.menuDisplayFollowingVesselCentered.Checked)
-                    FormMarinePlotter.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Centered;
+                    this.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Centered;
                   else if (this.menuDisplayFollowingVesselProgress.Checked)
-                    FormMarinePlotter.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Progress;
+                    this.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Progress;
                   else
-                    FormMarinePlotter.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Off;
+                    this.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Off;
                 }
                 else
-                  FormMarinePlotter.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Off;
+                  this.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Off;
                 int count1 = ClassENC.EncList.Count;
                 int count2 = ClassMCG.McgList.Count;
                 int count3 = ClassRNC.RncList.Count;
@@ -267,79 +267,79 @@ namespace MarinePlotter
                     if (num < NListItems)
                       strArray[num++] = imgData.pathname;
                   }
-                  FormMarinePlotter.formSettings.PriorOpenCharts = strArray;
+                  this.formSettings.PriorOpenCharts = strArray;
                 }
                 else
-                  FormMarinePlotter.formSettings.PriorOpenCharts = null;
-                FormMarinePlotter.formSettings.EncTransparency = this.EncTransparencyComboBox.SelectedIndex;
+                  this.formSettings.PriorOpenCharts = null;
+                this.formSettings.EncTransparency = this.EncTransparencyComboBox.SelectedIndex;
                 ClassForms.formCoastlineSelector.ThreadCoastlineLoadStop();
                 if (!string.IsNullOrWhiteSpace(ClassRegistry.GetMarinePlotterDataFolder()))
                 {
                   ClassForms.formRecentCharts.SaveRecentCharts();
                   ClassTrack.Save();
-                  FormMarinePlotter.ShouldSaveRoute(false);
+                  this.ShouldSaveRoute(false);
                 }
-                FormMarinePlotter.formSettings.Source = ClassTiles.source;
-                FormMarinePlotter.formSettings.BEnableAlarmMessage = this.menuMessageDisplay.Checked;
-                FormMarinePlotter.formSettings.BApplyUpdates = FormMarinePlotter.bApplyUpdates;
+                this.formSettings.Source = ClassTiles.source;
+                this.formSettings.BEnableAlarmMessage = this.menuMessageDisplay.Checked;
+                this.formSettings.BApplyUpdates = this.bApplyUpdates;
                 // The bar location is taken from whichever tool strip panel holds the bar; if none
                 // of the checked panels holds it, the remaining side is assumed, and that default
                 // differs for each bar.
                 if (this.toolStripContainer.TopToolStripPanel.Controls.Contains((Control) this.plotButtons))
-                  FormMarinePlotter.formSettings.BarButtons = FormMarinePlotter.BarLocation.Top;
+                  this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Top;
                 else if (this.toolStripContainer.RightToolStripPanel.Controls.Contains((Control) this.plotButtons))
-                  FormMarinePlotter.formSettings.BarButtons = FormMarinePlotter.BarLocation.Right;
+                  this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Right;
                 else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains((Control) this.plotButtons))
-                  FormMarinePlotter.formSettings.BarButtons = FormMarinePlotter.BarLocation.Bottom;
+                  this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Bottom;
                 else
-                  FormMarinePlotter.formSettings.BarButtons = FormMarinePlotter.BarLocation.Left;
+                  this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Left;
                 if (this.toolStripContainer.LeftToolStripPanel.Controls.Contains((Control) this.plotInfoBar))
-                  FormMarinePlotter.formSettings.BarSettings = FormMarinePlotter.BarLocation.Left;
+                  this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Left;
                 else if (this.toolStripContainer.RightToolStripPanel.Controls.Contains((Control) this.plotInfoBar))
-                  FormMarinePlotter.formSettings.BarSettings = FormMarinePlotter.BarLocation.Right;
+                  this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Right;
                 else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains((Control) this.plotInfoBar))
-                  FormMarinePlotter.formSettings.BarSettings = FormMarinePlotter.BarLocation.Bottom;
+                  this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Bottom;
                 else
-                  FormMarinePlotter.formSettings.BarSettings = FormMarinePlotter.BarLocation.Top;
-                FormMarinePlotter.formSettings.BarNavBackColor = this.navBar.BackColor;
+                  this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Top;
+                this.formSettings.BarNavBackColor = this.navBar.BackColor;
                 if (this.toolStripContainer.TopToolStripPanel.Controls.Contains((Control) this.navBar))
-                  FormMarinePlotter.formSettings.BarNav = FormMarinePlotter.BarLocation.Top;
+                  this.formSettings.BarNav = FormMarinePlotter.BarLocation.Top;
                 else if (this.toolStripContainer.LeftToolStripPanel.Controls.Contains((Control) this.navBar))
-                  FormMarinePlotter.formSettings.BarNav = FormMarinePlotter.BarLocation.Left;
+                  this.formSettings.BarNav = FormMarinePlotter.BarLocation.Left;
                 else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains((Control) this.navBar))
-                  FormMarinePlotter.formSettings.BarNav = FormMarinePlotter.BarLocation.Bottom;
+                  this.formSettings.BarNav = FormMarinePlotter.BarLocation.Bottom;
                 else
-                  FormMarinePlotter.formSettings.BarNav = FormMarinePlotter.BarLocation.Right;
-                FormMarinePlotter.formSettings.BViewVMG = this.viewVMG.Checked;
-                FormMarinePlotter.formSettings.Brightness = (string) this.plotBrightness.SelectedItem;
-                FormMarinePlotter.formSettings.BDrawCoastline = this.viewCoastline.Checked;
-                FormMarinePlotter.formSettings.BDrawWorldRectangle = this.viewWorldRectangle.Checked;
-                FormMarinePlotter.formSettings.CoordinateDisplayTextFormat = ClassCoordinateDisplay.coordinateDisplayTextFormat;
-                FormMarinePlotter.formSettings.DistanceUnits = this.plotDistanceUnits.SelectedIndex;
-                FormMarinePlotter.formSettings.BDrawImgText = ClassDisplay.bDrawImgText;
-                FormMarinePlotter.formSettings.BDrawRncText = ClassDisplay.bDrawRncText;
-                FormMarinePlotter.formSettings.RouteFile = ClassRoute.FileName;
-                FormMarinePlotter.formSettings.BDrawWaypoints = this.menuViewWaypoints.Checked;
-                FormMarinePlotter.formSettings.BImgClipRegion = this.menuImgClipRegion.Checked;
-                FormMarinePlotter.formSettings.BImgRasterize = this.menuImgRasterize.Checked;
-                FormMarinePlotter.formSettings.BRncClipRegion = this.menuRncClipRegion.Checked;
-                FormMarinePlotter.formSettings.BRncRasterize = this.menuRncRasterize.Checked;
-                FormMarinePlotter.formSettings.BImgDrawClippingPolygon = this.menuImgDrawRegion.Checked;
-                FormMarinePlotter.formSettings.BRncDrawClippingPolygon = this.menuRncDrawRegion.Checked;
-                FormMarinePlotter.formSettings.ImgTransparency = this.ImgTransparencyComboBox.SelectedIndex;
-                FormMarinePlotter.formSettings.TileTransparency = this.menuBasicTileTransparency.SelectedIndex;
-                FormMarinePlotter.formSettings.NciTileTransparency = this.menuNciTileTransparency.SelectedIndex;
-                FormMarinePlotter.formSettings.NcoTransparency = this.menuNcoTransparency.SelectedIndex;
-                FormMarinePlotter.formSettings.NcvTileTransparency = this.menuNcvTileTransparency.SelectedIndex;
-                FormMarinePlotter.formSettings.RncTransparency = this.RncTransparencyComboBox.SelectedIndex;
-                FormMarinePlotter.formSettings.McgTransparency = this.McgTransparencyComboBox.SelectedIndex;
-                FormMarinePlotter.formSettings.BDrawTileLocations = this.menuTilesDrawLocationsEnabled.Checked;
-                FormMarinePlotter.formSettings.TileMatrixColor = this.tileMatrixColorDialog.Color;
-                FormMarinePlotter.formSettings.BTileNotFoundBasic = this.showTileNotFoundBasic.Checked;
-                FormMarinePlotter.formSettings.BTileNotFoundNCI = this.showTileNotFoundNCI.Checked;
-                FormMarinePlotter.formSettings.BTileNotFoundNCV = this.showTileNotFoundNCV.Checked;
-                FormMarinePlotter.formSettings.BNcoDrawSoundings = this.tilesNcoDrawSoundings.Checked;
-                FormMarinePlotter.formSettings.BNcoDraw = this.tilesNcoDraw.Checked;
+                  this.formSettings.BarNav = FormMarinePlotter.BarLocation.Right;
+                this.formSettings.BViewVMG = this.viewVMG.Checked;
+                this.formSettings.Brightness = (string) this.plotBrightness.SelectedItem;
+                this.formSettings.BDrawCoastline = this.viewCoastline.Checked;
+                this.formSettings.BDrawWorldRectangle = this.viewWorldRectangle.Checked;
+                this.formSettings.CoordinateDisplayTextFormat = ClassCoordinateDisplay.coordinateDisplayTextFormat;
+                this.formSettings.DistanceUnits = this.plotDistanceUnits.SelectedIndex;
+                this.formSettings.BDrawImgText = ClassDisplay.bDrawImgText;
+                this.formSettings.BDrawRncText = ClassDisplay.bDrawRncText;
+                this.formSettings.RouteFile = ClassRoute.FileName;
+                this.formSettings.BDrawWaypoints = this.menuViewWaypoints.Checked;
+                this.formSettings.BImgClipRegion = this.menuImgClipRegion.Checked;
+                this.formSettings.BImgRasterize = this.menuImgRasterize.Checked;
+                this.formSettings.BRncClipRegion = this.menuRncClipRegion.Checked;
+                this.formSettings.BRncRasterize = this.menuRncRasterize.Checked;
+                this.formSettings.BImgDrawClippingPolygon = this.menuImgDrawRegion.Checked;
+                this.formSettings.BRncDrawClippingPolygon = this.menuRncDrawRegion.Checked;
+                this.formSettings.ImgTransparency = this.ImgTransparencyComboBox.SelectedIndex;
+                this.formSettings.TileTransparency = this.menuBasicTileTransparency.SelectedIndex;
+                this.formSettings.NciTileTransparency = this.menuNciTileTransparency.SelectedIndex;
+                this.formSettings.NcoTransparency = this.menuNcoTransparency.SelectedIndex;
+                this.formSettings.NcvTileTransparency = this.menuNcvTileTransparency.SelectedIndex;
+                this.formSettings.RncTransparency = this.RncTransparencyComboBox.SelectedIndex;
+                this.formSettings.McgTransparency = this.McgTransparencyComboBox.SelectedIndex;
+                this.formSettings.BDrawTileLocations = this.menuTilesDrawLocationsEnabled.Checked;
+                this.formSettings.TileMatrixColor = this.tileMatrixColorDialog.Color;
+                this.formSettings.BTileNotFoundBasic = this.showTileNotFoundBasic.Checked;
+                this.formSettings.BTileNotFoundNCI = this.showTileNotFoundNCI.Checked;
+                this.formSettings.BTileNotFoundNCV = this.showTileNotFoundNCV.Checked;
+                this.formSettings.BNcoDrawSoundings = this.tilesNcoDrawSoundings.Checked;
+                this.formSettings.BNcoDraw = this.tilesNcoDraw.Checked;
               }
               catch (Exception ex)
               {
@@ -350,7 +350,7 @@ namespace MarinePlotter
               {
                 ClassRegistry.SetConfiguration();
                 if (this.ThisIsHost())
-                  FormMarinePlotter.classSingleInstanceHost.Close();
+                  this.classSingleInstanceHost.Close();
                 // The open forms are copied to a list first, because closing a form changes
                 // Application.OpenForms while it is being enumerated.
                 foreach (Form openForm in Application.OpenForms.Cast<Form>().ToList())
@@ -390,7 +390,7 @@ namespace MarinePlotter
                 SaveFormSettings();
                 try
                 {
-                  FormMarinePlotter.MasterEncChartCatalogue.FileSave("ENC");
+                  this.MasterEncChartCatalogue.FileSave("ENC");
                 }
                 catch (Exception ex)
                 {
@@ -399,7 +399,7 @@ namespace MarinePlotter
                 }
                 try
                 {
-                  FormMarinePlotter.MasterMcgChartCatalogue.FileSave("MCG");
+                  this.MasterMcgChartCatalogue.FileSave("MCG");
                 }
                 catch (Exception ex)
                 {
@@ -408,7 +408,7 @@ namespace MarinePlotter
                 }
                 try
                 {
-                  FormMarinePlotter.MasterRncChartCatalogue.FileSave("RNC");
+                  this.MasterRncChartCatalogue.FileSave("RNC");
                 }
                 catch (Exception ex)
                 {
@@ -417,7 +417,7 @@ namespace MarinePlotter
                 }
                 try
                 {
-                  FormMarinePlotter.MasterImgChartCatalogue.FileSave("IMG");
+                  this.MasterImgChartCatalogue.FileSave("IMG");
                 }
                 catch (Exception ex)
                 {
@@ -426,7 +426,7 @@ namespace MarinePlotter
                 }
                 // A failed backup is the one step reported to the user; the form is shown again
                 // first so the message has a visible owner.
-                if (FormMarinePlotter.bBackupSettings)
+                if (this.bBackupSettings)
                 {
                   try
                   {
@@ -583,11 +583,11 @@ namespace MarinePlotter
     {
       // A resize that arrives while the plot is missing or a redraw is running is ignored and not
       // replayed.
-      if (this.plot == null || FormMarinePlotter.bRedrawing)
+      if (this.plot == null || this.bRedrawing)
         return;
       // bResizing stays true until a rebuild succeeds or the resize is abandoned; every exit path
       // below clears it again.
-      FormMarinePlotter.bResizing = true;
+      this.bResizing = true;
       this.paintQueue.Clear();
       bool resizeAbandoned = false;
       try
@@ -615,12 +615,12 @@ namespace MarinePlotter
         // and skips the rebuild, keeping the existing bitmaps.
         if (this.WindowState == FormWindowState.Minimized)
         {
-          FormMarinePlotter.bWindowStateMinimized = true;
+          this.bWindowStateMinimized = true;
           resizeAbandoned = true;
         }
-        else if (FormMarinePlotter.bWindowStateMinimized)
+        else if (this.bWindowStateMinimized)
         {
-          FormMarinePlotter.bWindowStateMinimized = false;
+          this.bWindowStateMinimized = false;
           this.ShouldTerminate(false);
           resizeAbandoned = true;
         }
@@ -636,7 +636,7 @@ namespace MarinePlotter
               ClassErrors.Write("Error0445", nameof(FormMarinePlotter), ".Form_Resize ... invalid window size.");
               try
               {
-                FormMarinePlotter.SetImage((Bitmap) null, true);
+                this.SetImage((Bitmap) null, true);
               }
               catch (Exception)
               {
@@ -653,24 +653,24 @@ namespace MarinePlotter
           {
             this.plotButtonZoomClear.Enabled = false;
             this.plotButtonZoomPop.Enabled = false;
-            FormMarinePlotter.W = this.plot.ClientRectangle.Width;
-            FormMarinePlotter.H = this.plot.ClientRectangle.Height;
+            this.W = this.plot.ClientRectangle.Width;
+            this.H = this.plot.ClientRectangle.Height;
             if (this.selectedPlotOrientation > 0)
             {
               // With a rotated orientation the bitmap must cover the view at any angle, so both
               // sides become the window diagonal, rounded up. Example: an 800 by 600 plot gives
               // sqrt(640000 + 360000) = 1000, so a 1000 by 1000 bitmap.
-              int num2 = (int) Math.Ceiling(Math.Sqrt((double) (FormMarinePlotter.W * FormMarinePlotter.W + FormMarinePlotter.H * FormMarinePlotter.H)));
-              FormMarinePlotter.W = num2;
-              FormMarinePlotter.H = num2;
+              int num2 = (int) Math.Ceiling(Math.Sqrt((double) (this.W * this.W + this.H * this.H)));
+              this.W = num2;
+              this.H = num2;
             }
             // If the bitmaps cannot be created at the new size, the image is cleared and the
             // resize abandoned, leaving no chart shown.
-            if (ClassBitmaps.CreateBitmaps(FormMarinePlotter.W, FormMarinePlotter.H) == null)
+            if (ClassBitmaps.CreateBitmaps(this.W, this.H) == null)
             {
               try
               {
-                FormMarinePlotter.SetImage((Bitmap) null, true);
+                this.SetImage((Bitmap) null, true);
               }
               catch (Exception ex)
               {
@@ -680,11 +680,11 @@ namespace MarinePlotter
             }
             else
             {
-              if (!FormMarinePlotter.bProgramStarting)
+              if (!this.bProgramStarting)
               {
                 try
                 {
-                  FormMarinePlotter.ClearMouseModal();
+                  this.ClearMouseModal();
                 }
                 catch (Exception)
                 {
@@ -692,10 +692,10 @@ namespace MarinePlotter
               }
               ClassTiles.TileDrawDictionaryClearAll();
               this.labelData.MaximumSize = new Size(0, 0);
-              FormMarinePlotter.FollowVesselRectangleSet();
-              FormMarinePlotter.SetNorthArrowPosition();
+              this.FollowVesselRectangleSet();
+              this.SetNorthArrowPosition();
               this.ShouldTerminate(false);
-              FormMarinePlotter.bResizing = false;
+              this.bResizing = false;
               // The redraw itself is left to the timer, so a series of resize events does not
               // start a rebuild on each one.
               this.timerResizeRedraw.Start();
@@ -710,7 +710,7 @@ namespace MarinePlotter
         ClassErrors.Write("Error0447", nameof(FormMarinePlotter), Log);
         this.SetRefreshBackColor(SystemColors.Control);
         this.menuFile.Enabled = true;
-        FormMarinePlotter.bResizing = false;
+        this.bResizing = false;
         return;
       }
       if (resizeAbandoned)
@@ -718,7 +718,7 @@ namespace MarinePlotter
         this.SetRefreshBackColor(SystemColors.Control);
         this.menuFile.Enabled = true;
         this.ShouldTerminate(false);
-        FormMarinePlotter.bResizing = false;
+        this.bResizing = false;
       }
     }
 
@@ -734,14 +734,14 @@ namespace MarinePlotter
       // A drop with an empty file list keeps the previous chart list and starts nothing.
       if (((IEnumerable<string>) (string[]) e.Data.GetData(DataFormats.FileDrop)).Count<string>() == 0)
         return;
-      FormMarinePlotter.ChartPathNameList.Clear();
+      this.ChartPathNameList.Clear();
       foreach (string str in (string[]) e.Data.GetData(DataFormats.FileDrop))
       {
         string lower = Path.GetExtension(str).ToLowerInvariant();
         // Only chart and image extensions are kept, matched case-insensitively; the open thread is
         // started even if no dropped file matched.
         if (lower == ".000" || lower == ".mcg" || lower == ".kap" || lower == ".bmp" || lower == ".gif" || lower == ".jpg" || lower == ".jpeg" || lower == ".png" || lower == ".tif" || lower == ".tiff")
-          FormMarinePlotter.ChartPathNameList.Add(str);
+          this.ChartPathNameList.Add(str);
       }
       this.ThreadMultiFileOpenStart();
     }
@@ -763,39 +763,39 @@ namespace MarinePlotter
     {
       // U undoes the last point in the overlay mode that is active; in the two line-edit modes the
       // key is consumed even when there is nothing to undo.
-      if (e.KeyCode == Keys.U && FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.AddArea)
+      if (e.KeyCode == Keys.U && this.NCO.NcoMode == NCOMODE.AddArea)
       {
-        FormMarinePlotter.NCO.AreaCoordinatesAppendUndo();
-        FormMarinePlotter.ShouldRedraw();
-        FormMarinePlotter.NcoAreaCoordinatesDraw();
+        this.NCO.AreaCoordinatesAppendUndo();
+        this.ShouldRedraw();
+        this.NcoAreaCoordinatesDraw();
         e.Handled = true;
       }
-      else if (e.KeyCode == Keys.U && FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.AddLine)
+      else if (e.KeyCode == Keys.U && this.NCO.NcoMode == NCOMODE.AddLine)
       {
-        FormMarinePlotter.NCO.LineCoordinatesAppendUndo();
-        FormMarinePlotter.ShouldRedraw();
-        FormMarinePlotter.NcoLineCoordinatesDraw();
+        this.NCO.LineCoordinatesAppendUndo();
+        this.ShouldRedraw();
+        this.NcoLineCoordinatesDraw();
         e.Handled = true;
       }
-      else if (e.KeyCode == Keys.U && FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.EditLinePointAppend)
+      else if (e.KeyCode == Keys.U && this.NCO.NcoMode == NCOMODE.EditLinePointAppend)
       {
         if (this.ncoSelectedLine != null && this.ncoSelectedLine.UndoAppend())
         {
-          this.ncoSelectedLine.Bounds = FormMarinePlotter.NCO.GetBounds(this.ncoSelectedLine.Coordinates);
-          FormMarinePlotter.NCO.Modified = true;
-          FormMarinePlotter.ShouldRedraw();
+          this.ncoSelectedLine.Bounds = this.NCO.GetBounds(this.ncoSelectedLine.Coordinates);
+          this.NCO.Modified = true;
+          this.ShouldRedraw();
         }
         e.Handled = true;
       }
-      else if (e.KeyCode == Keys.U && FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.EditLinePointInsert)
+      else if (e.KeyCode == Keys.U && this.NCO.NcoMode == NCOMODE.EditLinePointInsert)
       {
         if (this.ncoSelectedLine != null && this.ncoSelectedLinePoint != null)
         {
           // UndoInsert returns the point to keep selected, so the selection follows the undo.
           this.ncoSelectedLinePoint = this.ncoSelectedLine.UndoInsert(this.ncoSelectedLinePoint);
-          this.ncoSelectedLine.Bounds = FormMarinePlotter.NCO.GetBounds(this.ncoSelectedLine.Coordinates);
-          FormMarinePlotter.NCO.Modified = true;
-          FormMarinePlotter.ShouldRedraw();
+          this.ncoSelectedLine.Bounds = this.NCO.GetBounds(this.ncoSelectedLine.Coordinates);
+          this.NCO.Modified = true;
+          this.ShouldRedraw();
         }
         e.Handled = true;
       }
@@ -807,50 +807,50 @@ namespace MarinePlotter
           FormAisSimulatorEditor editor = ClassForms.formAisSimulator.GetEditor();
           if (editor != null)
             editor.Uncheck();
-          FormMarinePlotter.ShouldDrawNewOverlay();
+          this.ShouldDrawNewOverlay();
           e.Handled = true;
         }
         else if (this.plotButtonZR.Checked)
         {
-          FormMarinePlotter.bZoomIn = false;
+          this.bZoomIn = false;
           this.plotMouseDown = false;
-          FormMarinePlotter.ShouldDrawNewOverlay();
+          this.ShouldDrawNewOverlay();
           e.Handled = true;
         }
-        else if (FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.AddArea)
+        else if (this.NCO.NcoMode == NCOMODE.AddArea)
         {
           FormMarinePlotter.NcoAreaFinished();
           e.Handled = true;
         }
-        else if (FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.AddLine)
+        else if (this.NCO.NcoMode == NCOMODE.AddLine)
         {
           FormMarinePlotter.NcoLineFinished();
           e.Handled = true;
         }
-        else if (FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.EditLinePointAppend)
+        else if (this.NCO.NcoMode == NCOMODE.EditLinePointAppend)
         {
-          ClassNCOLine selectedLine = this.ncoSelectedLine;
+          ClassNcoLine selectedLine = this.ncoSelectedLine;
           if (selectedLine != null)
             selectedLine.UpdateBound();
-          this.ncoSelectedLine = (ClassNCOLine) null;
+          this.ncoSelectedLine = (ClassNcoLine) null;
           e.Handled = true;
         }
-        else if (FormMarinePlotter.NCO.NcoMode == FormMarinePlotter.NCOMODE.EditLinePointInsert)
+        else if (this.NCO.NcoMode == NCOMODE.EditLinePointInsert)
         {
-          ClassNCOLine selectedLine = this.ncoSelectedLine;
+          ClassNcoLine selectedLine = this.ncoSelectedLine;
           if (selectedLine != null)
             selectedLine.UpdateBound();
-          this.ncoSelectedLine = (ClassNCOLine) null;
+          this.ncoSelectedLine = (ClassNcoLine) null;
           e.Handled = true;
         }
         else
         {
           if (!this.plotButtonX.Enabled)
             return;
-          FormMarinePlotter.ClearMouseModal();
+          this.ClearMouseModal();
           e.Handled = true;
           this.ShowWait(false, "", true, true);
-          FormMarinePlotter.ShouldRedraw();
+          this.ShouldRedraw();
         }
       }
       else

@@ -887,7 +887,8 @@ namespace MarinePlotter
 		{
 			Loading,
 			Loaded,
-			None
+			None,
+			Off
 		}
 
 		/// <summary>
@@ -946,6 +947,7 @@ namespace MarinePlotter
 			Plot,
 			Delete,
 			DeleteBlanks,
+			Scan,
 			None
 		}
 

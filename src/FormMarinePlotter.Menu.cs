@@ -149,7 +149,7 @@ namespace MarinePlotter
                 return;
             }
 
-            ClassMcgFeatureNodes mcgNodes = ClassForms.formMcgEditor.GetNodes();
+            ClassMcgNodes mcgNodes = ClassForms.formMcgEditor.GetNodes();
 
             if (mcgNodes == null)
             {

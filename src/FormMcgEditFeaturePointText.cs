@@ -129,7 +129,7 @@ namespace MarinePlotter
             Size size = formSettings.FormSize;
             // Size is passed by ref because the helper may change it. Apply it only after Location
             // is set.
-            Location = ClassForms.GetValidFormLocation(formSettings.FormLocation, ref size);
+            Location = ClassForms.GetValidFormLocation(formSettings.FormLocation, ref size, true);
             Size = size;
         }
 

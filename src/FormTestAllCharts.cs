@@ -1337,6 +1337,7 @@ namespace MarinePlotter
             Prior,
             Test,
             Next,
+            ParseEncFile,
             None
         }
 
