@@ -389,7 +389,7 @@ namespace MarinePlotter
 
         public void TileCachePlotTiles(string tileCacheFolder)
         {
-            TileCacheProcessTiles(TileCacheCommand.Plot, tileCacheFolder);
+            TileCacheProcessTiles(TileCacheCommand.Scan, tileCacheFolder);
         }
 
         public void TileCacheClearTiles()
