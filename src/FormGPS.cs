@@ -515,7 +515,8 @@ namespace MarinePlotter
             {
                 int slot = 4 * (n - 1) + k;
                 int i = 4 + 4 * k;
-                if (slot >= ClassGPS.signalValues.Length || i >= f.Length) break;
+                // NMEA 4.1 adds a signal id after the last satellite; it is never read as one.
+                if (slot >= ClassGPS.signalValues.Length || i + 3 >= f.Length) break;
 
                 ClassGpsSignalData data = ClassGPS.signalValues[slot];
                 if (data == null)

@@ -658,7 +658,7 @@ namespace MarinePlotter
                 if (-error < 1000)
                     navBarXTK.Text = String.Format("{0} meters", -error);
                 else
-                    navBarXTK.Text = String.Format("{0:F1} nm", ClassForms.formGpsFixData.ConvertKilometersToNauticalMiles(-error / 1852));
+                    navBarXTK.Text = String.Format("{0:F1} nm", ClassForms.formGpsFixData.ConvertKilometersToNauticalMiles(-error / 1000.0));
             }
             else if (error > 0)
             {
@@ -669,7 +669,7 @@ namespace MarinePlotter
                 if (error < 1000)
                     navBarXTK.Text = String.Format("{0} meters", error);
                 else
-                    navBarXTK.Text = String.Format("{0:F1} nm", ClassForms.formGpsFixData.ConvertKilometersToNauticalMiles(error / 1852));
+                    navBarXTK.Text = String.Format("{0:F1} nm", ClassForms.formGpsFixData.ConvertKilometersToNauticalMiles(error / 1000.0));
             }
             else
             {
