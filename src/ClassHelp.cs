@@ -37,7 +37,7 @@ namespace MarinePlotter
       {
         // hack for advanced installer package, should use a registry setting
         string file64 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86);
-        file64 += @"\DJM Mivorio Software\MarinePlotter\MarinePlotter Help.chm";
+        file64 += @"\DJM Questor Software\MarinePlotter\MarinePlotter Help.chm";
         if(File.Exists(file64))
         {
           return file64;

@@ -1031,7 +1031,7 @@ namespace MarinePlotter
 
             // Separate the file name from the type
 
-            if( ( out1 = file.LastIndexOf( '\\' ) ) < 0 )
+            if( ( out1 = file.LastIndexOfAny( new[] { '\\', Path.DirectorySeparatorChar } ) ) < 0 )
             {
                 ClassErrors.Write( "Error0617", "ClassSymbols", String.Format( ".Load, Invalid file name ... {0}", file ) );
                 reader.Close();

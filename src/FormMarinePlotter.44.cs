@@ -495,7 +495,7 @@ namespace MarinePlotter
       if (this.ApplicationDataExists())
         return true;
       string executablePath = Application.ExecutablePath;
-      int num = executablePath.LastIndexOf('\\');
+      int num = executablePath.LastIndexOf(Path.DirectorySeparatorChar);
       if (num < 0)
       {
         MessageBox.Show((IWin32Window) this, string.Format("Invalid executable path: {0}", (object) executablePath), "Could not create the shared 'Application Data' folder");
@@ -538,7 +538,7 @@ namespace MarinePlotter
       }
       foreach (string enumerateFile in Directory.EnumerateFiles(srcFolder, "*.*", SearchOption.TopDirectoryOnly))
       {
-        int num1 = enumerateFile.LastIndexOf('\\');
+        int num1 = enumerateFile.LastIndexOf(Path.DirectorySeparatorChar);
         if (num1 > -1)
         {
           string str1 = enumerateFile.Substring(num1 + 1);
@@ -557,7 +557,7 @@ namespace MarinePlotter
       }
       foreach (string enumerateDirectory in Directory.EnumerateDirectories(srcFolder, "*", SearchOption.TopDirectoryOnly))
       {
-        int num3 = enumerateDirectory.LastIndexOf('\\');
+        int num3 = enumerateDirectory.LastIndexOf(Path.DirectorySeparatorChar);
         if (num3 > -1)
         {
           string str = enumerateDirectory.Substring(num3 + 1);
@@ -572,10 +572,9 @@ namespace MarinePlotter
     private bool ApplicationDataExists() => Directory.Exists(this.GetApplicationDataFolder());
 
     /// <summary>
-    /// The shared data folder is built by renaming "Program Files" to "ProgramData" in the Program
-    /// Files path, so it depends on that path containing that exact text.
+    /// The data is copied to the same folder that ClassFolders checks and reads from.
     /// </summary>
-    private string GetApplicationDataFolder() => Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).Replace("Program Files", "ProgramData") + "\\QUARITRO Mivorio Software\\MarinePlotter\\Application Data";
+    private string GetApplicationDataFolder() => ClassFolders.GetMarinePlotterApplicationDataFolder();
 
     private void Form_Resize(object sender, EventArgs e) => this.FormResize();
 

@@ -76,15 +76,15 @@ namespace MarinePlotter
                 Activate();
                 if (folderBrowserDialog.ShowDialog(this) != DialogResult.OK) { return ""; }
                 docFolder = folderBrowserDialog.SelectedPath.Trim();
-                // A path with no backslash cannot be a folder under a drive, so the picker
+                // A path with no separator cannot be a folder under a drive, so the picker
                 // reopens.
-                int pos = docFolder.LastIndexOf('\\');
+                int pos = docFolder.LastIndexOf(Path.DirectorySeparatorChar);
                 if (pos < 0)
                 {
                     docFolder = "'MarinePlotterData'";
                     continue;
                 }
-                // A trailing backslash, as on a drive root like "C:\", leaves an empty last
+                // A trailing separator, as on a drive root like "C:\", leaves an empty last
                 // segment and is refused with the help message.
                 if (string.IsNullOrWhiteSpace(docFolder.Substring(pos + 1)))
                 {
@@ -101,9 +101,9 @@ namespace MarinePlotter
                     docFolder = "'MarinePlotterData'";
                     continue;
                 }
-                // A second backslash before the last one is required, so the folder must sit at
+                // A second separator before the last one is required, so the folder must sit at
                 // least one level below a drive root.
-                int pos2 = docFolder.LastIndexOf('\\', pos);
+                int pos2 = docFolder.LastIndexOf(Path.DirectorySeparatorChar, pos);
                 if (pos2 < 0)
                 {
                     docFolder = "'MarinePlotterData'";
@@ -163,7 +163,7 @@ namespace MarinePlotter
                 if (folderBrowserDialog.ShowDialog(this) != DialogResult.OK) { return ""; }
                 chartsFolder = folderBrowserDialog.SelectedPath;
                 // The charts picker applies the same path shape rules as the data picker.
-                int pos = chartsFolder.LastIndexOf('\\');
+                int pos = chartsFolder.LastIndexOf(Path.DirectorySeparatorChar);
                 if (pos < 0)
                 {
                     chartsFolder = "'MarinePlotterCharts'";
@@ -189,7 +189,7 @@ namespace MarinePlotter
                     chartsFolder = "'MarinePlotterCharts'";
                     continue;
                 }
-                int pos2 = chartsFolder.LastIndexOf('\\', pos);
+                int pos2 = chartsFolder.LastIndexOf(Path.DirectorySeparatorChar, pos);
                 if (pos2 < 0)
                 {
                     chartsFolder = "'MarinePlotterCharts'";
