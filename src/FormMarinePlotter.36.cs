@@ -46,7 +46,7 @@ namespace MarinePlotter
                             break;
                         case RectangleType.Area:
                             List<uint> catU = this.GetCatalogueAreaList(chartType);
-                            uint DrawScaleU = this.GetCatalogueDrawScale(chartType);
+                            uint DrawScaleU = this.GetCatalogueDrawArea(chartType);
                             if (DrawScaleU > 0 && !catU.Contains(DrawScaleU))
                             {
                                 catU.Add(DrawScaleU);

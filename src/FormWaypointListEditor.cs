@@ -693,6 +693,8 @@ namespace MarinePlotter
 					MessageBox.Show(this, "Waypoint [" + name + "] already exists.", "Could not add the waypoint data");
 					return;
 				}
+				// Taken out under its old position, so the Add below files it under the new one.
+				ClassWaypoints.Remove(wp);
 				try
 				{
 					wp.lat = Double.Parse(waypointEditor.textBoxLatitude.Text, CultureInfo.InvariantCulture);
