@@ -306,6 +306,14 @@ namespace MarinePlotter
                             }
                             return false;
                         }
+                    case "DSPR":
+                        {
+                            if (ProcessClassDSPR(s57Data, keyName, position, length))
+                            {
+                                break;
+                            }
+                            return false;
+                        }
                     case "VRID":
                         {
                             if (ProcessClassVRID(s57Data, keyName, position, length))
@@ -566,6 +574,32 @@ namespace MarinePlotter
                 }
             }
             s57Data.DSPM = classDSPM;
+            return true;
+        }
+
+        /// <summary>
+        /// The projection field follows the DSPM field of the same record and is kept with it.
+        /// </summary>
+        private bool ProcessClassDSPR(ClassS57Data s57Data, string keyName, int position, int length)
+        {
+            if (bConsole)
+            {
+                Console.WriteLine("DSPR <<---");
+            }
+            var classDSPR = new ClassDSPR();
+            foreach (ClassDataType list in s57Data.DDR.NamedTypeDictionary[keyName].List)
+            {
+                var text = GetValue(keyName, list, ref position, length);
+                classDSPR.SetValue(list, text);
+                if (bConsole)
+                {
+                    var name = list.name;
+                    var type = list.type;
+                    var currentPosition = position;
+                    Console.WriteLine("Data {0} {1} {2} [{3}]", name, type, text, currentPosition);
+                }
+            }
+            s57Data.DSPM.DSPR = classDSPR;
             return true;
         }
 
