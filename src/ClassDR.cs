@@ -26,15 +26,17 @@ namespace MarinePlotter
         /// <summary>
         /// This is the feature parent of the current record. ProcessRecord clears it for each
         /// record, so FOID, ATTF and the other feature fields can only attach to an FRID read
-        /// earlier in the same record.
+        /// earlier in the same record. After the record it holds the record's feature, which
+        /// ClassEncData.UpdateData applies from an update file.
         /// </summary>
-        private ClassFRID FRID;
+        public ClassFRID FRID;
 
         /// <summary>
         /// This is the vector parent of the current record. It is cleared per record like FRID, so
-        /// SG2D, ATTV and the other vector fields need a VRID earlier in the same record.
+        /// SG2D, ATTV and the other vector fields need a VRID earlier in the same record. After the
+        /// record it holds the record's vector record, for ClassEncData.UpdateData.
         /// </summary>
-        private ClassVRID VRID;
+        public ClassVRID VRID;
 
         /// <summary>
         /// After ReadRecord this holds the byte count that follows the leader. It is the upper
