@@ -26,15 +26,17 @@ namespace MarinePlotter
         /// <summary>
         /// This is the feature parent of the current record. ProcessRecord clears it for each
         /// record, so FOID, ATTF and the other feature fields can only attach to an FRID read
-        /// earlier in the same record.
+        /// earlier in the same record. After the record it holds the record's feature, which
+        /// ClassEncData.UpdateData applies from an update file.
         /// </summary>
-        private ClassFRID FRID;
+        public ClassFRID FRID;
 
         /// <summary>
         /// This is the vector parent of the current record. It is cleared per record like FRID, so
-        /// SG2D, ATTV and the other vector fields need a VRID earlier in the same record.
+        /// SG2D, ATTV and the other vector fields need a VRID earlier in the same record. After the
+        /// record it holds the record's vector record, for ClassEncData.UpdateData.
         /// </summary>
-        private ClassVRID VRID;
+        public ClassVRID VRID;
 
         /// <summary>
         /// After ReadRecord this holds the byte count that follows the leader. It is the upper
@@ -306,6 +308,14 @@ namespace MarinePlotter
                             }
                             return false;
                         }
+                    case "DSPR":
+                        {
+                            if (ProcessClassDSPR(s57Data, keyName, position, length))
+                            {
+                                break;
+                            }
+                            return false;
+                        }
                     case "VRID":
                         {
                             if (ProcessClassVRID(s57Data, keyName, position, length))
@@ -566,6 +576,32 @@ namespace MarinePlotter
                 }
             }
             s57Data.DSPM = classDSPM;
+            return true;
+        }
+
+        /// <summary>
+        /// The projection field follows the DSPM field of the same record and is kept with it.
+        /// </summary>
+        private bool ProcessClassDSPR(ClassS57Data s57Data, string keyName, int position, int length)
+        {
+            if (bConsole)
+            {
+                Console.WriteLine("DSPR <<---");
+            }
+            var classDSPR = new ClassDSPR();
+            foreach (ClassDataType list in s57Data.DDR.NamedTypeDictionary[keyName].List)
+            {
+                var text = GetValue(keyName, list, ref position, length);
+                classDSPR.SetValue(list, text);
+                if (bConsole)
+                {
+                    var name = list.name;
+                    var type = list.type;
+                    var currentPosition = position;
+                    Console.WriteLine("Data {0} {1} {2} [{3}]", name, type, text, currentPosition);
+                }
+            }
+            s57Data.DSPM.DSPR = classDSPR;
             return true;
         }
 
