@@ -285,7 +285,7 @@ namespace MarinePlotter
                 {
                     if (this.reading)
                     {
-                        this.BeginInvoke((Action)(() => this.PortFailed(ex.Message)));
+                        this.Post(() => this.PortFailed(ex.Message));
                     }
                     return;
                 }
@@ -380,7 +380,23 @@ namespace MarinePlotter
             Interlocked.Increment(ref this.messageCount);
             if (ClassAIS.BEnabled)
             {
-                this.BeginInvoke(update);
+                this.Post(update);
+            }
+        }
+
+        /// <summary>
+        /// Runs the call on the UI thread. Once the form's handle is gone (program closing) the
+        /// reader stops.
+        /// </summary>
+        private void Post(Action action)
+        {
+            try
+            {
+                this.BeginInvoke(action);
+            }
+            catch (InvalidOperationException)
+            {
+                this.reading = false;
             }
         }
 
