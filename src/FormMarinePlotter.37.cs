@@ -346,6 +346,8 @@ namespace MarinePlotter
                int scale = (int)MP.GetScale();
                ClassTiles.SelectTileLocation(mouseUp.X, mouseUp.Y, scale);
                ShouldDrawNewOverlay();
+               // The clicked tile opens in the NCI tile editor.
+               NciEditTile(new ClassTileLocation(ClassTiles.WorldToTilePos(GetLatFromY(mouseUp.Y), GetLonFromX(mouseUp.X), scale, false), scale));
 
                return;
             }
@@ -623,20 +625,17 @@ namespace MarinePlotter
                   if (form.ShowDialog(this) == DialogResult.OK)
                   {
                      List<ClassNcoPoint> items = form.GetItems();
-                     // The ranges below use the count of items the list form returns, but delete
-                     // by position from ncoSelectedPoints.
+                     // The points checked in the list form are deleted.
                      if (items.Count == 1)
                      {
-                        NCO.Delete(ncoSelectedPoints[0]);
+                        NCO.Delete(items[0]);
                         ncoSelectedPoints.Clear();
                         ShouldRedraw();
                         break;
                      }
-                     // Entry i of ncoSelectedPoints is deleted for each of the items.Count entries
-                     // the list form returned.
                      for (int item = 0; item < items.Count; item++)
                      {
-                        ClassNcoPoint point = ncoSelectedPoints[item];
+                        ClassNcoPoint point = items[item];
                         NCO.Delete(point);
                         ShouldRedraw();
                      }
