@@ -1,0 +1,37 @@
+#!/usr/bin/env bash
+# Builds MarinePlotter and starts it under Mono, as it runs here: in a network namespace of its own
+# with loopback only (nothing leaves this machine), with the stand-ins of stubs/ (the Windows programs
+# it starts, on PATH; the serial-port shim; a sound device that writes to a file; the local tile
+# server on 127.0.0.1:8090). Without a DISPLAY it runs under Xvfb.
+#
+#   ./start.sh [chart files ...]
+#
+# On the first run the data and charts folders default to ~/MarinePlotterData and
+# ~/MarinePlotterCharts (File > Folders changes them later).
+set -euo pipefail
+here=$(cd "$(dirname "$0")" && pwd)
+dotnet build "$here/src" -nologo -v q
+dotnet build "$here/stubs/TileServer" -nologo -v q
+out=$here/src/bin/Debug/net48
+
+export MONO_IOMAP=all
+export PATH="$here/stubs/path:$PATH"
+export LD_PRELOAD="$out/libptyshim.so"
+export ALSA_CONFIG_PATH="/usr/share/alsa/alsa.conf:$here/stubs/alsa/asound.conf"
+
+key="$HOME/.mono/registry/CurrentUser/software/harbourlight labs/marineplotter"
+if [ ! -e "$key/values.xml" ]; then
+    mkdir -p "$key" "$HOME/MarinePlotterData" "$HOME/MarinePlotterCharts"
+    cat > "$key/values.xml" <<XML
+<values>
+<value name="Documents" type="string">$HOME/MarinePlotterData</value>
+<value name="Charts" type="string">$HOME/MarinePlotterCharts</value>
+</values>
+XML
+fi
+
+x=""
+[ -n "${DISPLAY:-}" ] || x="xvfb-run -a -s '-screen 0 1280x1024x24'"
+exec unshare -n sh -c "ip link set lo up
+mono '$here/stubs/TileServer/bin/Debug/net48/TileServer.exe' 8090 >/dev/null 2>&1 &
+cd '$out' && exec $x mono MarinePlotter.exe \"\$@\"" start.sh "$@"
