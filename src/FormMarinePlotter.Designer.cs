@@ -3491,12 +3491,14 @@ namespace MarinePlotter
             // 
             this.tilesNcoDraw.CheckOnClick = true;
             this.tilesNcoDraw.Name = "tilesNcoDraw";
+            this.tilesNcoDraw.Click += new System.EventHandler(this.NCO_Draw);
             this.tilesNcoDraw.Text = "&Draw";
             // 
             // tilesNcoDrawSoundings
             // 
             this.tilesNcoDrawSoundings.CheckOnClick = true;
             this.tilesNcoDrawSoundings.Name = "tilesNcoDrawSoundings";
+            this.tilesNcoDrawSoundings.Click += new System.EventHandler(this.NCO_DrawSoundings);
             this.tilesNcoDrawSoundings.Text = "Draw the &soundings";
             // 
             // toolStripMenuItem90
@@ -3525,24 +3527,24 @@ namespace MarinePlotter
             0.1F});
             this.menuNcoTransparency.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.menuNcoTransparency.Name = "menuNcoTransparency";
+            this.menuNcoTransparency.SelectedIndexChanged += new System.EventHandler(this.NCO_TransparencyChanged);
             this.menuNcoTransparency.Size = new System.Drawing.Size(75, 23);
             // 
             // toolStripSeparator53
             // 
             this.toolStripSeparator53.Name = "toolStripSeparator53";
-            this.toolStripSeparator53.Visible = false;
             // 
             // tilesNcoEdit
             // 
             this.tilesNcoEdit.Name = "tilesNcoEdit";
+            this.tilesNcoEdit.Click += new System.EventHandler(this.NCO_Edit);
             this.tilesNcoEdit.Text = "&Edit...";
-            this.tilesNcoEdit.Visible = false;
             // 
             // tilesNcoPlaceNames
             // 
             this.tilesNcoPlaceNames.Name = "tilesNcoPlaceNames";
+            this.tilesNcoPlaceNames.Click += new System.EventHandler(this.NCO_PlaceNames);
             this.tilesNcoPlaceNames.Text = "&Place names...";
-            this.tilesNcoPlaceNames.Visible = false;
             // 
             // tilesNcoManager
             // 
@@ -3553,53 +3555,50 @@ namespace MarinePlotter
             // toolStripMenuItem92
             // 
             this.toolStripMenuItem92.Name = "toolStripMenuItem92";
-            this.toolStripMenuItem92.Visible = false;
             // 
             // tilesNcoSave
             // 
             this.tilesNcoSave.Name = "tilesNcoSave";
+            this.tilesNcoSave.Click += new System.EventHandler(this.NCO_Save);
             this.tilesNcoSave.Text = "&Save";
-            this.tilesNcoSave.Visible = false;
             // 
             // tilesNcoRestore
             // 
             this.tilesNcoRestore.Name = "tilesNcoRestore";
+            this.tilesNcoRestore.Click += new System.EventHandler(this.NCO_Restore);
             this.tilesNcoRestore.Text = "&Restore...";
-            this.tilesNcoRestore.Visible = false;
             // 
             // tilesNcoFileInformation
             // 
             this.tilesNcoFileInformation.Name = "tilesNcoFileInformation";
+            this.tilesNcoFileInformation.Click += new System.EventHandler(this.NCO_FileInformation);
             this.tilesNcoFileInformation.Text = "File &information...";
-            this.tilesNcoFileInformation.Visible = false;
             // 
             // toolStripMenuItem97
             // 
             this.toolStripMenuItem97.Name = "toolStripMenuItem97";
-            this.toolStripMenuItem97.Visible = false;
             // 
             // tilesNcoExport
             // 
             this.tilesNcoExport.Name = "tilesNcoExport";
+            this.tilesNcoExport.Click += new System.EventHandler(this.NCO_Export);
             this.tilesNcoExport.Text = "E&xport...";
-            this.tilesNcoExport.Visible = false;
             // 
             // tilesNcoImport
             // 
             this.tilesNcoImport.Name = "tilesNcoImport";
+            this.tilesNcoImport.Click += new System.EventHandler(this.NCO_Import);
             this.tilesNcoImport.Text = "&Import...";
-            this.tilesNcoImport.Visible = false;
             // 
             // toolStripMenuItem9
             // 
             this.toolStripMenuItem9.Name = "toolStripMenuItem9";
-            this.toolStripMenuItem9.Visible = false;
             // 
             // tileNcoFolder
             // 
             this.tileNcoFolder.Name = "tileNcoFolder";
+            this.tileNcoFolder.Click += new System.EventHandler(this.NCO_Folder);
             this.tileNcoFolder.Text = "&Folder...";
-            this.tileNcoFolder.Visible = false;
             // 
             // rescaleToolStripMenuItem
             // 
@@ -4437,6 +4436,7 @@ namespace MarinePlotter
             this.menuTopMost});
             this.contextMenuStrip.Name = "contextMenuStrip";
             this.contextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(this.PlotContextMenu_Opening);
+            this.contextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(this.NCO_ContextMenuOpening);
             // 
             // centerToolStripMenuItem
             // 
@@ -4537,24 +4537,28 @@ namespace MarinePlotter
             // contextNcoEdit
             // 
             this.contextNcoEdit.Name = "contextNcoEdit";
+            this.contextNcoEdit.Click += new System.EventHandler(this.NCO_ContextEdit);
             this.contextNcoEdit.Text = "&Edit the NCO object...";
             this.contextNcoEdit.Visible = false;
             // 
             // contextNcoCut
             // 
             this.contextNcoCut.Name = "contextNcoCut";
+            this.contextNcoCut.Click += new System.EventHandler(this.NCO_ContextCut);
             this.contextNcoCut.Text = "Cu&t";
             this.contextNcoCut.Visible = false;
             // 
             // contextNcoCopy
             // 
             this.contextNcoCopy.Name = "contextNcoCopy";
+            this.contextNcoCopy.Click += new System.EventHandler(this.NCO_ContextCopy);
             this.contextNcoCopy.Text = "C&opy";
             this.contextNcoCopy.Visible = false;
             // 
             // contextNcoPaste
             // 
             this.contextNcoPaste.Name = "contextNcoPaste";
+            this.contextNcoPaste.Click += new System.EventHandler(this.NCO_ContextPaste);
             this.contextNcoPaste.Text = "&Paste";
             this.contextNcoPaste.Visible = false;
             // 
@@ -4566,6 +4570,7 @@ namespace MarinePlotter
             // contextNcoDelete
             // 
             this.contextNcoDelete.Name = "contextNcoDelete";
+            this.contextNcoDelete.Click += new System.EventHandler(this.NCO_ContextDelete);
             this.contextNcoDelete.Text = "De&lete";
             this.contextNcoDelete.Visible = false;
             // 
