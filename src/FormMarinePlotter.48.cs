@@ -42,11 +42,9 @@ namespace MarinePlotter
 		#region my properties
 		/// <summary>
 		/// Per-user preferences persisted between sessions through ApplicationSettingsBase. Each
-		/// property reads and writes the stored value under the string key in its indexer, and that
-		/// key, not the property name, is what is saved. Several keys differ from their property in
-		/// case or prefix ("bTakeSurvey" for BTakeSurvey, "northArrowX" for NorthArrowX), so
-		/// renaming a key orphans values already saved for existing users. Values persist only when
-		/// Save is called on the instance.
+		/// property reads and writes the stored value under its own name through the indexer (the
+		/// setting is stored under the property name, and Mono looks the key up case-sensitively).
+		/// Values persist only when Save is called on the instance.
 		/// </summary>
 		protected sealed class Settings : ApplicationSettingsBase
 		{
@@ -141,136 +139,136 @@ namespace MarinePlotter
 			[DefaultSettingValue("true")]
 			public bool BTakeSurvey
 			{
-				get { return ((bool)this["bTakeSurvey"]); }
-				set { this["bTakeSurvey"] = value; }
+				get { return ((bool)this["BTakeSurvey"]); }
+				set { this["BTakeSurvey"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BNcoDraw
 			{
-				get { return ((bool)this["bNcoDraw"]); }
-				set { this["bNcoDraw"] = value; }
+				get { return ((bool)this["BNcoDraw"]); }
+				set { this["BNcoDraw"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BNcoDrawSoundings
 			{
-				get { return ((bool)this["bNcoDrawSoundings"]); }
-				set { this["bNcoDrawSoundings"] = value; }
+				get { return ((bool)this["BNcoDrawSoundings"]); }
+				set { this["BNcoDrawSoundings"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BViewVMG
 			{
-				get { return ((bool)this["bViewVMG"]); }
-				set { this["bViewVMG"] = value; }
+				get { return ((bool)this["BViewVMG"]); }
+				set { this["BViewVMG"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BAisHighlight
 			{
-				get { return ((bool)this["bAisHighlight"]); }
-				set { this["bAisHighlight"] = value; }
+				get { return ((bool)this["BAisHighlight"]); }
+				set { this["BAisHighlight"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BViewMarinePlotterCOPY
 			{
-				get { return ((bool)this["bViewMarinePlotterCOPY"]); }
-				set { this["bViewMarinePlotterCOPY"] = value; }
+				get { return ((bool)this["BViewMarinePlotterCOPY"]); }
+				set { this["BViewMarinePlotterCOPY"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("0")]
 			public int NorthArrowX
 			{
-				get { return ((int)this["northArrowX"]); }
-				set { this["northArrowX"] = value; }
+				get { return ((int)this["NorthArrowX"]); }
+				set { this["NorthArrowX"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("20")]
 			public int NorthArrowY
 			{
-				get { return ((int)this["northArrowY"]); }
-				set { this["northArrowY"] = value; }
+				get { return ((int)this["NorthArrowY"]); }
+				set { this["NorthArrowY"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("GoogleMaps")]
 			public string ViewTypeMbMaps
 			{
-				get { return ((string)this["viewTypeMbMaps"]); }
-				set { this["viewTypeMbMaps"] = value; }
+				get { return ((string)this["ViewTypeMbMaps"]); }
+				set { this["ViewTypeMbMaps"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("")]
 			public string ViewTypeMbCharts
 			{
-				get { return ((string)this["viewTypeMbCharts"]); }
-				set { this["viewTypeMbCharts"] = value; }
+				get { return ((string)this["ViewTypeMbCharts"]); }
+				set { this["ViewTypeMbCharts"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("GoogleMaps")]
 			public string ViewTypeBasic
 			{
-				get { return ((string)this["viewTypeBasic"]); }
-				set { this["viewTypeBasic"] = value; }
+				get { return ((string)this["ViewTypeBasic"]); }
+				set { this["ViewTypeBasic"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("NCI Local")]
 			public string Source
 			{
-				get { return ((string)this["source"]); }
-				set { this["source"] = value; }
+				get { return ((string)this["Source"]); }
+				set { this["Source"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BTileNotFoundMbMaps
 			{
-				get { return ((bool)this["bTileNotFoundMbMaps"]); }
-				set { this["bTileNotFoundMbMaps"] = value; }
+				get { return ((bool)this["BTileNotFoundMbMaps"]); }
+				set { this["BTileNotFoundMbMaps"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BTileNotFoundMbCharts
 			{
-				get { return ((bool)this["bTileNotFoundMbCharts"]); }
-				set { this["bTileNotFoundMbCharts"] = value; }
+				get { return ((bool)this["BTileNotFoundMbCharts"]); }
+				set { this["BTileNotFoundMbCharts"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BTileNotFoundBasic
 			{
-				get { return ((bool)this["bTileNotFoundBasic"]); }
-				set { this["bTileNotFoundBasic"] = value; }
+				get { return ((bool)this["BTileNotFoundBasic"]); }
+				set { this["BTileNotFoundBasic"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BTileNotFoundNCI
 			{
-				get { return ((bool)this["bTileNotFoundNCI"]); }
-				set { this["bTileNotFoundNCI"] = value; }
+				get { return ((bool)this["BTileNotFoundNCI"]); }
+				set { this["BTileNotFoundNCI"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BTileNotFoundNCV
 			{
-				get { return ((bool)this["bTileNotFoundNCV"]); }
-				set { this["bTileNotFoundNCV"] = value; }
+				get { return ((bool)this["BTileNotFoundNCV"]); }
+				set { this["BTileNotFoundNCV"] = value; }
 			}
 
 			/// <summary>
@@ -293,144 +291,144 @@ namespace MarinePlotter
 			[DefaultSettingValue("True")]
 			public bool BEnableAlarmMessage
 			{
-				get { return ((bool)this["bEnableAlarmMessage"]); }
-				set { this["bEnableAlarmMessage"] = value; }
+				get { return ((bool)this["BEnableAlarmMessage"]); }
+				set { this["BEnableAlarmMessage"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("False")]
 			public bool BLoadXyzSoundings
 			{
-				get { return ((bool)this["bLoadXyzSoundings"]); }
-				set { this["bLoadXyzSoundings"] = value; }
+				get { return ((bool)this["BLoadXyzSoundings"]); }
+				set { this["BLoadXyzSoundings"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("")]
 			public string XyzSoundingsFolder
 			{
-				get { return ((string)this["xyzSoundingsFolder"]); }
-				set { this["xyzSoundingsFolder"] = value; }
+				get { return ((string)this["XyzSoundingsFolder"]); }
+				set { this["XyzSoundingsFolder"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("")]
 			public string XyzSoundingsFile
 			{
-				get { return ((string)this["xyzSoundingsFile"]); }
-				set { this["xyzSoundingsFile"] = value; }
+				get { return ((string)this["XyzSoundingsFile"]); }
+				set { this["XyzSoundingsFile"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("")]
 			public string SettingBackupPathName
 			{
-				get { return ((string)this["settingBackupPathName"]); }
-				set { this["settingBackupPathName"] = value; }
+				get { return ((string)this["SettingBackupPathName"]); }
+				set { this["SettingBackupPathName"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BAutoCheckForUpdate
 			{
-				get { return ((bool)this["bAutoCheckForUpdate"]); }
-				set { this["bAutoCheckForUpdate"] = value; }
+				get { return ((bool)this["BAutoCheckForUpdate"]); }
+				set { this["BAutoCheckForUpdate"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BImgShowWarning
 			{
-				get { return ((bool)this["bImgShowWarning"]); }
-				set { this["bImgShowWarning"] = value; }
+				get { return ((bool)this["BImgShowWarning"]); }
+				set { this["BImgShowWarning"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BImgShowReferences
 			{
-				get { return ((bool)this["bImgShowReferences"]); }
-				set { this["bImgShowReferences"] = value; }
+				get { return ((bool)this["BImgShowReferences"]); }
+				set { this["BImgShowReferences"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BImgShowText
 			{
-				get { return ((bool)this["bImgShowText"]); }
-				set { this["bImgShowText"] = value; }
+				get { return ((bool)this["BImgShowText"]); }
+				set { this["BImgShowText"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BImgClipRegion
 			{
-				get { return ((bool)this["bImgClipRegion"]); }
-				set { this["bImgClipRegion"] = value; }
+				get { return ((bool)this["BImgClipRegion"]); }
+				set { this["BImgClipRegion"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("False")]
 			public bool BImgDrawClippingPolygon
 			{
-				get { return ((bool)this["bImgDrawClippingPolygon"]); }
-				set { this["bImgDrawClippingPolygon"] = value; }
+				get { return ((bool)this["BImgDrawClippingPolygon"]); }
+				set { this["BImgDrawClippingPolygon"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("False")]
 			public bool BImgRasterize
 			{
-				get { return ((bool)this["bImgRasterize"]); }
-				set { this["bImgRasterize"] = value; }
+				get { return ((bool)this["BImgRasterize"]); }
+				set { this["BImgRasterize"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BRncShowReferences
 			{
-				get { return ((bool)this["bRncShowReferences"]); }
-				set { this["bRncShowReferences"] = value; }
+				get { return ((bool)this["BRncShowReferences"]); }
+				set { this["BRncShowReferences"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BRncShowText
 			{
-				get { return ((bool)this["bRncShowText"]); }
-				set { this["bRncShowText"] = value; }
+				get { return ((bool)this["BRncShowText"]); }
+				set { this["BRncShowText"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BRncClipRegion
 			{
-				get { return ((bool)this["bRncClipRegion"]); }
-				set { this["bRncClipRegion"] = value; }
+				get { return ((bool)this["BRncClipRegion"]); }
+				set { this["BRncClipRegion"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BRncDrawClippingPolygon
 			{
-				get { return ((bool)this["bRncDrawClippingPolygon"]); }
-				set { this["bRncDrawClippingPolygon"] = value; }
+				get { return ((bool)this["BRncDrawClippingPolygon"]); }
+				set { this["BRncDrawClippingPolygon"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("False")]
 			public bool BRncRasterize
 			{
-				get { return ((bool)this["bRncRasterize"]); }
-				set { this["bRncRasterize"] = value; }
+				get { return ((bool)this["BRncRasterize"]); }
+				set { this["BRncRasterize"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("True")]
 			public bool BScaleAisShips
 			{
-				get { return ((bool)this["bScaleAisShips"]); }
-				set { this["bScaleAisShips"] = value; }
+				get { return ((bool)this["BScaleAisShips"]); }
+				set { this["BScaleAisShips"] = value; }
 			}
 
 			/// <summary>
@@ -458,8 +456,8 @@ namespace MarinePlotter
 			[DefaultSettingValue("True")]
 			public bool BarNavVisible
 			{
-				get { return ((bool)this["barNavVisible"]); }
-				set { this["barNavVisible"] = value; }
+				get { return ((bool)this["BarNavVisible"]); }
+				set { this["BarNavVisible"] = value; }
 			}
 
 			[UserScopedSetting]
@@ -498,24 +496,24 @@ namespace MarinePlotter
 			[DefaultSettingValue("0")]
 			public int TileTransparency
 			{
-				get { return ((int)this["tileTransparency"]); }
-				set { this["tileTransparency"] = value; }
+				get { return ((int)this["TileTransparency"]); }
+				set { this["TileTransparency"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("0")]
 			public int NciTileTransparency
 			{
-				get { return ((int)this["nciTileTransparency"]); }
-				set { this["nciTileTransparency"] = value; }
+				get { return ((int)this["NciTileTransparency"]); }
+				set { this["NciTileTransparency"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("0")]
 			public int NcvTileTransparency
 			{
-				get { return ((int)this["ncvTileTransparency"]); }
-				set { this["ncvTileTransparency"] = value; }
+				get { return ((int)this["NcvTileTransparency"]); }
+				set { this["NcvTileTransparency"] = value; }
 			}
 
 			[UserScopedSetting]
@@ -546,8 +544,8 @@ namespace MarinePlotter
 			[DefaultSettingValue("0")]
 			public int NcoTransparency
 			{
-				get { return ((int)this["ncoTransparency"]); }
-				set { this["ncoTransparency"] = value; }
+				get { return ((int)this["NcoTransparency"]); }
+				set { this["NcoTransparency"] = value; }
 			}
 
 			[UserScopedSetting]
@@ -642,32 +640,32 @@ namespace MarinePlotter
 			[DefaultSettingValue("true")]
 			public bool BToolPlotControls
 			{
-				get { return ((bool)this["bToolPlotControls"]); }
-				set { this["bToolPlotControls"] = value; }
+				get { return ((bool)this["BToolPlotControls"]); }
+				set { this["BToolPlotControls"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BShowCoordinates
 			{
-				get { return ((bool)this["bShowCoordinates"]); }
-				set { this["bShowCoordinates"] = value; }
+				get { return ((bool)this["BShowCoordinates"]); }
+				set { this["BShowCoordinates"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawChartRectangles
 			{
-				get { return ((bool)this["bDrawChartRectangles"]); }
-				set { this["bDrawChartRectangles"] = value; }
+				get { return ((bool)this["BDrawChartRectangles"]); }
+				set { this["BDrawChartRectangles"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawCoastline
 			{
-				get { return ((bool)this["bDrawCoastline"]); }
-				set { this["bDrawCoastline"] = value; }
+				get { return ((bool)this["BDrawCoastline"]); }
+				set { this["BDrawCoastline"] = value; }
 			}
 
 			[UserScopedSetting]
@@ -682,16 +680,16 @@ namespace MarinePlotter
 			[DefaultSettingValue("true")]
 			public bool BDrawWorldRectangle
 			{
-				get { return ((bool)this["bDrawWorldRectangle"]); }
-				set { this["bDrawWorldRectangle"] = value; }
+				get { return ((bool)this["BDrawWorldRectangle"]); }
+				set { this["BDrawWorldRectangle"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BDrawTileLocations
 			{
-				get { return ((bool)this["bDrawTileLocations"]); }
-				set { this["bDrawTileLocations"] = value; }
+				get { return ((bool)this["BDrawTileLocations"]); }
+				set { this["BDrawTileLocations"] = value; }
 			}
 
 			[UserScopedSetting]
@@ -706,96 +704,96 @@ namespace MarinePlotter
 			[DefaultSettingValue("true")]
 			public bool BDrawTiles
 			{
-				get { return ((bool)this["bDrawTiles"]); }
-				set { this["bDrawTiles"] = value; }
+				get { return ((bool)this["BDrawTiles"]); }
+				set { this["BDrawTiles"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BDrawNciTiles
 			{
-				get { return ((bool)this["bDrawNciTiles"]); }
-				set { this["bDrawNciTiles"] = value; }
+				get { return ((bool)this["BDrawNciTiles"]); }
+				set { this["BDrawNciTiles"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BDrawNcvTiles
 			{
-				get { return ((bool)this["bDrawNcvTiles"]); }
-				set { this["bDrawNcvTiles"] = value; }
+				get { return ((bool)this["BDrawNcvTiles"]); }
+				set { this["BDrawNcvTiles"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawImgSoundings
 			{
-				get { return ((bool)this["bDrawImgSoundings"]); }
-				set { this["bDrawImgSoundings"] = value; }
+				get { return ((bool)this["BDrawImgSoundings"]); }
+				set { this["BDrawImgSoundings"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawRncSoundings
 			{
-				get { return ((bool)this["bDrawRncSoundings"]); }
-				set { this["bDrawRncSoundings"] = value; }
+				get { return ((bool)this["BDrawRncSoundings"]); }
+				set { this["BDrawRncSoundings"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawSoundings
 			{
-				get { return ((bool)this["bDrawSoundings"]); }
-				set { this["bDrawSoundings"] = value; }
+				get { return ((bool)this["BDrawSoundings"]); }
+				set { this["BDrawSoundings"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawWaypoints
 			{
-				get { return ((bool)this["bDrawWaypoints"]); }
-				set { this["bDrawWaypoints"] = value; }
+				get { return ((bool)this["BDrawWaypoints"]); }
+				set { this["BDrawWaypoints"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawMetaData
 			{
-				get { return ((bool)this["bDrawMetaData"]); }
-				set { this["bDrawMetaData"] = value; }
+				get { return ((bool)this["BDrawMetaData"]); }
+				set { this["BDrawMetaData"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawImgText
 			{
-				get { return ((bool)this["bDrawImgText"]); }
-				set { this["bDrawImgText"] = value; }
+				get { return ((bool)this["BDrawImgText"]); }
+				set { this["BDrawImgText"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawRncText
 			{
-				get { return ((bool)this["bDrawRncText"]); }
-				set { this["bDrawRncText"] = value; }
+				get { return ((bool)this["BDrawRncText"]); }
+				set { this["BDrawRncText"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("true")]
 			public bool BDrawText
 			{
-				get { return ((bool)this["bDrawText"]); }
-				set { this["bDrawText"] = value; }
+				get { return ((bool)this["BDrawText"]); }
+				set { this["BDrawText"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]
 			public bool BSimulating
 			{
-				get { return ((bool)this["bSimulating"]); }
-				set { this["bSimulating"] = value; }
+				get { return ((bool)this["BSimulating"]); }
+				set { this["BSimulating"] = value; }
 			}
 
 			/// <summary>
@@ -813,8 +811,8 @@ namespace MarinePlotter
 			[DefaultSettingValue("true")]
 			public bool BApplyUpdates
 			{
-				get { return ((bool)this["bApplyUpdates"]); }
-				set { this["bApplyUpdates"] = value; }
+				get { return ((bool)this["BApplyUpdates"]); }
+				set { this["BApplyUpdates"] = value; }
 			}
 
 			/// <summary>
