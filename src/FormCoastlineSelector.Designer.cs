@@ -39,8 +39,8 @@ namespace MarinePlotter
             [DefaultSettingValue("true")]
             public bool BUsingCoastlineData
             {
-                get { return (bool)this["bUsingCoastlineData"]; }
-                set { this["bUsingCoastlineData"] = value; }
+                get { return (bool)this["BUsingCoastlineData"]; }
+                set { this["BUsingCoastlineData"] = value; }
             }
            [UserScopedSetting()]
             [DefaultSettingValue("CenterScreen")]

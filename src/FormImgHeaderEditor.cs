@@ -126,11 +126,11 @@ namespace MarinePlotter
             {
                 get
                 {
-                    return ((String)(this["imageFile"]));
+                    return ((String)(this["Imagefile"]));
                 }
                 set
                 {
-                    this["imageFile"] = value;
+                    this["Imagefile"] = value;
                 }
             }
 
@@ -138,11 +138,9 @@ namespace MarinePlotter
             [System.Configuration.DefaultSettingValueAttribute("")]
             public String ImageListFolder
             {
-                // The getter key "imageListfolder" differs in case from the setter key
-                // "ImageListFolder".
                 get
                 {
-                    return ((String)(this["imageListfolder"]));
+                    return ((String)(this["ImageListFolder"]));
                 }
                 set
                 {

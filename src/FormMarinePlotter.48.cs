@@ -279,8 +279,8 @@ namespace MarinePlotter
 			[DefaultSettingValue("Off")]
 			public FollowingVessel FollowingVessel
 			{
-				get { return (FollowingVessel)this["followingVessel"]; }
-				set { this["followingVessel"] = value; }
+				get { return (FollowingVessel)this["FollowingVessel"]; }
+				set { this["FollowingVessel"] = value; }
 			}
 
 			/// <summary>
@@ -440,16 +440,16 @@ namespace MarinePlotter
 			[DefaultSettingValue("Left")]
 			public BarLocation BarButtons
 			{
-				get { return (BarLocation)this["barButtons"]; }
-				set { this["barButtons"] = value; }
+				get { return (BarLocation)this["BarButtons"]; }
+				set { this["BarButtons"] = value; }
 			}
 
 			[UserScopedSetting]
 			[DefaultSettingValue("Top")]
 			public BarLocation BarSettings
 			{
-				get { return (BarLocation)this["barSettings"]; }
-				set { this["barSettings"] = value; }
+				get { return (BarLocation)this["BarSettings"]; }
+				set { this["BarSettings"] = value; }
 			}
 
 			[UserScopedSetting]
@@ -464,8 +464,8 @@ namespace MarinePlotter
 			[DefaultSettingValue("Right")]
 			public BarLocation BarNav
 			{
-				get { return (BarLocation)this["barNav"]; }
-				set { this["barNav"] = value; }
+				get { return (BarLocation)this["BarNav"]; }
+				set { this["BarNav"] = value; }
 			}
 
 			/// <summary>
@@ -476,8 +476,8 @@ namespace MarinePlotter
 			[DefaultSettingValue("LightGray")]
 			public Color BarNavBackColor
 			{
-				get { return (Color)this["barNavBackColor"]; }
-				set { this["barNavBackColor"] = value; }
+				get { return (Color)this["BarNavBackColor"]; }
+				set { this["BarNavBackColor"] = value; }
 			}
 
 			/// <summary>
@@ -696,8 +696,8 @@ namespace MarinePlotter
 			[DefaultSettingValue("Orange")]
 			public Color TileMatrixColor
 			{
-				get { return (Color)this["tileMatrixColor"]; }
-				set { this["tileMatrixColor"] = value; }
+				get { return (Color)this["TileMatrixColor"]; }
+				set { this["TileMatrixColor"] = value; }
 			}
 
 			[UserScopedSetting]

@@ -17,11 +17,11 @@ namespace MarinePlotter
             {
                 get
                 {
-                    return (string)this["pathname"];
+                    return (string)this["Pathname"];
                 }
                 set
                 {
-                    this["pathname"] = value;
+                    this["Pathname"] = value;
                 }
             }
 
@@ -31,11 +31,11 @@ namespace MarinePlotter
             {
                 get
                 {
-                    return (string) this["binFolder"];
+                    return (string) this["BinFolder"];
                 }
                 set
                 {
-                    this["binFolder"] = value;
+                    this["BinFolder"] = value;
                 }
             }
 

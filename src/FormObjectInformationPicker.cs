@@ -367,11 +367,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgNodes"]));
+					return ((bool)(this["PickMcgNodes"]));
 				}
 				set
 				{
-					this["pickMcgNodes"] = value;
+					this["PickMcgNodes"] = value;
 				}
 			}
 
@@ -381,11 +381,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgChains"]));
+					return ((bool)(this["PickMcgChains"]));
 				}
 				set
 				{
-					this["pickMcgChains"] = value;
+					this["PickMcgChains"] = value;
 				}
 			}
 
@@ -395,11 +395,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgBoundary"]));
+					return ((bool)(this["PickMcgBoundary"]));
 				}
 				set
 				{
-					this["pickMcgBoundary"] = value;
+					this["PickMcgBoundary"] = value;
 				}
 			}
 
@@ -409,11 +409,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgSoundings"]));
+					return ((bool)(this["PickMcgSoundings"]));
 				}
 				set
 				{
-					this["pickMcgSoundings"] = value;
+					this["PickMcgSoundings"] = value;
 				}
 			}
 
@@ -423,11 +423,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgPoints"]));
+					return ((bool)(this["PickMcgPoints"]));
 				}
 				set
 				{
-					this["pickMcgPoints"] = value;
+					this["PickMcgPoints"] = value;
 				}
 			}
 
@@ -437,11 +437,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgLines"]));
+					return ((bool)(this["PickMcgLines"]));
 				}
 				set
 				{
-					this["pickMcgLines"] = value;
+					this["PickMcgLines"] = value;
 				}
 			}
 
@@ -451,11 +451,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgAreas"]));
+					return ((bool)(this["PickMcgAreas"]));
 				}
 				set
 				{
-					this["pickMcgAreas"] = value;
+					this["PickMcgAreas"] = value;
 				}
 			}
 
@@ -470,11 +470,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMcgOff"]));
+					return ((bool)(this["PickMcgOff"]));
 				}
 				set
 				{
-					this["pickMcgOff"] = value;
+					this["PickMcgOff"] = value;
 				}
 			}
 
@@ -486,11 +486,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvNodes"]));
+					return ((bool)(this["PickNcvNodes"]));
 				}
 				set
 				{
-					this["pickNcvNodes"] = value;
+					this["PickNcvNodes"] = value;
 				}
 			}
 			[System.Configuration.UserScopedSetting()]
@@ -499,11 +499,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvChains"]));
+					return ((bool)(this["PickNcvChains"]));
 				}
 				set
 				{
-					this["pickNcvChains"] = value;
+					this["PickNcvChains"] = value;
 				}
 			}
 
@@ -513,11 +513,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvBoundary"]));
+					return ((bool)(this["PickNcvBoundary"]));
 				}
 				set
 				{
-					this["pickNcvBoundary"] = value;
+					this["PickNcvBoundary"] = value;
 				}
 			}
 
@@ -527,11 +527,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvSoundings"]));
+					return ((bool)(this["PickNcvSoundings"]));
 				}
 				set
 				{
-					this["pickNcvSoundings"] = value;
+					this["PickNcvSoundings"] = value;
 				}
 			}
 
@@ -542,11 +542,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvPoints"]));
+					return ((bool)(this["PickNcvPoints"]));
 				}
 				set
 				{
-					this["pickNcvPoints"] = value;
+					this["PickNcvPoints"] = value;
 				}
 			}
 
@@ -556,11 +556,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvLines"]));
+					return ((bool)(this["PickNcvLines"]));
 				}
 				set
 				{
-					this["pickNcvLines"] = value;
+					this["PickNcvLines"] = value;
 				}
 			}
 
@@ -570,11 +570,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvAreas"]));
+					return ((bool)(this["PickNcvAreas"]));
 				}
 				set
 				{
-					this["pickNcvAreas"] = value;
+					this["PickNcvAreas"] = value;
 				}
 			}
 
@@ -584,11 +584,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickNcvOff"]));
+					return ((bool)(this["PickNcvOff"]));
 				}
 				set
 				{
-					this["pickNcvOff"] = value;
+					this["PickNcvOff"] = value;
 				}
 			}
 			//--------------------------------------------------------------------
@@ -599,11 +599,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickPoints"]));
+					return ((bool)(this["PickPoints"]));
 				}
 				set
 				{
-					this["pickPoints"] = value;
+					this["PickPoints"] = value;
 				}
 			}
 
@@ -613,11 +613,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickLines"]));
+					return ((bool)(this["PickLines"]));
 				}
 				set
 				{
-					this["pickLines"] = value;
+					this["PickLines"] = value;
 				}
 			}
 
@@ -627,11 +627,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickAreas"]));
+					return ((bool)(this["PickAreas"]));
 				}
 				set
 				{
-					this["pickAreas"] = value;
+					this["PickAreas"] = value;
 				}
 			}
 
@@ -641,11 +641,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickOff"]));
+					return ((bool)(this["PickOff"]));
 				}
 				set
 				{
-					this["pickOff"] = value;
+					this["PickOff"] = value;
 				}
 			}
 			[System.Configuration.UserScopedSetting()]
@@ -654,11 +654,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["pickMarkNodes"]));
+					return ((bool)(this["PickMarkNodes"]));
 				}
 				set
 				{
-					this["pickMarkNodes"] = value;
+					this["PickMarkNodes"] = value;
 				}
 			}
 
@@ -690,11 +690,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["bAreas"]));
+					return ((bool)(this["BAreas"]));
 				}
 				set
 				{
-					this["bAreas"] = value;
+					this["BAreas"] = value;
 				}
 			}
 
@@ -704,11 +704,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["bLines"]));
+					return ((bool)(this["BLines"]));
 				}
 				set
 				{
-					this["bLines"] = value;
+					this["BLines"] = value;
 				}
 			}
 
@@ -718,11 +718,11 @@ namespace MarinePlotter
 			{
 				get
 				{
-					return ((bool)(this["bPoints"]));
+					return ((bool)(this["BPoints"]));
 				}
 				set
 				{
-					this["bPoints"] = value;
+					this["BPoints"] = value;
 				}
 			}
 

@@ -264,29 +264,29 @@ namespace MarinePlotter
             [DefaultSettingValue("false")]
             public bool BENC
             {
-                get { return (bool)this["bENC"]; }
-                set { this["bENC"] = value; }
+                get { return (bool)this["BENC"]; }
+                set { this["BENC"] = value; }
             }
             [UserScopedSetting]
             [DefaultSettingValue("false")]
             public bool BMCG
             {
-                get { return (bool)this["bMCG"]; }
-                set { this["bMCG"] = value; }
+                get { return (bool)this["BMCG"]; }
+                set { this["BMCG"] = value; }
             }
             [UserScopedSetting]
             [DefaultSettingValue("false")]
             public bool BNCO
             {
-                get { return (bool)this["bNCO"]; }
-                set { this["bNCO"] = value; }
+                get { return (bool)this["BNCO"]; }
+                set { this["BNCO"] = value; }
             }
             [UserScopedSetting]
             [DefaultSettingValue("false")]
             public bool BNCV
             {
-                get { return (bool)this["bNCV"]; }
-                set { this["bNCV"] = value; }
+                get { return (bool)this["BNCV"]; }
+                set { this["BNCV"] = value; }
             }
             [UserScopedSetting]
             [DefaultSettingValue("150")]

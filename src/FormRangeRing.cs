@@ -29,80 +29,80 @@ namespace MarinePlotter
 			[global::System.Configuration.DefaultSettingValueAttribute("")]
 			public ClassCoordinate VesselRingRadius {
 				get {
-					return ((ClassCoordinate)(this["vesselRingRadius"]));
+					return ((ClassCoordinate)(this["VesselRingRadius"]));
 				}
 				set {
-					this["vesselRingRadius"] = value;
+					this["VesselRingRadius"] = value;
 				}
 			}
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("True")]
 			public bool StaticRingText {
 				get {
-					return ((bool)(this["staticRingText"]));
+					return ((bool)(this["StaticRingText"]));
 				}
 				set {
-					this["staticRingText"] = value;
+					this["StaticRingText"] = value;
 				}
 			}
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("1")]
 			public decimal StaticRingWidth {
 				get {
-					return ((decimal)(this["staticRingWidth"]));
+					return ((decimal)(this["StaticRingWidth"]));
 				}
 				set {
-					this["staticRingWidth"] = value;
+					this["StaticRingWidth"] = value;
 				}
 			}
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("White")]
 			public Color StaticRingColor {
 				get {
-					return ((Color)(this["staticRingColor"]));
+					return ((Color)(this["StaticRingColor"]));
 				}
 				set {
-					this["staticRingColor"] = value;
+					this["StaticRingColor"] = value;
 				}
 			}
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("True")]
 			public bool VesselRingText {
 				get {
-					return ((bool)(this["vesselRingText"]));
+					return ((bool)(this["VesselRingText"]));
 				}
 				set {
-					this["vesselRingText"] = value;
+					this["VesselRingText"] = value;
 				}
 			}
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("1")]
 			public decimal VesselRingCount {
 				get {
-					return ((decimal)(this["vesselRingCount"]));
+					return ((decimal)(this["VesselRingCount"]));
 				}
 				set {
-					this["vesselRingCount"] = value;
+					this["VesselRingCount"] = value;
 				}
 			}
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("1")]
 			public decimal VesselRingWidth {
 				get {
-					return ((decimal)(this["vesselRingWidth"]));
+					return ((decimal)(this["VesselRingWidth"]));
 				}
 				set {
-					this["vesselRingWidth"] = value;
+					this["VesselRingWidth"] = value;
 				}
 			}
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("White")]
 			public Color VesselRingColor {
 				get {
-					return ((Color)(this["vesselRingColor"]));
+					return ((Color)(this["VesselRingColor"]));
 				}
 				set {
-					this["vesselRingColor"] = value;
+					this["VesselRingColor"] = value;
 				}
 			}
 		}

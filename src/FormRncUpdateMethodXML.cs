@@ -3676,8 +3676,8 @@ namespace MarinePlotter
          {
             // The stored key is "zipFolder" in lower camel case, unlike the property name.
             // Renaming it would lose saved values.
-            get { return (string)this["zipFolder"]; }
-            set { this["zipFolder"] = value; }
+            get { return (string)this["ZipFolder"]; }
+            set { this["ZipFolder"] = value; }
          }
 
          [UserScopedSetting]

@@ -792,10 +792,10 @@ namespace MarinePlotter {
             [DefaultSettingValue("True")]
             public bool BSYM {
                 get {
-                    return ((bool)(this["bSYM"]));
+                    return ((bool)(this["BSYM"]));
                 }
                 set {
-                    this["bSYM"] = value;
+                    this["BSYM"] = value;
                 }
             }
 
@@ -803,10 +803,10 @@ namespace MarinePlotter {
             [DefaultSettingValue("True")]
             public bool BPAT {
                 get {
-                    return ((bool)(this["bPAT"]));
+                    return ((bool)(this["BPAT"]));
                 }
                 set {
-                    this["bPAT"] = value;
+                    this["BPAT"] = value;
                 }
             }
 
@@ -814,10 +814,10 @@ namespace MarinePlotter {
             [DefaultSettingValue("True")]
             public bool BLIN {
                 get {
-                    return ((bool)(this["bLIN"]));
+                    return ((bool)(this["BLIN"]));
                 }
                 set {
-                    this["bLIN"] = value;
+                    this["BLIN"] = value;
                 }
             }
 
@@ -825,10 +825,10 @@ namespace MarinePlotter {
             [DefaultSettingValue("True")]
             public bool BAreaSymbolizedBoundary {
                 get {
-                    return ((bool)(this["bAreaSymbolizedBoundary"]));
+                    return ((bool)(this["BAreaSymbolizedBoundary"]));
                 }
                 set {
-                    this["bAreaSymbolizedBoundary"] = value;
+                    this["BAreaSymbolizedBoundary"] = value;
                 }
             }
 
@@ -836,10 +836,10 @@ namespace MarinePlotter {
             [DefaultSettingValue("True")]
             public bool BPointSymbolized {
                 get {
-                    return ((bool)(this["bPointSymbolized"]));
+                    return ((bool)(this["BPointSymbolized"]));
                 }
                 set {
-                    this["bPointSymbolized"] = value;
+                    this["BPointSymbolized"] = value;
                 }
             }
 
