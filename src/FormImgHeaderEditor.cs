@@ -79,7 +79,6 @@ namespace MarinePlotter
             }
 
             [System.Configuration.UserScopedSetting()]
-            [System.Configuration.DefaultSettingValueAttribute("")]
             public String[] Projections
             {
                 get
@@ -107,7 +106,6 @@ namespace MarinePlotter
             }
 
             [System.Configuration.UserScopedSetting()]
-            [System.Configuration.DefaultSettingValueAttribute("")]
             public String[] Attributions
             {
                 get

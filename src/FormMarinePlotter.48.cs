@@ -557,11 +557,10 @@ namespace MarinePlotter
 			}
 
 			/// <summary>
-			/// An empty default text for a string[] setting may deserialize to null rather than an
-			/// empty array, so callers should handle both.
+			/// The setting has no default, so it is null (not an empty array) until saved; callers
+			/// should handle both.
 			/// </summary>
 			[UserScopedSetting]
-			[DefaultSettingValue("")]
 			public string[] PriorOpenCharts
 			{
 				get { return ((string[])this["PriorOpenCharts"]); }
