@@ -6,8 +6,9 @@
 #
 #   ./start.sh [chart files ...]
 #
-# On the first run the data and charts folders default to ~/MarinePlotterData and
-# ~/MarinePlotterCharts (File > Folders changes them later).
+# On the first run the data and charts folders are set up as ~/MarinePlotterData and
+# ~/MarinePlotterCharts, filled as the program fills the folders a user picks (File > Folders
+# changes them later).
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$here/src" -nologo -v q
@@ -22,6 +23,8 @@ export ALSA_CONFIG_PATH="/usr/share/alsa/alsa.conf:$here/stubs/alsa/asound.conf"
 key="$HOME/.mono/registry/CurrentUser/software/harbourlight labs/marineplotter"
 if [ ! -e "$key/values.xml" ]; then
     mkdir -p "$key" "$HOME/MarinePlotterData" "$HOME/MarinePlotterCharts"
+    cp -rn "$out/MarinePlotterData/." "$HOME/MarinePlotterData/"
+    cp -rn "$out/MarinePlotterCharts/." "$HOME/MarinePlotterCharts/"
     cat > "$key/values.xml" <<XML
 <values>
 <value name="Documents" type="string">$HOME/MarinePlotterData</value>
