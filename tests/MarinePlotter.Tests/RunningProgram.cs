@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    /// <summary>
+    /// Starts the program once, in this process, as Program.Main does: the real FormMarinePlotter
+    /// on a UI thread of its own, its Form_Load creating every window through ClassForms.Create.
+    /// The first-run folders are set up as a user's answers leave them (registry values Documents
+    /// and Charts, filled from the program's own MarinePlotterData and MarinePlotterCharts), and the
+    /// "not for navigation" warning is accepted through its own button. tests/run gives the
+    /// process a scratch HOME and a network namespace with loopback only.
+    /// </summary>
+    public sealed class RunningProgram : IDisposable
+    {
+        public static readonly string Scratch = Path.Combine(Path.GetTempPath(), "MarinePlotter.Tests." + Environment.UserName);
+        public static string DataFolder => Path.Combine(Scratch, "MarinePlotterData");
+        public static string ChartsFolder => Path.Combine(Scratch, "MarinePlotterCharts");
+
+        private readonly Thread ui;
+        private readonly Thread answering;
+        private volatile bool stopping;
+        private static readonly List<Func<Form, string>> answers = new List<Func<Form, string>>();
+
+        public FormMarinePlotter Form { get; private set; }
+
+        public RunningProgram()
+        {
+            string exeFolder = AppDomain.CurrentDomain.BaseDirectory;
+            if (Directory.Exists(Scratch)) Directory.Delete(Scratch, true);
+            CopyFolder(Path.Combine(exeFolder, "MarinePlotterData"), DataFolder);
+            CopyFolder(Path.Combine(exeFolder, "MarinePlotterCharts"), ChartsFolder);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Harbourlight Labs\MarinePlotter"))
+            {
+                key.SetValue("Documents", DataFolder);
+                key.SetValue("Charts", ChartsFolder);
+            }
+
+            var started = new ManualResetEventSlim();
+            Exception failure = null;
+            ui = new Thread(() =>
+            {
+                try
+                {
+                    Form = new FormMarinePlotter(new string[0]);
+                    Form.Shown += (s, e) => started.Set();
+                    Application.Run(Form);
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                    started.Set();
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+
+            answering = new Thread(AnswerDialogs) { IsBackground = true };
+            answering.Start();
+
+            Assert.True(started.Wait(TimeSpan.FromMinutes(3)), "the main window did not open");
+            if (failure != null) throw new Exception("the program did not start", failure);
+            // Form_Load ends by clearing bProgramStarting; the timers wait for it.
+            WaitUntil(() => Ui(() => ClassForms.formMarinePlotter != null && Form.Visible), 60);
+        }
+
+        /// <summary>Runs an action on the program's UI thread and returns its result.</summary>
+        public T Ui<T>(Func<T> f) => (T)Form.Invoke(f);
+
+        public void Ui(Action a) => Form.Invoke(a);
+
+        /// <summary>Lets the program's UI thread work for a while (timers, queued invokes).</summary>
+        public void Pump(int milliseconds) => Thread.Sleep(milliseconds);
+
+        public static void WaitUntil(Func<bool> condition, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) throw new TimeoutException("condition not met in " + seconds + " s");
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>
+        /// The next dialog (a MessageBox or a modal form) for which <paramref name="rule"/> returns a
+        /// button's text is answered with that button. Without a rule, the warning is accepted and
+        /// any other dialog gets its default (accept) button.
+        /// </summary>
+        public static void Answer(Func<Form, string> rule)
+        {
+            lock (answers) answers.Add(rule);
+        }
+
+        public static void ClearAnswers()
+        {
+            lock (answers) answers.Clear();
+        }
+
+        private void AnswerDialogs()
+        {
+            while (!stopping)
+            {
+                Thread.Sleep(200);
+                Form main = Form;
+                if (main == null || !main.IsHandleCreated) continue;
+                try
+                {
+                    main.BeginInvoke((Action)AnswerOpenDialogs);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        private static void AnswerOpenDialogs()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (!f.Visible || !f.Modal) continue;
+                string text = null;
+                lock (answers)
+                {
+                    foreach (var rule in answers)
+                    {
+                        text = rule(f);
+                        if (text != null) { answers.Remove(rule); break; }
+                    }
+                }
+                if (text == null && f is FormNotForNavigationWarning) text = "I agree";
+                if (text == null && f.GetType().Name == "MessageBoxForm")
+                {
+                    (f.AcceptButton as Button ?? Buttons(f).FirstOrDefault())?.PerformClick();
+                    continue;
+                }
+                if (text == null) continue;
+                Buttons(f).FirstOrDefault(b => b.Text.Replace("&", "") == text)?.PerformClick();
+            }
+        }
+
+        private static IEnumerable<Button> Buttons(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                if (child is Button b) yield return b;
+                foreach (Button inner in Buttons(child)) yield return inner;
+            }
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(dir.Replace(from, to));
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                File.Copy(file, file.Replace(from, to), true);
+        }
+
+        public void Dispose()
+        {
+            stopping = true;
+        }
+    }
+
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<RunningProgram>
+    {
+    }
+}
