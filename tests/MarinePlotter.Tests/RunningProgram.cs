@@ -19,7 +19,7 @@ namespace MarinePlotter.Tests
     /// </summary>
     public sealed class RunningProgram : IDisposable
     {
-        public static readonly string Scratch = Path.Combine(Path.GetTempPath(), "MarinePlotter.Tests." + Environment.UserName);
+        public static readonly string Scratch = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "MarinePlotter.Tests");
         public static string DataFolder => Path.Combine(Scratch, "MarinePlotterData");
         public static string ChartsFolder => Path.Combine(Scratch, "MarinePlotterCharts");
 
@@ -36,6 +36,10 @@ namespace MarinePlotter.Tests
             if (Directory.Exists(Scratch)) Directory.Delete(Scratch, true);
             CopyFolder(Path.Combine(exeFolder, "MarinePlotterData"), DataFolder);
             CopyFolder(Path.Combine(exeFolder, "MarinePlotterCharts"), ChartsFolder);
+            // The program copies its shared data from beside its exe on the first run; here the
+            // exe is the test host, elsewhere, so the copy is made as that first run makes it.
+            string shared = ClassFolders.GetMarinePlotterApplicationDataFolder();
+            if (!Directory.Exists(shared)) CopyFolder(Path.Combine(exeFolder, "Application Data"), shared);
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Harbourlight Labs\MarinePlotter"))
             {
                 key.SetValue("Documents", DataFolder);
