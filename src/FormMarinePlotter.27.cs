@@ -533,6 +533,8 @@ namespace MarinePlotter
                     // Refresh failures are ignored so that a queued mode is never lost by an
                     // exception.
                     Refresh();
+                    // Mono's Refresh invalidates direct children only; the plot sits deeper.
+                    plot.Invalidate();
                 }
                 catch (Exception)
                 { //ignore any error
