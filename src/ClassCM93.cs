@@ -28,9 +28,9 @@ namespace MarinePlotter
 
         private static string GetCellName(string pathname)
         {
-            // When there is no backslash, LastIndexOf returns -1, so Substring(0) returns the
+            // When there is no folder separator, LastIndexOf returns -1, so Substring(0) returns the
             // whole path.
-            int i = pathname.LastIndexOf('\\');
+            int i = pathname.LastIndexOf(Path.DirectorySeparatorChar);
 
             return pathname.Substring(i + 1);
         }
@@ -65,7 +65,7 @@ namespace MarinePlotter
                 // which callers treat as having no MCG path.
                 if ("ZABCDEFG".Contains(s))
                 {
-                    return string.Format("{0}\\{1}\\{2}", mcgFolder, s, GetMcgName(cellpath));
+                    return Path.Combine(mcgFolder, s, GetMcgName(cellpath));
                 }
                 else
                 {
@@ -77,8 +77,8 @@ namespace MarinePlotter
                 // This assumes cellpath starts with cm93Folder. Only that prefix is swapped for
                 // mcgFolder before the cell's own folder is kept.
                 string p = mcgFolder + cellpath.Replace(cm93Folder, "");
-                if ((i = p.LastIndexOf('\\')) < 0) return "";
-                // Keeps the trailing backslash so the MCG name can be appended directly.
+                if ((i = p.LastIndexOf(Path.DirectorySeparatorChar)) < 0) return "";
+                // Keeps the trailing separator so the MCG name can be appended directly.
                 p = p.Substring(0, i + 1);
                 return p + GetMcgName(cellpath);
             }
@@ -93,7 +93,7 @@ namespace MarinePlotter
         {
             int i; // last index
             string p = cellpath;
-            if ((i = p.LastIndexOf('\\')) > -1) p = p.Substring(i + 1); // remove leading path entries
+            if ((i = p.LastIndexOf(Path.DirectorySeparatorChar)) > -1) p = p.Substring(i + 1); // remove leading path entries
 
             // A name that already contains ".mcg" is returned unchanged, so calling this twice
             // gives the same result.

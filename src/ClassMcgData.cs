@@ -2061,9 +2061,9 @@ namespace MarinePlotter
             try
             {
                 string path = pathname;
-                // If there is no backslash in the path, n is -1 and Substring throws. That is
-                // caught below and the save returns false.
-                int n = path.LastIndexOf('\\');
+                // If there is no folder separator in the path, n is -1 and Substring throws. That
+                // is caught below and the save returns false.
+                int n = path.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                 path = path.Substring(0, n);
                 if (!Directory.Exists(path)) Directory.CreateDirectory(path);
                 using (XmlWriter w = XmlWriter.Create(pathname, settings))

@@ -116,16 +116,14 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>
-        /// The plot image once the program has drawn it. Under Mono the program's Refresh after
-        /// ShouldRedraw paints the plot only when X exposes it (a closing menu or dialog does);
-        /// here nothing covers the plot, so the expose is played with Invalidate and Update.
+        /// The plot image once the program has drawn it (and, with ready, once it shows what
+        /// ready looks for); Update lets a queued paint run at once.
         /// </summary>
         public static Bitmap PlotImage(RunningProgram program, Func<Bitmap, bool> ready = null)
         {
             Bitmap image = null;
             RunningProgram.WaitUntil(() => Ui(program, () =>
             {
-                program.Form.plot.Invalidate();
                 program.Form.plot.Update();
                 image = program.Form.plot.Image == null ? null : new Bitmap(program.Form.plot.Image);
                 return image != null && (ready == null || ready(image));
