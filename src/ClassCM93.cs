@@ -2750,9 +2750,8 @@ namespace MarinePlotter
 
         public static bool LoadObjectDictionary(string file)
         {
-            // Only dicObjects is cleared. dicIndexObjects keeps old acronyms, so reloading repeats
-            // keys and Add throws.
             dicObjects.Clear();
+            dicIndexObjects.Clear();
             try
             {
                 using (StreamReader sr = new StreamReader(file))
@@ -2776,8 +2775,8 @@ namespace MarinePlotter
 
         public static bool LoadAttributeDictionary(string file)
         {
-            // dicIndexAttributes is not cleared, with the same reload effect as the object index.
             dicAttributes.Clear(); // start clean
+            dicIndexAttributes.Clear();
             try
             {
                 using (StreamReader sr = new StreamReader(file))

@@ -210,8 +210,9 @@ namespace MarinePlotter
         /// </summary>
         public void DisableSelectCell()
         {
+            // Unchecking ends the mode through Menu_SelectCell. The plot's ClearMouseModal calls
+            // back here while it does; the item is then already unchecked.
             menuSelectCell.Checked = false;
-            ClassForms.formMarinePlotter.CM93SelectCell(false);
             UpdateCheckBoxes();
         }
 
@@ -554,10 +555,7 @@ namespace MarinePlotter
 
         private void Menu_SelectCell(object sender, EventArgs e)
         {
-            if (menuSelectCell.Checked)
-            {
-                ClassForms.formMarinePlotter.CM93SelectCell(true);
-            }
+            ClassForms.formMarinePlotter.CM93SelectCell(menuSelectCell.Checked);
         }
 
         private void Menu_SelectGroups(object sender, EventArgs e)

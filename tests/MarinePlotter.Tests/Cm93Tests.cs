@@ -55,8 +55,9 @@ namespace MarinePlotter.Tests
         /// table (Table0 XOR 8, as ClassCM93.Initialize builds it). The cell holds a land area (one
         /// closed vector record), a sounding of 5.7 m and a landmark named "Test rock".
         /// </summary>
-        private string WriteCell(string name, bool badSize = false)
+        private string WriteCell(string name, bool truncated = false, double south = South, double west = West)
         {
+            double north = south + 0.5, east = west + 0.5;
             File.WriteAllLines(Path.Combine(cm93, "CM93OBJ.DIC"), new[] { "LNDARE|71|A||Land area|", "LNDMRK|74|P||Landmark|OBJNAM|", "SOUNDG|129|P||Sounding|" });
             File.WriteAllLines(Path.Combine(cm93, "CM93ATTR.DIC"), new[] { "OBJNAM|116|aSTRING|" });
 
@@ -64,7 +65,7 @@ namespace MarinePlotter.Tests
             var w = new BinaryWriter(body);
             Func<double, double> easting = lon => lon * 111323.87156969607;
             Func<double, double> northing = lat => 6378388.0 * Math.Log(Math.Tan(Math.PI / 4 + lat * Math.PI / 360));
-            foreach (double d in new[] { West, South, East, North, easting(West), northing(South), easting(East), northing(North) }) w.Write(d);
+            foreach (double d in new[] { west, south, east, north, easting(west), northing(south), easting(east), northing(north) }) w.Write(d);
             w.Write((ushort)1); w.Write(5); w.Write(0); w.Write(0);     // vector records, their points, m_46, m_4a
             w.Write((ushort)1); w.Write(1); w.Write(0);                 // 3D point records, m_50, m_54
             w.Write((ushort)1); w.Write((ushort)0); w.Write((ushort)0); // 2D point records, m_5a, m_5c
@@ -87,12 +88,14 @@ namespace MarinePlotter.Tests
             w.Write((byte)1); w.Write(objnam);                                                             // one attribute
             w.Flush();
 
+            // A truncated cell ends where the landmark's record begins.
+            byte[] data = body.ToArray().Take((int)body.Length - (truncated ? 6 + objnam.Length + 1 : 0)).ToArray();
             var cell = new MemoryStream();
             var c = new BinaryWriter(cell);
             c.Write((ushort)10);
             c.Write(header);
-            c.Write((int)body.Length - header + (badSize ? 1 : 0));
-            c.Write(body.ToArray());
+            c.Write(data.Length - header);
+            c.Write(data);
             c.Flush();
 
             byte[] table0 = PlotterReach.Field<byte[]>(typeof(ClassCM93), "Table0");
@@ -105,7 +108,7 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>Opens the converter on the test's folders and lists the cells by a scan.</summary>
-        private void OpenAndScan()
+        private void OpenAndScan(string question = "Yes", string button = "buttonRescan")
         {
             Ui(() =>
             {
@@ -116,8 +119,8 @@ namespace MarinePlotter.Tests
             });
             Assert.True(Ui(() => converter.Visible));
             // Conversion is limited to the viewed area unless the World is viewed.
-            RunningProgram.Answer(f => f.Text == "Initializing the CM93 data processing boundary" ? "Yes" : null);
-            Ui(() => Part<Button>("buttonRescan").PerformClick());
+            RunningProgram.Answer(f => f.Text == "Initializing the CM93 data processing boundary" ? question : null);
+            Ui(() => Part<Button>(button).PerformClick());
             RunningProgram.WaitUntil(() => Ui(() => !converter.IsBusy()), 30);
         }
 
@@ -161,6 +164,163 @@ namespace MarinePlotter.Tests
             Assert.Contains("<a1 nm=\"LNDARE\">", text);
             Assert.Contains("<av nm=\"OBJNAM\" v=\"Test rock\" />", text);
             Assert.Contains("m=\"5.7\"", text);
+        }
+        private ToolStripMenuItem PlotMenu(string name) => PlotterReach.Field<ToolStripMenuItem>(form, name);
+
+        /// <summary>Turns on cell picking, points the mouse at the cell and opens the plot menu.</summary>
+        private void PickCellAtCentre()
+        {
+            Ui(() => Part<ToolStripMenuItem>("menuSelectCell").PerformClick());
+            Assert.Same(PlotterReach.Field<ContextMenuStrip>(form, "contextCM93"), Ui(() => form.plot.ContextMenuStrip));
+            Ui(() => form.DisplayLocation(-36.75, 174.75, 9));
+            Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
+            foreach (int x in new[] { c.X - 1, c.X })
+            {
+                Ui(() => PlotterReach.Call(form, "Plot_MouseMove", form.plot, new MouseEventArgs(MouseButtons.None, 0, x, c.Y, 0)));
+            }
+            Ui(() => PlotterReach.Call(form, "Menu_CM93MenuOpening", PlotterReach.Field<ContextMenuStrip>(form, "contextCM93"), new System.ComponentModel.CancelEventArgs()));
+        }
+
+        [Fact]
+        public void CellsAreSelectedAndUnselectedFromThePlotMenu()
+        {
+            WriteCell("03001234.A");
+            OpenAndScan();
+            ClassCM93Coverage coverage = ClassCM93.CoverageList.Values.Single();
+            DataGridView grid = Part<DataGridView>("dataGridView");
+
+            PickCellAtCentre();
+            Assert.Same(coverage, ClassCM93.selectedCM93Cell);
+            Assert.True(Ui(() => PlotMenu("menuCM93Select").Enabled));
+
+            Ui(() => PlotMenu("menuCM93Select").PerformClick());
+            Assert.True(coverage.selected);
+            Assert.Equal(true, Ui(() => grid.Rows[0].Cells["ColumnX"].Value));
+
+            Ui(() => PlotMenu("menuCM93Unselect").PerformClick());
+            Assert.False(coverage.selected);
+            Assert.Equal(false, Ui(() => grid.Rows[0].Cells["ColumnX"].Value));
+
+            Ui(() => PlotMenu("menuCM93Select").PerformClick());
+            Ui(() => PlotMenu("menuCM93UnselectAll").PerformClick());
+            Assert.False(coverage.selected);
+
+            Ui(() => PlotMenu("menuCM93DisableSelector").PerformClick());
+            Assert.Same(PlotterReach.Field<ContextMenuStrip>(form, "contextMenuStrip"), Ui(() => form.plot.ContextMenuStrip));
+        }
+
+        [Fact]
+        public void ThePlotMenuConvertsTheCellThenOpensItsMcgAndLog()
+        {
+            WriteCell("03001234.A");
+            OpenAndScan();
+            string made = Path.Combine(mcg, "00300000", "A", "03001234-A.mcg");
+            PickCellAtCentre();
+
+            Func<string> notConverted = AnswerMessage("The cell has not been converted");
+            Ui(() => PlotMenu("menuCM93OpenMCG").PerformClick());
+            Assert.Equal(made, notConverted());
+            Func<string> noLog = AnswerMessage("The cell has no conversion log");
+            Ui(() => PlotMenu("viewLogToolStripMenuItem").PerformClick());
+            Assert.Equal(Path.ChangeExtension(made, ".log"), noLog());
+
+            Ui(() => PlotMenu("menuCM93Select").PerformClick());
+            Ui(() => PlotMenu("menuCM93Convert").PerformClick());
+            RunningProgram.WaitUntil(() => Ui(() => !converter.IsBusy()), 60);
+            Assert.True(File.Exists(made));
+
+            try
+            {
+                Ui(() => PlotMenu("menuCM93OpenMCG").PerformClick());
+                ClassMcgData chart = Assert.Single(ClassMCG.McgList, m => m.pathname == made);
+                Assert.Equal("LNDARE", chart.Areas.list.Single().acronym);
+            }
+            finally
+            {
+                Ui(() => form.FileClose(made));
+            }
+        }
+
+        [Fact]
+        public void TheListIsLoadedAgainFromItsCoverageFileAndFlatLayersMakeOneFolderPerLevel()
+        {
+            string cell = WriteCell("03001234.A");
+            OpenAndScan();
+            Ui(() => Part<Button>("buttonClose").PerformClick());
+
+            OpenAndScan(button: "buttonLoad");
+            Assert.Equal(cell, Assert.Single(ClassCM93.CoverageList.Values).pathname);
+            DataGridView grid = Part<DataGridView>("dataGridView");
+            Assert.Equal("03001234.A", Ui(() => grid.Rows[0].Cells["ColumnCell"].Value));
+
+            Ui(() =>
+            {
+                Part<ToolStripMenuItem>("menuFlatLayers").Checked = true;
+                converter.ToggleCheckBoxes("All", true);
+            });
+            try
+            {
+                Convert();
+            }
+            finally
+            {
+                Ui(() => Part<ToolStripMenuItem>("menuFlatLayers").Checked = false);
+            }
+            Assert.True(File.Exists(Path.Combine(mcg, "A", "03001234-A.mcg")));
+        }
+
+        [Fact]
+        public void OutsideTheViewedAreaNothingIsListedUnlessTheWorldIsViewed()
+        {
+            WriteCell("03001234.A");
+            WriteCell("10000000.A", south: 10, west: 0);
+            Ui(() => form.DisplayLocation(-36.75, 174.75, 8));
+
+            OpenAndScan("No");
+            Assert.Equal("03001234.A", Assert.Single(ClassCM93.CoverageList.Values).cellname);
+
+            OpenAndScan("Yes");
+            Assert.Equal(2, ClassCM93.CoverageList.Count);
+            Assert.Equal(1, Ui(() => (int)form.MP.GetScale()));
+        }
+
+        [Fact]
+        public void ConversionAsksForCellsAndDictionariesAndReportsATruncatedCell()
+        {
+            WriteCell("03001234.A", truncated: true);
+            OpenAndScan();
+
+            Func<string> none = AnswerMessage("No CM93 cells are selected");
+            Convert();
+            Assert.Equal("Select the CM93 cells to convert first.", none());
+
+            Ui(() => converter.ToggleCheckBoxes("All", true));
+            Convert();
+            Assert.Equal("Converted 0 of 1 cells, 1 failed (see the logs)", Ui(() => Part<Label>("labelStatus").Text));
+            // What was read before the end is still converted.
+            string text = File.ReadAllText(Path.Combine(mcg, "00300000", "A", "03001234-A.mcg"));
+            Assert.Contains("<a1 nm=\"LNDARE\">", text);
+            Assert.DoesNotContain("Test rock", text);
+            Assert.Contains("unexpected end-of-file", File.ReadAllText(Path.Combine(mcg, "00300000", "A", "03001234-A.log")));
+
+            File.Delete(Path.Combine(cm93, "CM93OBJ.DIC"));
+            Func<string> noDictionary = AnswerMessage("Could not start the CM93 conversion");
+            OpenAndScan();
+            Assert.Equal("The CM93 folder must hold the dictionaries CM93OBJ.DIC and CM93ATTR.DIC.", noDictionary());
+            Assert.Empty(ClassCM93.CoverageList);
+        }
+
+        /// <summary>Answers the next message box whose title is title, and keeps its text.</summary>
+        private static Func<string> AnswerMessage(string title, string button = "OK")
+        {
+            string text = null;
+            RunningProgram.Answer(f =>
+            {
+                if (f.Text != title || PlotterReach.MessageText(f) == null) return null;
+                text = PlotterReach.MessageText(f);
+                return button;
+            });
+            return () => text;
         }
     }
 }
