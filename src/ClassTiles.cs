@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
+using System.IO;
 
 namespace MarinePlotter
 {
@@ -227,7 +228,7 @@ namespace MarinePlotter
             {
                 return "";
             }
-            return string.Format("{0}\\{1}\\{2}\\{3}.png", folder, z, x, y);
+            return Path.Combine(folder, z.ToString(), x.ToString(), y + ".png");
         }
 
         public static string GetNciTilePath(string folder, ClassTilePosition tp, int z)

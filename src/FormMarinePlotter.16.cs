@@ -650,6 +650,8 @@ namespace MarinePlotter
             ClassCoordinate pos = ClassTiles.TileToWorldPos(x, y, tileLocation.Z);
             SetCenter(pos.lat, pos.lon, true);
             ShouldRedraw();
+            // The redraw runs when its paint is dispatched; the tiles are cut from what it drew.
+            DoPendingEvents();
 
             // The overlay clone is disposed once per tile location, after every tile visible from
             // this center has been cut from it.

@@ -144,7 +144,7 @@ namespace MarinePlotter
             }
             try
             {
-                int i = tilePath.LastIndexOf('\\');
+                int i = tilePath.LastIndexOf(Path.DirectorySeparatorChar);
                 if (i > 0 && !Directory.Exists(tilePath.Substring(0, i)))
                 {
                     Directory.CreateDirectory(tilePath.Substring(0, i));

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    [Collection("Program")]
+    public class NciTests : IDisposable
+    {
+        private readonly RunningProgram program;
+        private readonly FormMarinePlotter form;
+        private readonly string charts;
+        private readonly string tiles;
+        private readonly string savedTiles;
+        private readonly List<string> opened = new List<string>();
+
+        public NciTests(RunningProgram program)
+        {
+            this.program = program;
+            form = program.Form;
+            charts = PlotterReach.NewFolder("charts");
+            tiles = PlotterReach.NewFolder("nci");
+            savedTiles = Ui(() => ClassRegistry.GetNciTileCacheFolder());
+            PlotterReach.PlotImage(program);
+        }
+
+        public void Dispose()
+        {
+            RunningProgram.ClearAnswers();
+            Ui(() =>
+            {
+                foreach (string chart in opened) form.FileClose(chart);
+                ClassForms.formNciTileCache.Close();
+                ClassTiles.SelectedTileLocationsClear();
+                ClassTiles.ClearTileRange();
+                if (Menu("menuTilesDisplayNCI").Checked) form.DisplayTilesNCI(false);
+                if (!string.IsNullOrEmpty(savedTiles)) ClassRegistry.SetNciTileCacheFolder(savedTiles);
+            });
+        }
+
+        private T Ui<T>(Func<T> f) => PlotterReach.Ui(program, f);
+
+        private void Ui(Action a) => PlotterReach.Ui(program, a);
+
+        private ToolStripMenuItem Menu(string name) => PlotterReach.Field<ToolStripMenuItem>(form, name);
+
+        private T CachePart<T>(string name) => PlotterReach.Field<T>(ClassForms.formNciTileCache, name);
+
+        /// <summary>Opens the test ENC cell (50.0 to 50.1 N, 1.1 to 1.0 W) and views it at level 13.</summary>
+        private string OpenEnc()
+        {
+            string enc = TestCharts.WriteEnc(charts);
+            Assert.True(Ui(() => form.FileOpenENC(enc, "")));
+            opened.Add(enc);
+            Ui(() => form.DisplayLocation(50.05, -1.05, 13));
+            return enc;
+        }
+
+        /// <summary>The colour the cached tile at level z shows at lat, lon.</summary>
+        private Color TilePixel(double lat, double lon, int z = 13)
+        {
+            ClassTilePosition p = ClassTiles.WorldToTilePos(lat, lon, z);
+            using (Bitmap tile = new Bitmap(Path.Combine(tiles, z.ToString(), ((int)p.X).ToString(), (int)p.Y + ".png")))
+            {
+                return tile.GetPixel((int)((p.X % 1) * 256), (int)((p.Y % 1) * 256));
+            }
+        }
+
+        [Fact]
+        public void TheTileCacheMakesIndexedPngTilesOfTheOpenChartAtTheChosenLevel()
+        {
+            OpenEnc();
+            Ui(() =>
+            {
+                ClassRegistry.SetNciTileCacheFolder(tiles);
+                Menu("menuNciTileCache").PerformClick();
+                ClassForms.formNciTileCache.numericLevel.Value = 13;
+                ClassForms.formNciTileCache.buttonCreate.Checked = true;
+                CachePart<Button>("buttonSelectCharts").PerformClick();
+            });
+            Assert.True(Ui(() => ClassForms.formNciTileCache.Visible));
+            List<ClassTileLocation> selected = Ui(() => ClassTiles.SelectedTileLocations.Values.ToList());
+            Assert.NotEmpty(selected);
+            Assert.All(selected, t => Assert.Equal(13, t.Z));
+
+            RunningProgram.Answer(f => f.Text == "The NCI tile processing completed" ? "Yes" : null);
+            Ui(() => CachePart<Button>("buttonStart").PerformClick());
+
+            Assert.Equal("Completed.", Ui(() => CachePart<Label>("labelStatus").Text));
+            Assert.Empty(ClassTiles.SelectedTileLocations);
+            foreach (ClassTileLocation t in selected)
+            {
+                string png = Path.Combine(tiles, "13", t.X.ToString(), t.Y + ".png");
+                Assert.True(File.Exists(png), png);
+                using (Bitmap tile = new Bitmap(png))
+                {
+                    Assert.Equal(new Size(256, 256), tile.Size);
+                    Assert.Equal(PixelFormat.Format8bppIndexed, tile.PixelFormat);
+                }
+            }
+            // Each tile shows its own part of the chart: the land and the sea around it.
+            Color land = TilePixel(50.065, -1.075), sea = TilePixel(50.02, -1.02);
+            Assert.Equal(255, land.A);
+            Assert.Equal(255, sea.A);
+            Assert.NotEqual(land, sea);
+            Assert.Equal(land, TilePixel(50.075, -1.085));
+            Assert.Equal(sea, TilePixel(50.09, -1.02));
+            Assert.Equal(13, Ui(() => (int)form.MP.GetScale()));
+        }
+    }
+}
