@@ -513,7 +513,7 @@ namespace MarinePlotter
 			foreach (string pathName in files)
 			{
 				// Keeps the file name without its extension: ...\NZ-z10.attribution gives NZ-z10.
-				n = pathName.LastIndexOf('\\');
+				n = pathName.LastIndexOf(Path.DirectorySeparatorChar);
 				if (n >= 0)
 				{
 					source = pathName.Substring(n + 1);

@@ -112,5 +112,69 @@ namespace MarinePlotter.Tests
             Assert.Equal(sea, TilePixel(50.09, -1.02));
             Assert.Equal(13, Ui(() => (int)form.MP.GetScale()));
         }
+        private T SelectorPart<T>(string name) => PlotterReach.Field<T>(ClassForms.formNciTileCacheSelector, name);
+
+        private string[] SelectorSources(DataGridView grid) => Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["ColumnSource"].Value).Where(v => v != null).ToArray());
+
+        [Fact]
+        public void TheSourceSelectorKeepsGroupsAndSourcesWithTheirTileFolders()
+        {
+            FormNciTileCacheSelector selector = ClassForms.formNciTileCacheSelector;
+            ToolStripComboBox groups = SelectorPart<ToolStripComboBox>("comboBoxGroup");
+            DataGridView grid = SelectorPart<DataGridView>("dataGridView");
+            Ui(() => Menu("menuSelectTilesToView").PerformClick());
+            Assert.True(Ui(() => selector.Visible));
+
+            // The default groups hold the shared attribution files by their names.
+            Assert.Subset(new HashSet<string>(Ui(() => groups.Items.Cast<string>().ToArray())), new HashSet<string> { "NCI Local", "New Zealand", "United States", "General" });
+            Ui(() => groups.SelectedItem = "General");
+            Assert.Contains("OpenStreetMap", SelectorSources(grid));
+
+            string attribution = Path.Combine(PlotterReach.NewFolder("attribution"), "TestTiles.attribution");
+            File.WriteAllText(attribution, "<attribution><source>TestTiles</source><cmd=\"http://127.0.0.1:8090/test/{z}/{x}/{y}.png\"></attribution>");
+            try
+            {
+                Ui(() =>
+                {
+                    groups.Text = "Test group";
+                    SelectorPart<ToolStripButton>("buttonGroupAdd").PerformClick();
+                });
+                Assert.Equal("Test group", Ui(() => selector.GetSelectedGroup()));
+
+                PlotterReach.AnswerFile(attribution);
+                Ui(() => SelectorPart<Button>("buttonAddSource").PerformClick());
+                Assert.Equal(new[] { "TestTiles" }, SelectorSources(grid));
+
+                // The folder column browses for the tile folder, starting at the NCI tile folder.
+                Ui(() => ClassRegistry.SetNciTileCacheFolder(tiles));
+                RunningProgram.Answer(f => f is FolderBrowserDialog || f.GetType().Name.Contains("FolderBrowser") || f.Text.Contains("Browse") ? "OK" : null);
+                Ui(() => PlotterReach.Call(selector, "DataGridView_CellClick", grid, new DataGridViewCellEventArgs(grid.Columns["ColumnFolder"].Index, 0)));
+                Assert.Equal(tiles, Ui(() => (string)grid.Rows[0].Cells["ColumnFolder"].Value));
+
+                Ui(() =>
+                {
+                    grid.ClearSelection();
+                    grid.CurrentCell = grid.Rows[0].Cells["ColumnSource"];
+                });
+                Assert.Equal("TestTiles", Ui(() => selector.GetSelectedSource()));
+                Assert.Equal(tiles, Ui(() => selector.GetSelectedFolder()));
+                Assert.Equal("TestTiles", Ui(() => PlotterReach.Field<ToolStripTextBox>(form, "textBoxNciTilesToView").Text));
+
+                Ui(() => selector.Close());
+                Assert.Contains("TestTiles", File.ReadAllText(Path.Combine(RunningProgram.DataFolder, "TileGroupSourceFolder.associations")));
+            }
+            finally
+            {
+                RunningProgram.Answer(f => f.Text == "Verify: Delete NCI tile group" ? "Yes" : null);
+                Ui(() =>
+                {
+                    selector.Show();
+                    groups.SelectedItem = "Test group";
+                    SelectorPart<ToolStripButton>("buttonGroupDelete").PerformClick();
+                    selector.Close();
+                });
+            }
+            Assert.DoesNotContain("Test group", Ui(() => groups.Items.Cast<string>().ToArray()));
+        }
     }
 }
