@@ -32,10 +32,11 @@ namespace MarinePlotter.Tests
         public void Dispose()
         {
             RunningProgram.ClearAnswers();
+            DeleteTestGroup();
             Ui(() =>
             {
                 foreach (string chart in opened) form.FileClose(chart);
-                ClassForms.formNciTileCache.Close();
+                if (ClassForms.formNciTileCache.Visible) ClassForms.formNciTileCache.Close();
                 ClassTiles.SelectedTileLocationsClear();
                 ClassTiles.ClearTileRange();
                 if (Menu("menuTilesDisplayNCI").Checked) form.DisplayTilesNCI(false);
@@ -116,6 +117,50 @@ namespace MarinePlotter.Tests
 
         private string[] SelectorSources(DataGridView grid) => Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["ColumnSource"].Value).Where(v => v != null).ToArray());
 
+        /// <summary>
+        /// Makes, with the source selector as a user does, the group "Test group" with the source
+        /// "TestTiles" (an attribution file the test writes) whose tiles are in the test's tile
+        /// folder, selects that source and closes the selector.
+        /// </summary>
+        private void SelectTestSource()
+        {
+            FormNciTileCacheSelector selector = ClassForms.formNciTileCacheSelector;
+            DataGridView grid = SelectorPart<DataGridView>("dataGridView");
+            string attribution = Path.Combine(PlotterReach.NewFolder("attribution"), "TestTiles.attribution");
+            File.WriteAllText(attribution, "<attribution><source>TestTiles</source><cmd=\"http://127.0.0.1:8090/test/{z}/{x}/{y}.png\"></attribution>");
+            Ui(() =>
+            {
+                Menu("menuSelectTilesToView").PerformClick();
+                SelectorPart<ToolStripComboBox>("comboBoxGroup").Text = "Test group";
+                SelectorPart<ToolStripButton>("buttonGroupAdd").PerformClick();
+            });
+            PlotterReach.AnswerFile(attribution);
+            Ui(() => SelectorPart<Button>("buttonAddSource").PerformClick());
+            // The folder column browses for the tile folder, starting at the NCI tile folder.
+            Ui(() => ClassRegistry.SetNciTileCacheFolder(tiles));
+            RunningProgram.Answer(f => f.GetType().Name.Contains("FolderBrowser") || f.Text.Contains("Browse") ? "OK" : null);
+            Ui(() =>
+            {
+                PlotterReach.Call(selector, "DataGridView_CellClick", grid, new DataGridViewCellEventArgs(grid.Columns["ColumnFolder"].Index, 0));
+                grid.ClearSelection();
+                grid.CurrentCell = grid.Rows[0].Cells["ColumnSource"];
+                selector.Close();
+            });
+        }
+
+        private void DeleteTestGroup()
+        {
+            if (!Ui(() => ClassNciGroup.Exists("Test group"))) return;
+            RunningProgram.Answer(f => f.Text == "Verify: Delete NCI tile group" ? "Yes" : null);
+            Ui(() =>
+            {
+                ClassForms.formNciTileCacheSelector.Show();
+                SelectorPart<ToolStripComboBox>("comboBoxGroup").SelectedItem = "Test group";
+                SelectorPart<ToolStripButton>("buttonGroupDelete").PerformClick();
+                ClassForms.formNciTileCacheSelector.Close();
+            });
+        }
+
         [Fact]
         public void TheSourceSelectorKeepsGroupsAndSourcesWithTheirTileFolders()
         {
@@ -130,51 +175,76 @@ namespace MarinePlotter.Tests
             Ui(() => groups.SelectedItem = "General");
             Assert.Contains("OpenStreetMap", SelectorSources(grid));
 
-            string attribution = Path.Combine(PlotterReach.NewFolder("attribution"), "TestTiles.attribution");
-            File.WriteAllText(attribution, "<attribution><source>TestTiles</source><cmd=\"http://127.0.0.1:8090/test/{z}/{x}/{y}.png\"></attribution>");
+            SelectTestSource();
+
+            Assert.Equal("Test group", Ui(() => selector.GetSelectedGroup()));
+            Assert.Equal(new[] { "TestTiles" }, SelectorSources(grid));
+            Assert.Equal(tiles, Ui(() => (string)grid.Rows[0].Cells["ColumnFolder"].Value));
+            Assert.Equal("TestTiles", Ui(() => selector.GetSelectedSource()));
+            Assert.Equal(tiles, Ui(() => selector.GetSelectedFolder()));
+            Assert.Equal("TestTiles", Ui(() => PlotterReach.Field<ToolStripTextBox>(form, "textBoxNciTilesToView").Text));
+            Assert.Contains("TestTiles", File.ReadAllText(Path.Combine(RunningProgram.DataFolder, "TileGroupSourceFolder.associations")));
+
+            DeleteTestGroup();
+            Assert.DoesNotContain("Test group", Ui(() => groups.Items.Cast<string>().ToArray()));
+        }
+
+        /// <summary>
+        /// A solid red tile at level 13 under lat 50.05, lon -1.05 in the test's tile folder,
+        /// selected as the source "TestTiles"; the plot views that place at level 13.
+        /// </summary>
+        private void RedTileSource()
+        {
+            ClassTileLocation tile = new ClassTileLocation(ClassTiles.WorldToTilePos(50.05, -1.05, 13), 13);
+            string png = Path.Combine(tiles, "13", tile.X.ToString(), tile.Y + ".png");
+            Directory.CreateDirectory(Path.GetDirectoryName(png));
+            using (Bitmap red = new Bitmap(256, 256))
+            {
+                using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
+                red.Save(png, ImageFormat.Png);
+            }
+            SelectTestSource();
+            Ui(() => form.DisplayLocation(50.05, -1.05, 13));
+        }
+
+        [Fact]
+        public void DisplayDrawsTheSelectedSourcesTilesWithTheirTransparency()
+        {
+            RedTileSource();
+            Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
+            PlotterReach.PlotImage(program, image => image.GetPixel(c.X, c.Y).ToArgb() != Color.Red.ToArgb());
+
+            // Opening the Tiles menu enables Display for the tile folder the source selected.
+            Ui(() =>
+            {
+                Menu("menuTiles").ShowDropDown();
+                Menu("menuTiles").HideDropDown();
+                Menu("menuTilesDisplayNCI").PerformClick();
+            });
+            Assert.True(Ui(() => Menu("menuTilesDisplayNCI").Checked));
+            PlotterReach.PlotImage(program, image => image.GetPixel(c.X, c.Y).ToArgb() == Color.Red.ToArgb());
+
+            // At half transparency the red tile is washed over what lies beneath it.
+            ToolStripComboBox transparency = PlotterReach.Field<ToolStripComboBox>(form, "menuNciTileTransparency");
+            int index = Ui(() => transparency.SelectedIndex);
             try
             {
-                Ui(() =>
+                Ui(() => transparency.SelectedItem = transparency.Items.Cast<object>().First(i => Convert.ToSingle(i) == 0.5f));
+                Assert.Equal(0.5f, ClassDisplay.nciTileTransparency);
+                PlotterReach.PlotImage(program, image =>
                 {
-                    groups.Text = "Test group";
-                    SelectorPart<ToolStripButton>("buttonGroupAdd").PerformClick();
+                    Color p = image.GetPixel(c.X, c.Y);
+                    return p.R > 200 && p.G > 50 && p.G < 200;
                 });
-                Assert.Equal("Test group", Ui(() => selector.GetSelectedGroup()));
-
-                PlotterReach.AnswerFile(attribution);
-                Ui(() => SelectorPart<Button>("buttonAddSource").PerformClick());
-                Assert.Equal(new[] { "TestTiles" }, SelectorSources(grid));
-
-                // The folder column browses for the tile folder, starting at the NCI tile folder.
-                Ui(() => ClassRegistry.SetNciTileCacheFolder(tiles));
-                RunningProgram.Answer(f => f is FolderBrowserDialog || f.GetType().Name.Contains("FolderBrowser") || f.Text.Contains("Browse") ? "OK" : null);
-                Ui(() => PlotterReach.Call(selector, "DataGridView_CellClick", grid, new DataGridViewCellEventArgs(grid.Columns["ColumnFolder"].Index, 0)));
-                Assert.Equal(tiles, Ui(() => (string)grid.Rows[0].Cells["ColumnFolder"].Value));
-
-                Ui(() =>
-                {
-                    grid.ClearSelection();
-                    grid.CurrentCell = grid.Rows[0].Cells["ColumnSource"];
-                });
-                Assert.Equal("TestTiles", Ui(() => selector.GetSelectedSource()));
-                Assert.Equal(tiles, Ui(() => selector.GetSelectedFolder()));
-                Assert.Equal("TestTiles", Ui(() => PlotterReach.Field<ToolStripTextBox>(form, "textBoxNciTilesToView").Text));
-
-                Ui(() => selector.Close());
-                Assert.Contains("TestTiles", File.ReadAllText(Path.Combine(RunningProgram.DataFolder, "TileGroupSourceFolder.associations")));
             }
             finally
             {
-                RunningProgram.Answer(f => f.Text == "Verify: Delete NCI tile group" ? "Yes" : null);
-                Ui(() =>
-                {
-                    selector.Show();
-                    groups.SelectedItem = "Test group";
-                    SelectorPart<ToolStripButton>("buttonGroupDelete").PerformClick();
-                    selector.Close();
-                });
+                Ui(() => transparency.SelectedIndex = index);
             }
-            Assert.DoesNotContain("Test group", Ui(() => groups.Items.Cast<string>().ToArray()));
+
+            Ui(() => Menu("menuTilesDisplayNCI").PerformClick());
+            Assert.False(Ui(() => Menu("menuTilesDisplayNCI").Checked));
+            PlotterReach.PlotImage(program, image => image.GetPixel(c.X, c.Y).ToArgb() != Color.Red.ToArgb());
         }
     }
 }
