@@ -40,6 +40,8 @@ namespace MarinePlotter.Tests
                 ClassTiles.SelectedTileLocationsClear();
                 ClassTiles.ClearTileRange();
                 if (Menu("menuTilesDisplayNCI").Checked) form.DisplayTilesNCI(false);
+                if (Menu("menuNciSelectAndEditTile").Checked) Menu("menuNciSelectAndEditOff").PerformClick();
+                if (ClassForms.formNciTileCache.SelectTileLocations()) ClassForms.formNciTileCache.DisableSelectTileLocations();
                 if (!string.IsNullOrEmpty(savedTiles)) ClassRegistry.SetNciTileCacheFolder(savedTiles);
             });
         }
@@ -245,6 +247,127 @@ namespace MarinePlotter.Tests
             Ui(() => Menu("menuTilesDisplayNCI").PerformClick());
             Assert.False(Ui(() => Menu("menuTilesDisplayNCI").Checked));
             PlotterReach.PlotImage(program, image => image.GetPixel(c.X, c.Y).ToArgb() != Color.Red.ToArgb());
+        }
+        /// <summary>A right click at p, as the user does to open the plot menu there.</summary>
+        private void RightClick(Point p)
+        {
+            Ui(() =>
+            {
+                PlotterReach.Call(form, "Plot_MouseDown", form.plot, new MouseEventArgs(MouseButtons.Right, 1, p.X, p.Y, 0));
+                PlotterReach.Call(form, "NCI_TilesSelectOpening", PlotterReach.Field<ContextMenuStrip>(form, "contextNciTileSelect"), new System.ComponentModel.CancelEventArgs());
+            });
+        }
+
+        [Fact]
+        public void TileLocationsAreSelectedByClicksAndByARangeAtTheCacheLevel()
+        {
+            Ui(() =>
+            {
+                form.DisplayLocation(50.05, -1.05, 13);
+                Menu("menuNciTileCache").PerformClick();
+                ClassForms.formNciTileCache.numericLevel.Value = 13;
+                CachePart<CheckBox>("checkBoxSelect").Checked = true;
+            });
+            Assert.Same(PlotterReach.Field<ContextMenuStrip>(form, "contextNciTileSelect"), Ui(() => form.plot.ContextMenuStrip));
+            Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
+            ClassTilePosition under = Ui(() => ClassTiles.WorldToTilePos(form.GetLatFromY(c.Y), form.GetLonFromX(c.X), 13));
+
+            Ui(() => PlotterReach.Click(form, c.X, c.Y));
+            ClassTileLocation one = Assert.Single(ClassTiles.SelectedTileLocations.Values);
+            Assert.Equal(new[] { (int)under.X, (int)under.Y, 13 }, new[] { one.X, one.Y, one.Z });
+            Assert.Equal("Selected tile locations: 1", Ui(() => CachePart<Label>("labelSelected").Text));
+            Ui(() => PlotterReach.Click(form, c.X, c.Y));
+            Assert.Empty(ClassTiles.SelectedTileLocations);
+
+            // Clicks at another plot level are refused.
+            Ui(() => ClassForms.formNciTileCache.numericLevel.Value = 12);
+            Func<string> refused = AnswerMessage("Could not select the tile location");
+            Ui(() => PlotterReach.Click(form, c.X, c.Y));
+            Assert.StartsWith("The plot scale does not match the NCI tile cache scale.", refused());
+            Assert.Empty(ClassTiles.SelectedTileLocations);
+            Ui(() => ClassForms.formNciTileCache.numericLevel.Value = 13);
+
+            // T1 and T2, two tiles apart each way, select the 3 x 3 tiles between them.
+            Point t1 = new Point(c.X - 256, c.Y - 256), t2 = new Point(c.X + 256, c.Y + 256);
+            RightClick(t1);
+            Ui(() => Menu("nciMenuEnableRangeSelect").PerformClick());
+            RightClick(t1);
+            Ui(() => Menu("nciMenuSelectT1").PerformClick());
+            RightClick(t2);
+            Ui(() => Menu("nciMenuSelectT2").PerformClick());
+            RightClick(t2);
+            Ui(() => Menu("nciMenuSelectRange").PerformClick());
+            Assert.Equal(9, ClassTiles.SelectedTileLocations.Count);
+            Assert.Contains(ClassTiles.GetTileLocationKey(under, 13), ClassTiles.SelectedTileLocations.Keys);
+
+            RightClick(t2);
+            Ui(() => Menu("nciMenuUnselectRange").PerformClick());
+            Assert.Empty(ClassTiles.SelectedTileLocations);
+
+            // Zoom in at the point goes to the cache level there.
+            Ui(() => form.DisplayLocation(50.05, -1.05, 10));
+            RightClick(c);
+            Ui(() => PlotterReach.Call(form, "Plot_MouseUp", form.plot, new MouseEventArgs(MouseButtons.Right, 1, c.X, c.Y, 0)));
+            Ui(() => Menu("nciMenuSelectZoomInPoint").PerformClick());
+            Assert.Equal(13, Ui(() => (int)form.MP.GetScale()));
+
+            Ui(() => Menu("nciMenuDisableSelector").PerformClick());
+            Assert.False(Ui(() => ClassForms.formNciTileCache.SelectTileLocations()));
+            Assert.Same(PlotterReach.Field<ContextMenuStrip>(form, "contextMenuStrip"), Ui(() => form.plot.ContextMenuStrip));
+        }
+
+        [Fact]
+        public void ATileClickedInEditModeIsEditedAndSaved()
+        {
+            RedTileSource();
+            ClassTileLocation tile = new ClassTileLocation(ClassTiles.WorldToTilePos(50.05, -1.05, 13), 13);
+            string png = Path.Combine(tiles, "13", tile.X.ToString(), tile.Y + ".png");
+            Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
+            Ui(() =>
+            {
+                Menu("menuTiles").ShowDropDown();
+                Menu("menuTiles").HideDropDown();
+                Menu("menuTilesDisplayNCI").PerformClick();
+                Menu("menuNciTiles").ShowDropDown();
+                Menu("menuNciTiles").HideDropDown();
+                Menu("menuNciSelectAndEditTileDefault").PerformClick();
+            });
+            Assert.True(Ui(() => Menu("menuNciSelectAndEditTile").Checked));
+
+            Ui(() => PlotterReach.Click(form, c.X, c.Y));
+            FormNciTileEditor editor = PlotterReach.Field<FormNciTileEditor>(form, "formNciTileEditor");
+            Assert.True(Ui(() => editor.Visible));
+            Assert.Equal(png, Ui(() => PlotterReach.Field<Label>(editor, "labelPath").Text));
+
+            // The left button paints with the pen colour; each tile pixel is two editor pixels.
+            Color pen = Ui(() => PlotterReach.Field<Button>(editor, "buttonPenColor").BackColor);
+            Ui(() =>
+            {
+                PlotterReach.Call(editor, "PictureBox_Mouse", editor, new MouseEventArgs(MouseButtons.Left, 1, 21, 31, 0));
+                PlotterReach.Field<Button>(editor, "buttonSave").PerformClick();
+                editor.Close();
+            });
+            using (Bitmap saved = new Bitmap(png))
+            {
+                Assert.Equal(pen.ToArgb(), saved.GetPixel(10, 15).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), saved.GetPixel(100, 100).ToArgb());
+            }
+
+            Ui(() => Menu("menuNciSelectAndEditOff").PerformClick());
+            Assert.False(Ui(() => Menu("menuNciSelectAndEditTile").Checked));
+        }
+
+        /// <summary>Answers the next message box whose title is title, and keeps its text.</summary>
+        private static Func<string> AnswerMessage(string title, string button = "OK")
+        {
+            string text = null;
+            RunningProgram.Answer(f =>
+            {
+                if (f.Text != title || PlotterReach.MessageText(f) == null) return null;
+                text = PlotterReach.MessageText(f);
+                return button;
+            });
+            return () => text;
         }
     }
 }
