@@ -212,13 +212,16 @@ namespace MarinePlotter
             }
 
             // The nav bar is shown only while GPS is enabled, whatever the caller asks for.
+            // Mono does not lay the container out again when its side panel changes width.
             if (show && ClassGPS.BEnabled)
             {
                 navBar.Show();
+                toolStripContainer.PerformLayout();
                 return;
             }
 
             navBar.Hide();
+            toolStripContainer.PerformLayout();
         }
 
         private delegate void ShowAttributionDelegate(bool show);
