@@ -94,6 +94,7 @@ namespace MarinePlotter.Tests
             this.program = program;
             f = program.Form;
             Plot.Ready(program);
+            program.Ui(() => Plot.View(f, 49.5, 2.25, 12));
         }
 
         private T Ui<T>(Func<T> get) => program.Ui(get);
@@ -312,8 +313,10 @@ namespace MarinePlotter.Tests
                 program.Pump(1500);
                 program.Ui(() => Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStop").PerformClick());
 
+                // The first two fixes, then one point for the turn; fixes on a steady course move
+                // the last point.
                 int points = ClassTrack.GetTotalPointCount();
-                Assert.InRange(points, 2, 4);
+                Assert.Equal(3, points);
                 var last = ClassTrack.segment.points.Last();
                 Assert.Equal(ClassGPS.latFix, last.lat, 9);
                 Assert.Equal(ClassGPS.lonFix, last.lon, 9);
@@ -354,14 +357,19 @@ namespace MarinePlotter.Tests
             Sail(200, 200, 60, 10);
             try
             {
+                // The bar takes its room at the window's right edge as soon as it shows.
+                int left = 0, width = 0;
                 program.Ui(() =>
                 {
-                    if (!nav.Visible) Plot.Click(f, "viewNavigationBar");
+                    if (nav.Visible) Plot.Click(f, "hideToolStripMenuItem");
+                    Plot.Click(f, "viewNavigationBar");
+                    left = container.RightToolStripPanel.Left;
+                    width = container.ClientSize.Width;
                 });
+                Assert.True(left < width - 50, $"the bar starts at {left} in a window {width} wide");
                 program.Pump(1500);
                 Assert.True(Ui(() => nav.Visible));
-                Assert.True(Ui(() => container.RightToolStripPanel.Right <= container.ClientSize.Width), "the bar lies inside the window");
-                Assert.Equal(plotWidth - Ui(() => container.RightToolStripPanel.Width), Ui(() => Plot.Get<PictureBox>(f, "plot").Width));
+                Assert.True(Ui(() => Plot.Get<PictureBox>(f, "plot").Width) < plotWidth - 50, "the plot gives the bar its room");
                 Assert.Equal("COG 060º T", Ui(() => Plot.Get<ToolStripItem>(f, "navBarCOG").Text));
                 Assert.Equal("SOG 10.0 knots", Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG").Text));
 

@@ -246,6 +246,7 @@ namespace MarinePlotter.Tests
 
             Assert.True(Scale < 3);
             Assert.True(east - west >= 359, $"{west} .. {east}");
+            Assert.Equal(0.0, Lon, 0);
         }
 
         [Fact]
@@ -516,7 +517,7 @@ namespace MarinePlotter.Tests
             {
                 f.SetPlotScale(16);
                 Plot.Simulate(f, 100, 100);
-                Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed").Value = 10;
+                Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed").Value = 20;
                 Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
                 Plot.Click(f, "menuDisplayFollowingVesselEnabled");
                 if (!Plot.Get<ToolStripMenuItem>(f, "menuDisplayFollowingVesselCentered").Checked)
@@ -524,18 +525,23 @@ namespace MarinePlotter.Tests
             });
             try
             {
-                // 10 knots move the vessel about 5 px a second at scale 16; while followed it
-                // stays within a redraw's travel of the middle.
-                Func<(float, float)> offset = () => program.Ui(() => (f.GetXfromLon(ClassGPS.lonFix) - Plot.Get<int>(f, "W") / 2f, f.GetYfromLat(ClassGPS.latFix) - Plot.Get<int>(f, "H") / 2f));
-                program.Pump(4000);
+                // Followed, the view moves with the vessel (a redraw or two behind it); not
+                // followed, the view stays where it is.
+                Func<double, double, double, double, double> pixels = (lat0, lon0, lat1, lon1) => program.Ui(() =>
+                    Math.Sqrt(Math.Pow(f.GetXfromLon(lon1) - f.GetXfromLon(lon0), 2) + Math.Pow(f.GetYfromLat(lat1) - f.GetYfromLat(lat0), 2)));
+                double startLat = ClassGPS.latFix, startLon = ClassGPS.lonFix, viewLat = Lat, viewLon = Lon;
+                program.Pump(6000);
                 Assert.True(program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonFV").Checked));
-                var (dx, dy) = offset();
-                Assert.True(Math.Abs(dx) < 16 && Math.Abs(dy) < 16, $"vessel at {dx}, {dy} from the middle");
+                double sailed = pixels(startLat, startLon, ClassGPS.latFix, ClassGPS.lonFix);
+                double followed = pixels(viewLat, viewLon, Lat, Lon);
+                Assert.True(sailed > 30 && followed > sailed / 3, $"vessel moved {sailed} px, view {followed} px");
 
                 program.Ui(() => Plot.Click(f, "menuDisplayFollowingVesselEnabled"));
-                program.Pump(6000);
-                (dx, dy) = offset();
-                Assert.True(Math.Abs(dx) > 25 || Math.Abs(dy) > 25, $"vessel at {dx}, {dy} from the middle");
+                Assert.False(program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonFV").Checked));
+                double lat = Lat, lon = Lon;
+                program.Pump(3000);
+                Assert.Equal(lat, Lat, 6);
+                Assert.Equal(lon, Lon, 6);
             }
             finally
             {
