@@ -117,6 +117,20 @@ namespace MarinePlotter.Tests
             program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonZO").PerformClick());
             Assert.Equal(8, Scale);
             Assert.Equal(1, ZoomStack);
+
+            // The chart editors' context menus zoom about the right-clicked point.
+            double lat = 0, lon = 0;
+            program.Ui(() =>
+            {
+                lat = f.GetLatFromY(100);
+                lon = f.GetLonFromX(120);
+                Plot.Mouse(f, "Plot_MouseDown", MouseButtons.Right, 120, 100);
+                Plot.Mouse(f, "Plot_MouseUp", MouseButtons.Right, 120, 100);
+                Plot.Click(f, "menuCM93ZoomIn");
+            });
+            Assert.Equal(9, Scale);
+            Assert.Equal(lat, Lat, 6);
+            Assert.Equal(lon, Lon, 6);
         }
 
         [Fact]
@@ -239,11 +253,39 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void FitWorldShowsTheWholeWorld()
+        public void FitChartsShowsTheOpenChartsAndFitWorldTheWholeWorld()
         {
-            program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonFitWorld").PerformClick());
-            double north = program.Ui(() => Plot.Get<double>(f, "plotNorth")), east = program.Ui(() => Plot.Get<double>(f, "plotEast")), west = program.Ui(() => Plot.Get<double>(f, "plotWest"));
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fit-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            string kap = TestCharts.WriteKap(folder, "fit01");
+            program.Ui(() => f.ThreadMultiFileOpen(new List<string> { kap }, true));
+            Thread.Sleep(500);
+            RunningProgram.WaitUntil(() => program.Ui(() => !f.ThreadFileOpenBusy()), 120);
+            try
+            {
+                program.Ui(() => { Plot.View(f, 40.0, 10.0, 5); Plot.Get<ToolStripButton>(f, "plotButtonFitChart").PerformClick(); });
+                Assert.Equal(50.05, Lat, 2);
+                Assert.Equal(-1.05, Lon, 2);
+                Assert.True(Scale >= 11, $"scale {Scale}");
+                double north = program.Ui(() => Plot.Get<double>(f, "plotNorth")), south = program.Ui(() => Plot.Get<double>(f, "plotSouth"));
+                Assert.True(north >= 50.1 && south <= 50.0, $"{south} .. {north}");
+            }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    f.FileCloseAll();
+                    // Closed charts are listed as recent ones; this test's entry is taken out.
+                    var recent = Plot.Get<DataGridView>(ClassForms.formRecentCharts, "dataGridView");
+                    foreach (DataGridViewRow r in recent.Rows.Cast<DataGridViewRow>().Where(r => ((string)r.Cells["ColumnPath"].Value).Contains(folder)).ToList())
+                        recent.Rows.Remove(r);
+                    ClassForms.formRecentCharts.Hide();
+                });
+                System.IO.Directory.Delete(folder, true);
+            }
 
+            program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonFitWorld").PerformClick());
+            double east = program.Ui(() => Plot.Get<double>(f, "plotEast")), west = program.Ui(() => Plot.Get<double>(f, "plotWest"));
             Assert.True(Scale < 3);
             Assert.True(east - west >= 359, $"{west} .. {east}");
             Assert.Equal(0.0, Lon, 0);
