@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace MarinePlotter
 {
@@ -104,7 +105,7 @@ namespace MarinePlotter
         public static string GetChartName(string pathname)
         {
             if (string.IsNullOrWhiteSpace(pathname)) return "";
-            int pos = pathname.LastIndexOf('\\');
+            int pos = pathname.LastIndexOf(Path.DirectorySeparatorChar);
             if (pos > -1)
             {
                 pathname = pathname.Substring(pos + 1);
@@ -116,9 +117,9 @@ namespace MarinePlotter
 
         public static ClassEncData GetEncData(string name)
         {
-            // Only names containing a backslash are treated as paths, so a bare name is compared
-            // as given and must already lack its extension.
-            if (name.Contains("\\"))
+            // Only names containing a folder separator are treated as paths, so a bare name is
+            // compared as given and must already lack its extension.
+            if (name.Contains(Path.DirectorySeparatorChar.ToString()))
             {
                 name = ClassENC.GetChartName(name);
             }

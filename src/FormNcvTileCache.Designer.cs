@@ -144,7 +144,7 @@ namespace MarinePlotter
             }
 
             [System.Configuration.UserScopedSetting]
-            [System.Configuration.DefaultSettingValue("21")]
+            [System.Configuration.DefaultSettingValue("20")]
             public decimal LevelMax
             {
                 get { return (decimal)this["LevelMax"]; }

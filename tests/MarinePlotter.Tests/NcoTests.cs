@@ -21,16 +21,24 @@ namespace MarinePlotter.Tests
         /// <summary>
         /// Runs f on the program's UI thread. Under Mono the main form's own InvokeRequired is
         /// false on every thread (its creator thread is not recorded), so RunningProgram.Ui runs
-        /// the code on the calling thread; the menu strip's Invoke does reach the UI thread.
+        /// the code on the calling thread; BeginInvoke always posts to the form's UI thread.
         /// </summary>
         public static T Ui<T>(RunningProgram program, Func<T> f)
         {
-            return (T)program.Form.MainMenuStrip.Invoke(f);
+            Exception failure = null;
+            T result = default(T);
+            program.Form.EndInvoke(program.Form.BeginInvoke((Action)(() =>
+            {
+                try { result = f(); }
+                catch (Exception e) { failure = e; }
+            })));
+            if (failure != null) throw new Exception(failure.Message, failure);
+            return result;
         }
 
         public static void Ui(RunningProgram program, Action a)
         {
-            program.Form.MainMenuStrip.Invoke(a);
+            Ui(program, () => { a(); return true; });
         }
 
         public static T Field<T>(object o, string name)
