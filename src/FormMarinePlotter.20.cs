@@ -33,7 +33,7 @@ namespace MarinePlotter
             List <string> areaFiles = new List<string>();
             foreach (var s in files)
             {
-                if (s.Contains(@"\Areas\"))
+                if (s.Replace('\\', '/').Contains("/Areas/"))
                     areaFiles.Add(s);
             }
             if( areaFiles.Count == 0 )
@@ -75,7 +75,7 @@ namespace MarinePlotter
                     break;
                 }
 
-                int lastSlash = file.LastIndexOf('\\');
+                int lastSlash = file.LastIndexOf(Path.DirectorySeparatorChar);
                 if (lastSlash < 0)
                 {
                     if( logErrors )
@@ -463,7 +463,7 @@ namespace MarinePlotter
             List<string> lineFiles = new List<string>();
             foreach (var s in files)
             {
-                if (s.Contains(@"\Lines\"))
+                if (s.Replace('\\', '/').Contains("/Lines/"))
                     lineFiles.Add(s);
             }
             if (lineFiles.Count == 0)
@@ -492,7 +492,7 @@ namespace MarinePlotter
                     break;
                 }
 
-                int lastSlash = file.LastIndexOf('\\');
+                int lastSlash = file.LastIndexOf(Path.DirectorySeparatorChar);
                 if (lastSlash < 0)
                 {
                     if (logErrors)
@@ -544,7 +544,7 @@ namespace MarinePlotter
             List<string> pointFiles = new List<string>();
             foreach (var s in files)
             {
-                if (s.Contains(@"\Points\"))
+                if (s.Replace('\\', '/').Contains("/Points/"))
                     pointFiles.Add(s);
             }
             if (pointFiles.Count == 0)
@@ -572,7 +572,7 @@ namespace MarinePlotter
                     break;
                 }
 
-                int lastSlash = file.LastIndexOf('\\');
+                int lastSlash = file.LastIndexOf(Path.DirectorySeparatorChar);
                 if (lastSlash < 0)
                 {
                     if (logErrors)
@@ -868,7 +868,7 @@ namespace MarinePlotter
             List<string> soundingFiles = new List<string>();
             foreach (var s in files)
             {
-                if (s.Contains(@"\Soundings\"))
+                if (s.Replace('\\', '/').Contains("/Soundings/"))
                     soundingFiles.Add(s);
             }
             if (soundingFiles.Count == 0)
@@ -897,7 +897,7 @@ namespace MarinePlotter
                     break;
                 }
 
-                int lastSlash = file.LastIndexOf('\\');
+                int lastSlash = file.LastIndexOf(Path.DirectorySeparatorChar);
                 if (lastSlash < 0)
                 {
                     if (logErrors )

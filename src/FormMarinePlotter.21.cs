@@ -60,7 +60,7 @@ namespace MarinePlotter {
 					break;
 				}
 
-				int index = file.LastIndexOf('\\');
+				int index = file.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 				if (index < 0) {
 					if (logErrors) {
                         ClassErrors.Write("Error0283", "FormMarinePlotter", string.Format( ".NcvMakeTilesFromXyzSoundingFiles ...\r\nFile: {0}\r\nError: Invalid file name.", file));

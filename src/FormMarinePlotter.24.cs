@@ -661,9 +661,9 @@ namespace MarinePlotter
           this.DoPendingEvents();
           if (this.bTerminate)
             break;
-          // The file name after the last backslash, minus ".ncvBin", is used only for messages
+          // The file name after the last separator, minus ".ncvBin", is used only for messages
           // here. The readers derive the acronym the same way.
-          int length = file.LastIndexOf('\\');
+          int length = file.LastIndexOf(Path.DirectorySeparatorChar);
           string str = file.Substring(length + 1);
           if (str.Contains(".ncvBin"))
           {
@@ -738,7 +738,7 @@ namespace MarinePlotter
         foreach (string file in files)
         {
           this.DoPendingEvents();
-          int length = file.LastIndexOf('\\');
+          int length = file.LastIndexOf(Path.DirectorySeparatorChar);
           string str = file.Substring(length + 1);
           if (str.Contains(".ncvBin"))
           {
@@ -804,8 +804,8 @@ namespace MarinePlotter
       List<ClassMcgArea> objectAcronymAreaList = new List<ClassMcgArea>();
       ClassMcgData clsMcgData = new ClassMcgData();
       string newValue = binFilename;
-      int length = newValue.LastIndexOf('\\');
-      // A path with no backslash yields null rather than an empty list.
+      int length = newValue.LastIndexOf(Path.DirectorySeparatorChar);
+      // A path with no folder separator yields null rather than an empty list.
       if (length < 0)
         return (List<ClassMcgArea>) null;
       string acronym = newValue.Substring(length + 1).Replace(".ncvBin", "");
@@ -908,7 +908,7 @@ namespace MarinePlotter
       List<ClassMcgLine> objectAcronymLineList = new List<ClassMcgLine>();
       ClassMcgData clsMcgData = new ClassMcgData();
       string newValue = binFilename;
-      int length = newValue.LastIndexOf('\\');
+      int length = newValue.LastIndexOf(Path.DirectorySeparatorChar);
       if (length < 0)
         return (List<ClassMcgLine>) null;
       string acronym = newValue.Substring(length + 1).Replace(".ncvBin", "");

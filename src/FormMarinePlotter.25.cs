@@ -19,9 +19,9 @@ namespace MarinePlotter {
 
 			ClassMcgData classMcgData = new ClassMcgData();
 			// The acronym is the file name without folder or extension, e.g. "...\BOYLAT.ncvBin"
-			// gives "BOYLAT". A path with no backslash returns null.
+			// gives "BOYLAT". A path with no folder separator returns null.
 			string acronym = binFilename;
-			int index = acronym.LastIndexOf('\\');
+			int index = acronym.LastIndexOf(Path.DirectorySeparatorChar);
 			if ( 0 > index) { return null;	}
 			acronym = acronym.Substring(index + 1);
 			acronym = acronym.Replace(".ncvBin", "");
@@ -125,7 +125,7 @@ namespace MarinePlotter {
 			List<ClassMcgSounding> list_ClassMcgSounding = new List<ClassMcgSounding>();
 
 			ClassMcgData classMcgData = new ClassMcgData();
-			int index = binFilename.LastIndexOf('\\');
+			int index = binFilename.LastIndexOf(Path.DirectorySeparatorChar);
 			if ( 0 > index) { return null; }
 			if ( !ClassForms.formNcvTileCache.ncvScript.IsObjectSelected("SOUNDG", "S", level)) {
 				// User does not want this object
@@ -170,7 +170,7 @@ namespace MarinePlotter {
 			int start, stop;
 			double lon, lat;
 			float depth;
-			int index = xyzFilename.LastIndexOf('\\');
+			int index = xyzFilename.LastIndexOf(Path.DirectorySeparatorChar);
 			if ( 0 > index) { return null; }
 			if ( !ClassForms.formNcvTileCache.ncvScript.IsObjectSelected("SOUNDG", "S", level)) {
 				// User does not want this object

@@ -1,6 +1,7 @@
 using MarinePlotter.Properties;
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Windows.Forms;
 
 namespace MarinePlotter
@@ -16,9 +17,11 @@ namespace MarinePlotter
                 menuNcvEdit.Checked = false;
             }
             string tileCacheSource = ClassRegistry.GetNcvTileCacheFolder();
-            // Only the last folder name of the NCV cache path is shown; a path with no backslash
+            // Display needs the NCV tile folder, which may have been chosen since the start.
+            menuTilesDisplayNCV.Enabled = !string.IsNullOrWhiteSpace(tileCacheSource) && Directory.Exists(tileCacheSource);
+            // Only the last folder name of the NCV cache path is shown; a path with no separator
             // leaves the text box unchanged.
-            int index = tileCacheSource.LastIndexOf('\\');
+            int index = tileCacheSource.LastIndexOf(Path.DirectorySeparatorChar);
             if (index > -1)
             {
                 tileCacheSource = tileCacheSource.Substring(index + 1);

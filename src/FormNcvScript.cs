@@ -781,19 +781,19 @@ namespace MarinePlotter
 
                     // The path separator is Windows '\\'. A path with none of the four folder
                     // names is skipped.
-                    if (file.Contains("\\Areas\\"))
+                    if (file.Replace('\\', '/').Contains("/Areas/"))
                     {
                         type = "A";
                     }
-                    else if (file.Contains("\\Lines\\"))
+                    else if (file.Replace('\\', '/').Contains("/Lines/"))
                     {
                         type = "L";
                     }
-                    else if (file.Contains("\\Points\\"))
+                    else if (file.Replace('\\', '/').Contains("/Points/"))
                     {
                         type = "P";
                     }
-                    else if (file.Contains("\\Soundings\\"))
+                    else if (file.Replace('\\', '/').Contains("/Soundings/"))
                     {
                         type = "S";
                     }

@@ -101,5 +101,54 @@ namespace MarinePlotter.Tests
             Assert.Contains(Path.Combine("Points", "BOYLAT.ncvBin"), made);
             Assert.Contains(Path.Combine("Soundings", "SOUNDG.ncvBin"), made);
         }
+        /// <summary>
+        /// Makes the level 13 NCV tiles of one bin-file: the file is picked in the bin-file dialog
+        /// and the tile folder in the folder browser, which starts at the NCV tile folder.
+        /// </summary>
+        private void MakeTiles(string binFile)
+        {
+            Ui(() =>
+            {
+                Part<NumericUpDown>("levelMin").Value = 13;
+                Part<NumericUpDown>("levelMax").Value = 13;
+                ClassRegistry.SetNcvTileCacheFolder(tiles);
+            });
+            AnswerMessage("Make NCV tiles from selected chart objects", "Yes");
+            AnswerFolder();
+            PlotterReach.AnswerFile(binFile);
+            AnswerFolder();
+            AnswerMessage("Verify: Make selected tile files", "Yes");
+            Func<string> done = AnswerMessage("Process SELECTED ENC bin-files");
+            Ui(() => Part<ToolStripMenuItem>("selectedBinfilesToolStripMenuItem").PerformClick());
+            Assert.Equal("The program finished processing the SELECTED ENC bin-files.", done());
+        }
+
+        [Fact]
+        public void TilesAreMadeFromASelectedBinFileAndDrawn()
+        {
+            MakeEncBinFiles();
+            MakeTiles(Path.Combine(bins, "Areas", "LNDARE.ncvBin"));
+            opened.Clear();
+
+            ClassTilePosition land = ClassTiles.WorldToTilePos(50.065, -1.075, 13);
+            string tile = Path.Combine(tiles, "13", ((int)land.X).ToString(), (int)land.Y + ".ncv");
+            Assert.True(File.Exists(tile), string.Join(", ", Directory.GetFiles(tiles, "*", SearchOption.AllDirectories)));
+            Assert.Equal(tiles, Ui(() => Part<Label>("labelTileCacheFolder").Text));
+
+            // Displayed, the land area is drawn on the plot.
+            Ui(() => form.DisplayLocation(50.065, -1.075, 13));
+            Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
+            Bitmap before = PlotterReach.PlotImage(program);
+            // Opening Tiles > NCV enables Display for the tile folder chosen since the start.
+            Ui(() =>
+            {
+                Menu("menuNcvTiles").ShowDropDown();
+                Menu("menuNcvTiles").HideDropDown();
+                Menu("menuTilesDisplayNCV").PerformClick();
+            });
+            Assert.True(Ui(() => Menu("menuTilesDisplayNCV").Checked));
+            Assert.Equal(Path.GetFileName(tiles), Ui(() => PlotterReach.Field<ToolStripTextBox>(form, "textBoxNcvTilesToView").Text));
+            PlotterReach.PlotImage(program, after => PlotterReach.Differences(before, after, new Rectangle(c.X - 10, c.Y - 10, 20, 20)) > 100);
+        }
     }
 }
