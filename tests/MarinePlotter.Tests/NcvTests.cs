@@ -150,5 +150,93 @@ namespace MarinePlotter.Tests
             Assert.Equal(Path.GetFileName(tiles), Ui(() => PlotterReach.Field<ToolStripTextBox>(form, "textBoxNcvTilesToView").Text));
             PlotterReach.PlotImage(program, after => PlotterReach.Differences(before, after, new Rectangle(c.X - 10, c.Y - 10, 20, 20)) > 100);
         }
+        [Fact]
+        public void ATileSelectedOnThePlotListsItsData()
+        {
+            MakeEncBinFiles();
+            MakeTiles(Path.Combine(bins, "Areas", "LNDARE.ncvBin"));
+            opened.Clear();
+            Ui(() =>
+            {
+                form.DisplayLocation(50.065, -1.075, 13);
+                Menu("menuNciTileCache").PerformClick();
+                ClassForms.formNciTileCache.numericLevel.Value = 13;
+                PlotterReach.Field<RadioButton>(ClassForms.formNciTileCache, "radioSelectNcv").Checked = true;
+                PlotterReach.Field<CheckBox>(ClassForms.formNciTileCache, "checkBoxSelect").Checked = true;
+            });
+            try
+            {
+                Assert.Same(PlotterReach.Field<ContextMenuStrip>(form, "contextNcvTileSelect"), Ui(() => form.plot.ContextMenuStrip));
+                Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
+                Ui(() => PlotterReach.Click(form, c.X, c.Y));
+                Assert.Single(ClassTiles.SelectedTileLocations);
+
+                Ui(() =>
+                {
+                    PlotterReach.Call(form, "Plot_MouseDown", form.plot, new MouseEventArgs(MouseButtons.Right, 1, c.X, c.Y, 0));
+                    PlotterReach.Call(form, "Plot_MouseUp", form.plot, new MouseEventArgs(MouseButtons.Right, 1, c.X, c.Y, 0));
+                    PlotterReach.Call(form, "NCV_TilesSelectOpening", PlotterReach.Field<ContextMenuStrip>(form, "contextNcvTileSelect"), new System.ComponentModel.CancelEventArgs());
+                });
+                Assert.True(Ui(() => Menu("ncvMenuTileList").Enabled));
+                string listed = null;
+                RunningProgram.Answer(f =>
+                {
+                    if (!(f is FormNcvTileDataList)) return null;
+                    listed = ((FormNcvTileDataList)f).textBox.Text;
+                    f.Close();
+                    return "";
+                });
+                Ui(() => Menu("ncvMenuTileList").PerformClick());
+                Assert.Contains("Level 13", listed);
+                Assert.Matches(@"a \d+ LNDARE", listed);
+            }
+            finally
+            {
+                Ui(() =>
+                {
+                    Menu("ncvMenuDisableSelector").PerformClick();
+                    ClassTiles.SelectedTileLocationsClear();
+                    PlotterReach.Field<RadioButton>(ClassForms.formNciTileCache, "radioSelectNci").Checked = true;
+                    ClassForms.formNciTileCache.Close();
+                });
+            }
+        }
+        [Fact]
+        public void TilesAreMadeFromXyzSoundings()
+        {
+            // Four soundings inside one level 13 tile: lon lat depth (negative down); depths
+            // outside 0 to -120 m are left out.
+            ClassTilePosition p = ClassTiles.WorldToTilePos(50.065, -1.075, 13);
+            Func<double, double, string> at = (dx, dy) =>
+            {
+                ClassCoordinate c = ClassTiles.TileToWorldPos((int)p.X + dx, (int)p.Y + dy, 13);
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F6} {1:F6}", c.lon, c.lat);
+            };
+            string xyz = Path.Combine(PlotterReach.NewFolder("xyz"), "survey.xyz");
+            File.WriteAllLines(xyz, new[] { at(0.3, 0.3) + " -3.5", at(0.6, 0.6) + " -12.5", at(0.4, 0.7) + " -130", at(0.7, 0.4) + " 2" });
+            Ui(() =>
+            {
+                Menu("menuNcvTileCache").PerformClick();
+                Part<NumericUpDown>("levelMin").Value = 13;
+                Part<NumericUpDown>("levelMax").Value = 13;
+                ClassRegistry.SetNcvTileCacheFolder(tiles);
+            });
+            AnswerFolder();
+            PlotterReach.AnswerFile(xyz);
+            AnswerFolder();
+            AnswerMessage("Verify: Make selected tile files", "Yes");
+            Func<string> done = AnswerMessage("Process SELECTED XYZ-Soundings files");
+            Ui(() => Part<ToolStripMenuItem>("menuMakeTilesFromXyzSoundings").PerformClick());
+            Assert.Equal("The program finished processing the SELECTED XYZ-Soundings files.", done());
+
+            string tile = Path.Combine(tiles, "13", ((int)p.X).ToString(), (int)p.Y + ".ncv");
+            Assert.True(File.Exists(tile), string.Join(", ", Directory.GetFiles(tiles, "*", SearchOption.AllDirectories)));
+            ClassNcvTile ncv = new ClassNcvTile();
+            Assert.True(ncv.FileOpen(tile));
+            string listed = ncv.GetTextRepresentation();
+            Assert.Contains("Soundings 2", listed);
+            Assert.Contains(" 3.5 meters", listed);
+            Assert.Contains(" 12.5 meters", listed);
+        }
     }
 }
