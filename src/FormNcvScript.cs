@@ -779,8 +779,7 @@ namespace MarinePlotter
 
                     string type = "";
 
-                    // The path separator is Windows '\\'. A path with none of the four folder
-                    // names is skipped.
+                    // A path with none of the four folder names is skipped.
                     if (file.Replace('\\', '/').Contains("/Areas/"))
                     {
                         type = "A";
@@ -805,7 +804,7 @@ namespace MarinePlotter
                         continue;
                     }
 
-                    int ix = file.LastIndexOf('\\');
+                    int ix = file.LastIndexOf(Path.DirectorySeparatorChar);
 
                     if (ix < -1)
                     {

@@ -238,5 +238,86 @@ namespace MarinePlotter.Tests
             Assert.Contains(" 3.5 meters", listed);
             Assert.Contains(" 12.5 meters", listed);
         }
+        [Fact]
+        public void AScriptMadeFromTheEncsIsSavedReadAgainAndMakesTheTiles()
+        {
+            MakeEncBinFiles();
+            opened.Clear();
+            Ui(() =>
+            {
+                Part<NumericUpDown>("levelMin").Value = 13;
+                Part<NumericUpDown>("levelMax").Value = 13;
+                ClassRegistry.SetNcvTileCacheFolder(tiles);
+            });
+            string script = Path.Combine(PlotterReach.NewFolder("scripts"), "test.ncvScript");
+            string[] rows = null;
+
+            // The script window is modal: the user's steps in it are queued to it once it shows.
+            bool started = false;
+            RunningProgram.Answer(f =>
+            {
+                if (!(f is FormNcvScript) || started) return null;
+                started = true;
+                FormNcvScript scriptForm = (FormNcvScript)f;
+                f.BeginInvoke((Action)(() =>
+                {
+                    // Make default script: the folder browser shows the folder of the test ENC.
+                    PlotterReach.Field<FolderBrowserDialog>(scriptForm, "encFolderBrowserDialog").SelectedPath = charts;
+                    PlotterReach.Field<ToolStripMenuItem>(scriptForm, "makeDefaultScriptToolStripMenuItem").PerformClick();
+                    PlotterReach.AnswerFile(script);
+                    PlotterReach.Field<ToolStripMenuItem>(scriptForm, "menuFileSaveAs").PerformClick();
+                    rows = PlotterReach.Field<DataGridView>(scriptForm, "dataGridView").Rows.Cast<DataGridViewRow>()
+                        .Select(r => r.Cells["ColumnAcronym"].Value + "-" + r.Cells["ColumnType"].Value).ToArray();
+                    PlotterReach.Field<Button>(scriptForm, "buttonOkay").PerformClick();
+                }));
+                return null;
+            });
+            AnswerFolder();
+            AnswerMessage("Verify: Make NCV Script from ENC objects", "Yes");
+            AnswerFolder();
+            AnswerFolder();
+            AnswerMessage("Verify: Make NCV tiles", "Yes");
+            Func<string> done = AnswerMessage("Process ALL ENC bin-files");
+            Ui(() => Part<ToolStripMenuItem>("menuMakeTilesFromScript").PerformClick());
+
+            Assert.Contains("LNDARE-A", rows);
+            Assert.Contains("DEPCNT-L", rows);
+            Assert.Contains("BOYLAT-P", rows);
+            Assert.Contains("LNDARE", File.ReadAllText(script));
+            Assert.Equal("The program finished processing ALL ENC bin-files.", done());
+            ClassTilePosition land = ClassTiles.WorldToTilePos(50.065, -1.075, 13);
+            ClassNcvTile ncv = new ClassNcvTile();
+            Assert.True(ncv.FileOpen(Path.Combine(tiles, "13", ((int)land.X).ToString(), (int)land.Y + ".ncv")));
+            Assert.Matches(@"a \d+ LNDARE", ncv.GetTextRepresentation());
+
+            // The next time, the script window opens the saved script; New makes one from the
+            // bin-files of a folder.
+            string[] reopened = null, renewed = null;
+            RunningProgram.Answer(f =>
+            {
+                if (!(f is FormNcvScript) || reopened != null) return null;
+                FormNcvScript scriptForm = (FormNcvScript)f;
+                DataGridView grid = PlotterReach.Field<DataGridView>(scriptForm, "dataGridView");
+                reopened = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ColumnAcronym"].Value + "-" + r.Cells["ColumnType"].Value).ToArray();
+                f.BeginInvoke((Action)(() =>
+                {
+                    PlotterReach.Field<FolderBrowserDialog>(scriptForm, "folderBrowserDialog").SelectedPath = bins;
+                    object settings = PlotterReach.Field<object>(scriptForm, "formSettings");
+                    settings.GetType().GetProperty("BinFolder").SetValue(settings, bins);
+                    AnswerFolder();
+                    AnswerMessage("Verify the selected bin-file folder", "Yes");
+                    PlotterReach.AnswerFile(Path.Combine(bins, "SCAMIN.xml"));
+                    PlotterReach.Field<ToolStripMenuItem>(scriptForm, "menuFileNew").PerformClick();
+                    renewed = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ColumnAcronym"].Value + "-" + r.Cells["ColumnType"].Value).ToArray();
+                    AnswerMessage("The NCV script data has changed", "No");
+                    PlotterReach.Field<Button>(scriptForm, "buttonClose").PerformClick();
+                }));
+                return null;
+            });
+            Ui(() => Part<ToolStripMenuItem>("menuMakeTilesFromScript").PerformClick());
+            Assert.Equal(rows, reopened);
+            Assert.Contains("LNDARE-A", renewed);
+            Assert.Contains("SOUNDG-S", renewed);
+        }
     }
 }
