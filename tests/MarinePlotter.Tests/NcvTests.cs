@@ -319,5 +319,27 @@ namespace MarinePlotter.Tests
             Assert.Contains("LNDARE-A", renewed);
             Assert.Contains("SOUNDG-S", renewed);
         }
+        [Fact]
+        public void BinFilesAreDrawnForInspectionAndTheBitmapViewerShows()
+        {
+            MakeEncBinFiles();
+            // Without the chart on the plot, only the drawn bin-file shows there.
+            Ui(() => opened.ForEach(chart => form.FileClose(chart)));
+            opened.Clear();
+            Ui(() => form.DisplayLocation(50.065, -1.075, 13));
+            Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
+            Bitmap before = PlotterReach.PlotImage(program);
+
+            AnswerFolder();
+            PlotterReach.AnswerFile(Path.Combine(bins, "Areas", "LNDARE.ncvBin"));
+            Ui(() => Part<ToolStripMenuItem>("menuDrawEncObjectFiles").PerformClick());
+            Bitmap drawn = Ui(() => new Bitmap(form.plot.Image));
+            Assert.True(PlotterReach.Differences(before, drawn, new Rectangle(c.X - 10, c.Y - 10, 20, 20)) > 100);
+
+            Ui(() => Part<ToolStripMenuItem>("toolsShowBitmap").PerformClick());
+            Assert.True(Ui(() => cache.formTileBitmap != null && cache.formTileBitmap.Visible));
+            Ui(() => Part<ToolStripMenuItem>("toolsShowBitmap").PerformClick());
+            Assert.Null(Ui(() => cache.formTileBitmap));
+        }
     }
 }
