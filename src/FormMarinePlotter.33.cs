@@ -797,6 +797,7 @@ namespace MarinePlotter
         private void Plot_Orientation_North_Up(object sender, System.EventArgs e)
         {
             buttonHeading.Hide();
+            northArrowPicture.Hide();
             plotButtonDownloadTilesAutomatically.Enabled = true;
             menuDownloadTiles.Enabled = true;
             tileDownload.Enabled = true;

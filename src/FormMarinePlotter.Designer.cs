@@ -1025,6 +1025,7 @@ namespace MarinePlotter
             this.plot.Dock = System.Windows.Forms.DockStyle.Fill;
             this.plot.Location = new System.Drawing.Point(0, 0);
             this.plot.Name = "plot";
+            this.plot.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
             this.plot.Size = new System.Drawing.Size(640, 506);
             this.plot.TabIndex = 3;
             this.plot.TabStop = false;

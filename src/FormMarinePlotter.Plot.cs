@@ -991,6 +991,15 @@ namespace MarinePlotter
                         graphics.TranslateTransform(-xm, -ym);
                         graphics.DrawImage(bitmap, new Point(0, 0));
                         graphics.Flush();
+                        // The north arrow shows where north lies on the turned chart.
+                        using (Graphics arrow = Graphics.FromImage(northArrowPicture.Image))
+                        {
+                            arrow.Clear(Color.Transparent);
+                            ClassSymbols.DrawNorthArrow(arrow, northArrowPicture.Width / 2, northArrowPicture.Height / 2);
+                        }
+                        northArrowPicture.Show();
+                        northArrowPicture.BringToFront();
+                        northArrowPicture.Invalidate();
                     }
                 }
 

@@ -406,6 +406,13 @@ namespace MarinePlotter.Tests
                 Assert.False(program.Ui(() => f.MainMenuStrip.Visible));
                 Assert.True(program.Ui(() => Plot.Get<Button>(f, "buttonHeading").Visible));
                 Assert.False(program.Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuDownloadTiles").Enabled));
+                // The vessel's next drawing turns the chart and draws the north arrow over it.
+                RunningProgram.WaitUntil(() => program.Ui(() =>
+                {
+                    PictureBox arrow = Plot.Get<PictureBox>(f, "northArrowPicture");
+                    var image = (System.Drawing.Bitmap)arrow.Image;
+                    return arrow.Visible && image.GetPixel(image.Width / 2, image.Height / 2).A != 0;
+                }), 20);
 
                 // The north arrow is dragged to where the left button goes while its position is
                 // being set from the plot's context menu.
@@ -422,6 +429,7 @@ namespace MarinePlotter.Tests
                 program.Ui(() => Plot.Get<Button>(f, "buttonHeading").PerformClick());
                 Assert.True(program.Ui(() => f.MainMenuStrip.Visible));
                 Assert.False(program.Ui(() => Plot.Get<Button>(f, "buttonHeading").Visible));
+                Assert.False(program.Ui(() => Plot.Get<PictureBox>(f, "northArrowPicture").Visible));
             }
             finally
             {
