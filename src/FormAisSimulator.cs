@@ -193,18 +193,15 @@ namespace MarinePlotter
                     ClassAIS.AddVesselData(data.mmsi, "", data.type);
                 }
 
-                // Add the records to the table
-                var dim = $@"{data.dimBow},{data.dimStern},{data.dimPort},{data.dimStarboard}";
-                var draft = $@"{data.draft:F1}";
+                // Add the records to the table: one value for each of its six columns (Mono
+                // rejects values beyond the last column).
                 var index = this.dataGridView.Rows.Add(
                     item.Simulate,
                     data.drawRoute,
                     data.drawTail,
                     data.mmsi,
                     data.name,
-                    data.type,
-                    dim,
-                    draft
+                    data.type
                 );
 
                 // Disable route and tail for nav aid and platform

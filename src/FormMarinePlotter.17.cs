@@ -281,7 +281,9 @@ namespace MarinePlotter
         {
             if (IsDisposed || labelBusyWait.IsDisposed) return;
 
-            if (labelBusyWait.InvokeRequired)
+            // The form is asked, not the label: under Mono a hidden label without a window
+            // answers false on any thread, and a worker thread would then create its window.
+            if (InvokeRequired)
             {
                 if (!IsDisposed)
                 {

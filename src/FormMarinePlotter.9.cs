@@ -939,7 +939,9 @@ namespace MarinePlotter
             {
                 try
                 {
-                    bitmap.Save(dstFile);
+                    // GDI+ opens the file itself, where Mono's mapping of '\\' in paths does not
+                    // reach, so the path is given with the system's separator.
+                    bitmap.Save(dstFile.Replace('\\', Path.DirectorySeparatorChar));
                 }
                 catch (Exception ex)
                 {

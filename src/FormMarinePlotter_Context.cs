@@ -599,7 +599,8 @@ namespace MarinePlotter
                 {
                     // The bitmap is disposed before returning, which releases the file lock that
                     // Image.FromFile holds until disposal, so the caller can delete the file.
-                    using var bitmap = (Bitmap)Image.FromFile(file);
+                    // GDI+ opens the file itself, so the path is given with the system's separator.
+                    using var bitmap = (Bitmap)Image.FromFile(file.Replace('\\', Path.DirectorySeparatorChar));
                     return IsBlankTile(bitmap);
                 }
                 catch (Exception e)

@@ -840,7 +840,8 @@ void GetTileDrawData(ClassTileDownloadParameters data)
 
 					Image image;
 					try {
-						image = Image.FromFile(p.dstFile);
+						// GDI+ opens the file itself, so the path is given with the system's separator.
+						image = Image.FromFile(p.dstFile.Replace('\\', Path.DirectorySeparatorChar));
 					}
 					catch (System.Runtime.InteropServices.SEHException ex) {
 						ClassErrors.Write("Error0150", "FormMarinePlotter", string.Format(".GetTileImage ... could not load tile\r\n{0}\r\nThe file is corrupted or {1}.", p.dstFile, ex.Message));
