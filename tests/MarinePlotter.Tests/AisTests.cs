@@ -135,6 +135,49 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void AutoScaleDrawsShipsToTheirSize()
+        {
+            using (new View(program, 50, 0, 18))
+            {
+                bool autoScale = Ui(() => program.Form.menuAisAutoScale.Checked);
+                try
+                {
+                    Ui(() =>
+                    {
+                        ClassAIS.AddVesselData("235000151", 50, 0, 5, 90, 0, "");
+                        ClassAIS.AddVesselDestination("235000151", "", 150, 50, 15, 15, 8);
+                        Reach.Get<RadioButton>(ClassForms.formAisFilter, "vectorNone").Checked = true;
+                        if (!autoScale) Reach.Click(program.Form, "menuAisAutoScale");
+                    });
+                    PointF at = Ui(() => new PointF(program.Form.GetXfromLon(0), program.Form.GetYfromLat(50)));
+
+                    // Scaled to a 200 m hull at this zoom the outline reaches far ahead of the
+                    // antenna; the plain symbol stays small. (The program's very first target draw
+                    // takes the plain symbol, the overlay draws again at once.)
+                    Targets.Draw(program).Dispose();
+                    using (Bitmap drawn = Targets.Draw(program))
+                    {
+                        Assert.True(Targets.Marked(drawn, (int)at.X + 40, (int)at.X + 80, (int)at.Y) > 0, "the ship is not drawn to its length");
+                    }
+                    Ui(() => Reach.Click(program.Form, "menuAisAutoScale"));
+                    using (Bitmap drawn = Targets.Draw(program))
+                    {
+                        Assert.Equal(0, Targets.Marked(drawn, (int)at.X + 40, (int)at.X + 80, (int)at.Y));
+                    }
+                }
+                finally
+                {
+                    Ui(() =>
+                    {
+                        if (program.Form.menuAisAutoScale.Checked != autoScale) Reach.Click(program.Form, "menuAisAutoScale");
+                        ClassForms.formAisFilter.vectorAll.Checked = true;
+                        Targets.Remove("235000151");
+                    });
+                }
+            }
+        }
+
+        [Fact]
         public void TheTypeFilterHidesUncheckedShipTypes()
         {
             using (new View(program, 50, 0, 12))
