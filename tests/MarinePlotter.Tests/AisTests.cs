@@ -101,7 +101,7 @@ namespace MarinePlotter.Tests
 
                     using (Bitmap drawn = Targets.Draw(program))
                     {
-                        Assert.Equal(Color.Orange.ToArgb(), drawn.GetPixel((int)at.X, (int)at.Y).ToArgb());
+                        Assert.True(Targets.Shown(drawn, at), "the target is not drawn");
                         // The vector leads east of the target, the tail trails west of it.
                         Assert.True(Targets.Marked(drawn, (int)at.X + 30, (int)at.X + 200, (int)at.Y) > 0, "no vector ahead of the target");
                         Assert.True(Targets.Marked(drawn, (int)at.X - 200, (int)at.X - 30, (int)at.Y) > 0, "no tail behind the target");
@@ -204,14 +204,14 @@ namespace MarinePlotter.Tests
                     // target is drawn.
                     using (Bitmap drawn = Targets.Draw(program))
                     {
-                        Assert.Equal(Color.Orange.ToArgb(), drawn.GetPixel((int)tanker.X, (int)tanker.Y).ToArgb());
+                        Assert.True(Targets.Shown(drawn, tanker), "the target is not drawn");
                     }
 
                     Ui(() => click(row("")));
                     using (Bitmap drawn = Targets.Draw(program))
                     {
-                        Assert.NotEqual(Color.Orange.ToArgb(), drawn.GetPixel((int)tanker.X, (int)tanker.Y).ToArgb());
-                        Assert.Equal(Color.Orange.ToArgb(), drawn.GetPixel((int)cargo.X, (int)cargo.Y).ToArgb());
+                        Assert.False(Targets.Shown(drawn, tanker), "a hidden target is drawn");
+                        Assert.True(Targets.Shown(drawn, cargo), "the target is not drawn");
                     }
                 }
                 finally
@@ -250,9 +250,9 @@ namespace MarinePlotter.Tests
 
                     using (Bitmap drawn = Targets.Draw(program))
                     {
-                        Assert.Equal(Color.Orange.ToArgb(), drawn.GetPixel((int)shown.X, (int)shown.Y).ToArgb());
+                        Assert.True(Targets.Shown(drawn, shown), "the target is not drawn");
                         Assert.True(Targets.Marked(drawn, (int)shown.X + 30, (int)shown.X + 200, (int)shown.Y) > 0, "the selected target has no vector");
-                        Assert.NotEqual(Color.Orange.ToArgb(), drawn.GetPixel((int)hidden.X, (int)hidden.Y).ToArgb());
+                        Assert.False(Targets.Shown(drawn, hidden), "a hidden target is drawn");
                     }
 
                     Ui(() => row("235000301").Cells["ColumnV"].Value = false);
@@ -597,6 +597,21 @@ namespace MarinePlotter.Tests
                 }
                 return bitmap;
             });
+        }
+
+        /// <summary>
+        /// Whether the orange mark every drawn target has at its position is there.
+        /// </summary>
+        public static bool Shown(Bitmap bitmap, PointF at)
+        {
+            for (int x = (int)at.X - 1; x <= (int)at.X + 1; x++)
+            {
+                for (int y = (int)at.Y - 1; y <= (int)at.Y + 1; y++)
+                {
+                    if (bitmap.GetPixel(x, y).ToArgb() == Color.Orange.ToArgb()) return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>

@@ -194,11 +194,13 @@ namespace MarinePlotter.Tests
                 try
                 {
                     source.Display(true);
+                    Reach.WaitIdle(program);
                     RunningProgram.Answer(f => "No");
                     Ui(() => Reach.Click(program.Form, "menuTileDownloadDelete"));
                     RunningProgram.ClearAnswers();
                     Assert.True(File.Exists(file));
 
+                    Reach.WaitIdle(program);
                     RunningProgram.Answer(f => "Yes");
                     Ui(() => Reach.Click(program.Form, "menuTileDownloadDelete"));
                     RunningProgram.ClearAnswers();
