@@ -26,6 +26,7 @@ namespace MarinePlotter.Tests
         private readonly Thread ui;
         private readonly Thread answering;
         private volatile bool stopping;
+        private WindowsFormsSynchronizationContext context;
         private static readonly List<Func<Form, string>> answers = new List<Func<Form, string>>();
 
         public FormMarinePlotter Form { get; private set; }
@@ -52,6 +53,9 @@ namespace MarinePlotter.Tests
             {
                 try
                 {
+                    // Calls are marshalled through a context made on this thread: under Mono the
+                    // form's own Invoke runs on the caller's thread once its handle is remade.
+                    context = new WindowsFormsSynchronizationContext();
                     Form = new FormMarinePlotter(new string[0]);
                     Form.Shown += (s, e) => started.Set();
                     Application.Run(Form);
@@ -71,14 +75,27 @@ namespace MarinePlotter.Tests
 
             Assert.True(started.Wait(TimeSpan.FromMinutes(3)), "the main window did not open");
             if (failure != null) throw new Exception("the program did not start", failure);
-            // Form_Load ends by clearing bProgramStarting; the timers wait for it.
-            WaitUntil(() => Ui(() => ClassForms.formMarinePlotter != null && Form.Visible), 60);
+            // Under Mono the window shows while Form_Load still runs; Form_Load ends by clearing
+            // bProgramStarting, which the program's timers wait for too.
+            var starting = typeof(FormMarinePlotter).GetField("bProgramStarting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            WaitUntil(() => Ui(() => Form.Visible && !(bool)starting.GetValue(Form)), 120);
         }
 
         /// <summary>Runs an action on the program's UI thread and returns its result.</summary>
-        public T Ui<T>(Func<T> f) => (T)Form.Invoke(f);
+        public T Ui<T>(Func<T> f)
+        {
+            T result = default(T);
+            Exception failure = null;
+            context.Send(_ =>
+            {
+                try { result = f(); }
+                catch (Exception ex) { failure = ex; }
+            }, null);
+            if (failure != null) throw new Exception(failure.Message, failure);
+            return result;
+        }
 
-        public void Ui(Action a) => Form.Invoke(a);
+        public void Ui(Action a) => Ui(() => { a(); return 0; });
 
         /// <summary>Lets the program's UI thread work for a while (timers, queued invokes).</summary>
         public void Pump(int milliseconds) => Thread.Sleep(milliseconds);
@@ -117,7 +134,7 @@ namespace MarinePlotter.Tests
                 if (main == null || !main.IsHandleCreated) continue;
                 try
                 {
-                    main.BeginInvoke((Action)AnswerOpenDialogs);
+                    context.Post(_ => AnswerOpenDialogs(), null);
                 }
                 catch (Exception)
                 {
