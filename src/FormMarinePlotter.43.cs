@@ -853,9 +853,7 @@ namespace MarinePlotter
                     }
                     else
                     {
-                        // When IMG is not configured, this hides menuENC. It does not hide an IMG
-                        // menu.
-                        menuENC.Visible = false;
+                        menuIMG.Visible = false;
                     }
                    
 
