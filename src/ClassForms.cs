@@ -678,6 +678,11 @@ namespace MarinePlotter
       {
          try
          {
+            // Under Mono the settings provider keeps user.config elsewhere than
+            // OpenExeConfiguration reports; the provider's own path is the one in use.
+            Type mono = Type.GetType("System.Configuration.CustomizableFileSettingsProvider, System");
+            if (mono != null)
+               return (string)mono.GetProperty("UserLocalFullPath", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
             return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath;
          }
          catch (ConfigurationErrorsException ex)

@@ -466,7 +466,7 @@ namespace MarinePlotter
             }
             else
             {   // Strip folder path from pathname.
-                int _last = _confPathname.LastIndexOf("\\");
+                int _last = _confPathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                 if (_last > -1)
                 {   // Reset it to the filename only.
                     _confPathname = _confPathname.Substring(_last + 1);

@@ -180,8 +180,8 @@ namespace MarinePlotter
                             if (saveSettingsBackupFileDialog.InitialDirectory != ClassRegistry.GetSettingsBackupFolder()) { saveSettingsBackupFileDialog.InitialDirectory = ClassRegistry.GetSettingsBackupFolder(); }
                             if (saveSettingsBackupFileDialog.ShowDialog(this) != DialogResult.OK) { return; }
                             fileName = saveSettingsBackupFileDialog.FileName;
-                            int i = fileName.LastIndexOf("\\");
-                            // A name with no backslash is taken as it is.
+                            int i = fileName.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
+                            // A name with no folder is taken as it is.
                             if (i > -1)
                             {
                                 var folderName = fileName.Substring(0, i);
@@ -204,7 +204,7 @@ namespace MarinePlotter
                 // Cancel keeps bBackupSettings set, so the backup is made whenever the program is
                 // closed later.
                 if (restart == DialogResult.Cancel) { return; }
-                if (restart == DialogResult.Yes) { bRestartProgram = true; return; }
+                if (restart == DialogResult.Yes) { bRestartProgram = true; }
             }
             catch (Exception ex)
             {
@@ -233,7 +233,7 @@ namespace MarinePlotter
                 if (openSettingsBackupFileDialog.ShowDialog(this) != DialogResult.OK) { return; }
                 {
                     var fileName = openSettingsBackupFileDialog.FileName;
-                    int i = fileName.LastIndexOf("\\");
+                    int i = fileName.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                     if (i > -1)
                     {
                         fileName = fileName.Substring(i + 1);
