@@ -1191,7 +1191,7 @@ namespace MarinePlotter {
             try {
                 // The counters are marked as seen only when Notepad starts. A failed start leaves
                 // the errors counted as new.
-                System.Diagnostics.Process.Start("NotePad.exe", ErrorLog);
+                System.Diagnostics.Process.Start("NotePad.exe", $"\"{ErrorLog}\"");
 
                 // 'Check for new Errors marks the screen and resets all error counters
                 PriorErrorCount = ErrorCount;
