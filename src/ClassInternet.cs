@@ -25,7 +25,7 @@ namespace MarinePlotter
             if (enabled)
             {
                 IsEnabled = true;
-                thread = new Thread(WatchConnection);
+                thread = new Thread(WatchConnection) { IsBackground = true };
                 thread.Start();
             }
             else
