@@ -233,7 +233,7 @@ namespace MarinePlotter
                 if (openSettingsBackupFileDialog.ShowDialog(this) != DialogResult.OK) { return; }
                 {
                     var fileName = openSettingsBackupFileDialog.FileName;
-                    int i = fileName.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
+                    int i = fileName.LastIndexOf("\\");
                     if (i > -1)
                     {
                         fileName = fileName.Substring(i + 1);
