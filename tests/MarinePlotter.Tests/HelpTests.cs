@@ -1,0 +1,274 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    [Collection("Program")]
+    public class HelpTests
+    {
+        private readonly RunningProgram program;
+
+        public HelpTests(RunningProgram program)
+        {
+            this.program = program;
+        }
+
+        // T1: Help > Contents, and F1 in a window, open the help file at the window's topic.
+        [Fact]
+        public void HelpOpensTheHelpFileAtTheTopic()
+        {
+            string chm = Path.Combine(RunningProgram.Scratch, "Help files", "MarinePlotter Help.chm");
+            Directory.CreateDirectory(Path.GetDirectoryName(chm));
+            File.WriteAllText(chm, "ITSF");
+            using (new RegistrySnapshot())
+            using (var programs = new RecordingPrograms("hh.exe"))
+            {
+                try
+                {
+                    ClassRegistry.SetHelpFile(chm);
+
+                    program.Ui(() => Parts.Menu(program.Form, "contentToolStripMenuItem").PerformClick());
+                    program.Ui(() => Parts.Call(ClassForms.formErrors, "OnHelpRequested", new HelpEventArgs(Point.Empty)));
+
+                    Assert.Equal(new[] { chm + "::/topics/contents.htm", chm + "::/topics/" + ClassForms.formErrors.Name + ".htm" }, programs.Calls("hh.exe", 2));
+                }
+                finally
+                {
+                    ClassHelp.Close(program.Form, "contents.htm");
+                    ClassHelp.Close(ClassForms.formErrors);
+                }
+            }
+        }
+
+        // T1: without a help file the user is asked to browse for it; No opens nothing.
+        [Fact]
+        public void HelpWithoutAHelpFileAsksToBrowse()
+        {
+            using (new RegistrySnapshot())
+            using (var programs = new RecordingPrograms("hh.exe"))
+            {
+                try
+                {
+                    ClassRegistry.SetHelpFile(Path.Combine(RunningProgram.Scratch, "no such help.chm"));
+                    bool asked = false;
+                    RunningProgram.Answer(f => f.Text == "Could open the Help file" ? StartupTests.Said(ref asked, "No") : null);
+
+                    program.Ui(() => Parts.Menu(program.Form, "contentToolStripMenuItem").PerformClick());
+
+                    Assert.True(asked);
+                    Assert.Empty(programs.Calls("hh.exe", 0));
+                    Assert.False(ClassHelp.processes.ContainsKey("contents.htm"));
+                }
+                finally
+                {
+                    RunningProgram.ClearAnswers();
+                }
+            }
+        }
+
+        // T2: Help > Running the COPY and Xtools > XYZ soundings > Help open their topics.
+        [Fact]
+        public void TheCopyAndXyzSoundingsHelpOpenTheirTopics()
+        {
+            string chm = Path.Combine(RunningProgram.Scratch, "Help files", "MarinePlotter Help.chm");
+            Directory.CreateDirectory(Path.GetDirectoryName(chm));
+            File.WriteAllText(chm, "ITSF");
+            using (new RegistrySnapshot())
+            using (var programs = new RecordingPrograms("hh.exe"))
+            {
+                try
+                {
+                    ClassRegistry.SetHelpFile(chm);
+
+                    program.Ui(() => Parts.Menu(program.Form, "helpRunCOPY").PerformClick());
+                    program.Ui(() => Parts.Menu(program.Form, "helpToolStripMenuItem").PerformClick());
+
+                    Assert.Equal(new[] { chm + "::/topics/aboutRunningMultipleInstances.htm", chm + "::/topics/menuTools.htm" }, programs.Calls("hh.exe", 2));
+                }
+                finally
+                {
+                    ClassHelp.Close(program.Form, "aboutRunningMultipleInstances.htm");
+                    ClassHelp.Close(program.Form, "menuTools.htm");
+                }
+            }
+        }
+
+        // T3: Help > Check for update; here (loopback only) the program says the Internet is not
+        // available instead of reading the version file.
+        [Fact]
+        public void CheckForUpdateWithoutTheInternetSaysSo()
+        {
+            Assert.False(ClassInternet.IsConnected);
+            bool told = false;
+            RunningProgram.Answer(f => f.Text == "Could not check for update" ? StartupTests.Said(ref told, "OK") : null);
+
+            program.Ui(() => Parts.Menu(program.Form, "checkForupdateToolStripMenuItem").PerformClick());
+
+            Assert.True(told);
+        }
+
+        // T4: Help > Go to the web site and Help > Tutorials; without the Internet each says so.
+        [Fact]
+        public void WebSiteAndTutorialsWithoutTheInternetSaySo()
+        {
+            Assert.False(ClassInternet.IsConnected);
+            int told = 0;
+            RunningProgram.Answer(f => f.Text == "Could not go to web-site" ? StartupTests.Count(ref told, "OK") : null);
+            RunningProgram.Answer(f => f.Text == "Could access the tutorials." ? StartupTests.Count(ref told, "OK") : null);
+
+            program.Ui(() => Parts.Menu(program.Form, "gotoWebsiteToolStripMenuItem").PerformClick());
+            program.Ui(() => Parts.Menu(program.Form, "tutorialsToolStripMenuItem").PerformClick());
+
+            Assert.Equal(2, told);
+        }
+
+        // T5: Help > About shows the product, version and company recorded in the program.
+        [Fact]
+        public void AboutShowsTheProgramsNameVersionAndCompany()
+        {
+            string[] shown = null;
+            RunningProgram.Answer(f => f is AboutBox
+                ? StartupTests.Do(() => shown = new[] { "labelProductName", "labelVersion", "labelCompanyName" }.Select(n => f.Controls.Find(n, true).Single().Text).ToArray(), "OK")
+                : null);
+
+            program.Ui(() => Parts.Menu(program.Form, "aboutToolStripMenuItem").PerformClick());
+
+            string version = typeof(FormMarinePlotter).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyInformationalVersionAttribute), false)
+                .Cast<System.Reflection.AssemblyInformationalVersionAttribute>().Single().InformationalVersion;
+            Assert.Equal(new[] { "MarinePlotter", "Version " + version, "Harbourlight Labs" }, shown);
+        }
+
+        // T7: an error lights the [E] button; the button, View > Error log and Shift+E show it in
+        // the Errors window.
+        [Fact]
+        public void AnErrorLightsTheErrorButtonThatShowsTheErrorsWindow()
+        {
+            var button = (ToolStripButton)Parts.Field(program.Form, "plotButtonErrors");
+            try
+            {
+                ClassErrors.Write("Error9997", "HelpTests", ".an error for the Errors window");
+                Parts.WaitFor(() => program.Ui(() => button.Enabled));
+
+                program.Ui(() => button.PerformClick());
+                Assert.True(program.Ui(() => ClassForms.formErrors.Visible));
+                Assert.Contains("Error9997 HelpTests.an error for the Errors window", program.Ui(() => ((TextBox)Parts.Field(ClassForms.formErrors, "textBox")).Text));
+
+                program.Ui(() => ClassForms.formErrors.ShowForm(false, false));
+                program.Ui(() => Parts.Call(program.Form, "Form_KeyDown", program.Form, new KeyEventArgs(Keys.Shift | Keys.E)));
+                Assert.True(program.Ui(() => ClassForms.formErrors.Visible));
+
+                program.Ui(() => ClassForms.formErrors.ShowForm(false, false));
+                program.Ui(() => Parts.Menu(program.Form, "viewErrorLog").PerformClick());
+                Assert.True(program.Ui(() => ClassForms.formErrors.Visible));
+            }
+            finally
+            {
+                program.Ui(() => { ClassForms.formErrors.Clear(); ClassForms.formErrors.ShowForm(false, false); });
+                ClassErrors.DeleteLog();
+            }
+        }
+
+        // T8: View > Log file opens the error log in Notepad.
+        [Fact]
+        public void TheLogFileOpensInNotepad()
+        {
+            using (var programs = new RecordingPrograms("NotePad.exe"))
+            {
+                try
+                {
+                    ClassErrors.Log("Error9998", "HelpTests", ".a line for the log file");
+
+                    program.Ui(() => Parts.Call(program.Form, "View_LogFile", null, EventArgs.Empty));
+
+                    string opened = programs.Calls("NotePad.exe", 1).Single().Replace('\\', '/');
+                    Assert.Contains("HelpTests.a line for the log file", File.ReadAllText(opened));
+                }
+                finally
+                {
+                    ClassErrors.DeleteLog();
+                }
+            }
+        }
+
+        // T9: Xtools > Find the forms brings an off-screen window back to the corner, and says so
+        // when there is none.
+        [Fact]
+        public void FindTheFormsBringsOffScreenWindowsBack()
+        {
+            Form form = ClassForms.formErrors;
+            try
+            {
+                program.Ui(() => { form.Show(); form.Location = new Point(-5000, -5000); });
+
+                program.Ui(() => Parts.Menu(program.Form, "findFormToolStripMenuItem").PerformClick());
+                Assert.Equal(Point.Empty, program.Ui(() => form.Location));
+
+                bool none = false;
+                RunningProgram.Answer(f => f.Text == "Search for off screen forms" ? StartupTests.Said(ref none, "OK") : null);
+                program.Ui(() => Parts.Menu(program.Form, "findFormToolStripMenuItem").PerformClick());
+                Assert.True(none);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => form.Hide());
+            }
+        }
+
+        // T10: Xtools > Fix the big red X puts a new plot in place of the broken one.
+        [Fact]
+        public void FixTheRedXReplacesThePlot()
+        {
+            PictureBox old = program.Form.plot;
+            Control panel = program.Ui(() => old.Parent);
+            int fixes = 0;
+            RunningProgram.Answer(f => f.Text == "Big Red X error recovery" ? StartupTests.Count(ref fixes, "Yes") : null);
+            RunningProgram.Answer(f => f.Text == "Fixed the Big Red-X error" ? StartupTests.Count(ref fixes, "OK") : null);
+
+            program.Ui(() => Parts.Menu(program.Form, "redXFixToolStripMenuItem").PerformClick());
+
+            PictureBox plot = program.Form.plot;
+            Assert.Equal(2, fixes);
+            Assert.NotSame(old, plot);
+            Assert.True(old.IsDisposed);
+            Assert.Same(panel, program.Ui(() => plot.Parent));
+            Assert.Equal(DockStyle.Fill, plot.Dock);
+            Assert.Same(Parts.Field(program.Form, "contextMenuStrip"), plot.ContextMenuStrip);
+        }
+
+        // T11: the developers' error reporting item only says it is reserved.
+        [Fact]
+        public void ReviseErrorReportingIsReservedForDevelopment()
+        {
+            bool told = false;
+            RunningProgram.Answer(f => f.Text == "Revise the error reporting methods" ? StartupTests.Said(ref told, "OK") : null);
+
+            program.Ui(() => Parts.Call(program.Form, "Xtools_ReviseErrorReporting", null, EventArgs.Empty));
+
+            Assert.True(told);
+        }
+
+        // T13: the Stop button raises the terminate flag that long jobs watch.
+        [Fact]
+        public void TheStopButtonStopsLongJobs()
+        {
+            var stop = (Button)Parts.Field(program.Form, "buttonStopActivity");
+            try
+            {
+                program.Ui(() => { program.Form.ShouldTerminate(false); program.Form.ShowStopButton(true); });
+
+                program.Ui(() => stop.PerformClick());
+
+                Assert.True((bool)Parts.Field(program.Form, "bTerminate"));
+            }
+            finally
+            {
+                program.Ui(() => { program.Form.ShowStopButton(false); program.Form.ShouldTerminate(false); });
+            }
+        }
+    }
+}
