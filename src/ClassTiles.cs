@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
-using System.IO;
 
 namespace MarinePlotter
 {
@@ -228,7 +227,7 @@ namespace MarinePlotter
             {
                 return "";
             }
-            return Path.Combine(folder, z.ToString(), x.ToString(), y + ".png");
+            return string.Format("{0}\\{1}\\{2}\\{3}.png", folder, z, x, y);
         }
 
         public static string GetNciTilePath(string folder, ClassTilePosition tp, int z)

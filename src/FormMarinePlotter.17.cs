@@ -111,7 +111,7 @@ namespace MarinePlotter
                     // no files remain anywhere beneath it.
                     var s = dstFile;
                     int i;
-                    i = s.LastIndexOf(Path.DirectorySeparatorChar);
+                    i = s.LastIndexOf('\\');
                     if (i < 0) return false;
                     s = s.Substring(0, i);
                     string[] l;
@@ -139,7 +139,7 @@ namespace MarinePlotter
                         return false;
                     }
 
-                    if ((i = s.LastIndexOf(Path.DirectorySeparatorChar)) < 0) return false;
+                    if ((i = s.LastIndexOf('\\')) < 0) return false;
                     s = s.Substring(0, i);
                     try
                     {
@@ -469,7 +469,7 @@ namespace MarinePlotter
 
                     var ss = dstFile;
                     int i;
-                    if ((i = ss.LastIndexOf(Path.DirectorySeparatorChar)) > -1)
+                    if ((i = ss.LastIndexOf('\\')) > -1)
                     {
                         ss = ss.Substring(0, i);
                         if (!Directory.Exists(ss))
@@ -573,7 +573,9 @@ namespace MarinePlotter
                             bmp08.Palette = pl;
                             try
                             {
-                                bmp08.Save(dstFile);
+                                // GDI+ opens the file itself, so the path is given with the system's
+                                // separator.
+                                bmp08.Save(dstFile.Replace('\\', Path.DirectorySeparatorChar));
                             }
                             catch (Exception ex)
                             {

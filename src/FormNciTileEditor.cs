@@ -144,12 +144,12 @@ namespace MarinePlotter
             }
             try
             {
-                int i = tilePath.LastIndexOf(Path.DirectorySeparatorChar);
+                int i = tilePath.LastIndexOf('\\');
                 if (i > 0 && !Directory.Exists(tilePath.Substring(0, i)))
                 {
                     Directory.CreateDirectory(tilePath.Substring(0, i));
                 }
-                tile.Save(tilePath, ImageFormat.Png);
+                tile.Save(tilePath.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                 modified = false;
             }
             catch (Exception ex)

@@ -217,10 +217,10 @@ namespace MarinePlotter.Tests
             string made = Path.Combine(mcg, "00300000", "A", "03001234-A.mcg");
             PickCellAtCentre();
 
-            Func<string> notConverted = AnswerMessage("The cell has not been converted");
+            Func<string> notConverted = PlotterReach.AnswerMessage("The cell has not been converted");
             Ui(() => PlotMenu("menuCM93OpenMCG").PerformClick());
             Assert.Equal(made, notConverted());
-            Func<string> noLog = AnswerMessage("The cell has no conversion log");
+            Func<string> noLog = PlotterReach.AnswerMessage("The cell has no conversion log");
             Ui(() => PlotMenu("viewLogToolStripMenuItem").PerformClick());
             Assert.Equal(Path.ChangeExtension(made, ".log"), noLog());
 
@@ -290,7 +290,7 @@ namespace MarinePlotter.Tests
             WriteCell("03001234.A", truncated: true);
             OpenAndScan();
 
-            Func<string> none = AnswerMessage("No CM93 cells are selected");
+            Func<string> none = PlotterReach.AnswerMessage("No CM93 cells are selected");
             Convert();
             Assert.Equal("Select the CM93 cells to convert first.", none());
 
@@ -304,23 +304,10 @@ namespace MarinePlotter.Tests
             Assert.Contains("unexpected end-of-file", File.ReadAllText(Path.Combine(mcg, "00300000", "A", "03001234-A.log")));
 
             File.Delete(Path.Combine(cm93, "CM93OBJ.DIC"));
-            Func<string> noDictionary = AnswerMessage("Could not start the CM93 conversion");
+            Func<string> noDictionary = PlotterReach.AnswerMessage("Could not start the CM93 conversion");
             OpenAndScan();
             Assert.Equal("The CM93 folder must hold the dictionaries CM93OBJ.DIC and CM93ATTR.DIC.", noDictionary());
             Assert.Empty(ClassCM93.CoverageList);
-        }
-
-        /// <summary>Answers the next message box whose title is title, and keeps its text.</summary>
-        private static Func<string> AnswerMessage(string title, string button = "OK")
-        {
-            string text = null;
-            RunningProgram.Answer(f =>
-            {
-                if (f.Text != title || PlotterReach.MessageText(f) == null) return null;
-                text = PlotterReach.MessageText(f);
-                return button;
-            });
-            return () => text;
         }
     }
 }

@@ -281,7 +281,7 @@ namespace MarinePlotter.Tests
 
             // Clicks at another plot level are refused.
             Ui(() => ClassForms.formNciTileCache.numericLevel.Value = 12);
-            Func<string> refused = AnswerMessage("Could not select the tile location");
+            Func<string> refused = PlotterReach.AnswerMessage("Could not select the tile location");
             Ui(() => PlotterReach.Click(form, c.X, c.Y));
             Assert.StartsWith("The plot scale does not match the NCI tile cache scale.", refused());
             Assert.Empty(ClassTiles.SelectedTileLocations);
@@ -337,7 +337,7 @@ namespace MarinePlotter.Tests
             Ui(() => PlotterReach.Click(form, c.X, c.Y));
             FormNciTileEditor editor = PlotterReach.Field<FormNciTileEditor>(form, "formNciTileEditor");
             Assert.True(Ui(() => editor.Visible));
-            Assert.Equal(png, Ui(() => PlotterReach.Field<Label>(editor, "labelPath").Text));
+            Assert.Equal(png, Ui(() => PlotterReach.Field<Label>(editor, "labelPath").Text.Replace('\\', Path.DirectorySeparatorChar)));
 
             // The left button paints with the pen colour; each tile pixel is two editor pixels.
             Color pen = Ui(() => PlotterReach.Field<Button>(editor, "buttonPenColor").BackColor);
@@ -355,19 +355,6 @@ namespace MarinePlotter.Tests
 
             Ui(() => Menu("menuNciSelectAndEditOff").PerformClick());
             Assert.False(Ui(() => Menu("menuNciSelectAndEditTile").Checked));
-        }
-
-        /// <summary>Answers the next message box whose title is title, and keeps its text.</summary>
-        private static Func<string> AnswerMessage(string title, string button = "OK")
-        {
-            string text = null;
-            RunningProgram.Answer(f =>
-            {
-                if (f.Text != title || PlotterReach.MessageText(f) == null) return null;
-                text = PlotterReach.MessageText(f);
-                return button;
-            });
-            return () => text;
         }
     }
 }

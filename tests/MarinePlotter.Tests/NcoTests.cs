@@ -92,6 +92,19 @@ namespace MarinePlotter.Tests
             return box.GetType().Name == "MessageBoxForm" ? Field<string>(box, "msgbox_text") : null;
         }
 
+        /// <summary>Answers the next message box whose title is title, and keeps its text.</summary>
+        public static Func<string> AnswerMessage(string title, string button = "OK")
+        {
+            string text = null;
+            RunningProgram.Answer(f =>
+            {
+                if (f.Text != title || MessageText(f) == null) return null;
+                text = MessageText(f);
+                return button;
+            });
+            return () => text;
+        }
+
         /// <summary>Answers the next open/save file dialog with a full path.</summary>
         public static void AnswerFile(string path)
         {
@@ -315,19 +328,6 @@ namespace MarinePlotter.Tests
             });
         }
 
-        /// <summary>Answers the next message box whose title is title, and keeps its text.</summary>
-        private static Func<string> AnswerMessage(string title, string button = "OK")
-        {
-            string text = null;
-            RunningProgram.Answer(f =>
-            {
-                if (f.Text != title || PlotterReach.MessageText(f) == null) return null;
-                text = PlotterReach.MessageText(f);
-                return button;
-            });
-            return () => text;
-        }
-
         [Fact]
         public void SaveWritesTheNcoFilesThatRestoreAndFileInformationRead()
         {
@@ -344,12 +344,12 @@ namespace MarinePlotter.Tests
 
             Ui(() => nco.AddToSoundings(new ClassNcoSounding(-36.9, 174.9, 3f, 0, 21)));
             Assert.Equal(2, nco.SoundingList.Count);
-            AnswerMessage("Restore the NCO data", "Yes");
+            PlotterReach.AnswerMessage("Restore the NCO data", "Yes");
             Ui(() => Menu("tilesNcoRestore").PerformClick());
             Assert.Equal(7.5f, Assert.Single(nco.SoundingList).depth);
             Assert.Single(nco.LineList);
 
-            Func<string> information = AnswerMessage("NCO file information");
+            Func<string> information = PlotterReach.AnswerMessage("NCO file information");
             Ui(() => Menu("tilesNcoFileInformation").PerformClick());
             Assert.Contains("soundings 1, levels 0 to 21", information());
             Assert.Contains("lines 1, levels 0 to 21", information());
@@ -363,7 +363,7 @@ namespace MarinePlotter.Tests
             string file = Path.Combine(folder, "export.xml");
             Ui(() => form.NcoFolder = folder);
             AddObjects();
-            AnswerMessage("The NCO data has changed", "No");
+            PlotterReach.AnswerMessage("The NCO data has changed", "No");
 
             PlotterReach.AnswerFile(file);
             Ui(() => Menu("tilesNcoExport").PerformClick());
@@ -380,8 +380,8 @@ namespace MarinePlotter.Tests
 
             // An export names its folder; another folder refuses it.
             Ui(() => form.NcoFolder = PlotterReach.NewFolder("nco-other"));
-            AnswerMessage("The NCO data has changed", "No");
-            Func<string> refused = AnswerMessage("Could not import the NCO data");
+            PlotterReach.AnswerMessage("The NCO data has changed", "No");
+            Func<string> refused = PlotterReach.AnswerMessage("Could not import the NCO data");
             PlotterReach.AnswerFile(file);
             Ui(() => Menu("tilesNcoImport").PerformClick());
             Assert.Contains("The imported NCO xml-file is for tile-cache", refused());
@@ -401,7 +401,7 @@ namespace MarinePlotter.Tests
                     ClassRegistry.SetTileCacheFolder("NCI Test", tiles);
                 });
                 ClearNcoFolder();
-                Func<string> question = AnswerMessage("Create and select the NCO Folder", "Yes");
+                Func<string> question = PlotterReach.AnswerMessage("Create and select the NCO Folder", "Yes");
 
                 Ui(() => Menu("tileNcoFolder").PerformClick());
 
@@ -425,7 +425,7 @@ namespace MarinePlotter.Tests
             Ui(() => Menu("tilesNcoEdit").PerformClick());
             Mode(NCOMODE.AddCoverage);
             Point c = Centre;
-            AnswerMessage("Add NCO place coverage", "No");
+            PlotterReach.AnswerMessage("Add NCO place coverage", "No");
 
             // The drag waits, in its own loop, for the place name typed into the editor.
             IAsyncResult drag = form.MainMenuStrip.BeginInvoke((Action)(() => PlotterReach.Drag(form, new Point(c.X - 40, c.Y - 30), new Point(c.X + 40, c.Y + 30))));
@@ -458,14 +458,14 @@ namespace MarinePlotter.Tests
                 form.NcoFolder = folder;
                 Menu("tilesNcoDraw").Checked = false;
             });
-            Func<string> refused = AnswerMessage("Could not open the NCO data");
+            Func<string> refused = PlotterReach.AnswerMessage("Could not open the NCO data");
             Ui(() => Menu("tilesNcoDraw").PerformClick());
             Assert.Contains("The NCO soundings file is for tile-cache", refused());
             Assert.Empty(nco.SoundingList);
 
             File.Delete(Path.Combine(folder, "NCO.soundings"));
             Ui(() => nco.AddToSoundings(new ClassNcoSounding(-36.84, 174.77, 4f, -1, 21)));
-            Func<string> notSaved = AnswerMessage("Could not save the NCO data");
+            Func<string> notSaved = PlotterReach.AnswerMessage("Could not save the NCO data");
             Ui(() => Menu("tilesNcoSave").PerformClick());
             Assert.Contains("ClassNCO.Save soundings", notSaved());
             Assert.False(File.Exists(Path.Combine(folder, "NCO.soundings")));
@@ -483,7 +483,7 @@ namespace MarinePlotter.Tests
             Ui(() => PlotterReach.Click(form, c.X + 20, c.Y + 30));
             Ui(() => PlotterReach.Click(form, c.X + 20, c.Y - 200));
             Ui(() => PlotterReach.Click(form, c.X + 60, c.Y - 100));
-            Func<string> selfCrossing = AnswerMessage("Could not add the line point");
+            Func<string> selfCrossing = PlotterReach.AnswerMessage("Could not add the line point");
             Ui(() => PlotterReach.Click(form, c.X - 20, c.Y - 150));
             Assert.Equal("A line cannot intersect itself.", selfCrossing());
             Assert.Equal(3, nco.GetLineCoordinates().Count);
@@ -498,7 +498,7 @@ namespace MarinePlotter.Tests
                 objects.SelectedItem = objects.Items.Cast<string>().First(i => i.StartsWith("DEPCNT"));
                 return "OK";
             });
-            Func<string> crossing = AnswerMessage("Could not add the line");
+            Func<string> crossing = PlotterReach.AnswerMessage("Could not add the line");
             Ui(() => PlotterReach.Key(form, Keys.Escape));
             Assert.Equal("The line crosses another DEPCNT line.", crossing());
             Assert.Single(nco.LineList);

@@ -49,19 +49,6 @@ namespace MarinePlotter.Tests
 
         private T Part<T>(string name) => PlotterReach.Field<T>(cache, name);
 
-        /// <summary>Answers the next message box whose title is title, and keeps its text.</summary>
-        private static Func<string> AnswerMessage(string title, string button = "OK")
-        {
-            string text = null;
-            RunningProgram.Answer(f =>
-            {
-                if (f.Text != title || PlotterReach.MessageText(f) == null) return null;
-                text = PlotterReach.MessageText(f);
-                return button;
-            });
-            return () => text;
-        }
-
         /// <summary>The next folder browser is answered with OK on the folder it was given.</summary>
         private static void AnswerFolder()
         {
@@ -81,8 +68,8 @@ namespace MarinePlotter.Tests
             Ui(() => { if (!Part<ToolStripMenuItem>("menuSelectChartDataAsENC").Checked) Part<ToolStripMenuItem>("menuSelectChartDataAsENC").PerformClick(); });
             Ui(() => Part<FolderBrowserDialog>("encBinFileFolderBrowserDialog").SelectedPath = bins);
             AnswerFolder();
-            AnswerMessage("Verify: Make ENC bin-files", "Yes");
-            AnswerMessage("Completed making \"encBin\" files");
+            PlotterReach.AnswerMessage("Verify: Make ENC bin-files", "Yes");
+            PlotterReach.AnswerMessage("Completed making \"encBin\" files");
             Ui(() => Part<ToolStripMenuItem>("menuMakeBinFilesFromOpenFiles").PerformClick());
         }
 
@@ -113,12 +100,12 @@ namespace MarinePlotter.Tests
                 Part<NumericUpDown>("levelMax").Value = 13;
                 ClassRegistry.SetNcvTileCacheFolder(tiles);
             });
-            AnswerMessage("Make NCV tiles from selected chart objects", "Yes");
+            PlotterReach.AnswerMessage("Make NCV tiles from selected chart objects", "Yes");
             AnswerFolder();
             PlotterReach.AnswerFile(binFile);
             AnswerFolder();
-            AnswerMessage("Verify: Make selected tile files", "Yes");
-            Func<string> done = AnswerMessage("Process SELECTED ENC bin-files");
+            PlotterReach.AnswerMessage("Verify: Make selected tile files", "Yes");
+            Func<string> done = PlotterReach.AnswerMessage("Process SELECTED ENC bin-files");
             Ui(() => Part<ToolStripMenuItem>("selectedBinfilesToolStripMenuItem").PerformClick());
             Assert.Equal("The program finished processing the SELECTED ENC bin-files.", done());
         }
@@ -224,8 +211,8 @@ namespace MarinePlotter.Tests
             AnswerFolder();
             PlotterReach.AnswerFile(xyz);
             AnswerFolder();
-            AnswerMessage("Verify: Make selected tile files", "Yes");
-            Func<string> done = AnswerMessage("Process SELECTED XYZ-Soundings files");
+            PlotterReach.AnswerMessage("Verify: Make selected tile files", "Yes");
+            Func<string> done = PlotterReach.AnswerMessage("Process SELECTED XYZ-Soundings files");
             Ui(() => Part<ToolStripMenuItem>("menuMakeTilesFromXyzSoundings").PerformClick());
             Assert.Equal("The program finished processing the SELECTED XYZ-Soundings files.", done());
 
@@ -273,11 +260,11 @@ namespace MarinePlotter.Tests
                 return null;
             });
             AnswerFolder();
-            AnswerMessage("Verify: Make NCV Script from ENC objects", "Yes");
+            PlotterReach.AnswerMessage("Verify: Make NCV Script from ENC objects", "Yes");
             AnswerFolder();
             AnswerFolder();
-            AnswerMessage("Verify: Make NCV tiles", "Yes");
-            Func<string> done = AnswerMessage("Process ALL ENC bin-files");
+            PlotterReach.AnswerMessage("Verify: Make NCV tiles", "Yes");
+            Func<string> done = PlotterReach.AnswerMessage("Process ALL ENC bin-files");
             Ui(() => Part<ToolStripMenuItem>("menuMakeTilesFromScript").PerformClick());
 
             Assert.Contains("LNDARE-A", rows);
@@ -305,11 +292,11 @@ namespace MarinePlotter.Tests
                     object settings = PlotterReach.Field<object>(scriptForm, "formSettings");
                     settings.GetType().GetProperty("BinFolder").SetValue(settings, bins);
                     AnswerFolder();
-                    AnswerMessage("Verify the selected bin-file folder", "Yes");
+                    PlotterReach.AnswerMessage("Verify the selected bin-file folder", "Yes");
                     PlotterReach.AnswerFile(Path.Combine(bins, "SCAMIN.xml"));
                     PlotterReach.Field<ToolStripMenuItem>(scriptForm, "menuFileNew").PerformClick();
                     renewed = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ColumnAcronym"].Value + "-" + r.Cells["ColumnType"].Value).ToArray();
-                    AnswerMessage("The NCV script data has changed", "No");
+                    PlotterReach.AnswerMessage("The NCV script data has changed", "No");
                     PlotterReach.Field<Button>(scriptForm, "buttonClose").PerformClick();
                 }));
                 return null;
