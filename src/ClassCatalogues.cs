@@ -51,9 +51,6 @@ namespace MarinePlotter
                 // charts from folders left out drop out of the rebuilt file.
                 Clear();
                 int count = 0;
-                // Reset after Clear so that only records added by the FileOpen calls below decide
-                // whether a save is needed.
-                Modified = false;
                 List<string> folders = form.FileList();
                 ClassForms.formMarinePlotter.ProgressBarSetMaximum(folders.Count);
                 foreach (string path in folders)
@@ -67,8 +64,10 @@ namespace MarinePlotter
                     // count.
                     if (!FileOpen(path + catalogueExtension)) error++;
                 }
-                // When no folder yields a record the existing master file is left untouched rather
-                // than overwritten with an empty one.
+                // Each FileOpen clears Modified after it loads, so the merged records decide the
+                // save. When no folder yields a record the existing master file is left untouched
+                // rather than overwritten with an empty one.
+                Modified = Count() > 0;
                 if (Modified)
                 {
                     string dataFolder = ClassRegistry.GetMarinePlotterDataFolder();

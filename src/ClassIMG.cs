@@ -130,7 +130,7 @@ namespace MarinePlotter
     }
 
     /// <summary>
-    /// Falls back to an entry that holds only the lower-cased image path when no header data can be
+    /// Falls back to an entry that holds only the image path when no header data can be
     /// obtained.
     /// </summary>
     public static ClassImgData GetHdrData(string hdrfile, int bmWidth, int bmHeight)
@@ -151,7 +151,7 @@ namespace MarinePlotter
       {
         data = new ClassImgData
         {
-          pathname = hdrfile.ToLower().Replace(".hdr", "")
+          pathname = hdrfile.Replace(".hdr", "")
         };
       }
       return data;

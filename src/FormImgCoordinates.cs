@@ -723,8 +723,8 @@ namespace MarinePlotter {
 			imageFile = data.pathname;
 
 			int pos;
-			// The directory is split at the last backslash. A path with no backslash is rejected.
-			pos = imageFile.LastIndexOf('\\');
+			// The directory is split at the last separator. A path with none is rejected.
+			pos = imageFile.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
 			if (pos < 0) {
 				MessageBox.Show(this, "The image file pathname is invalid.\r\n\r\n" + imageFile,
 					"Could not save the image header data",
@@ -741,9 +741,9 @@ namespace MarinePlotter {
 			}
 
 			string dir = imageFile.Substring(0, pos);
-			// The name is lowercased and any ".hdr" text is removed before adding one. For
-			// example, "Chart.HDR" becomes "chart.hdr" and "map.png" becomes "map.png.hdr".
-			string file = imageFile.Substring(pos + 1).ToLower().Replace(".hdr", "");
+			// Any ".hdr" text is removed before adding one, the name's case kept (Mono paths are
+			// case-sensitive). For example, "map.png" becomes "map.png.hdr".
+			string file = imageFile.Substring(pos + 1).Replace(".hdr", "");
 			file += ".hdr";
 			string pathname = dir + @"\" + file;
 

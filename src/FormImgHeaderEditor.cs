@@ -397,9 +397,8 @@ namespace MarinePlotter
                 if (FileOpen(openFileDialog.FileName))
                 {
                     UseWaitCursor = true;
-                    // The path is lower-cased and ".hdr" is removed. This must match the
-                    // derivation in FileOpen(string, bool).
-                    string pathname = openFileDialog.FileName.ToLower().Replace(".hdr", "");
+                    // ".hdr" is removed. This must match the derivation in FileOpen(string, bool).
+                    string pathname = openFileDialog.FileName.Replace(".hdr", "");
                     LoadImage(pathname);
                     UseWaitCursor = false;
                 }
@@ -481,9 +480,9 @@ namespace MarinePlotter
             }
 
             String text1 = "";
-            // The variable dot holds the last backslash here. After that it is reused for the
+            // The variable dot holds the last separator here. After that it is reused for the
             // extension dot.
-            int dot = imgFile.LastIndexOf('\\');
+            int dot = imgFile.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
             if (dot > -1)
             {
                 text1 = imgFile.Substring(dot + 1);
@@ -515,10 +514,9 @@ namespace MarinePlotter
 
         private bool FileOpen(string pathname, bool ask = true)
         {
-            // The image path is the header path with ".hdr" removed, and it is lower-cased.
-            // Example: "C:\Charts\Bay.PNG.hdr" gives "c:\charts\bay.png". The lowercase form
-            // relies on Windows paths being case-insensitive.
-            string pathnameImg = pathname.ToLower().Replace(".hdr", "");
+            // The image path is the header path with ".hdr" removed, its case kept (paths are
+            // case-sensitive under Mono). Example: "C:\Charts\Bay.PNG.hdr" gives "C:\Charts\Bay.PNG".
+            string pathnameImg = pathname.Replace(".hdr", "");
             string pathnameHdr = pathname;
 
             // The caller may pass either the image path or the header path. Both forms end up as
@@ -599,7 +597,7 @@ namespace MarinePlotter
                     if (data != null && string.IsNullOrWhiteSpace(data.title)) 
                     {
                         string title = "";
-                        int dot = pathname.LastIndexOf('\\');
+                        int dot = pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                         if (dot > -1)
                         {
                             title = pathname.Substring(dot + 1);
@@ -695,7 +693,7 @@ namespace MarinePlotter
 
                 // The caller's argument is ignored when data exists. The image path always comes
                 // from the header path.
-                imageFile = data.pathname.ToLower().Replace(".hdr", "");
+                imageFile = data.pathname.Replace(".hdr", "");
                 try
                 {
                     data.bitmap = ClassIMG.Load(imageFile);

@@ -455,7 +455,7 @@ namespace MarinePlotter
                                                 if (flag && ClassConfiguration.bRNC && this.fileEnableCatalogueRNC.Checked)
                                                 {
                                                     this.ShowWait(true, "Remaking the RNC_ROOT catalogues . . .", false, true);
-                                                    flag = this.MasterMcgChartCatalogue.RemakeChartCatalogues(string.Concat(str, "\\RNC_ROOT"));
+                                                    flag = this.MasterRncChartCatalogue.RemakeChartCatalogues(string.Concat(str, "\\RNC_ROOT"));
                                                     if (flag)
                                                     {
                                                         str1 = str1 + this.GetRemakeSummary(string.Concat(str, "\\RNC_ROOT"));
@@ -465,7 +465,7 @@ namespace MarinePlotter
                                                 if (flag && ClassConfiguration.bIMG && this.fileEnableCatalogueIMG.Checked)
                                                 {
                                                     this.ShowWait(true, "Remaking the IMG_ROOT catalogues . . .", false, true);
-                                                    flag = this.MasterRncChartCatalogue.RemakeChartCatalogues(string.Concat(str, "\\IMG_ROOT"));
+                                                    flag = this.MasterImgChartCatalogue.RemakeChartCatalogues(string.Concat(str, "\\IMG_ROOT"));
                                                     if (flag)
                                                     {
                                                         str1 = str1 + this.GetRemakeSummary(string.Concat(str, "\\IMG_ROOT"));
@@ -477,7 +477,7 @@ namespace MarinePlotter
                                                 if (flag && ClassConfiguration.bMCG && this.fileEnableCatalogueMCG.Checked)
                                                 {
                                                     this.ShowWait(true, "Remaking the MCG_ROOT catalogues . . .", false, true);
-                                                    if (this.MasterImgChartCatalogue.RemakeChartCatalogues(string.Concat(str, "\\MCG_ROOT")))
+                                                    if (this.MasterMcgChartCatalogue.RemakeChartCatalogues(string.Concat(str, "\\MCG_ROOT")))
                                                     {
                                                         str1 = str1 + this.GetRemakeSummary(string.Concat(str, "\\MCG_ROOT"));
                                                     }

@@ -1,0 +1,344 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    [Collection("Program")]
+    public class CatalogueTests
+    {
+        private readonly RunningProgram program;
+
+        public CatalogueTests(RunningProgram program)
+        {
+            this.program = program;
+            RunningProgram.ClearAnswers();
+        }
+
+        private static string Catalogues => Path.Combine(RunningProgram.DataFolder, "Catalogues");
+
+        [Fact]
+        public void EnablingACatalogueLoadsItsMasterCatalogueAndDisablingClosesIt()
+        {
+            Directory.CreateDirectory(Catalogues);
+            Dialogs.WriteCatalogue(Path.Combine(Catalogues, "ENC.catalogues"), ChartType.ENC,
+                Dialogs.Record(50000, 1, 2, 1.5, 2.5, "HARBOUR", "/charts/ENC_ROOT/A/H1.000"),
+                Dialogs.Record(0, 1, 2, 1.2, 2.2, "BAY", "/charts/ENC_ROOT/A/H2.000"));
+            ClassCatalogues master = program.Form.MasterEncChartCatalogue;
+            try
+            {
+                bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueENC").Checked);
+                if (wasOn) Dialogs.Click(program, "fileEnableCatalogueENC");
+
+                Dialogs.Click(program, "fileEnableCatalogueENC");
+
+                Assert.True(Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueENC").Checked));
+                Assert.Equal(2, Dialogs.OnUi(program, () => master.Count()));
+                // A stored scale of 0 means "no scale" and is read as 99999999.
+                Assert.Equal(new uint[] { 50000, 99999999 }, Dialogs.OnUi(program, () => master.Items.Values.Select(c => c.Scale).ToArray()));
+
+                Dialogs.Click(program, "fileEnableCatalogueENC");
+                Assert.Equal(0, Dialogs.OnUi(program, () => master.Count()));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(Catalogues, "ENC.catalogues"));
+            }
+        }
+
+        [Fact]
+        public void OpenTheMasterCatalogueMergesTheFileAndRejectsAnotherTypesFile()
+        {
+            Directory.CreateDirectory(Catalogues);
+            string rnc = Path.Combine(Catalogues, "RNC.catalogues");
+            ClassCatalogues master = program.Form.MasterRncChartCatalogue;
+            try
+            {
+                Dialogs.WriteCatalogue(rnc, ChartType.IMG, Dialogs.Record(80000, 10, 20, 9, 21, "WRONG TYPE", "/x/y.kap"));
+                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
+                Assert.Equal(0, Dialogs.OnUi(program, () => master.Count()));
+
+                Dialogs.WriteCatalogue(rnc, ChartType.RNC, Dialogs.Record(80000, 10, 20, 9, 21, "SOUND", "/x/sound.kap"));
+                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
+                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
+
+                Assert.Equal(new[] { "SOUND" }, Dialogs.OnUi(program, () => master.Items.Values.Select(c => c.ChartTitle).ToArray()));
+            }
+            finally
+            {
+                Dialogs.OnUi(program, () => master.FileClose());
+                File.Delete(rnc);
+            }
+        }
+
+        [Fact]
+        public void ListAllMissingCatalogueNamesTheChartFoldersWithoutOne()
+        {
+            string root = Path.Combine(RunningProgram.ChartsFolder, "MCG_ROOT");
+            string without = Path.Combine(root, "NoCatalogue");
+            string with = Path.Combine(root, "WithCatalogue");
+            Directory.CreateDirectory(without);
+            Directory.CreateDirectory(with);
+            File.WriteAllText(Path.Combine(with, "MCG.catalogue"), "");
+            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueMCG").Checked);
+            try
+            {
+                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueMCG");
+                var shown = new List<string>();
+                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("check for missing catalogues now") ? "Yes" : null);
+                RunningProgram.Answer(f => { shown.Add(Dialogs.MessageText(f)); return f.Text == "The check for missing catalogues completed" ? "OK" : null; });
+
+                Dialogs.Click(program, "fileListAllMissingChartCatalogues");
+
+                string message = shown.Last();
+                Assert.Contains("NoCatalogue", message);
+                Assert.DoesNotContain("WithCatalogue", message);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueMCG");
+                Directory.Delete(without, true);
+                Directory.Delete(with, true);
+            }
+        }
+
+        [Fact]
+        public void RebuildMergesTheFolderCataloguesIntoTheMasterCatalogue()
+        {
+            string root = Path.Combine(RunningProgram.ChartsFolder, "ENC_ROOT");
+            string cells = Path.Combine(root, "Cells");
+            string bare = Path.Combine(root, "Bare");
+            Directory.CreateDirectory(cells);
+            Directory.CreateDirectory(bare);
+            File.WriteAllText(Path.Combine(cells, "GB4X0000.000"), "");
+            File.WriteAllText(Path.Combine(bare, "GB5X0000.000"), "");
+            Dialogs.WriteCatalogue(Path.Combine(cells, "ENC.catalogue"), ChartType.ENC,
+                Dialogs.Record(22000, 50.2, -1.5, 50.0, -1.0, "SOLENT", Path.Combine(cells, "GB4X0000.000")),
+                Dialogs.Record(90000, 51, -2, 49, 0, "CHANNEL", Path.Combine(cells, "GB3X0000.000")));
+            string master = Path.Combine(Catalogues, "ENC.catalogues");
+            var shown = new List<string>();
+            try
+            {
+                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("rebuild the ENC master chart catalogue now") ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text.Contains("ENC Chart Catalogue Selector") ? "Okay" : null);
+                RunningProgram.Answer(f => { shown.Add(f.Text); return f.Text == "The ENC master catalogue rebuild completed" ? "OK" : null; });
+
+                Dialogs.Click(program, "fileRebuildEncMasterCatalogue");
+
+                string[] titles = Dialogs.OnUi(program, () => program.Form.MasterEncChartCatalogue.Items.Values.Select(c => c.ChartTitle).ToArray());
+                Assert.Contains("SOLENT", titles);
+                Assert.Contains("CHANNEL", titles);
+                Assert.True(File.Exists(master));
+                var saved = new ClassCatalogues(ChartType.ENC);
+                Assert.True(saved.FileOpen(master));
+                Assert.Equal(titles.Length, saved.Count());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                Dialogs.OnUi(program, () => program.Form.MasterEncChartCatalogue.FileClose());
+                File.Delete(master);
+                Directory.Delete(cells, true);
+                Directory.Delete(bare, true);
+            }
+        }
+
+        [Fact]
+        public void RemakeDeletesTheOldFolderCataloguesAndMakesThemFromTheCharts()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Remade");
+            Dialogs.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
+            File.WriteAllText(Path.Combine(folder, "IMG.catalogue"), "stale");
+            File.WriteAllText(Path.Combine(folder, "Cove.cxml"), "obsolete");
+            try
+            {
+                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remake the IMG chart catalogues now") ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
+                RunningProgram.Answer(f => f.Text == "Finished remaking IMG chart master catalogue" ? "OK" : null);
+
+                Dialogs.Click(program, "fileRemakeImgMasterCatalogue");
+
+                Assert.False(File.Exists(Path.Combine(folder, "Cove.cxml")));
+                var remade = new ClassCatalogues(ChartType.IMG);
+                Assert.True(remade.FileOpen(Path.Combine(folder, "IMG.catalogue")));
+                ClassCatalogueData chart = Assert.Single(remade.Items.Values);
+                Assert.Equal("COVE", chart.ChartTitle);
+                Assert.Equal(25000u, chart.Scale);
+                Assert.Equal(48.5, chart.LatN, 6);
+                Assert.Equal(-4.3, chart.LonE, 6);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void RemakeAllRemakesEachEnabledTypeInItsOwnRoot()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "RemadeAll");
+            Dialogs.MakeImg(folder, "Inlet", 10.5, 20.0, 10.0, 20.5, 30000);
+            string[] types = { "ENC", "MCG", "RNC", "IMG" };
+            bool[] wasOn = types.Select(t => Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogue" + t).Checked)).ToArray();
+            try
+            {
+                // Only the IMG catalogues are enabled: only IMG_ROOT is remade.
+                for (int i = 0; i < types.Length; i++)
+                    if (wasOn[i] != (types[i] == "IMG")) Dialogs.Click(program, "fileEnableCatalogue" + types[i]);
+                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remake the chart master catalogues now") ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
+                RunningProgram.Answer(f => f.Text == "Finished remaking all chart master catalogues" ? "OK" : null);
+
+                Dialogs.Click(program, "fileRemakeAllMasterCatalogues");
+
+                var remade = new ClassCatalogues(ChartType.IMG);
+                Assert.True(remade.FileOpen(Path.Combine(folder, "IMG.catalogue")));
+                Assert.Equal("INLET", Assert.Single(remade.Items.Values).ChartTitle);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                for (int i = 0; i < types.Length; i++)
+                    if (Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogue" + types[i]).Checked) != wasOn[i])
+                        Dialogs.Click(program, "fileEnableCatalogue" + types[i]);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void FolderRootStoresTheFolderChosenInTheBrowser()
+        {
+            string before = ClassRegistry.GetImgRootFolder();
+            try
+            {
+                ClassRegistry.SetImgRootFolder("");
+                // With no IMG root yet, the browser opens on the charts folder; the user takes it.
+                RunningProgram.Answer(f => !Dialogs.IsMessageBox(f) && Dialogs.HasButton(f, "OK") ? "OK" : null);
+
+                Dialogs.Click(program, "menuImgFolderRoot");
+
+                Assert.Equal(RunningProgram.ChartsFolder, ClassRegistry.GetImgRootFolder());
+            }
+            finally
+            {
+                ClassRegistry.SetImgRootFolder(before);
+            }
+        }
+    }
+
+    /// <summary>Drives the program's menus and answers its dialogs for the catalogue and raster tests.</summary>
+    internal static class Dialogs
+    {
+        public static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null) return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        public static object Call(object o, string method, params object[] args)
+        {
+            MethodInfo m = o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            return m.Invoke(o, args);
+        }
+
+        /// <summary>
+        /// Runs code on the program's UI thread. Under Mono the main form's own Invoke runs it on
+        /// the caller's thread (the form keeps no creator thread), so it goes through its menu
+        /// strip, which was made on the UI thread.
+        /// </summary>
+        public static T OnUi<T>(RunningProgram program, Func<T> f) => (T)program.Form.MainMenuStrip.Invoke(f);
+
+        public static void OnUi(RunningProgram program, Action a) => program.Form.MainMenuStrip.Invoke(a);
+
+        public static ToolStripMenuItem Menu(Form form, string name) => Field<ToolStripMenuItem>(form, name);
+
+        /// <summary>Clicks a menu item of a form on the program's UI thread, as the user's click does.</summary>
+        public static void Click(RunningProgram program, string name, Form form = null)
+            => OnUi(program, () => Menu(form ?? program.Form, name).PerformClick());
+
+        public static bool IsMessageBox(Form f) => f.GetType().Name == "MessageBoxForm";
+
+        public static string MessageText(Form f)
+        {
+            if (!IsMessageBox(f)) return "";
+            return (string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f) ?? "";
+        }
+
+        public static bool HasButton(Control c, string text) => Controls(c).OfType<Button>().Any(b => b.Text.Replace("&", "") == text);
+
+        public static IEnumerable<Control> Controls(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control inner in Controls(child)) yield return inner;
+            }
+        }
+
+        /// <summary>Types a path into a file dialog's file-name box and returns its accept button's text.</summary>
+        public static string PickFile(Form f, string path)
+        {
+            ComboBox name = Controls(f).OfType<ComboBox>().FirstOrDefault(c => c.GetType().Name == "ComboBox" && c.DropDownStyle == ComboBoxStyle.DropDown);
+            if (name == null) return null;
+            name.Text = path;
+            return Controls(f).OfType<Button>().Select(b => b.Text.Replace("&", "")).First(t => t == "Open" || t == "Save");
+        }
+
+        /// <summary>An IMG chart: a small image and its header geo-referenced by two corners.</summary>
+        public static string MakeImg(string folder, string name, double n, double w, double s, double e, uint scale)
+        {
+            Directory.CreateDirectory(folder);
+            string image = Path.Combine(folder, name + ".png");
+            using (var bm = new Bitmap(40, 30))
+            {
+                using (Graphics g = Graphics.FromImage(bm)) g.Clear(Color.LightBlue);
+                bm.Save(image, ImageFormat.Png);
+            }
+            var c = CultureInfo.InvariantCulture;
+            File.WriteAllLines(image + ".hdr", new[]
+            {
+                "!SRC=Test", "BSB/NA=" + name.ToUpper() + ",RA=40,30", "KNP/GD=WGS84,PR=MERCATOR,SK=0.000000,UN=meters,SC=" + scale,
+                "DTM/0.0,0.0", "CPH=0", string.Format(c, "REF/1,0,0,{0:F6},{1:F6}", n, w), string.Format(c, "REF/2,40,30,{0:F6},{1:F6}", s, e), "!END"
+            });
+            return image;
+        }
+
+        public static Tuple<uint, uint, double[], string, string> Record(uint scale, double n, double w, double s, double e, string title, string path)
+            => Tuple.Create(scale, 149029913u, new[] { n, w, s, e }, title, path);
+
+        /// <summary>Writes a (master or folder) chart catalogue in the program's binary layout.</summary>
+        public static void WriteCatalogue(string path, ChartType type, params Tuple<uint, uint, double[], string, string>[] records)
+        {
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(type + " Chart Catalogue Version-1");
+                w.Write((int)type);
+                foreach (var r in records)
+                {
+                    w.Write(r.Item1);
+                    w.Write(r.Item2);
+                    foreach (double d in r.Item3) w.Write(d);
+                    w.Write(r.Item4);
+                    w.Write(r.Item5);
+                    w.Write("");
+                }
+                w.Write(uint.MaxValue);
+            }
+        }
+    }
+}
