@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
+using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -83,13 +84,17 @@ namespace MarinePlotter
         /// </summary>
         private string GetDirectory(string chartPath)
         {
-            string root = RootFolder() + "\\";
-            if (chartPath.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+            // Paths may mix '\\' with the host's separator (Mono), so both are read as the host's;
+            // the indexes stay those of chartPath.
+            char separator = Path.DirectorySeparatorChar;
+            string root = RootFolder().Replace('\\', separator) + separator;
+            string path = chartPath.Replace('\\', separator);
+            if (path.StartsWith(root, StringComparison.OrdinalIgnoreCase))
             {
-                int x = chartPath.IndexOf('\\', root.Length);
+                int x = path.IndexOf(separator, root.Length);
                 if (x > 0) return chartPath.Substring(0, x);
             }
-            int y = chartPath.LastIndexOf('\\');
+            int y = path.LastIndexOf(separator);
             return y < 0 ? "" : chartPath.Substring(0, y);
         }
 

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Microsoft.Win32;
 using Xunit;
 
@@ -21,6 +22,7 @@ namespace MarinePlotter.Tests
         {
             this.program = program;
             RunningProgram.ClearAnswers();
+            Dialogs.Started(program);
         }
 
         private static string Catalogues => Path.Combine(RunningProgram.DataFolder, "Catalogues");
@@ -55,26 +57,32 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void OpenTheMasterCatalogueMergesTheFileAndRejectsAnotherTypesFile()
+        public void OpenTheMasterCatalogueReloadsItAfterItWasClosedAndRejectsAnotherTypesFile()
         {
             Directory.CreateDirectory(Catalogues);
             string rnc = Path.Combine(Catalogues, "RNC.catalogues");
             ClassCatalogues master = program.Form.MasterRncChartCatalogue;
+            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueRNC").Checked);
             try
             {
+                Dialogs.WriteCatalogue(rnc, ChartType.RNC, Dialogs.Record(80000, 10, 20, 9, 21, "SOUND", "/x/sound.kap"));
+                // Enabled, then disabled: the master catalogue was loaded once and is closed now.
+                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueRNC");
+                Dialogs.Click(program, "fileEnableCatalogueRNC");
+                Assert.Equal(0, Dialogs.OnUi(program, () => master.Count()));
+
+                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
+                Assert.Equal(new[] { "SOUND" }, Dialogs.OnUi(program, () => master.Items.Values.Select(c => c.ChartTitle).ToArray()));
+
+                Dialogs.OnUi(program, () => master.FileClose());
                 Dialogs.WriteCatalogue(rnc, ChartType.IMG, Dialogs.Record(80000, 10, 20, 9, 21, "WRONG TYPE", "/x/y.kap"));
                 Dialogs.Click(program, "menuRncOpenMasterCatalogue");
                 Assert.Equal(0, Dialogs.OnUi(program, () => master.Count()));
-
-                Dialogs.WriteCatalogue(rnc, ChartType.RNC, Dialogs.Record(80000, 10, 20, 9, 21, "SOUND", "/x/sound.kap"));
-                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
-                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
-
-                Assert.Equal(new[] { "SOUND" }, Dialogs.OnUi(program, () => master.Items.Values.Select(c => c.ChartTitle).ToArray()));
             }
             finally
             {
                 Dialogs.OnUi(program, () => master.FileClose());
+                if (wasOn) Dialogs.Click(program, "fileEnableCatalogueRNC");
                 File.Delete(rnc);
             }
         }
@@ -126,8 +134,11 @@ namespace MarinePlotter.Tests
                 Dialogs.Record(90000, 51, -2, 49, 0, "CHANNEL", Path.Combine(cells, "GB3X0000.000")));
             string master = Path.Combine(Catalogues, "ENC.catalogues");
             var shown = new List<string>();
+            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueENC").Checked);
             try
             {
+                // A type's catalogues are rebuilt while they are enabled.
+                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueENC");
                 RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("rebuild the ENC master chart catalogue now") ? "Yes" : null);
                 RunningProgram.Answer(f => f.Text.Contains("ENC Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => { shown.Add(f.Text); return f.Text == "The ENC master catalogue rebuild completed" ? "OK" : null; });
@@ -145,6 +156,7 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
+                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueENC");
                 Dialogs.OnUi(program, () => program.Form.MasterEncChartCatalogue.FileClose());
                 File.Delete(master);
                 Directory.Delete(cells, true);
@@ -159,8 +171,10 @@ namespace MarinePlotter.Tests
             Dialogs.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
             File.WriteAllText(Path.Combine(folder, "IMG.catalogue"), "stale");
             File.WriteAllText(Path.Combine(folder, "Cove.cxml"), "obsolete");
+            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueIMG").Checked);
             try
             {
+                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueIMG");
                 RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remake the IMG chart catalogues now") ? "Yes" : null);
                 RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => f.Text == "Finished remaking IMG chart master catalogue" ? "OK" : null);
@@ -179,6 +193,7 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
+                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueIMG");
                 Directory.Delete(folder, true);
             }
         }
@@ -192,10 +207,11 @@ namespace MarinePlotter.Tests
             bool[] wasOn = types.Select(t => Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogue" + t).Checked)).ToArray();
             try
             {
-                // Only the IMG catalogues are enabled: only IMG_ROOT is remade.
+                // Only the ENC and IMG catalogues are enabled: ENC_ROOT and IMG_ROOT are remade.
                 for (int i = 0; i < types.Length; i++)
-                    if (wasOn[i] != (types[i] == "IMG")) Dialogs.Click(program, "fileEnableCatalogue" + types[i]);
+                    if (wasOn[i] != (types[i] == "ENC" || types[i] == "IMG")) Dialogs.Click(program, "fileEnableCatalogue" + types[i]);
                 RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remake the chart master catalogues now") ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text.Contains("ENC Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => f.Text == "Finished remaking all chart master catalogues" ? "OK" : null);
 
@@ -212,6 +228,105 @@ namespace MarinePlotter.Tests
                     if (Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogue" + types[i]).Checked) != wasOn[i])
                         Dialogs.Click(program, "fileEnableCatalogue" + types[i]);
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheDirectoriesEditorAddsAndRemovesChartDirectoriesOfTheMasterCatalogue()
+        {
+            string root = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT");
+            string north = Path.Combine(root, "North"), south = Path.Combine(root, "South");
+            Directory.CreateDirectory(north);
+            Directory.CreateDirectory(south);
+            Dialogs.WriteCatalogue(Path.Combine(north, "IMG.catalogue"), ChartType.IMG,
+                Dialogs.Record(20000, 60, 5, 59, 6, "FJORD", Path.Combine(north, "Fjord.png.hdr")),
+                Dialogs.Record(40000, 61, 5, 60, 6, "SKERRY", Path.Combine(north, "Sub", "Skerry.png.hdr")));
+            Dialogs.WriteCatalogue(Path.Combine(south, "IMG.catalogue"), ChartType.IMG,
+                Dialogs.Record(20000, 40, 5, 39, 6, "LAGOON", Path.Combine(south, "Lagoon.png.hdr")));
+            // The data folder's Catalogues folder is there once a master catalogue was built.
+            Directory.CreateDirectory(Catalogues);
+            string master = Path.Combine(Catalogues, "IMG.catalogues");
+            ClassCatalogues catalogue = program.Form.MasterImgChartCatalogue;
+            Form editor = null;
+            try
+            {
+                Dialogs.Click(program, "fileEditCatalogueDirectoriesIMG");
+                editor = Dialogs.OnUi(program, () => Application.OpenForms.Cast<Form>().First(f => f is FormCatalogueEditor));
+                DataGridView grid = Dialogs.Field<DataGridView>(editor, "dataGridView");
+
+                RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
+                Dialogs.OnUi(program, () => Dialogs.Field<Button>(editor, "buttonAdd").PerformClick());
+                var rows = Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().ToDictionary(r => Path.GetFileName((string)r.Cells[0].Value), r => (int)r.Cells[1].Value));
+                Assert.Equal(2, rows["North"]);
+                Assert.Equal(1, rows["South"]);
+
+                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remove the charts of these directories") ? "Yes" : null);
+                Dialogs.OnUi(program, () =>
+                {
+                    grid.ClearSelection();
+                    grid.Rows.Cast<DataGridViewRow>().First(r => ((string)r.Cells[0].Value).EndsWith("North")).Selected = true;
+                    Dialogs.Field<Button>(editor, "buttonRemove").PerformClick();
+                    Dialogs.Field<Button>(editor, "buttonSave").PerformClick();
+                });
+
+                var saved = new ClassCatalogues(ChartType.IMG);
+                Assert.True(saved.FileOpen(master));
+                Assert.Equal(new[] { "LAGOON" }, saved.Items.Values.Select(c => c.ChartTitle).ToArray());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                Dialogs.OnUi(program, () => { catalogue.FileClose(); catalogue.Modified = false; editor?.Hide(); });
+                File.Delete(master);
+                Directory.Delete(north, true);
+                Directory.Delete(south, true);
+            }
+        }
+
+        [Fact]
+        public void ChartRectanglesByScaleOutlineTheChartsOfTheCheckedScales()
+        {
+            Directory.CreateDirectory(Catalogues);
+            string rnc = Path.Combine(Catalogues, "RNC.catalogues");
+            // Both charts cover the whole plot window, wherever it is.
+            Dialogs.WriteCatalogue(rnc, ChartType.RNC,
+                Dialogs.Record(20000, 85, -179, -85, 179, "LARGE", "/charts/large.kap"),
+                Dialogs.Record(80000, 84, -178, -84, 178, "SMALL", "/charts/small.kap"));
+            ClassCatalogues master = program.Form.MasterRncChartCatalogue;
+            var drawn = Dialogs.Field<List<ClassRectangleLatLon>>(program.Form, "ChartDisplayDataList");
+            try
+            {
+                Dialogs.OnUi(program, () => master.FileOpen(rnc));
+                Dialogs.Click(program, "menuRncDrawRectanglesByScale");
+                Form scales = Dialogs.Field<Form>(program.Form, "formRncScales");
+                DataGridView grid = Dialogs.Field<DataGridView>(scales, "dataGridView");
+                Assert.True(Dialogs.OnUi(program, () => scales.Visible));
+                Assert.Equal(new uint[] { 20000, 80000 }, Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().Select(r => (uint)r.Cells["ColumnValue"].Value).ToArray()));
+                System.Threading.Thread.Sleep(5000);
+                File.WriteAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => $"drawn {drawn.Count} rncrect {Dialogs.Menu(program.Form, "menuRncDrawRectangles").Checked} byscale {Dialogs.Menu(program.Form, "menuRncDrawRectanglesByScale").Checked} enc {Dialogs.Menu(program.Form, "menuEncDrawRectangles").Checked} starting {Dialogs.Field<bool>(program.Form, "bProgramStarting")} term {Dialogs.Field<bool>(program.Form, "bTerminate")} queue {string.Join(",", Dialogs.Field<System.Collections.IEnumerable>(program.Form, "paintQueue").Cast<object>())} master {master.Count()} busy {Dialogs.Field<bool>(program.Form, "paintBusy")} resizing {Dialogs.Field<bool>(program.Form, "bResizing")} dl {ClassTiles.bDownloadNewOrMissing} mode {Dialogs.Field<object>(program.Form, "paintMode")} shut {typeof(FormMarinePlotter).GetField("bShuttingDown", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)}"));
+                FieldInfo ct = typeof(Control).GetField("creator_thread", BindingFlags.Instance | BindingFlags.NonPublic);
+                var tp = Dialogs.Field<Timer>(program.Form, "timerPaint");
+                File.AppendAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => $"\nplot creator {((System.Threading.Thread)ct.GetValue(Dialogs.Field<Control>(program.Form, "plot")))?.ManagedThreadId} ui {System.Threading.Thread.CurrentThread.ManagedThreadId} timer {tp.Enabled} {tp.Interval} plotsize {Dialogs.Field<Control>(program.Form, "plot").Size} state {program.Form.WindowState}"));
+                File.AppendAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => { var pl = Dialogs.Field<Control>(program.Form, "plot"); string v = ""; for (Control c = pl; c != null; c = c.Parent) v += c.Name + ":" + c.Visible + ":" + c.IsHandleCreated + " "; return "\nchain " + v + " formvisible " + program.Form.Visible; }));
+                Dialogs.OnUi(program, () => { var pl = Dialogs.Field<Control>(program.Form, "plot"); pl.Invalidate(); pl.Update(); });
+                System.Threading.Thread.Sleep(2000);
+                File.AppendAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => $"\nafter refresh drawn {drawn.Count} queue {string.Join(",", Dialogs.Field<System.Collections.IEnumerable>(program.Form, "paintQueue").Cast<object>())}"));
+                RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => drawn.Count) == 2, 20);
+
+                Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().First(r => (uint)r.Cells["ColumnValue"].Value == 80000).Cells["ColumnX"].Value = false);
+
+                RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => drawn.Count) == 1, 20);
+                Assert.Equal(85, Dialogs.OnUi(program, () => drawn[0].North));
+            }
+            finally
+            {
+                Dialogs.Click(program, "menuRncDrawRectangles");
+                Dialogs.OnUi(program, () =>
+                {
+                    Dialogs.Field<DataGridView>(Dialogs.Field<Form>(program.Form, "formRncScales"), "dataGridView").Rows.Cast<DataGridViewRow>().ToList().ForEach(r => r.Cells["ColumnX"].Value = true);
+                    master.FileClose();
+                });
+                File.Delete(rnc);
             }
         }
 
@@ -265,11 +380,27 @@ namespace MarinePlotter.Tests
 
         public static void OnUi(RunningProgram program, Action a) => program.Form.MainMenuStrip.Invoke(a);
 
+        /// <summary>Waits for the end of Form_Load, which makes the chart windows last.</summary>
+        public static void Started(RunningProgram program)
+            => RunningProgram.WaitUntil(() => !OnUi(program, () => Field<bool>(program.Form, "bProgramStarting")), 120);
+
         public static ToolStripMenuItem Menu(Form form, string name) => Field<ToolStripMenuItem>(form, name);
 
-        /// <summary>Clicks a menu item of a form on the program's UI thread, as the user's click does.</summary>
-        public static void Click(RunningProgram program, string name, Form form = null)
-            => OnUi(program, () => Menu(form ?? program.Form, name).PerformClick());
+        /// <summary>
+        /// Clicks a menu item of a form on the program's UI thread as the user does: its menus
+        /// open first (their DropDownOpening handlers set what is enabled; Mono raises that event
+        /// from OnDropDownShow), and it must be enabled.
+        /// </summary>
+        public static void Click(RunningProgram program, string name, Form form = null) => OnUi(program, () =>
+        {
+            ToolStripMenuItem item = Menu(form ?? program.Form, name);
+            var menus = new List<ToolStripDropDownItem>();
+            for (var p = item.OwnerItem as ToolStripDropDownItem; p != null; p = p.OwnerItem as ToolStripDropDownItem) menus.Insert(0, p);
+            MethodInfo opening = typeof(ToolStripDropDownItem).GetMethod("OnDropDownShow", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (var p in menus) opening.Invoke(p, new object[] { EventArgs.Empty });
+            Assert.True(item.Enabled, name + " is disabled");
+            item.PerformClick();
+        });
 
         public static bool IsMessageBox(Form f) => f.GetType().Name == "MessageBoxForm";
 
