@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Timer = System.Windows.Forms.Timer;
 using Microsoft.Win32;
 using Xunit;
 
@@ -302,15 +301,6 @@ namespace MarinePlotter.Tests
                 DataGridView grid = Dialogs.Field<DataGridView>(scales, "dataGridView");
                 Assert.True(Dialogs.OnUi(program, () => scales.Visible));
                 Assert.Equal(new uint[] { 20000, 80000 }, Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().Select(r => (uint)r.Cells["ColumnValue"].Value).ToArray()));
-                System.Threading.Thread.Sleep(5000);
-                File.WriteAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => $"drawn {drawn.Count} rncrect {Dialogs.Menu(program.Form, "menuRncDrawRectangles").Checked} byscale {Dialogs.Menu(program.Form, "menuRncDrawRectanglesByScale").Checked} enc {Dialogs.Menu(program.Form, "menuEncDrawRectangles").Checked} starting {Dialogs.Field<bool>(program.Form, "bProgramStarting")} term {Dialogs.Field<bool>(program.Form, "bTerminate")} queue {string.Join(",", Dialogs.Field<System.Collections.IEnumerable>(program.Form, "paintQueue").Cast<object>())} master {master.Count()} busy {Dialogs.Field<bool>(program.Form, "paintBusy")} resizing {Dialogs.Field<bool>(program.Form, "bResizing")} dl {ClassTiles.bDownloadNewOrMissing} mode {Dialogs.Field<object>(program.Form, "paintMode")} shut {typeof(FormMarinePlotter).GetField("bShuttingDown", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)}"));
-                FieldInfo ct = typeof(Control).GetField("creator_thread", BindingFlags.Instance | BindingFlags.NonPublic);
-                var tp = Dialogs.Field<Timer>(program.Form, "timerPaint");
-                File.AppendAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => $"\nplot creator {((System.Threading.Thread)ct.GetValue(Dialogs.Field<Control>(program.Form, "plot")))?.ManagedThreadId} ui {System.Threading.Thread.CurrentThread.ManagedThreadId} timer {tp.Enabled} {tp.Interval} plotsize {Dialogs.Field<Control>(program.Form, "plot").Size} state {program.Form.WindowState}"));
-                File.AppendAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => { var pl = Dialogs.Field<Control>(program.Form, "plot"); string v = ""; for (Control c = pl; c != null; c = c.Parent) v += c.Name + ":" + c.Visible + ":" + c.IsHandleCreated + " "; return "\nchain " + v + " formvisible " + program.Form.Visible; }));
-                Dialogs.OnUi(program, () => { var pl = Dialogs.Field<Control>(program.Form, "plot"); pl.Invalidate(); pl.Update(); });
-                System.Threading.Thread.Sleep(2000);
-                File.AppendAllText("/tmp/jcat-diag/d7.txt", Dialogs.OnUi(program, () => $"\nafter refresh drawn {drawn.Count} queue {string.Join(",", Dialogs.Field<System.Collections.IEnumerable>(program.Form, "paintQueue").Cast<object>())}"));
                 RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => drawn.Count) == 2, 20);
 
                 Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().First(r => (uint)r.Cells["ColumnValue"].Value == 80000).Cells["ColumnX"].Value = false);
