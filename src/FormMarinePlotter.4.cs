@@ -546,9 +546,9 @@ namespace MarinePlotter
 
         public string GetFileName(string pathname)
         {
-            // Returns the text after the last backslash; a bare file name with no backslash gives
-            // "", not the name.
-            int lastBackSlash = pathname.LastIndexOf('\\');
+            // Returns the text after the last backslash (or the host's separator, Mono); a bare
+            // file name with no separator gives "", not the name.
+            int lastBackSlash = pathname.LastIndexOfAny(new[] { '\\', System.IO.Path.DirectorySeparatorChar });
             if (lastBackSlash < 0)
             {
                 return "";

@@ -303,7 +303,8 @@ namespace MarinePlotter
         /// </summary>
         private ClassRectangleLatLon GetRectangle(DataGridViewRow row)
         {
-            if (row == null || row.IsNewRow)
+            // Mono adds a row, and selects it, before it sets the row's values.
+            if (row == null || row.IsNewRow || row.Cells["ColumnLatN"].Value == null)
                 return null;
             double latN = (double)row.Cells["ColumnLatN"].Value;
             double lonW = (double)row.Cells["ColumnLonW"].Value;
@@ -337,7 +338,7 @@ namespace MarinePlotter
         /// </summary>
         private void Catalogue_Create(object sender, EventArgs e)
         {
-            string chartFolder = ClassRegistry.GetImgRootFolder();
+            chartFolder = ClassRegistry.GetImgRootFolder();
             if (string.IsNullOrWhiteSpace(chartFolder))
             {
                 MessageBox.Show(this, "The IMG chart catalogue folder is undefined.", "Could not initialize the IMG catalogue");

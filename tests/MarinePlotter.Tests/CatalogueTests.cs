@@ -321,6 +321,48 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void TheImgCatalogueIsMadeFromTheHeadersOfItsFolderAndOpensTheSelectedChart()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Catalogued");
+            string cove = Dialogs.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
+            Dialogs.MakeImg(Path.Combine(folder, "Sub"), "Reef", 47.5, -3.6, 47.3, -3.3, 50000);
+            string before = ClassRegistry.GetImgRootFolder();
+            FormImgCatalogue form = ClassForms.formImgCatalogue;
+            string catalogue = Path.Combine(folder, "IMG.catalogue");
+            try
+            {
+                ClassRegistry.SetImgRootFolder(folder);
+                Dialogs.Click(program, "menuImgCatalogue");
+                RunningProgram.Answer(f => f.Text == "The IMG catalogue data has changed" ? "Yes" : null);
+                Dialogs.Click(program, "menuCatalogueCreate", form);
+
+                var saved = new ClassCatalogues(ChartType.IMG);
+                Assert.True(saved.FileOpen(catalogue));
+                Assert.Equal(new[] { "COVE", "REEF" }, saved.Items.Values.Select(c => c.ChartTitle).OrderBy(t => t).ToArray());
+
+                DataGridView grid = Dialogs.Field<DataGridView>(form, "dataGridView");
+                Dialogs.OnUi(program, () =>
+                {
+                    grid.ClearSelection();
+                    grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["ColumnTitle"].Value == "COVE").Selected = true;
+                    Dialogs.Field<ToolStripButton>(form, "buttonOpen").PerformClick();
+                });
+                RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => ClassIMG.IsLoaded(cove + ".hdr")), 30);
+
+                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("really want to delete the catalogue") ? "Yes" : null);
+                Dialogs.Click(program, "menuCatalogueDelete", form);
+                Assert.False(File.Exists(catalogue));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                Dialogs.OnUi(program, () => { program.Form.FileCloseAll(); form.Close(); });
+                ClassRegistry.SetImgRootFolder(before);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void FolderRootStoresTheFolderChosenInTheBrowser()
         {
             string before = ClassRegistry.GetImgRootFolder();
