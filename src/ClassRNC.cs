@@ -253,9 +253,10 @@ namespace MarinePlotter
                         // begin after linefeed
                         lineBegin = lineEnd + 1;
 
-                        // A line starting with '!' is a comment. It resets the mode, so the
-                        // continuation lines that follow are not read as BSB or KNP fields.
-                        if (line[0] == '!')
+                        // A line starting with '!' is a comment, except the "!SRC=" attribution
+                        // read below. It resets the mode, so the continuation lines that follow
+                        // are not read as BSB or KNP fields.
+                        if (line[0] == '!' && line.IndexOf("!SRC=") != 0)
                         {
                             mode = MODE.none;
                             continue;

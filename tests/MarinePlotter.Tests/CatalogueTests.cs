@@ -462,6 +462,24 @@ namespace MarinePlotter.Tests
             return Controls(f).OfType<Button>().Select(b => b.Text.Replace("&", "")).First(t => t == "Open" || t == "Save");
         }
 
+        /// <summary>A process (other than this one) whose command line holds the text, or null.</summary>
+        public static System.Diagnostics.Process ProcessWith(string text)
+        {
+            foreach (string dir in Directory.GetDirectories("/proc"))
+            {
+                if (!int.TryParse(Path.GetFileName(dir), out int pid) || pid == System.Diagnostics.Process.GetCurrentProcess().Id) continue;
+                try
+                {
+                    if (File.ReadAllText(Path.Combine(dir, "cmdline")).Replace('\0', ' ').Contains(text))
+                        return System.Diagnostics.Process.GetProcessById(pid);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return null;
+        }
+
         /// <summary>An IMG chart: a small image and its header geo-referenced by two corners.</summary>
         public static string MakeImg(string folder, string name, double n, double w, double s, double e, uint scale)
         {

@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    [Collection("Program")]
+    public class RasterToolTests
+    {
+        private readonly RunningProgram program;
+
+        public RasterToolTests(RunningProgram program)
+        {
+            this.program = program;
+            RunningProgram.ClearAnswers();
+            Dialogs.Started(program);
+        }
+
+        private static string NewImage(string folder, string name)
+        {
+            Directory.CreateDirectory(folder);
+            string image = Path.Combine(folder, name + ".png");
+            using (var bm = new Bitmap(40, 30))
+            {
+                using (Graphics g = Graphics.FromImage(bm)) g.Clear(Color.SandyBrown);
+                bm.Save(image, ImageFormat.Png);
+            }
+            return image;
+        }
+
+        /// <summary>Fills the corner dialog (pixel and latitude/longitude) and returns its Okay.</summary>
+        private static string Corner(Form f, int x, int y, string lat, string lon)
+        {
+            Dialogs.Field<NumericUpDown>(f, "pixelX").Value = x;
+            Dialogs.Field<NumericUpDown>(f, "pixelY").Value = y;
+            Dialogs.Field<TextBox>(f, "textBoxLatitude").Text = lat;
+            Dialogs.Field<TextBox>(f, "textBoxLongitude").Text = lon;
+            return "Okay";
+        }
+
+        [Fact]
+        public void ANewHeaderForAnImageIsGeoReferencedByTwoCornersSavedAndViewed()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "NewHeader");
+            string image = NewImage(folder, "Bay");
+            FormImgHeaderEditor editor = ClassForms.formImgHeaderEditor;
+            FormImgCoordinates coordinates = ClassForms.formImgCoordinates;
+            Process notepad = null;
+            try
+            {
+                Dialogs.Click(program, "menuImgEdit");
+                RunningProgram.Answer(f => f.Text == "Select the image file" ? Dialogs.PickFile(f, image) : null);
+                Dialogs.Click(program, "fileNewCmd", editor);
+                Assert.Equal("BAY", Dialogs.OnUi(program, () => Dialogs.Field<TextBox>(editor, "textBoxTitle").Text));
+
+                Dialogs.OnUi(program, () =>
+                {
+                    Dialogs.Field<ComboBox>(editor, "comboBoxAttributions").Text = "Harbour survey";
+                    Dialogs.Field<Button>(editor, "buttonAddAttribution").PerformClick();
+                    Dialogs.Field<ComboBox>(editor, "comboBoxProjections").SelectedItem = "mercator";
+                    Dialogs.Field<ComboBox>(editor, "comboBoxDepthUnits").SelectedItem = "meters";
+                    Dialogs.Field<ComboBox>(editor, "comboBoxGeodeticDatum").SelectedItem = "WGS84";
+                    Dialogs.Field<TextBox>(editor, "textBoxChartScale").Text = "25000";
+                    Dialogs.Field<Button>(editor, "buttonEditImage").PerformClick();
+                });
+                Assert.True(Dialogs.OnUi(program, () => coordinates.Visible));
+                RunningProgram.Answer(f => f.Text == " Enter the C1 coordinate:" ? Corner(f, 0, 0, "12.5", "-61.25") : null);
+                Dialogs.Click(program, "menuC1Add", coordinates);
+                RunningProgram.Answer(f => f.Text == " Enter the C2 coordinate:" ? Corner(f, 39, 29, "12.25", "-61") : null);
+                Dialogs.Click(program, "menuC2Add", coordinates);
+
+                RunningProgram.Answer(f => f.Text == "The image header file has changed" ? "Yes" : null);
+                Dialogs.OnUi(program, () => Dialogs.Field<Button>(editor, "buttonOkay").PerformClick());
+
+                string[] header = File.ReadAllLines(image + ".hdr");
+                Assert.Contains("!SRC=Harbour survey", header);
+                Assert.Contains("BSB/NA=BAY,RA=40,30", header);
+                Assert.Contains("KNP/GD=WGS84,PR=MERCATOR,SK=0.000000,UN=meters,SC=25000", header);
+                Assert.Contains("REF/1,0,0,12.500000,-61.250000", header);
+                Assert.Contains("REF/2,39,29,12.250000,-61.000000", header);
+
+                // File > View shows the header in Notepad (its stand-in opens a text editor).
+                Dialogs.Click(program, "menuImgEdit");
+                RunningProgram.Answer(f => f.Text == "Select the header file" ? Dialogs.PickFile(f, image + ".hdr") : null);
+                Dialogs.Click(program, "fileOpenCmd", editor);
+                Assert.Equal("Harbour survey", Dialogs.OnUi(program, () => Dialogs.Field<ComboBox>(editor, "comboBoxAttributions").SelectedItem));
+                Dialogs.Click(program, "fileViewCmd", editor);
+                RunningProgram.WaitUntil(() => (notepad = Dialogs.ProcessWith(image + ".hdr")) != null, 20);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                notepad?.Kill();
+                Dialogs.OnUi(program, () => { Dialogs.Call(editor, "FileClose"); coordinates.Hide(); editor.Hide(); program.Form.FileCloseAll(); });
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
