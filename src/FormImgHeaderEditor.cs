@@ -611,10 +611,12 @@ namespace MarinePlotter
 
                     textBoxTitle.Text = data.title;
                     textBoxChartScale.Text = data.scale.ToString();
-                    comboBoxGeodeticDatum.SelectedItem = data.geoDatum.ToUpper();
-                    comboBoxProjections.SelectedItem = data.projection.ToLower();
-                    comboBoxDepthUnits.SelectedItem = data.depthUnits.ToLower();
-                    comboBoxAttributions.SelectedItem = data.attribution;
+                    // A value not in a list leaves its selection as it is (.NET); Mono would clear
+                    // it, and the change handler would then store null in data.
+                    if (comboBoxGeodeticDatum.Items.Contains(data.geoDatum.ToUpper())) comboBoxGeodeticDatum.SelectedItem = data.geoDatum.ToUpper();
+                    if (comboBoxProjections.Items.Contains(data.projection.ToLower())) comboBoxProjections.SelectedItem = data.projection.ToLower();
+                    if (comboBoxDepthUnits.Items.Contains(data.depthUnits.ToLower())) comboBoxDepthUnits.SelectedItem = data.depthUnits.ToLower();
+                    if (comboBoxAttributions.Items.Contains(data.attribution)) comboBoxAttributions.SelectedItem = data.attribution;
 
                     EnableButtons(true);
                 } 

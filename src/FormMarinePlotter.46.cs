@@ -176,9 +176,9 @@ namespace MarinePlotter
                continue;
             }
 
-            // The image path must contain a backslash, because the folder is reused for the
-            // temporary copy.
-            separator = imgFilePathName.LastIndexOf('\\');
+            // The image path must contain a backslash (or the host's separator, Mono), because
+            // the folder is reused for the temporary copy.
+            separator = imgFilePathName.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
             if (separator < 0)
             {
                ClassErrors.Write("Error0456", "FormMarinePlotter",

@@ -100,5 +100,106 @@ namespace MarinePlotter.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void ConvertToKapHandsTheImageAndAHeaderCopyToImgkapAndCountsTheKap()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "ToKap");
+            string image = Dialogs.MakeImg(folder, "Lagoon", 5.5, 70.0, 5.25, 70.25, 40000);
+            string rnc = Path.Combine(RunningProgram.ChartsFolder, "RNC_ROOT", "FromImg");
+            Directory.CreateDirectory(rnc);
+            // imgkap, which imgkap.exe's stand-in hands on to, is not in Debian: this one records
+            // its arguments and writes the kap from the header copy it is given.
+            string bin = Path.Combine(RunningProgram.Scratch, "imgkap-bin");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "imgkap"), "#!/bin/sh\necho \"$@\" > \"$3.args\"\ncp \"$2\" \"$3\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "imgkap")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            string before = ClassRegistry.GetRncRootFolder();
+            string imgRoot = ClassRegistry.GetImgRootFolder();
+            string shown = null;
+            try
+            {
+                Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+                ClassRegistry.SetRncRootFolder(rnc);
+                ClassRegistry.SetImgRootFolder(folder);
+                Dialogs.OnUi(program, () => Dialogs.Field<OpenFileDialog>(program.Form, "openImgFileDialog").InitialDirectory = "");
+                RunningProgram.Answer(f => f.Text == "Open IMG charts . . ." ? Dialogs.PickFile(f, image + ".hdr") : null);
+                RunningProgram.Answer(f => !Dialogs.IsMessageBox(f) && Dialogs.HasButton(f, "OK") ? "OK" : null);
+                RunningProgram.Answer(f => f.Text == "Verify the IMG to KAP file conversion" ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text == "IMG to KAP conversion process finished" ? (shown = Dialogs.MessageText(f)) != null ? "OK" : null : null);
+
+                Dialogs.Click(program, "menuImgToKap");
+    
+                string kap = Path.Combine(rnc, "Lagoon.kap");
+                Assert.Contains("Converted 1", shown);
+                Assert.Equal(File.ReadAllText(image + ".hdr"), File.ReadAllText(kap));
+                string[] args = File.ReadAllText(kap + ".args").Trim().Split(' ');
+                Assert.Equal(new[] { image, Path.Combine(folder, "Lagoon.txt"), rnc + "/Lagoon.kap", "-n" }, args);
+                Assert.False(File.Exists(Path.Combine(folder, "Lagoon.txt")));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                Environment.SetEnvironmentVariable("PATH", path);
+                ClassRegistry.SetRncRootFolder(before);
+                ClassRegistry.SetImgRootFolder(imgRoot);
+                Directory.Delete(folder, true);
+                Directory.Delete(rnc, true);
+            }
+        }
+
+        [Fact]
+        public void CreateHdrFilesMakesAHeaderForEachImageOfTheFolderOneAfterTheOther()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Batch");
+            string first = NewImage(folder, "Anchorage");
+            string second = NewImage(Path.Combine(folder, "More"), "Breakwater");
+            FormImgHeaderEditor editor = ClassForms.formImgHeaderEditor;
+            FormImgCoordinates coordinates = ClassForms.formImgCoordinates;
+            string before = ClassRegistry.GetImgRootFolder();
+            string finished = null;
+            try
+            {
+                ClassRegistry.SetImgRootFolder(folder);
+                Dialogs.Click(program, "menuImgEdit");
+                Dialogs.OnUi(program, () => Dialogs.Field<FolderBrowserDialog>(editor, "folderBrowserDialog").SelectedPath = "");
+                RunningProgram.Answer(f => !Dialogs.IsMessageBox(f) && Dialogs.HasButton(f, "OK") ? "OK" : null);
+                RunningProgram.Answer(f => f.Text == "Ready to create the IMG hdr-files" ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text == "The hdr-file creation is finished." ? (finished = Dialogs.MessageText(f)) != null ? "OK" : null : null);
+                // The batch waits for [Next] on each image, so the menu click is not waited for.
+                program.Form.MainMenuStrip.BeginInvoke((Action)(() => Dialogs.Menu(editor, "createAllFilesToolStripMenuItem").PerformClick()));
+
+                foreach (string title in new[] { "ANCHORAGE", "BREAKWATER" })
+                {
+                    RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => Dialogs.Field<TextBox>(editor, "textBoxTitle").Text) == title && Dialogs.OnUi(program, () => Dialogs.Field<Button>(editor, "buttonNext").Enabled), 30);
+                    Dialogs.OnUi(program, () =>
+                    {
+                        Dialogs.Field<ComboBox>(editor, "comboBoxAttributions").SelectedItem = "NOAA";
+                        Dialogs.Field<ComboBox>(editor, "comboBoxProjections").SelectedItem = "mercator";
+                        Dialogs.Field<ComboBox>(editor, "comboBoxDepthUnits").SelectedItem = "meters";
+                        Dialogs.Field<ComboBox>(editor, "comboBoxGeodeticDatum").SelectedItem = "WGS84";
+                    });
+                    RunningProgram.Answer(f => f.Text == " Enter the C1 coordinate:" ? Corner(f, 0, 0, "41", "9") : null);
+                    Dialogs.Click(program, "menuC1Add", coordinates);
+                    RunningProgram.Answer(f => f.Text == " Enter the C2 coordinate:" ? Corner(f, 39, 29, "40.5", "9.5") : null);
+                    Dialogs.Click(program, "menuC2Add", coordinates);
+                    RunningProgram.Answer(f => f.Text == "The image header file has changed" ? "Yes" : null);
+                    Dialogs.OnUi(program, () => Dialogs.Field<Button>(editor, "buttonNext").PerformClick());
+                }
+                RunningProgram.WaitUntil(() => finished != null, 30);
+
+                Assert.Contains("Created 2", finished);
+                Assert.Contains("BSB/NA=ANCHORAGE,RA=40,30", File.ReadAllLines(first + ".hdr"));
+                Assert.Contains("BSB/NA=BREAKWATER,RA=40,30", File.ReadAllLines(second + ".hdr"));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                ClassRegistry.SetImgRootFolder(before);
+                Dialogs.OnUi(program, () => { typeof(FormImgHeaderEditor).GetField("bCreate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(editor, false); coordinates.Hide(); editor.Hide(); program.Form.FileCloseAll(); });
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
