@@ -585,7 +585,8 @@ namespace MarinePlotter
       {
         return "-- invalid IMG offset file --";
       }
-      return t.Replace(".hdr", ".offset");
+      // The path keeps its case: Mono paths are case-sensitive.
+      return pathname.Replace(".hdr", ".offset");
 
     }
     #endregion

@@ -494,7 +494,7 @@ namespace MarinePlotter.Tests
             File.WriteAllLines(image + ".hdr", new[]
             {
                 "!SRC=Test", "BSB/NA=" + name.ToUpper() + ",RA=40,30", "KNP/GD=WGS84,PR=MERCATOR,SK=0.000000,UN=meters,SC=" + scale,
-                "DTM/0.0,0.0", "CPH=0", string.Format(c, "REF/1,0,0,{0:F6},{1:F6}", n, w), string.Format(c, "REF/2,40,30,{0:F6},{1:F6}", s, e), "!END"
+                "DTM/0.0,0.0", "CPH=0", string.Format(c, "REF/1,0,0,{0:F6},{1:F6}", n, w), string.Format(c, "REF/2,39,29,{0:F6},{1:F6}", s, e), "!END"
             });
             return image;
         }

@@ -201,5 +201,113 @@ namespace MarinePlotter.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        /// <summary>Opens an IMG chart through IMG > Open... and waits for it to load.</summary>
+        private void OpenImg(string image)
+        {
+            ClassRegistry.SetImgRootFolder(Path.GetDirectoryName(image));
+            RunningProgram.Answer(f => f.Text == "Open IMG charts . . ." ? Dialogs.PickFile(f, image + ".hdr") : null);
+            Dialogs.Click(program, "menuImgFileOpen");
+            RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => ClassIMG.IsLoaded(image + ".hdr")), 30);
+        }
+
+        [Fact]
+        public void TheClippingRegionFromTheReferencesIsSavedInTheHeaderAndCleared()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Clip");
+            string image = Dialogs.MakeImg(folder, "Shoal", 30.5, -80.5, 30.25, -80.25, 20000);
+            string before = ClassRegistry.GetImgRootFolder();
+            try
+            {
+                OpenImg(image);
+                RunningProgram.Answer(f => f.Text == "Varify the new clipping region" ? "Yes" : null);
+                Dialogs.Click(program, "menuImgUseReferences");
+                Assert.Equal(4, Dialogs.OnUi(program, () => ClassIMG.ImgList[0].polyList.Count));
+
+                // The header editor holds the open chart: its File > Save writes the region.
+                Dialogs.Click(program, "fileSaveCmd", ClassForms.formImgHeaderEditor);
+                string[] header = File.ReadAllLines(image + ".hdr");
+                Assert.Equal(new[] { "PLY/1,30.500000,-80.500000", "PLY/2,30.500000,-80.250000", "PLY/3,30.250000,-80.250000", "PLY/4,30.250000,-80.500000" },
+                    header.Where(l => l.StartsWith("PLY/")).ToArray());
+
+                Dialogs.Click(program, "menuImgClippingRegionClear");
+                RunningProgram.Answer(f => f.Text == "The image header file data has changed" ? "Yes" : null);
+                Dialogs.OnUi(program, () => program.Form.FileCloseAll());
+                Assert.DoesNotContain(File.ReadAllLines(image + ".hdr"), l => l.StartsWith("PLY/"));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                Dialogs.OnUi(program, () => program.Form.FileCloseAll());
+                ClassRegistry.SetImgRootFolder(before);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheAlignerSavesTheChartsOffsetWhereTheWindowWasMoved()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Align");
+            string image = Dialogs.MakeImg(folder, "Quay", 51.0, 1.0, 50.0, 2.0, 20000);
+            string before = ClassRegistry.GetImgRootFolder();
+            FormImgAlignWnd aligner = null;
+            try
+            {
+                OpenImg(image);
+                // The aligner waits, as the menu does, until its window is hidden.
+                program.Form.MainMenuStrip.BeginInvoke((Action)(() => Dialogs.Menu(program.Form, "menuImgAligner").PerformClick()));
+                RunningProgram.WaitUntil(() => (aligner = Dialogs.Field<FormImgAlignWnd>(program.Form, "formImgAligner")) != null && Dialogs.OnUi(program, () => aligner.Visible), 20);
+
+                Dialogs.OnUi(program, () => aligner.Left += 10);
+                RunningProgram.Answer(f => f.Text == "IMG alignment" ? "Yes" : null);
+                Dialogs.Click(program, "menuSave", aligner);
+
+                string[] offset = File.ReadAllLines(Path.Combine(folder, "Quay.png.offset"));
+                double lonOffset = double.Parse(offset[1], System.Globalization.CultureInfo.InvariantCulture);
+                Assert.True(lonOffset > 0, "moved east: " + offset[1]);
+                Assert.Equal(lonOffset, Dialogs.OnUi(program, () => ClassIMG.ImgList[0].xOffset), 9);
+                RunningProgram.WaitUntil(() => !Dialogs.OnUi(program, () => aligner.Visible), 10);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                Dialogs.OnUi(program, () => { aligner?.Hide(); program.Form.FileCloseAll(); });
+                ClassRegistry.SetImgRootFolder(before);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void CopyCoordinatePutsTheCursorPositionOnTheClipboardAsTheImgReference()
+        {
+            Dialogs.OnUi(program, () => typeof(ClassCoordinateDisplay).GetField("lat", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, 12.3456789));
+            Dialogs.OnUi(program, () => typeof(ClassCoordinateDisplay).GetField("lon", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, -4.5));
+
+            Dialogs.Click(program, "imgCoordinate");
+
+            Assert.Equal("12.345679,-4.500000", Dialogs.OnUi(program, () => Clipboard.GetText()));
+            Assert.Equal(-4.5, ClassIMG.pReference.lon);
+        }
+
+        [Fact]
+        public void TheWarningOptionsSetWhichChartFilesAreWarnedAbout()
+        {
+            FormRncWarningOptions form = ClassForms.formRncWarningOptions;
+            bool offset = Dialogs.OnUi(program, () => form.checkBoxOffset.Checked);
+            try
+            {
+                Dialogs.Click(program, "menuRncWarnings");
+                Assert.True(Dialogs.OnUi(program, () => form.Visible));
+
+                Dialogs.OnUi(program, () => form.checkBoxOffset.Checked = !offset);
+                Assert.Equal(!offset, ClassRNC.bWarnOffset);
+                Dialogs.OnUi(program, () => form.checkBoxOffset.Checked = offset);
+                Assert.Equal(offset, ClassRNC.bWarnOffset);
+            }
+            finally
+            {
+                Dialogs.OnUi(program, () => form.Close());
+            }
+        }
     }
 }
