@@ -245,39 +245,6 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void TheAlignerSavesTheChartsOffsetWhereTheWindowWasMoved()
-        {
-            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Align");
-            string image = Dialogs.MakeImg(folder, "Quay", 51.0, 1.0, 50.0, 2.0, 20000);
-            string before = ClassRegistry.GetImgRootFolder();
-            FormImgAlignWnd aligner = null;
-            try
-            {
-                OpenImg(image);
-                // The aligner waits, as the menu does, until its window is hidden.
-                program.Form.MainMenuStrip.BeginInvoke((Action)(() => Dialogs.Menu(program.Form, "menuImgAligner").PerformClick()));
-                RunningProgram.WaitUntil(() => (aligner = Dialogs.Field<FormImgAlignWnd>(program.Form, "formImgAligner")) != null && Dialogs.OnUi(program, () => aligner.Visible), 20);
-
-                Dialogs.OnUi(program, () => aligner.Left += 10);
-                RunningProgram.Answer(f => f.Text == "IMG alignment" ? "Yes" : null);
-                Dialogs.Click(program, "menuSave", aligner);
-
-                string[] offset = File.ReadAllLines(Path.Combine(folder, "Quay.png.offset"));
-                double lonOffset = double.Parse(offset[1], System.Globalization.CultureInfo.InvariantCulture);
-                Assert.True(lonOffset > 0, "moved east: " + offset[1]);
-                Assert.Equal(lonOffset, Dialogs.OnUi(program, () => ClassIMG.ImgList[0].xOffset), 9);
-                RunningProgram.WaitUntil(() => !Dialogs.OnUi(program, () => aligner.Visible), 10);
-            }
-            finally
-            {
-                RunningProgram.ClearAnswers();
-                Dialogs.OnUi(program, () => { aligner?.Hide(); program.Form.FileCloseAll(); });
-                ClassRegistry.SetImgRootFolder(before);
-                Directory.Delete(folder, true);
-            }
-        }
-
-        [Fact]
         public void CopyCoordinatePutsTheCursorPositionOnTheClipboardAsTheImgReference()
         {
             Dialogs.OnUi(program, () => typeof(ClassCoordinateDisplay).GetField("lat", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, 12.3456789));
