@@ -21,7 +21,6 @@ namespace MarinePlotter.Tests
         {
             this.program = program;
             RunningProgram.ClearAnswers();
-            Dialogs.Started(program);
         }
 
         private static string Catalogues => Path.Combine(RunningProgram.DataFolder, "Catalogues");
@@ -30,24 +29,24 @@ namespace MarinePlotter.Tests
         public void EnablingACatalogueLoadsItsMasterCatalogueAndDisablingClosesIt()
         {
             Directory.CreateDirectory(Catalogues);
-            Dialogs.WriteCatalogue(Path.Combine(Catalogues, "ENC.catalogues"), ChartType.ENC,
-                Dialogs.Record(50000, 1, 2, 1.5, 2.5, "HARBOUR", "/charts/ENC_ROOT/A/H1.000"),
-                Dialogs.Record(0, 1, 2, 1.2, 2.2, "BAY", "/charts/ENC_ROOT/A/H2.000"));
+            CatalogueUi.WriteCatalogue(Path.Combine(Catalogues, "ENC.catalogues"), ChartType.ENC,
+                CatalogueUi.Record(50000, 1, 2, 1.5, 2.5, "HARBOUR", "/charts/ENC_ROOT/A/H1.000"),
+                CatalogueUi.Record(0, 1, 2, 1.2, 2.2, "BAY", "/charts/ENC_ROOT/A/H2.000"));
             ClassCatalogues master = program.Form.MasterEncChartCatalogue;
             try
             {
-                bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueENC").Checked);
-                if (wasOn) Dialogs.Click(program, "fileEnableCatalogueENC");
+                bool wasOn = CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogueENC").Checked);
+                if (wasOn) CatalogueUi.Click(program, "fileEnableCatalogueENC");
 
-                Dialogs.Click(program, "fileEnableCatalogueENC");
+                CatalogueUi.Click(program, "fileEnableCatalogueENC");
 
-                Assert.True(Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueENC").Checked));
-                Assert.Equal(2, Dialogs.OnUi(program, () => master.Count()));
+                Assert.True(CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogueENC").Checked));
+                Assert.Equal(2, CatalogueUi.OnUi(program, () => master.Count()));
                 // A stored scale of 0 means "no scale" and is read as 99999999.
-                Assert.Equal(new uint[] { 50000, 99999999 }, Dialogs.OnUi(program, () => master.Items.Values.Select(c => c.Scale).ToArray()));
+                Assert.Equal(new uint[] { 50000, 99999999 }, CatalogueUi.OnUi(program, () => master.Items.Values.Select(c => c.Scale).ToArray()));
 
-                Dialogs.Click(program, "fileEnableCatalogueENC");
-                Assert.Equal(0, Dialogs.OnUi(program, () => master.Count()));
+                CatalogueUi.Click(program, "fileEnableCatalogueENC");
+                Assert.Equal(0, CatalogueUi.OnUi(program, () => master.Count()));
             }
             finally
             {
@@ -61,27 +60,27 @@ namespace MarinePlotter.Tests
             Directory.CreateDirectory(Catalogues);
             string rnc = Path.Combine(Catalogues, "RNC.catalogues");
             ClassCatalogues master = program.Form.MasterRncChartCatalogue;
-            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueRNC").Checked);
+            bool wasOn = CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogueRNC").Checked);
             try
             {
-                Dialogs.WriteCatalogue(rnc, ChartType.RNC, Dialogs.Record(80000, 10, 20, 9, 21, "SOUND", "/x/sound.kap"));
+                CatalogueUi.WriteCatalogue(rnc, ChartType.RNC, CatalogueUi.Record(80000, 10, 20, 9, 21, "SOUND", "/x/sound.kap"));
                 // Enabled, then disabled: the master catalogue was loaded once and is closed now.
-                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueRNC");
-                Dialogs.Click(program, "fileEnableCatalogueRNC");
-                Assert.Equal(0, Dialogs.OnUi(program, () => master.Count()));
+                if (!wasOn) CatalogueUi.Click(program, "fileEnableCatalogueRNC");
+                CatalogueUi.Click(program, "fileEnableCatalogueRNC");
+                Assert.Equal(0, CatalogueUi.OnUi(program, () => master.Count()));
 
-                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
-                Assert.Equal(new[] { "SOUND" }, Dialogs.OnUi(program, () => master.Items.Values.Select(c => c.ChartTitle).ToArray()));
+                CatalogueUi.Click(program, "menuRncOpenMasterCatalogue");
+                Assert.Equal(new[] { "SOUND" }, CatalogueUi.OnUi(program, () => master.Items.Values.Select(c => c.ChartTitle).ToArray()));
 
-                Dialogs.OnUi(program, () => master.FileClose());
-                Dialogs.WriteCatalogue(rnc, ChartType.IMG, Dialogs.Record(80000, 10, 20, 9, 21, "WRONG TYPE", "/x/y.kap"));
-                Dialogs.Click(program, "menuRncOpenMasterCatalogue");
-                Assert.Equal(0, Dialogs.OnUi(program, () => master.Count()));
+                CatalogueUi.OnUi(program, () => master.FileClose());
+                CatalogueUi.WriteCatalogue(rnc, ChartType.IMG, CatalogueUi.Record(80000, 10, 20, 9, 21, "WRONG TYPE", "/x/y.kap"));
+                CatalogueUi.Click(program, "menuRncOpenMasterCatalogue");
+                Assert.Equal(0, CatalogueUi.OnUi(program, () => master.Count()));
             }
             finally
             {
-                Dialogs.OnUi(program, () => master.FileClose());
-                if (wasOn) Dialogs.Click(program, "fileEnableCatalogueRNC");
+                CatalogueUi.OnUi(program, () => master.FileClose());
+                if (wasOn) CatalogueUi.Click(program, "fileEnableCatalogueRNC");
                 File.Delete(rnc);
             }
         }
@@ -95,15 +94,15 @@ namespace MarinePlotter.Tests
             Directory.CreateDirectory(without);
             Directory.CreateDirectory(with);
             File.WriteAllText(Path.Combine(with, "MCG.catalogue"), "");
-            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueMCG").Checked);
+            bool wasOn = CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogueMCG").Checked);
             try
             {
-                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueMCG");
+                if (!wasOn) CatalogueUi.Click(program, "fileEnableCatalogueMCG");
                 var shown = new List<string>();
-                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("check for missing catalogues now") ? "Yes" : null);
-                RunningProgram.Answer(f => { shown.Add(Dialogs.MessageText(f)); return f.Text == "The check for missing catalogues completed" ? "OK" : null; });
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("check for missing catalogues now") ? "Yes" : null);
+                RunningProgram.Answer(f => { shown.Add(CatalogueUi.MessageText(f)); return f.Text == "The check for missing catalogues completed" ? "OK" : null; });
 
-                Dialogs.Click(program, "fileListAllMissingChartCatalogues");
+                CatalogueUi.Click(program, "fileListAllMissingChartCatalogues");
 
                 string message = shown.Last();
                 Assert.Contains("NoCatalogue", message);
@@ -112,7 +111,7 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
-                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueMCG");
+                if (!wasOn) CatalogueUi.Click(program, "fileEnableCatalogueMCG");
                 Directory.Delete(without, true);
                 Directory.Delete(with, true);
             }
@@ -128,23 +127,23 @@ namespace MarinePlotter.Tests
             Directory.CreateDirectory(bare);
             File.WriteAllText(Path.Combine(cells, "GB4X0000.000"), "");
             File.WriteAllText(Path.Combine(bare, "GB5X0000.000"), "");
-            Dialogs.WriteCatalogue(Path.Combine(cells, "ENC.catalogue"), ChartType.ENC,
-                Dialogs.Record(22000, 50.2, -1.5, 50.0, -1.0, "SOLENT", Path.Combine(cells, "GB4X0000.000")),
-                Dialogs.Record(90000, 51, -2, 49, 0, "CHANNEL", Path.Combine(cells, "GB3X0000.000")));
+            CatalogueUi.WriteCatalogue(Path.Combine(cells, "ENC.catalogue"), ChartType.ENC,
+                CatalogueUi.Record(22000, 50.2, -1.5, 50.0, -1.0, "SOLENT", Path.Combine(cells, "GB4X0000.000")),
+                CatalogueUi.Record(90000, 51, -2, 49, 0, "CHANNEL", Path.Combine(cells, "GB3X0000.000")));
             string master = Path.Combine(Catalogues, "ENC.catalogues");
             var shown = new List<string>();
-            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueENC").Checked);
+            bool wasOn = CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogueENC").Checked);
             try
             {
                 // A type's catalogues are rebuilt while they are enabled.
-                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueENC");
-                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("rebuild the ENC master chart catalogue now") ? "Yes" : null);
+                if (!wasOn) CatalogueUi.Click(program, "fileEnableCatalogueENC");
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("rebuild the ENC master chart catalogue now") ? "Yes" : null);
                 RunningProgram.Answer(f => f.Text.Contains("ENC Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => { shown.Add(f.Text); return f.Text == "The ENC master catalogue rebuild completed" ? "OK" : null; });
 
-                Dialogs.Click(program, "fileRebuildEncMasterCatalogue");
+                CatalogueUi.Click(program, "fileRebuildEncMasterCatalogue");
 
-                string[] titles = Dialogs.OnUi(program, () => program.Form.MasterEncChartCatalogue.Items.Values.Select(c => c.ChartTitle).ToArray());
+                string[] titles = CatalogueUi.OnUi(program, () => program.Form.MasterEncChartCatalogue.Items.Values.Select(c => c.ChartTitle).ToArray());
                 Assert.Contains("SOLENT", titles);
                 Assert.Contains("CHANNEL", titles);
                 Assert.True(File.Exists(master));
@@ -155,8 +154,8 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
-                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueENC");
-                Dialogs.OnUi(program, () => program.Form.MasterEncChartCatalogue.FileClose());
+                if (!wasOn) CatalogueUi.Click(program, "fileEnableCatalogueENC");
+                CatalogueUi.OnUi(program, () => program.Form.MasterEncChartCatalogue.FileClose());
                 File.Delete(master);
                 Directory.Delete(cells, true);
                 Directory.Delete(bare, true);
@@ -167,18 +166,18 @@ namespace MarinePlotter.Tests
         public void RemakeDeletesTheOldFolderCataloguesAndMakesThemFromTheCharts()
         {
             string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Remade");
-            Dialogs.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
+            CatalogueUi.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
             File.WriteAllText(Path.Combine(folder, "IMG.catalogue"), "stale");
             File.WriteAllText(Path.Combine(folder, "Cove.cxml"), "obsolete");
-            bool wasOn = Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogueIMG").Checked);
+            bool wasOn = CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogueIMG").Checked);
             try
             {
-                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueIMG");
-                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remake the IMG chart catalogues now") ? "Yes" : null);
+                if (!wasOn) CatalogueUi.Click(program, "fileEnableCatalogueIMG");
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("remake the IMG chart catalogues now") ? "Yes" : null);
                 RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => f.Text == "Finished remaking IMG chart master catalogue" ? "OK" : null);
 
-                Dialogs.Click(program, "fileRemakeImgMasterCatalogue");
+                CatalogueUi.Click(program, "fileRemakeImgMasterCatalogue");
 
                 Assert.False(File.Exists(Path.Combine(folder, "Cove.cxml")));
                 var remade = new ClassCatalogues(ChartType.IMG);
@@ -192,7 +191,7 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
-                if (!wasOn) Dialogs.Click(program, "fileEnableCatalogueIMG");
+                if (!wasOn) CatalogueUi.Click(program, "fileEnableCatalogueIMG");
                 Directory.Delete(folder, true);
             }
         }
@@ -201,20 +200,20 @@ namespace MarinePlotter.Tests
         public void RemakeAllRemakesEachEnabledTypeInItsOwnRoot()
         {
             string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "RemadeAll");
-            Dialogs.MakeImg(folder, "Inlet", 10.5, 20.0, 10.0, 20.5, 30000);
+            CatalogueUi.MakeImg(folder, "Inlet", 10.5, 20.0, 10.0, 20.5, 30000);
             string[] types = { "ENC", "MCG", "RNC", "IMG" };
-            bool[] wasOn = types.Select(t => Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogue" + t).Checked)).ToArray();
+            bool[] wasOn = types.Select(t => CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogue" + t).Checked)).ToArray();
             try
             {
                 // Only the ENC and IMG catalogues are enabled: ENC_ROOT and IMG_ROOT are remade.
                 for (int i = 0; i < types.Length; i++)
-                    if (wasOn[i] != (types[i] == "ENC" || types[i] == "IMG")) Dialogs.Click(program, "fileEnableCatalogue" + types[i]);
-                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remake the chart master catalogues now") ? "Yes" : null);
+                    if (wasOn[i] != (types[i] == "ENC" || types[i] == "IMG")) CatalogueUi.Click(program, "fileEnableCatalogue" + types[i]);
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("remake the chart master catalogues now") ? "Yes" : null);
                 RunningProgram.Answer(f => f.Text.Contains("ENC Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
                 RunningProgram.Answer(f => f.Text == "Finished remaking all chart master catalogues" ? "OK" : null);
 
-                Dialogs.Click(program, "fileRemakeAllMasterCatalogues");
+                CatalogueUi.Click(program, "fileRemakeAllMasterCatalogues");
 
                 var remade = new ClassCatalogues(ChartType.IMG);
                 Assert.True(remade.FileOpen(Path.Combine(folder, "IMG.catalogue")));
@@ -224,8 +223,8 @@ namespace MarinePlotter.Tests
             {
                 RunningProgram.ClearAnswers();
                 for (int i = 0; i < types.Length; i++)
-                    if (Dialogs.OnUi(program, () => Dialogs.Menu(program.Form, "fileEnableCatalogue" + types[i]).Checked) != wasOn[i])
-                        Dialogs.Click(program, "fileEnableCatalogue" + types[i]);
+                    if (CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogue" + types[i]).Checked) != wasOn[i])
+                        CatalogueUi.Click(program, "fileEnableCatalogue" + types[i]);
                 Directory.Delete(folder, true);
             }
         }
@@ -237,11 +236,11 @@ namespace MarinePlotter.Tests
             string north = Path.Combine(root, "North"), south = Path.Combine(root, "South");
             Directory.CreateDirectory(north);
             Directory.CreateDirectory(south);
-            Dialogs.WriteCatalogue(Path.Combine(north, "IMG.catalogue"), ChartType.IMG,
-                Dialogs.Record(20000, 60, 5, 59, 6, "FJORD", Path.Combine(north, "Fjord.png.hdr")),
-                Dialogs.Record(40000, 61, 5, 60, 6, "SKERRY", Path.Combine(north, "Sub", "Skerry.png.hdr")));
-            Dialogs.WriteCatalogue(Path.Combine(south, "IMG.catalogue"), ChartType.IMG,
-                Dialogs.Record(20000, 40, 5, 39, 6, "LAGOON", Path.Combine(south, "Lagoon.png.hdr")));
+            CatalogueUi.WriteCatalogue(Path.Combine(north, "IMG.catalogue"), ChartType.IMG,
+                CatalogueUi.Record(20000, 60, 5, 59, 6, "FJORD", Path.Combine(north, "Fjord.png.hdr")),
+                CatalogueUi.Record(40000, 61, 5, 60, 6, "SKERRY", Path.Combine(north, "Sub", "Skerry.png.hdr")));
+            CatalogueUi.WriteCatalogue(Path.Combine(south, "IMG.catalogue"), ChartType.IMG,
+                CatalogueUi.Record(20000, 40, 5, 39, 6, "LAGOON", Path.Combine(south, "Lagoon.png.hdr")));
             // The data folder's Catalogues folder is there once a master catalogue was built.
             Directory.CreateDirectory(Catalogues);
             string master = Path.Combine(Catalogues, "IMG.catalogues");
@@ -249,23 +248,23 @@ namespace MarinePlotter.Tests
             Form editor = null;
             try
             {
-                Dialogs.Click(program, "fileEditCatalogueDirectoriesIMG");
-                editor = Dialogs.OnUi(program, () => Application.OpenForms.Cast<Form>().First(f => f is FormCatalogueEditor));
-                DataGridView grid = Dialogs.Field<DataGridView>(editor, "dataGridView");
+                CatalogueUi.Click(program, "fileEditCatalogueDirectoriesIMG");
+                editor = CatalogueUi.OnUi(program, () => Application.OpenForms.Cast<Form>().First(f => f is FormCatalogueEditor));
+                DataGridView grid = CatalogueUi.Field<DataGridView>(editor, "dataGridView");
 
                 RunningProgram.Answer(f => f.Text.Contains("IMG Chart Catalogue Selector") ? "Okay" : null);
-                Dialogs.OnUi(program, () => Dialogs.Field<Button>(editor, "buttonAdd").PerformClick());
-                var rows = Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().ToDictionary(r => Path.GetFileName((string)r.Cells[0].Value), r => (int)r.Cells[1].Value));
+                CatalogueUi.OnUi(program, () => CatalogueUi.Field<Button>(editor, "buttonAdd").PerformClick());
+                var rows = CatalogueUi.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().ToDictionary(r => Path.GetFileName((string)r.Cells[0].Value), r => (int)r.Cells[1].Value));
                 Assert.Equal(2, rows["North"]);
                 Assert.Equal(1, rows["South"]);
 
-                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("remove the charts of these directories") ? "Yes" : null);
-                Dialogs.OnUi(program, () =>
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("remove the charts of these directories") ? "Yes" : null);
+                CatalogueUi.OnUi(program, () =>
                 {
                     grid.ClearSelection();
                     grid.Rows.Cast<DataGridViewRow>().First(r => ((string)r.Cells[0].Value).EndsWith("North")).Selected = true;
-                    Dialogs.Field<Button>(editor, "buttonRemove").PerformClick();
-                    Dialogs.Field<Button>(editor, "buttonSave").PerformClick();
+                    CatalogueUi.Field<Button>(editor, "buttonRemove").PerformClick();
+                    CatalogueUi.Field<Button>(editor, "buttonSave").PerformClick();
                 });
 
                 var saved = new ClassCatalogues(ChartType.IMG);
@@ -275,7 +274,7 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
-                Dialogs.OnUi(program, () => { catalogue.FileClose(); catalogue.Modified = false; editor?.Hide(); });
+                CatalogueUi.OnUi(program, () => { catalogue.FileClose(); catalogue.Modified = false; editor?.Hide(); });
                 File.Delete(master);
                 Directory.Delete(north, true);
                 Directory.Delete(south, true);
@@ -288,32 +287,32 @@ namespace MarinePlotter.Tests
             Directory.CreateDirectory(Catalogues);
             string rnc = Path.Combine(Catalogues, "RNC.catalogues");
             // Both charts cover the whole plot window, wherever it is.
-            Dialogs.WriteCatalogue(rnc, ChartType.RNC,
-                Dialogs.Record(20000, 85, -179, -85, 179, "LARGE", "/charts/large.kap"),
-                Dialogs.Record(80000, 84, -178, -84, 178, "SMALL", "/charts/small.kap"));
+            CatalogueUi.WriteCatalogue(rnc, ChartType.RNC,
+                CatalogueUi.Record(20000, 85, -179, -85, 179, "LARGE", "/charts/large.kap"),
+                CatalogueUi.Record(80000, 84, -178, -84, 178, "SMALL", "/charts/small.kap"));
             ClassCatalogues master = program.Form.MasterRncChartCatalogue;
-            var drawn = Dialogs.Field<List<ClassRectangleLatLon>>(program.Form, "ChartDisplayDataList");
+            var drawn = CatalogueUi.Field<List<ClassRectangleLatLon>>(program.Form, "ChartDisplayDataList");
             try
             {
-                Dialogs.OnUi(program, () => master.FileOpen(rnc));
-                Dialogs.Click(program, "menuRncDrawRectanglesByScale");
-                Form scales = Dialogs.Field<Form>(program.Form, "formRncScales");
-                DataGridView grid = Dialogs.Field<DataGridView>(scales, "dataGridView");
-                Assert.True(Dialogs.OnUi(program, () => scales.Visible));
-                Assert.Equal(new uint[] { 20000, 80000 }, Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().Select(r => (uint)r.Cells["ColumnValue"].Value).ToArray()));
-                RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => drawn.Count) == 2, 20);
+                CatalogueUi.OnUi(program, () => master.FileOpen(rnc));
+                CatalogueUi.Click(program, "menuRncDrawRectanglesByScale");
+                Form scales = CatalogueUi.Field<Form>(program.Form, "formRncScales");
+                DataGridView grid = CatalogueUi.Field<DataGridView>(scales, "dataGridView");
+                Assert.True(CatalogueUi.OnUi(program, () => scales.Visible));
+                Assert.Equal(new uint[] { 20000, 80000 }, CatalogueUi.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().Select(r => (uint)r.Cells["ColumnValue"].Value).ToArray()));
+                RunningProgram.WaitUntil(() => CatalogueUi.OnUi(program, () => drawn.Count) == 2, 20);
 
-                Dialogs.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().First(r => (uint)r.Cells["ColumnValue"].Value == 80000).Cells["ColumnX"].Value = false);
+                CatalogueUi.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().First(r => (uint)r.Cells["ColumnValue"].Value == 80000).Cells["ColumnX"].Value = false);
 
-                RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => drawn.Count) == 1, 20);
-                Assert.Equal(85, Dialogs.OnUi(program, () => drawn[0].North));
+                RunningProgram.WaitUntil(() => CatalogueUi.OnUi(program, () => drawn.Count) == 1, 20);
+                Assert.Equal(85, CatalogueUi.OnUi(program, () => drawn[0].North));
             }
             finally
             {
-                Dialogs.Click(program, "menuRncDrawRectangles");
-                Dialogs.OnUi(program, () =>
+                CatalogueUi.Click(program, "menuRncDrawRectangles");
+                CatalogueUi.OnUi(program, () =>
                 {
-                    Dialogs.Field<DataGridView>(Dialogs.Field<Form>(program.Form, "formRncScales"), "dataGridView").Rows.Cast<DataGridViewRow>().ToList().ForEach(r => r.Cells["ColumnX"].Value = true);
+                    CatalogueUi.Field<DataGridView>(CatalogueUi.Field<Form>(program.Form, "formRncScales"), "dataGridView").Rows.Cast<DataGridViewRow>().ToList().ForEach(r => r.Cells["ColumnX"].Value = true);
                     master.FileClose();
                 });
                 File.Delete(rnc);
@@ -324,40 +323,40 @@ namespace MarinePlotter.Tests
         public void TheImgCatalogueIsMadeFromTheHeadersOfItsFolderAndOpensTheSelectedChart()
         {
             string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Catalogued");
-            string cove = Dialogs.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
-            Dialogs.MakeImg(Path.Combine(folder, "Sub"), "Reef", 47.5, -3.6, 47.3, -3.3, 50000);
+            string cove = CatalogueUi.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
+            CatalogueUi.MakeImg(Path.Combine(folder, "Sub"), "Reef", 47.5, -3.6, 47.3, -3.3, 50000);
             string before = ClassRegistry.GetImgRootFolder();
             FormImgCatalogue form = ClassForms.formImgCatalogue;
             string catalogue = Path.Combine(folder, "IMG.catalogue");
             try
             {
-                ClassRegistry.SetImgRootFolder(folder);
-                Dialogs.Click(program, "menuImgCatalogue");
+                CatalogueUi.SetRoot("IMG", folder);
+                CatalogueUi.Click(program, "menuImgCatalogue");
                 RunningProgram.Answer(f => f.Text == "The IMG catalogue data has changed" ? "Yes" : null);
-                Dialogs.Click(program, "menuCatalogueCreate", form);
+                CatalogueUi.Click(program, "menuCatalogueCreate", form);
 
                 var saved = new ClassCatalogues(ChartType.IMG);
                 Assert.True(saved.FileOpen(catalogue));
                 Assert.Equal(new[] { "COVE", "REEF" }, saved.Items.Values.Select(c => c.ChartTitle).OrderBy(t => t).ToArray());
 
-                DataGridView grid = Dialogs.Field<DataGridView>(form, "dataGridView");
-                Dialogs.OnUi(program, () =>
+                DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+                CatalogueUi.OnUi(program, () =>
                 {
                     grid.ClearSelection();
                     grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["ColumnTitle"].Value == "COVE").Selected = true;
-                    Dialogs.Field<ToolStripButton>(form, "buttonOpen").PerformClick();
+                    CatalogueUi.Field<ToolStripButton>(form, "buttonOpen").PerformClick();
                 });
-                RunningProgram.WaitUntil(() => Dialogs.OnUi(program, () => ClassIMG.IsLoaded(cove + ".hdr")), 30);
+                RunningProgram.WaitUntil(() => CatalogueUi.OnUi(program, () => ClassIMG.IsLoaded(cove + ".hdr")), 30);
 
-                RunningProgram.Answer(f => Dialogs.MessageText(f).Contains("really want to delete the catalogue") ? "Yes" : null);
-                Dialogs.Click(program, "menuCatalogueDelete", form);
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("really want to delete the catalogue") ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueDelete", form);
                 Assert.False(File.Exists(catalogue));
             }
             finally
             {
                 RunningProgram.ClearAnswers();
-                Dialogs.OnUi(program, () => { program.Form.FileCloseAll(); form.Close(); });
-                ClassRegistry.SetImgRootFolder(before);
+                CatalogueUi.OnUi(program, () => { program.Form.FileCloseAll(); form.Close(); });
+                CatalogueUi.SetRoot("IMG", before);
                 Directory.Delete(folder, true);
             }
         }
@@ -368,23 +367,23 @@ namespace MarinePlotter.Tests
             string before = ClassRegistry.GetImgRootFolder();
             try
             {
-                ClassRegistry.SetImgRootFolder("");
+                CatalogueUi.SetRoot("IMG", "");
                 // With no IMG root yet, the browser opens on the charts folder; the user takes it.
-                RunningProgram.Answer(f => !Dialogs.IsMessageBox(f) && Dialogs.HasButton(f, "OK") ? "OK" : null);
+                RunningProgram.Answer(f => !CatalogueUi.IsMessageBox(f) && CatalogueUi.HasButton(f, "OK") ? "OK" : null);
 
-                Dialogs.Click(program, "menuImgFolderRoot");
+                CatalogueUi.Click(program, "menuImgFolderRoot");
 
                 Assert.Equal(RunningProgram.ChartsFolder, ClassRegistry.GetImgRootFolder());
             }
             finally
             {
-                ClassRegistry.SetImgRootFolder(before);
+                CatalogueUi.SetRoot("IMG", before);
             }
         }
     }
 
     /// <summary>Drives the program's menus and answers its dialogs for the catalogue and raster tests.</summary>
-    internal static class Dialogs
+    internal static class CatalogueUi
     {
         public static T Field<T>(object o, string name)
         {
@@ -403,18 +402,22 @@ namespace MarinePlotter.Tests
             return m.Invoke(o, args);
         }
 
+        public static T OnUi<T>(RunningProgram program, Func<T> f) => program.Ui(f);
+
+        public static void OnUi(RunningProgram program, Action a) => program.Ui(a);
+
         /// <summary>
-        /// Runs code on the program's UI thread. Under Mono the main form's own Invoke runs it on
-        /// the caller's thread (the form keeps no creator thread), so it goes through its menu
-        /// strip, which was made on the UI thread.
+        /// Sets (or, with an empty folder, removes) a chart type's root folder in the registry, as
+        /// the program's Folder root menus keep it; the program's own setter ignores an empty one.
         /// </summary>
-        public static T OnUi<T>(RunningProgram program, Func<T> f) => (T)program.Form.MainMenuStrip.Invoke(f);
-
-        public static void OnUi(RunningProgram program, Action a) => program.Form.MainMenuStrip.Invoke(a);
-
-        /// <summary>Waits for the end of Form_Load, which makes the chart windows last.</summary>
-        public static void Started(RunningProgram program)
-            => RunningProgram.WaitUntil(() => !OnUi(program, () => Field<bool>(program.Form, "bProgramStarting")), 120);
+        public static void SetRoot(string type, string folder)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Harbourlight Labs\MarinePlotter"))
+            {
+                if (string.IsNullOrWhiteSpace(folder)) key.DeleteValue(type, false);
+                else key.SetValue(type, folder);
+            }
+        }
 
         public static ToolStripMenuItem Menu(Form form, string name) => Field<ToolStripMenuItem>(form, name);
 
