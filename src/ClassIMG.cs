@@ -130,7 +130,7 @@ namespace MarinePlotter
     }
 
     /// <summary>
-    /// Falls back to an entry that holds only the lower-cased image path when no header data can be
+    /// Falls back to an entry that holds only the image path when no header data can be
     /// obtained.
     /// </summary>
     public static ClassImgData GetHdrData(string hdrfile, int bmWidth, int bmHeight)
@@ -151,7 +151,7 @@ namespace MarinePlotter
       {
         data = new ClassImgData
         {
-          pathname = hdrfile.ToLower().Replace(".hdr", "")
+          pathname = hdrfile.Replace(".hdr", "")
         };
       }
       return data;
@@ -585,7 +585,8 @@ namespace MarinePlotter
       {
         return "-- invalid IMG offset file --";
       }
-      return t.Replace(".hdr", ".offset");
+      // The path keeps its case: Mono paths are case-sensitive.
+      return pathname.Replace(".hdr", ".offset");
 
     }
     #endregion
