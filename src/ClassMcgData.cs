@@ -2061,9 +2061,9 @@ namespace MarinePlotter
             try
             {
                 string path = pathname;
-                // If there is no backslash in the path, n is -1 and Substring throws. That is
+                // If there is no separator in the path, n is -1 and Substring throws. That is
                 // caught below and the save returns false.
-                int n = path.LastIndexOf('\\');
+                int n = path.LastIndexOf(Path.DirectorySeparatorChar);
                 path = path.Substring(0, n);
                 if (!Directory.Exists(path)) Directory.CreateDirectory(path);
                 using (XmlWriter w = XmlWriter.Create(pathname, settings))

@@ -169,8 +169,10 @@ namespace MarinePlotter
       // Get the form updated.
       this.Refresh();
       // SetTitle and the drop-down set SelectedItem from code, which fires this handler. The match
-      // test stops that from reopening the file already being edited.
-      if ((this.mcg != null) && (this.mcg.pathname == (string)this.comboBoxMCG.SelectedItem))
+      // test stops that from reopening the file already being edited. Mono also fires it when
+      // FileClose removes the selected pathname, leaving nothing selected.
+      if (((this.mcg != null) && (this.mcg.pathname == (string)this.comboBoxMCG.SelectedItem)) ||
+        (this.comboBoxMCG.SelectedItem == null))
       {
         return;
       }
@@ -459,7 +461,7 @@ namespace MarinePlotter
 
       foreach (string pathname in files)
       {
-        i = pathname.LastIndexOf((char)0x005C);
+        i = pathname.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
         if (i < 0)
         {
           continue;
@@ -1981,7 +1983,7 @@ namespace MarinePlotter
 
       string pathDir = pathname;
       // The folder is everything before the last separator and is created if missing.
-      int end = pathDir.LastIndexOf((char)0x005C);
+      int end = pathDir.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
       if (end > -1)
       {
         pathDir = pathDir.Substring(0, end);
@@ -2618,7 +2620,7 @@ namespace MarinePlotter
 
       if (!string.IsNullOrWhiteSpace(this.mcg.pathname))
       {
-        int end = this.mcg.pathname.LastIndexOf((char)0x005C);
+        int end = this.mcg.pathname.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
         if (end > -1)
         {
           this.saveFileDialog.InitialDirectory = this.mcg.pathname.Substring(0, end);
@@ -2630,7 +2632,7 @@ namespace MarinePlotter
       }
       else
       {
-        int end = this.saveFileDialog.FileName.LastIndexOf((char)0x005C);
+        int end = this.saveFileDialog.FileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
         if (end > -1)
         {
           this.saveFileDialog.InitialDirectory = this.saveFileDialog.FileName.Substring(0, end);
