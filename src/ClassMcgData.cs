@@ -2872,13 +2872,13 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Returns the file name with no folder and no extension; only a backslash is treated as a
-        /// separator.
+        /// Returns the file name with no folder and no extension; only the system's directory
+        /// separator is treated as a separator.
         /// </summary>
         public string GetChartName()
         {
             string filename2 = pathname;
-            int n = filename2.LastIndexOf("\\");
+            int n = filename2.LastIndexOf(Path.DirectorySeparatorChar);
             if (n > -1) filename2 = filename2.Substring(n + 1);
             if ((n = filename2.LastIndexOf(".")) > -1) filename2 = filename2.Substring(0, n);
             return filename2;

@@ -530,7 +530,10 @@ namespace MarinePlotter
 				bMouseMoveBusy = false;
 				return;
 			}
-			// The count label and the modified flag change only when Delete reports success.
+			// Delete acts on the sounding selected in the 12-pixel box at the mouse-down point, as
+			// Copy selects it. The count label and the modified flag change only when Delete
+			// reports success.
+			soundings.Select(GetLatFromY(plotMouseBD.Y - 6), GetLonFromX(plotMouseBD.X - 6), GetLatFromY(plotMouseBD.Y + 6), GetLonFromX(plotMouseBD.X + 6));
 			if (soundings.Delete())
 			{
 				ClassForms.formMcgEditor.labelSoundings.Text = soundings.list.Count.ToString();
@@ -617,6 +620,8 @@ namespace MarinePlotter
 			{
 				mcgPointModify.Enabled = false;
 				mcgPointDelete.Enabled = false;
+				// A copied point can be pasted where there is no point yet.
+				mcgPointPaste.Enabled = (mcgSelectedPointCopy != null);
 				return;
 			}
 			mcgPointModify.Enabled = (mcgSelectedPoint != null);

@@ -25,6 +25,7 @@ namespace MarinePlotter.Tests
         {
             this.program = program;
             folder = Path.Combine(RunningProgram.ChartsFolder, "MCG_ROOT", "tests", Guid.NewGuid().ToString("N").Substring(0, 8));
+            program.WaitForUiThread();
         }
 
         public void Dispose()
@@ -35,8 +36,8 @@ namespace MarinePlotter.Tests
                 Editor.SetModified(false);
                 Editor.buttonNone.Checked = true;
                 Main.FileCloseAll();
-                ClassForms.formMcgAlign.Close();
-                Editor.Close();
+                if (ClassForms.formMcgAlign.Visible) ClassForms.formMcgAlign.Close();
+                if (Editor.Visible) Editor.Close();
             });
         }
 
@@ -45,7 +46,14 @@ namespace MarinePlotter.Tests
         private Control Plot => Field<Control>(Main, "plot");
         private ClassMcgData Mcg => program.Ui(() => Editor.GetMCG());
 
-        private void Click(string editorMenuItem) => program.Ui(() => Field<ToolStripItem>(Editor, editorMenuItem).PerformClick());
+        /// <summary>Opens the editor's File menu (its opening enables the items) and picks an item.</summary>
+        private void Click(string editorMenuItem) => program.Ui(() =>
+        {
+            ToolStripItem item = Field<ToolStripItem>(Editor, editorMenuItem);
+            ((ToolStripDropDownItem)item.OwnerItem).ShowDropDown();
+            item.PerformClick();
+            ((ToolStripDropDownItem)item.OwnerItem).HideDropDown();
+        });
 
         private void ClickButton(string editorButton) => program.Ui(() => Field<Button>(Editor, editorButton).PerformClick());
 
@@ -69,8 +77,11 @@ namespace MarinePlotter.Tests
         {
             program.Ui(() =>
             {
+                // The zoom level is set on the plot's projection: SetPlotScale recurses through
+                // Invoke in the test host, whose plot tool strip reports another thread.
+                Field<ClassMercatorProjection>(Main, "MP").SetScale(15f);
                 Main.SetCenter((N + S) / 2, (W + E) / 2);
-                Main.SetPlotScale(15f);
+                Main.ShouldRedraw();
             });
             Point nw = Px(N, W), se = Px(S, E);
             Assert.True(nw.X > 0 && nw.Y > 0 && se.X < program.Ui(() => Plot.Width) && se.Y < program.Ui(() => Plot.Height), $"the chart is not shown whole: {nw} {se}");
@@ -272,11 +283,12 @@ namespace MarinePlotter.Tests
             Assert.False(Mcg.IsModified());
 
             Mode(Editor.buttonAdministration);
-            Assert.True(program.Ui(() => Field<TextBox>(Editor, "textBoxTitle").Enabled));
+            Assert.True(program.Ui(() => Field<TextBox>(Editor, "textBoxTitle").Enabled), "title enabled");
             TypeIn("textBoxDescription", "A test chart");
-            Assert.True(Mcg.IsModified());
+            Assert.True(Mcg.IsModified(), "modified");
 
-            Mode(Editor.buttonNone);
+            // The minimum scale is set in the coverage mode.
+            Mode(Editor.buttonCoverage);
             TypeIn("textBoxMinimumScale", "50000");
             ClickButton("buttonMinimumScaleSet");
             Assert.Equal(50000u, Mcg.textMinScale);
@@ -293,7 +305,7 @@ namespace MarinePlotter.Tests
             Assert.Equal(1000u, Mcg.textMinScale);
 
             // The save keeps what was set.
-            program.Ui(() => Field<ToolStripItem>(Editor, "fileSave").PerformClick());
+            Click("fileSave");
             var saved = new ClassMcgData();
             Assert.True(program.Ui(() => saved.FileOpen(Mcg.pathname, false, false)));
             Assert.Equal("A test chart", saved.description);
@@ -393,7 +405,7 @@ namespace MarinePlotter.Tests
 
             ContextMenu(Lat(0.7), Lon(0.5), "mcgNodeDelete");
             Assert.Equal(boundaryNodes, Mcg.Nodes.Count);
-            Assert.True(Mcg.IsModified());
+            Assert.True(Mcg.IsModified(), "modified");
         }
 
         [Fact]
@@ -472,9 +484,10 @@ namespace MarinePlotter.Tests
             Assert.Equal(2, Mcg.Soundings.list.Count);
             Assert.Equal(6.2f, Mcg.Soundings.list[1].depth);
 
-            ContextMenu(Lat(0.5), Lon(0.5), "mcgSoundingDelete");
-            Assert.Equal(Mcg.Soundings.list[0].depth, 6.2f);
-            Assert.Single(Mcg.Soundings.list);
+            // Delete takes the sounding under the mouse.
+            ClassMcgNode pasted = Mcg.Soundings.list[1].node;
+            ContextMenu(pasted.lat, pasted.lon, "mcgSoundingDelete");
+            Assert.Same(sounding, Assert.Single(Mcg.Soundings.list));
         }
 
         /// <summary>Picks an object type in a feature form and sets it; the attribute form that follows is accepted.</summary>
@@ -515,10 +528,16 @@ namespace MarinePlotter.Tests
             Near(Lon(0.7), Mcg.Points.list.Single().node.lon);
         }
 
+        // Lines and areas are drawn through existing nodes.
+        private void AddNodes(ClassMcgData mcg, params (double lat, double lon)[] nodes)
+        {
+            foreach (var (lat, lon) in nodes) mcg.Nodes.AddNode(lat, lon, false);
+        }
+
         [Fact]
         public void ALineFeatureIsCreatedExtendedAndDeleted()
         {
-            OpenForEditing("lines");
+            OpenForEditing("lines", mcg => AddNodes(mcg, (Lat(0.2), Lon(0.2)), (Lat(0.5), Lon(0.6)), (Lat(0.8), Lon(0.6))));
             Mode(Editor.buttonLines);
 
             AnswerFeature<FormMcgEditFeatureLine>("COALNE");
@@ -529,7 +548,7 @@ namespace MarinePlotter.Tests
             ContextMenu(Lat(0.2), Lon(0.2), "mcgLineAppendNode");
             LeftClick(Lat(0.5), Lon(0.6));
             LeftClick(Lat(0.8), Lon(0.6));
-            Assert.Equal(3, line.GetNodeList().Count);
+            Assert.Equal(new[] { 0.2, 0.5, 0.8 }.Select(Lat), line.GetNodeList().Select(n => Math.Round(n.lat, 6)));
 
             ContextMenu(Lat(0.8), Lon(0.6), "mcgLineDeleteLine");
             Assert.Empty(Mcg.Lines.list);
@@ -538,7 +557,7 @@ namespace MarinePlotter.Tests
         [Fact]
         public void AnAreaFeatureIsCreatedClosedAndDeleted()
         {
-            OpenForEditing("areas");
+            OpenForEditing("areas", mcg => AddNodes(mcg, (Lat(0.8), Lon(0.2)), (Lat(0.8), Lon(0.8)), (Lat(0.2), Lon(0.8))));
             Mode(Editor.buttonAreas);
 
             AnswerFeature<FormMcgEditFeatureArea>("LNDARE");
@@ -550,10 +569,11 @@ namespace MarinePlotter.Tests
             LeftClick(Lat(0.8), Lon(0.8));
             LeftClick(Lat(0.2), Lon(0.8));
             ContextMenu(Lat(0.2), Lon(0.8), "mcgAreaEnd");
-            Assert.True(area.GetNodeList().Count >= 3);
+            Assert.True(area.IsClosed());
+            Assert.True(area.CalculateArea() > 0);
 
-            ContextMenu(Lat(0.5), Lon(0.5), "mcgAreaSelect");
-            ContextMenu(Lat(0.5), Lon(0.5), "mcgAreaDeleteArea");
+            ContextMenu(Lat(0.6), Lon(0.6), "mcgAreaSelect");
+            ContextMenu(Lat(0.6), Lon(0.6), "mcgAreaDeleteArea");
             Assert.Empty(Mcg.Areas.list);
         }
 
@@ -567,8 +587,9 @@ namespace MarinePlotter.Tests
             });
             int boundaryNodes = 4;
             Assert.Equal(boundaryNodes + 1, Mcg.Nodes.Count);
+            Mode(Editor.buttonNodes);
             Mode(Editor.buttonNone);
-            Assert.True(program.Ui(() => Field<Button>(Editor, "buttonClean").Enabled));
+            Assert.True(program.Ui(() => Field<Button>(Editor, "buttonClean").Enabled), "clean offered");
 
             AnswerMessage("Remove unused chains", "Yes");
             AnswerMessage("Remove empty chains", "Yes");
@@ -576,7 +597,7 @@ namespace MarinePlotter.Tests
             ClickButton("buttonClean");
             Assert.Empty(Mcg.Chains.list);
             Assert.Equal(boundaryNodes, Mcg.Nodes.Count);
-            Assert.True(Mcg.IsModified());
+            Assert.True(Mcg.IsModified(), "modified");
         }
 
         [Fact]
@@ -598,10 +619,11 @@ namespace MarinePlotter.Tests
         {
             OpenForEditing("align", mcg => mcg.Nodes.AddNode(Lat(0.5), Lon(0.5), false));
             ClassMcgNode node = Mcg.Nodes.NodesByID.Values.Single(n => Math.Abs(n.lat - Lat(0.5)) < 1e-6);
-            Mode(Editor.buttonNone);
-
+            // The align button is in the coverage mode's group.
+            Mode(Editor.buttonCoverage);
             ClickButton("buttonAlign");
-            Assert.True(program.Ui(() => ClassForms.formMcgAlign.Visible));
+            Assert.True(program.Ui(() => ClassForms.formMcgAlign.Visible), "align form shown");
+            Mode(Editor.buttonNone);
             program.Ui(() => ClassForms.formMcgAlign.checkBoxDragAndDrop.Checked = true);
             Point from = Px(Lat(0.5), Lon(0.5));
             Drag(Lat(0.5), Lon(0.5), Lat(0.6), Lon(0.55));
@@ -611,7 +633,7 @@ namespace MarinePlotter.Tests
             Near(Lat(0.6), node.lat);
             Near(Lon(0.55), node.lon);
             Near(N + dLat, Mcg.coverage.North);
-            Assert.True(Mcg.IsModified());
+            Assert.True(Mcg.IsModified(), "modified");
         }
 
         [Fact]

@@ -17,6 +17,16 @@ namespace MarinePlotter.Tests
     /// </summary>
     public static class TestMcgCharts
     {
+        /// <summary>
+        /// Waits until the main form's Invoke goes to the program's UI thread. Just after start-up
+        /// Mono's Form.InvokeRequired is false on every thread for a while, so Ui() would run the
+        /// program's code on the test thread, whose controls then belong to that thread.
+        /// </summary>
+        public static void WaitForUiThread(this RunningProgram program)
+        {
+            RunningProgram.WaitUntil(() => program.Form.InvokeRequired, 60);
+        }
+
         /// <summary>Texts of the message boxes answered through AnswerMessage.</summary>
         public static readonly List<string> Messages = new List<string>();
 
