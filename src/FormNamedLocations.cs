@@ -1517,7 +1517,7 @@ namespace MarinePlotter
 			}
 		private void SetTitle(string pathname, bool CSV = false)
 			{
-			int i = pathname.LastIndexOf('\\');
+			int i = pathname.LastIndexOf(Path.DirectorySeparatorChar);
 			if (i > -1)
 				{
 				string name = pathname.Substring(i + 1);
@@ -2138,6 +2138,11 @@ namespace MarinePlotter
 		public void SelectEntry(double north, double west, double south, double east)
 			{
 			string s;
+			// Mono's grid keeps other rows selected when a row is selected (MultiSelect off), so
+			// the earlier selection is cleared first; MoveTo needs the one row.
+			busySelectionChanged = true;
+			dataGridView.ClearSelection();
+			busySelectionChanged = false;
 			foreach (DataGridViewRow row in dataGridView.Rows)
 				{
 				busySelectionChanged = true;
