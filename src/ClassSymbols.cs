@@ -1279,8 +1279,9 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Returns "folder\name.type", or an empty string when the folder does not exist. Neither
-        /// the name nor the type is changed here.
+        /// Returns "folder\name.type", or an empty string when the folder does not exist. The type
+        /// is given in lower case, as the library's file extensions are (a case-sensitive file
+        /// system under Mono finds "ACHARE02.sym", not "ACHARE02.SYM").
         /// </summary>
         public static string GetPathname( string name, string type )
         {
@@ -1289,7 +1290,7 @@ namespace MarinePlotter
             if( !Directory.Exists( folder ) )
                 return "";
 
-            return String.Format( "{0}\\{1}.{2}", folder, name, type );
+            return String.Format( "{0}\\{1}.{2}", folder, name, type.ToLower() );
         }
 
         /// <summary>

@@ -120,8 +120,11 @@ namespace MarinePlotter
             return true; //no need to add
             }
             // Cell order must match the designer column order: type, name, object, value, tpx,
-            // tpy. tpx and tpy default to -1 when no position is given.
+            // tpy. tpx and tpy default to -1 when no position is given. Mono selects the first row
+            // before its cells are filled, so the selection handler waits for UpdateDisplay.
+            bSelectBusy = true;
             dataGridView.Rows.Add(new Object[] { type, name, o, value, tpx, tpy });
+            bSelectBusy = false;
             return true;
 }
         private void Button_DisplayFileInfo(object sender, EventArgs e)

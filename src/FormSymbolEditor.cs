@@ -94,7 +94,7 @@ namespace MarinePlotter
                 MessageBox.Show(this, ex.Message + "\r\n\r\n" + pathname, "Could not open the symbol file");
                 return;
             }
-            string name = pathname.Substring(pathname.LastIndexOf('\\') + 1).ToUpper();
+            string name = pathname.Substring(pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar }) + 1).ToUpper();
             int dot = name.LastIndexOf('.');
             this.pathname = pathname;
             acronym = dot < 0 ? name : name.Substring(0, dot).Trim();

@@ -282,6 +282,8 @@ namespace MarinePlotter {
             try {
                 ClassSymbols.Load();
                 UpdateView();
+                // Mono's grid keeps its first row selected when another is selected.
+                dataGridView.ClearSelection();
                 foreach (DataGridViewRow r in dataGridView.Rows) {
                     if (r.Index == row) {
                         r.Selected = true;
