@@ -122,7 +122,7 @@ namespace MarinePlotter
             string folder = chartPath;
             for (int level = 0; level < 3; level++)
             {
-                int x = folder.LastIndexOf('\\');
+                int x = folder.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                 if (x < 0) break;
                 folder = folder.Substring(0, x);
                 string path = folder + "\\" + file;

@@ -234,6 +234,33 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void TheInformationFilesOfTheObjectsAreListedAndShown()
+        {
+            string mcg = Make(program, folder, "information", 10.02, 20.0, 10.0, 20.02, m =>
+            {
+                var point = new ClassMcgPoint(m, 10.01, 20.01) { acronym = "LNDMRK" };
+                ushort txtdsc = (ushort)ClassAttributes.GetCode("TXTDSC");
+                point.attributes.Add(txtdsc, new ClassAttribute(txtdsc, "note.txt"));
+                m.Points.Add(point);
+            });
+            File.WriteAllText(Path.Combine(folder, "note.txt"), "A landmark to steer by.");
+            program.Ui(() => Main.FileOpenMCG(mcg));
+
+            ToolStripButton picker = Field<ToolStripButton>(Main, "plotButtonIP");
+            program.Ui(() => { picker.Enabled = true; picker.PerformClick(); });
+            FormObjectInformationPicker form = Field<FormObjectInformationPicker>(Main, "formObjectInformationPicker");
+            program.Ui(() => Field<Button>(form, "buttonDisplayInfo").PerformClick());
+            FormObjectInformationFiles files = ClassForms.formObjectInformationFiles;
+            Assert.True(program.Ui(() => files.Visible));
+            DataGridView grid = Field<DataGridView>(files, "dataGridView");
+            Assert.Equal(new[] { "note.txt" }, Column(grid, "ColumnFile"));
+            ClickRow(grid, r => true);
+            Assert.Equal("A landmark to steer by.", program.Ui(() => Field<TextBox>(files, "textBox").Text));
+
+            program.Ui(() => { files.Close(); picker.PerformClick(); });
+        }
+
+        [Fact]
         public void QueryObjectsListsTheObjectsAtThePoint()
         {
             OpenEnc();
