@@ -169,10 +169,8 @@ namespace MarinePlotter
       // Get the form updated.
       this.Refresh();
       // SetTitle and the drop-down set SelectedItem from code, which fires this handler. The match
-      // test stops that from reopening the file already being edited. Mono also fires it when
-      // FileClose removes the selected pathname, leaving nothing selected.
-      if (((this.mcg != null) && (this.mcg.pathname == (string)this.comboBoxMCG.SelectedItem)) ||
-        (this.comboBoxMCG.SelectedItem == null))
+      // test stops that from reopening the file already being edited.
+      if ((this.mcg != null) && (this.mcg.pathname == (string)this.comboBoxMCG.SelectedItem))
       {
         return;
       }
@@ -2117,8 +2115,11 @@ namespace MarinePlotter
         return;
       }
 
-      // Remove the file from the selection list.
+      // Remove the file from the selection list. Mono selects another item (or none) when the
+      // selected one is removed and reports it as a pick, so the pick handler is off meanwhile.
+      this.comboBoxMCG.SelectedIndexChanged -= this.ComboBox_SelectMcgIndexChanged;
       this.comboBoxMCG.Items.Remove(this.mcg.pathname);
+      this.comboBoxMCG.SelectedIndexChanged += this.ComboBox_SelectMcgIndexChanged;
 
       // Save the file if required.
       this.ShouldSave();

@@ -46,13 +46,11 @@ namespace MarinePlotter.Tests
         private Control Plot => Field<Control>(Main, "plot");
         private ClassMcgData Mcg => program.Ui(() => Editor.GetMCG());
 
-        /// <summary>Opens the editor's File menu (its opening enables the items) and picks an item.</summary>
+        /// <summary>Opens the editor's File menu (its opening handler enables the items) and picks an item.</summary>
         private void Click(string editorMenuItem) => program.Ui(() =>
         {
-            ToolStripItem item = Field<ToolStripItem>(Editor, editorMenuItem);
-            ((ToolStripDropDownItem)item.OwnerItem).ShowDropDown();
-            item.PerformClick();
-            ((ToolStripDropDownItem)item.OwnerItem).HideDropDown();
+            Call(Editor, "File_DropDownOpening", Field<ToolStripItem>(Editor, "menuFile"), EventArgs.Empty);
+            Field<ToolStripItem>(Editor, editorMenuItem).PerformClick();
         });
 
         private void ClickButton(string editorButton) => program.Ui(() => Field<Button>(Editor, editorButton).PerformClick());
