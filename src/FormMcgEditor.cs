@@ -459,7 +459,7 @@ namespace MarinePlotter
 
       foreach (string pathname in files)
       {
-        i = pathname.LastIndexOf((char)0x005C);
+        i = pathname.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
         if (i < 0)
         {
           continue;
@@ -1981,7 +1981,7 @@ namespace MarinePlotter
 
       string pathDir = pathname;
       // The folder is everything before the last separator and is created if missing.
-      int end = pathDir.LastIndexOf((char)0x005C);
+      int end = pathDir.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
       if (end > -1)
       {
         pathDir = pathDir.Substring(0, end);
@@ -2115,8 +2115,11 @@ namespace MarinePlotter
         return;
       }
 
-      // Remove the file from the selection list.
+      // Remove the file from the selection list. Mono selects another item (or none) when the
+      // selected one is removed and reports it as a pick, so the pick handler is off meanwhile.
+      this.comboBoxMCG.SelectedIndexChanged -= this.ComboBox_SelectMcgIndexChanged;
       this.comboBoxMCG.Items.Remove(this.mcg.pathname);
+      this.comboBoxMCG.SelectedIndexChanged += this.ComboBox_SelectMcgIndexChanged;
 
       // Save the file if required.
       this.ShouldSave();
@@ -2618,7 +2621,7 @@ namespace MarinePlotter
 
       if (!string.IsNullOrWhiteSpace(this.mcg.pathname))
       {
-        int end = this.mcg.pathname.LastIndexOf((char)0x005C);
+        int end = this.mcg.pathname.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
         if (end > -1)
         {
           this.saveFileDialog.InitialDirectory = this.mcg.pathname.Substring(0, end);
@@ -2630,7 +2633,7 @@ namespace MarinePlotter
       }
       else
       {
-        int end = this.saveFileDialog.FileName.LastIndexOf((char)0x005C);
+        int end = this.saveFileDialog.FileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
         if (end > -1)
         {
           this.saveFileDialog.InitialDirectory = this.saveFileDialog.FileName.Substring(0, end);
