@@ -195,6 +195,11 @@ namespace MarinePlotter
             try
             {
                 InitializeComponent();
+                // Mono raises Load inside the making of a form's handle, before it records the UI
+                // thread, and makes no handle for a hidden control, so InvokeRequired would be
+                // false on the chart loading thread. The handles are made here, on the UI thread.
+                CreateHandle();
+                foreach (Control c in new Control[] { labelWait, labelBusyWait, progressBar, buttonStopActivity, buttonShowAttributionLinks }) { IntPtr h = c.Handle; }
             }
             catch (Exception ex)
             {
