@@ -954,7 +954,7 @@ namespace MarinePlotter
                 return null;
             }
             pathname = pathname.Substring(0, indx);
-            if ((indx = pathname.LastIndexOf('\\')) < 0)
+            if ((indx = pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar })) < 0)
             {
                 string msg = string.Format(".GetChartUpdates ... invalid pathname, expect '\\name'\r\n{0}", pathname);
                 ClassErrors.Write("Error0051", "FormMarinePlotter", msg);
