@@ -1599,9 +1599,6 @@ namespace MarinePlotter
         {
             string chartName;
             chartName = ClassRNC.GetChartName(pathname);
-            // The path is lowercased before it is stored, so later lookups compare lowercase
-            // paths.
-            pathname = pathname.ToLower();
 
             // Get header data from the file
             var data = OpenKapHeader( pathname );
