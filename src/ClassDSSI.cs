@@ -99,12 +99,13 @@ namespace MarinePlotter
 
         /// <summary>
         /// Returns the file name without its extension, e.g. "C:\\enc\\US5MA22M.000" gives
-        /// "US5MA22M"; a path with no backslash, or a last segment with no dot, gives "".
+        /// "US5MA22M"; a path with no backslash (or the platform's separator), or a last segment with
+        /// no dot, gives "".
         /// </summary>
         public static string GetChartName(string pathname)
         {
             if (string.IsNullOrWhiteSpace(pathname)) return "";
-            int pos = pathname.LastIndexOf('\\');
+            int pos = pathname.LastIndexOfAny(new[] { '\\', System.IO.Path.DirectorySeparatorChar });
             if (pos > -1)
             {
                 pathname = pathname.Substring(pos + 1);

@@ -213,7 +213,7 @@ namespace MarinePlotter
 
     /// <summary>
     /// Returns the file name without its last extension; it returns "" when the path has no
-    /// backslash or the name has no dot.
+    /// backslash (or the platform's separator) or the name has no dot.
     /// </summary>
     public static string GetChartName(string pathname)
     {
@@ -222,7 +222,7 @@ namespace MarinePlotter
         return "";
       }
 
-      int ix = pathname.LastIndexOf('\\');
+      int ix = pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
       if (ix > -1)
       {
         pathname = pathname.Substring(ix + 1);

@@ -71,14 +71,14 @@ namespace MarinePlotter
 
         /// <summary>
         /// Returns the file name without its extension, e.g. "C:\\charts\\bay.mcg" gives "bay". A
-        /// path with no backslash, or a file name with no dot, gives "".
+        /// path with no backslash (or the platform's separator), or a file name with no dot, gives "".
         /// </summary>
         public static string GetChartName(string pathname)
         {
             if (string.IsNullOrWhiteSpace(pathname))
                 return "";
 
-            var idx = pathname.LastIndexOf('\\');
+            var idx = pathname.LastIndexOfAny(new[] { '\\', System.IO.Path.DirectorySeparatorChar });
             if (idx > -1)
             {
                 pathname = pathname.Substring(idx + 1);

@@ -1556,7 +1556,7 @@ namespace MarinePlotter
             if (string.IsNullOrWhiteSpace(pathname))
                 return "";
             // the last \\ denotes the filename
-            if ((i = pathname.LastIndexOf('\\')) > -1)
+            if ((i = pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar })) > -1)
             {
                 pathname = pathname.Substring(i + 1);
                 // the last . starts the three-digit file tye
