@@ -325,6 +325,45 @@ namespace MarinePlotter.Tests
 
         #endregion Raster
 
+        #region MCG
+
+        /// <summary>
+        /// Writes an MCG chart (XML, in the form and section order the program writes) and returns
+        /// its path ("folder/name.mcg"): nodes, a sounding of 12.3 m, a red BOYLAT point, a COALNE
+        /// line and an LNDARE area (clockwise).
+        /// </summary>
+        public static string WriteMcg(string folder, string name = "test03", double south = 50.0, double west = -1.1, string title = "TEST MCG")
+        {
+            Func<int, double, double, string> node = (id, dy, dx) => string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "    <n{0} y=\"{1:F6}\" x=\"{2:F6}\" />\r\n", id, south + dy, west + dx);
+            string xml = string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" +
+                "<Mariners_Cruising_Guide>\r\n" +
+                "  <version>1</version>\r\n" +
+                "  <administration>\r\n" +
+                "    <edition>1</edition>\r\n    <revision>1</revision>\r\n" +
+                "    <created>01/01/2024 00:00:00</created>\r\n    <revised>01/01/2024 00:00:00</revised>\r\n" +
+                "    <title>{0}</title>\r\n" +
+                "    <coverage n=\"{1:F6}\" w=\"{2:F6}\" s=\"{3:F6}\" e=\"{4:F6}\" />\r\n" +
+                "    <textMinScale>0</textMinScale>\r\n" +
+                "  </administration>\r\n" +
+                "  <nodes>\r\n{5}  </nodes>\r\n" +
+                "  <chains />\r\n  <boundary />\r\n" +
+                "  <soundings>\r\n    <s2 m=\"12.3\" />\r\n  </soundings>\r\n" +
+                "  <points>\r\n    <p1 rn=\"1\" nm=\"BOYLAT\">\r\n      <at>\r\n        <av nm=\"COLOUR\" v=\"3\" />\r\n      </at>\r\n    </p1>\r\n  </points>\r\n" +
+                "  <lines>\r\n    <l2 nm=\"COALNE\">\r\n      <ns>\r\n        <rn3 />\r\n        <rn4 />\r\n        <rn5 />\r\n      </ns>\r\n    </l2>\r\n  </lines>\r\n" +
+                "  <areas>\r\n    <a3 nm=\"LNDARE\">\r\n      <ns>\r\n        <rn6 />\r\n        <rn7 />\r\n        <rn8 />\r\n        <rn9 />\r\n        <rn6 />\r\n      </ns>\r\n    </a3>\r\n  </areas>\r\n" +
+                "</Mariners_Cruising_Guide>\r\n",
+                title, south + Size, west, south, west + Size,
+                node(1, 0.04, 0.07) + node(2, 0.03, 0.06) + node(3, 0.02, 0.02) + node(4, 0.03, 0.05) + node(5, 0.02, 0.08) +
+                node(6, 0.08, 0.01) + node(7, 0.08, 0.04) + node(8, 0.05, 0.04) + node(9, 0.05, 0.01));
+            string path = Path.Combine(folder, name + ".mcg");
+            File.WriteAllText(path, xml);
+            return path;
+        }
+
+        #endregion MCG
+
         private static string Write(string path, List<byte[]> records)
         {
             File.WriteAllBytes(path, Concat(records.ToArray()));
