@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    /// <summary>
+    /// Jobs of area B: opening and showing charts of each kind, through the main form's menus.
+    /// Every test writes its charts (TestCharts) into a folder of its own and closes all charts
+    /// when it ends.
+    /// </summary>
+    [Collection("Program")]
+    public class ChartDisplayTests : IDisposable
+    {
+        private readonly RunningProgram program;
+        private readonly string folder;
+        private bool setMcgRoot;
+
+        public ChartDisplayTests(RunningProgram program)
+        {
+            this.program = program;
+            // The form's Load runs inside Show on Mono, so the fixture can come back before it
+            // ends; the program is ready once Form_Load has cleared bProgramStarting.
+            RunningProgram.WaitUntil(() => !(bool)Field("bProgramStarting"), 180);
+            folder = Path.Combine(RunningProgram.ChartsFolder, "ChartDisplayTests", Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            RunningProgram.ClearAnswers();
+            WaitForOpen();
+            program.Ui(() =>
+            {
+                program.Form.FileCloseAll();
+                // The charts closed are listed as recent ones; this test's entries are taken out.
+                foreach (DataGridViewRow r in RecentRows().Where(r => ((string)r.Cells["ColumnPath"].Value).Contains(Path.GetFileName(folder))).ToList())
+                    ((DataGridView)FormField(ClassForms.formRecentCharts, "dataGridView")).Rows.Remove(r);
+                ClassForms.formRecentCharts.Hide();
+            });
+            if (setMcgRoot) ClassRegistry.SetMcgRootFolder("");
+        }
+
+        [Fact]
+        public void EncOpenLoadsTheCellAndAppliesItsUpdate()
+        {
+            string cell = TestCharts.WriteEnc(folder);
+            TestCharts.WriteEncUpdate(folder);
+
+            OpenThroughDialog("menuEncFileOpen", cell);
+
+            ClassEncData chart = ClassENC.EncList.Single();
+            Assert.Equal(cell, chart.pathname);
+            Assert.Equal("1", chart.s57Data.DSID.updn);
+            Assert.Contains(chart.Points.List, p => p.item.acronym == "LIGHTS");
+            ClassFRID buoy = chart.s57Data.FindFRID(5);
+            Assert.Equal("Updated Buoy", buoy.ATTFlist.Single(a => a.attl == 116).atvl);
+            Assert.Equal(new[] { "DEPARE", "LNDARE" }, chart.Areas.List.Select(a => a.item.acronym).OrderBy(a => a));
+            Assert.Equal(3, chart.Points.List.Count(p => p.item.acronym == "SOUNDG"));
+            Assert.Equal(50.1, chart.GetChartRectangle().North, 6);
+        }
+
+        [Fact]
+        public void EncUpdatesAreLeftOutWhenTheUserSaysNo()
+        {
+            string cell = TestCharts.WriteEnc(folder);
+            TestCharts.WriteEncUpdate(folder);
+            try
+            {
+                Answer("Automatically load and apply chart updates", "No");
+                Click("menuEncUpdateAutomatic");
+                OpenThroughDialog("menuEncFileOpen", cell);
+
+                ClassEncData chart = ClassENC.EncList.Single();
+                Assert.Equal("0", chart.s57Data.DSID.updn);
+                Assert.DoesNotContain(chart.Points.List, p => p.item.acronym == "LIGHTS");
+            }
+            finally
+            {
+                Answer("Automatically load and apply chart updates", "Yes");
+                Click("menuEncUpdateAutomatic");
+            }
+            Assert.True((bool)Field("bApplyUpdates"));
+        }
+
+        [Fact]
+        public void RncOpenReadsTheKapRasterWithItsDayPalette()
+        {
+            string kap = TestCharts.WriteKap(folder, "Test01");
+
+            OpenThroughDialog("menuRncOpen", kap);
+
+            ClassRncData chart = ClassRNC.RncList.Single();
+            Assert.Equal("TEST RASTER CHART", chart.title);
+            Assert.Equal(22000u, chart.scale);
+            Assert.Equal(new System.Drawing.Size(64, 48), chart.bitmap.Size);
+            Assert.Equal(System.Drawing.Color.FromArgb(200, 230, 255), chart.bitmap.GetPixel(10, 5));
+            Assert.Equal(System.Drawing.Color.FromArgb(250, 230, 180), chart.bitmap.GetPixel(40, 5));
+            Assert.Equal(System.Drawing.Color.FromArgb(0, 0, 0), chart.bitmap.GetPixel(40, 24));
+            Assert.Equal(50.0, chart.boundary.South, 6);
+            Assert.Equal(-1.0, chart.boundary.East, 6);
+        }
+
+        [Fact]
+        public void ImgOpenReadsTheImageAndPlacesItByItsHeader()
+        {
+            string hdr = TestCharts.WriteImg(folder, "Test02");
+
+            OpenThroughDialog("menuImgFileOpen", hdr);
+
+            ClassImgData chart = ClassIMG.ImgList.Single();
+            Assert.Equal("TEST IMAGE CHART", chart.title);
+            Assert.Equal(System.Drawing.Color.FromArgb(250, 230, 180), chart.bitmap.GetPixel(50, 10));
+            Assert.Equal(50.1, chart.boundary.North, 6);
+            Assert.Equal(-1.1, chart.boundary.West, 6);
+        }
+
+        [Fact]
+        public void McgOpenReadsTheChartAndItsFeatures()
+        {
+            string mcg = TestCharts.WriteMcg(McgFolder());
+
+            OpenThroughDialog("menuMcgFileOpen", mcg);
+
+            ClassMcgData chart = ClassMCG.McgList.Single();
+            Assert.Equal("TEST MCG", chart.title);
+            Assert.Equal("BOYLAT", chart.Points.list.Single().acronym);
+            Assert.Equal(12.3f, chart.Soundings.list.Single().depth, 3);
+            Assert.Equal("COALNE", chart.Lines.list.Single().acronym);
+            Assert.Equal("LNDARE", chart.Areas.list.Single().acronym);
+            Assert.Equal(50.1, chart.coverage.North, 6);
+        }
+
+        [Fact]
+        public void AnMcgChangedOnDiskIsReloadedAndOneDeletedIsClosed()
+        {
+            string mcg = TestCharts.WriteMcg(McgFolder());
+            OpenThroughDialog("menuMcgFileOpen", mcg);
+
+            Answer("The MCG file has changed external to this program", "Yes");
+            TestCharts.WriteMcg(Path.GetDirectoryName(mcg), title: "CHANGED MCG");
+            RunningProgram.WaitUntil(() => program.Ui(() => ClassMCG.McgList.Count == 1 && ClassMCG.McgList[0].title == "CHANGED MCG"), 30);
+
+            File.Delete(mcg);
+            RunningProgram.WaitUntil(() => program.Ui(() => ClassMCG.McgList.Count == 0), 30);
+        }
+
+        [Fact]
+        public void DroppedChartFilesAreOpenedAndOtherFilesLeftOut()
+        {
+            string[] files =
+            {
+                TestCharts.WriteEnc(folder),
+                TestCharts.WriteKap(folder),
+                TestCharts.WriteImg(folder).Replace(".hdr", ""),
+                Path.Combine(folder, "notes.txt"),
+            };
+            File.WriteAllText(files[3], "not a chart");
+            var data = new DataObject(DataFormats.FileDrop, files);
+
+            program.Ui(() =>
+            {
+                var enter = new DragEventArgs(data, 0, 10, 10, DragDropEffects.All, DragDropEffects.None);
+                Raise("OnDragEnter", enter);
+                Assert.Equal(DragDropEffects.Copy, enter.Effect);
+                Raise("OnDragDrop", new DragEventArgs(data, 0, 10, 10, DragDropEffects.All, DragDropEffects.Copy));
+            });
+            System.Threading.Thread.Sleep(500);
+            WaitForOpen();
+
+            Assert.Single(ClassENC.EncList);
+            Assert.Single(ClassRNC.RncList);
+            Assert.Single(ClassIMG.ImgList);
+        }
+
+        [Fact]
+        public void CloseAllClosesEveryKindAndListsThemAsRecent()
+        {
+            var charts = new List<string> { TestCharts.WriteEnc(folder, Id("E")), TestCharts.WriteKap(folder, Id("r")), TestCharts.WriteImg(folder, Id("i")), TestCharts.WriteMcg(folder, Id("m")) };
+            Open(charts);
+            Assert.Equal(4, ClassENC.EncList.Count + ClassRNC.RncList.Count + ClassIMG.ImgList.Count + ClassMCG.McgList.Count);
+
+            Click("fileCloseAllCharts");
+
+            Assert.Empty(ClassENC.EncList);
+            Assert.Empty(ClassRNC.RncList);
+            Assert.Empty(ClassIMG.ImgList);
+            Assert.Empty(ClassMCG.McgList);
+            program.Pump(500);
+            Assert.Equal(new[] { "ENC " + Id("E"), "IMG " + Id("I"), "MCG " + Id("M"), "RNC " + Id("R") },
+                program.Ui(() => RecentRows().Where(r => ((string)r.Cells["ColumnPath"].Value).Contains(Path.GetFileName(folder)))
+                                             .Select(r => r.Cells["ColumnType"].Value + " " + r.Cells["ColumnChart"].Value).OrderBy(t => t).ToArray()));
+        }
+
+        [Fact]
+        public void RecentChartsOpensTheTickedChart()
+        {
+            string first = TestCharts.WriteEnc(folder, Id("A"));
+            string second = TestCharts.WriteEnc(folder, Id("B"), 50.2);
+            Open(new List<string> { first, second });
+            Click("fileCloseAllCharts");
+            program.Pump(500);
+
+            Click("fileRecent");
+            program.Ui(() =>
+            {
+                DataGridViewRow row = RecentRows().Single(r => (string)r.Cells["ColumnChart"].Value == Id("B"));
+                row.Cells["ColumnX"].Value = true;
+                ((Button)FormField(ClassForms.formRecentCharts, "buttonOpen")).PerformClick();
+            });
+            System.Threading.Thread.Sleep(500);
+            WaitForOpen();
+
+            Assert.Equal(second, ClassENC.EncList.Single().pathname);
+            Assert.False(ClassForms.formRecentCharts.Visible);
+        }
+
+        #region Helpers
+
+        /// <summary>A chart name of this test's own, so entries of other tests do not mix in.</summary>
+        private string Id(string kind) => kind + Path.GetFileName(folder).Substring(0, 6).ToUpper();
+
+        private static object FormField(Form form, string name)
+        {
+            return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private static IEnumerable<DataGridViewRow> RecentRows()
+        {
+            return ((DataGridView)FormField(ClassForms.formRecentCharts, "dataGridView")).Rows.Cast<DataGridViewRow>();
+        }
+
+        /// <summary>Opens the charts as the program's other windows do, on its chart loading thread.</summary>
+        private void Open(List<string> paths)
+        {
+            program.Ui(() => program.Form.ThreadMultiFileOpen(paths, true));
+            System.Threading.Thread.Sleep(500);
+            WaitForOpen();
+        }
+
+        /// <summary>Raises a form event as Windows Forms does, through its protected On method.</summary>
+        private void Raise(string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(program.Form, new object[] { e });
+        }
+
+        /// <summary>
+        /// A folder under the MCG root, which the program watches for changed charts. A root not
+        /// chosen yet is set to the charts folder's MCG_ROOT, as the first run sets it, and is
+        /// cleared again when the test ends.
+        /// </summary>
+        private string McgFolder()
+        {
+            if (string.IsNullOrEmpty(ClassRegistry.GetMcgRootFolder()))
+            {
+                ClassRegistry.SetMcgRootFolder(Path.Combine(RunningProgram.ChartsFolder, "MCG_ROOT"));
+                setMcgRoot = true;
+            }
+            string mcgFolder = Path.Combine(ClassRegistry.GetMcgRootFolder(), "ChartDisplayTests", Path.GetFileName(folder));
+            Directory.CreateDirectory(mcgFolder);
+            return mcgFolder;
+        }
+
+        /// <summary>The next message box with this caption is answered with the button.</summary>
+        private static void Answer(string caption, string button)
+        {
+            RunningProgram.Answer(f => f.Text == caption ? button : null);
+        }
+
+        private object Field(string name)
+        {
+            return typeof(FormMarinePlotter).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(program.Form);
+        }
+
+        private ToolStripItem Item(string name) => (ToolStripItem)Field(name);
+
+        private void Click(string item) => program.Ui(() => Item(item).PerformClick());
+
+        private void WaitForOpen()
+        {
+            RunningProgram.WaitUntil(() => program.Ui(() => !program.Form.ThreadFileOpenBusy()), 120);
+        }
+
+        /// <summary>
+        /// Clicks the menu item and answers its open-file dialog with the path, as a user types it.
+        /// </summary>
+        private void OpenThroughDialog(string item, string path)
+        {
+            RunningProgram.Answer(f =>
+            {
+                ComboBox name = Controls(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox));
+                if (name == null || !Controls(f).Any(c => c.GetType().Name == "MWFFileView")) return null;
+                name.Text = path;
+                return "Open";
+            });
+            Click(item);
+            System.Threading.Thread.Sleep(500);
+            WaitForOpen();
+        }
+
+        private static IEnumerable<Control> Controls(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (Control inner in Controls(child)) yield return inner;
+            }
+        }
+
+        #endregion Helpers
+    }
+}
