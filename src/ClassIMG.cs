@@ -810,7 +810,7 @@ namespace MarinePlotter
         return "";
       }
 
-      int ix = pathname.LastIndexOf('\\');
+      int ix = pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
       if (ix > -1)
       {
         return pathname.Substring(ix + 1);

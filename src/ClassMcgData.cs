@@ -2878,7 +2878,7 @@ namespace MarinePlotter
         public string GetChartName()
         {
             string filename2 = pathname;
-            int n = filename2.LastIndexOf("\\");
+            int n = filename2.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
             if (n > -1) filename2 = filename2.Substring(n + 1);
             if ((n = filename2.LastIndexOf(".")) > -1) filename2 = filename2.Substring(0, n);
             return filename2;
