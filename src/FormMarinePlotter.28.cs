@@ -1197,7 +1197,7 @@ namespace MarinePlotter
             {
                 foreach (ClassImgData data in ClassIMG.ImgList)
                 {
-                    if (name == GetChartName(data.pathname))
+                    if (name == data.GetChartName())
                     {
                         r = data.boundary;
                         FitChartToView(r);
@@ -1211,7 +1211,7 @@ namespace MarinePlotter
             {
                 foreach (ClassRncData data in ClassRNC.RncList)
                 {
-                    if (name == GetChartName(data.pathname))
+                    if (name == data.GetChartName())
                     {
                         r = data.boundary;
                         FitChartToView(r);
