@@ -219,7 +219,75 @@ namespace MarinePlotter.Tests
             Assert.False(ClassForms.formRecentCharts.Visible);
         }
 
+        [Fact]
+        public void CloseSelectedClosesOnlyTheTickedCharts()
+        {
+            string enc = TestCharts.WriteEnc(folder);
+            string kap = TestCharts.WriteKap(folder);
+            string img = TestCharts.WriteImg(folder);
+            Open(new List<string> { enc, kap, img });
+            string[] listed = null;
+            RunningProgram.Answer(f =>
+            {
+                if (!(f is FormChartCloseSelector)) return null;
+                var rows = ((DataGridView)FormField(f, "dataGridView")).Rows.Cast<DataGridViewRow>().ToList();
+                listed = rows.Select(r => r.Cells["ColumnType"].Value + " " + r.Cells["ColumnChart"].Value).ToArray();
+                foreach (DataGridViewRow r in rows.Where(r => (string)r.Cells["ColumnType"].Value != "ENC"))
+                    r.Cells["ColumnX"].Value = true;
+                return "Okay";
+            });
+
+            Click("fileCloseCharts");
+
+            Assert.Equal(new[] { "ENC TEST0001", "IMG test02.png", "RNC test01" }, listed.OrderBy(t => t));
+            Assert.Equal(enc, ClassENC.EncList.Single().pathname);
+            Assert.Empty(ClassRNC.RncList);
+            Assert.Empty(ClassIMG.ImgList);
+        }
+
+        [Fact]
+        public void OpenChartsListHidesUntickedChartsFitsADoubleClickedOneAndSavesTheTickedOnes()
+        {
+            string enc = TestCharts.WriteEnc(folder);
+            string kap = TestCharts.WriteKap(folder, "test01", 51.0, 1.0);
+            Open(new List<string> { enc, kap });
+            string saved = Path.Combine(folder, "open charts.txt");
+
+            Click("viewOpenCharts");
+            try
+            {
+                Form form = ClassForms.formViewOpenCharts;
+                var grid = (DataGridView)FormField(form, "dataGridView");
+                program.Ui(() =>
+                {
+                    DataGridViewRow rnc = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ColumnType"].Value == "RNC");
+                    rnc.Cells["ColumnX"].Value = false;
+                    ((Button)FormField(form, "buttonApply")).PerformClick();
+                });
+                Assert.False(ClassRNC.RncList.Single().visible);
+                Assert.True(ClassENC.EncList.Single().visible);
+
+                program.Ui(() => Raise(grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(2, grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ColumnType"].Value == "RNC").Index)));
+                ClassRectangleLatLon view = program.Ui(() => program.Form.GetPlotRectangle());
+                Assert.InRange((view.North + view.South) / 2, 51.04, 51.06);
+                Assert.InRange((view.West + view.East) / 2, 1.04, 1.06);
+
+                AnswerFileDialog(saved, "Save");
+                program.Ui(() => ((Button)FormField(form, "buttonSaveAs")).PerformClick());
+                Assert.Equal(new[] { "Type, Name, \"Title\"", "ENC,TEST0001,\"<no catalogue data>\"" }, File.ReadAllLines(saved));
+            }
+            finally
+            {
+                program.Ui(() => ClassForms.formViewOpenCharts.Hide());
+            }
+        }
+
         #region Helpers
+
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
 
         /// <summary>A chart name of this test's own, so entries of other tests do not mix in.</summary>
         private string Id(string kind) => kind + Path.GetFileName(folder).Substring(0, 6).ToUpper();
@@ -290,16 +358,22 @@ namespace MarinePlotter.Tests
         /// </summary>
         private void OpenThroughDialog(string item, string path)
         {
+            AnswerFileDialog(path, "Open");
+            Click(item);
+            System.Threading.Thread.Sleep(500);
+            WaitForOpen();
+        }
+
+        /// <summary>The next file dialog gets the path typed as its file name and the button.</summary>
+        private static void AnswerFileDialog(string path, string button)
+        {
             RunningProgram.Answer(f =>
             {
                 ComboBox name = Controls(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox));
                 if (name == null || !Controls(f).Any(c => c.GetType().Name == "MWFFileView")) return null;
                 name.Text = path;
-                return "Open";
+                return button;
             });
-            Click(item);
-            System.Threading.Thread.Sleep(500);
-            WaitForOpen();
         }
 
         private static IEnumerable<Control> Controls(Control c)
