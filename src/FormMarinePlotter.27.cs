@@ -531,8 +531,9 @@ namespace MarinePlotter
                 try
                 {
                     // Refresh failures are ignored so that a queued mode is never lost by an
-                    // exception.
-                    Refresh();
+                    // exception. The plot is refreshed itself: Mono does not repaint a form's
+                    // nested controls on the form's Refresh, so the queue would never be drawn.
+                    plot.Refresh();
                 }
                 catch (Exception)
                 { //ignore any error
