@@ -282,7 +282,69 @@ namespace MarinePlotter.Tests
             }
         }
 
+        [Fact]
+        public void ChartSequenceReordersTheChartsOfTheChosenType()
+        {
+            Open(new List<string> { TestCharts.WriteKap(folder, "first"), TestCharts.WriteKap(folder, "second", 50.05, -1.05), TestCharts.WriteEnc(folder) });
+            string[] before = ClassRNC.RncList.Select(r => r.GetChartName()).ToArray();
+            bool[] enabled = null;
+            RunningProgram.Answer(f =>
+            {
+                if (!(f is FormChartDisplaySequenceType)) return null;
+                enabled = new[] { "radioENC", "radioMCG", "radioRNC", "radioIMG" }.Select(n => ((RadioButton)FormField(f, n)).Enabled).ToArray();
+                ((RadioButton)FormField(f, "radioRNC")).Checked = true;
+                return "Okay";
+            });
+            RunningProgram.Answer(f =>
+            {
+                if (!(f is FormChartDisplaySequence)) return null;
+                ((Button)FormField(f, "buttonReverse")).PerformClick();
+                ((Button)FormField(f, "buttonApply")).PerformClick();
+                return "Close";
+            });
+
+            Click("menuDisplayChartSequence");
+
+            Assert.Equal(new[] { true, false, true, false }, enabled);
+            Assert.Equal(Enumerable.Reverse(before), ClassRNC.RncList.Select(r => r.GetChartName()));
+        }
+
+        [Fact]
+        public void TransparencyMenusBlendEachKindOfChartWithWhatLiesBelow()
+        {
+            Open(new List<string> { TestCharts.WriteKap(folder) });
+            System.Drawing.Color sea = System.Drawing.Color.FromArgb(200, 230, 255);
+            RunningProgram.WaitUntil(() => PlotPixel(50.09, -1.09) == sea, 60);
+            var combos = new[] { "EncTransparencyComboBox", "McgTransparencyComboBox", "RncTransparencyComboBox", "ImgTransparencyComboBox" };
+            try
+            {
+                foreach (string combo in combos)
+                    program.Ui(() => ((ToolStripComboBox)Field(combo)).SelectedItem = 0.5F);
+
+                Assert.Equal(new[] { 0.5F, 0.5F, 0.5F, 0.5F }, new[] { ClassDisplay.encTransparency, ClassDisplay.mcgTransparency, ClassDisplay.rncTransparency, ClassDisplay.imgTransparency });
+                RunningProgram.WaitUntil(() => PlotPixel(50.09, -1.09) != sea, 60);
+                System.Drawing.Color blended = PlotPixel(50.09, -1.09);
+                Assert.NotEqual(sea, blended);
+            }
+            finally
+            {
+                foreach (string combo in combos)
+                    program.Ui(() => ((ToolStripComboBox)Field(combo)).SelectedItem = 1F);
+            }
+            Assert.Equal(1F, ClassDisplay.rncTransparency);
+        }
+
         #region Helpers
+
+        /// <summary>The colour the plot shows at a position.</summary>
+        private System.Drawing.Color PlotPixel(double lat, double lon)
+        {
+            return program.Ui(() =>
+            {
+                using (var plot = new System.Drawing.Bitmap(((PictureBox)Field("plot")).Image))
+                    return plot.GetPixel((int)program.Form.GetXfromLon(lon), (int)program.Form.GetYfromLat(lat));
+            });
+        }
 
         private static void Raise(Control control, string method, EventArgs e)
         {
