@@ -334,7 +334,75 @@ namespace MarinePlotter.Tests
             Assert.Equal(1F, ClassDisplay.rncTransparency);
         }
 
+        [Fact]
+        public void BrightnessSwitchesTheColourTablesAndTheRasterPalettes()
+        {
+            Open(new List<string> { TestCharts.WriteKap(folder) });
+            var brightness = (ToolStripComboBox)Field("plotBrightness");
+            System.Drawing.Color dayBlack = ClassColors.Colors.GetColor("CHBLK");
+            try
+            {
+                program.Ui(() => brightness.SelectedItem = "Dusk");
+
+                Assert.Equal(ClassColors.ColorMode.eDusk, ClassColors.colorMode);
+                Assert.Equal(System.Drawing.Color.FromArgb(100, 115, 128), ClassRNC.RncList.Single().bitmap.Palette.Entries[1]);
+                RunningProgram.WaitUntil(() => PlotPixel(50.09, -1.09) == System.Drawing.Color.FromArgb(100, 115, 128), 60);
+
+                program.Ui(() => brightness.SelectedItem = "Night");
+                Assert.Equal(System.Drawing.Color.FromArgb(60, 60, 60), ClassRNC.RncList.Single().bitmap.Palette.Entries[3]);
+                Assert.NotEqual(dayBlack, ClassColors.Colors.GetColor("CHBLK"));
+            }
+            finally
+            {
+                program.Ui(() => brightness.SelectedItem = "Day");
+            }
+            Assert.Equal(System.Drawing.Color.FromArgb(200, 230, 255), ClassRNC.RncList.Single().bitmap.Palette.Entries[1]);
+        }
+
+        [Fact]
+        public void DisplayFilterHidesAnObjectClassInTheMarinersDisplay()
+        {
+            Open(new List<string> { TestCharts.WriteEnc(folder) });
+            System.Drawing.Color land = PlotPixelWhenDrawn(50.065, -1.075);
+            System.Drawing.Color water = PlotPixel(50.02, -1.02);
+            Assert.NotEqual(land, water);
+
+            Click("menuEncDisplayFilter");
+            Form filter = ClassForms.formObjectDisplayFilter;
+            var grid = (DataGridView)FormField(filter, "dataGridView");
+            try
+            {
+                Assert.True(filter.Visible);
+                program.Ui(() => ((RadioButton)FormField(filter, "radioMariners")).Checked = true);
+                Assert.Equal("Mariner's Display", Item("plotCategory").Text);
+                program.Ui(() => grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ColumnAcronym"].Value == "LNDARE").Cells["ColumnVisible"].Value = false);
+
+                Assert.False(ClassObjects.IsVisible("LNDARE"));
+                RunningProgram.WaitUntil(() => PlotPixel(50.065, -1.075) != land, 60);
+            }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ColumnAcronym"].Value == "LNDARE").Cells["ColumnVisible"].Value = true;
+                    ((RadioButton)FormField(filter, "radioStandard")).Checked = true;
+                    filter.Hide();
+                });
+            }
+            Assert.Equal("Standard Display", Item("plotCategory").Text);
+            Assert.True(ClassObjects.IsVisible("LNDARE"));
+        }
+
         #region Helpers
+
+        /// <summary>The plot's colour at a position, once the charts have been drawn there.</summary>
+        private System.Drawing.Color PlotPixelWhenDrawn(double lat, double lon)
+        {
+            System.Drawing.Color background = System.Drawing.Color.FromArgb(0, 0, 0, 0);
+            RunningProgram.WaitUntil(() => program.Ui(() => ((PictureBox)Field("plot")).Image != null) && PlotPixel(lat, lon) != background, 60);
+            program.Pump(1000);
+            return PlotPixel(lat, lon);
+        }
 
         /// <summary>The colour the plot shows at a position.</summary>
         private System.Drawing.Color PlotPixel(double lat, double lon)
