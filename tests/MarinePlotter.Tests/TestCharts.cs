@@ -19,10 +19,12 @@ namespace MarinePlotter.Tests
     /// soundings).</item>
     /// <item>WriteEncUpdate: its update "name.001": adds a LIGHTS point at a new node and renames
     /// the buoy.</item>
-    /// <item>WriteKap: a BSB 3 raster chart "name.kap", 64 x 48 pixels, 4 bits, palettes RGB, DAY,
-    /// DSK and NGT; the left half is sea (colour 1), the right half land (colour 2), with a black
-    /// (colour 3) line along the middle row.</item>
-    /// <item>WriteImg: an image chart "name.png" with its header "name.png.hdr" (returned).</item>
+    /// <item>WriteKap: a BSB 3 raster chart "name.kap", 64 pixels wide and as high as square
+    /// Mercator pixels make it (100 at 50 N), 4 bits, palettes RGB, DAY, DSK and NGT; the left half
+    /// is sea (colour 1), the right half land (colour 2), with a black (colour 3) line along the
+    /// middle row.</item>
+    /// <item>WriteImg: an image chart "name.png" of the same size, left half blue, right half buff,
+    /// with its header "name.png.hdr" (returned).</item>
     /// </list>
     /// </summary>
     public static class TestCharts
@@ -225,7 +227,7 @@ namespace MarinePlotter.Tests
         /// <summary>Writes the BSB raster chart and returns its path ("folder/name.kap").</summary>
         public static string WriteKap(string folder, string name = "test01", double south = 50.0, double west = -1.1)
         {
-            const int width = 64, height = 48;
+            int width = 64, height = Height(width, south);
             var header = new StringBuilder();
             header.Append("! Raster chart written by the tests\r\n");
             header.Append("VER/3.0\r\n");
@@ -275,6 +277,16 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>
+        /// The height in pixels that gives the box square pixels on a Mercator chart of this width
+        /// (about 100 for 64 at 50 N), as real raster charts have.
+        /// </summary>
+        private static int Height(int width, double south)
+        {
+            Func<double, double> y = lat => Math.Log(Math.Tan(Math.PI / 4 + lat * Math.PI / 360));
+            return (int)Math.Round(width * (y(south + Size) - y(south)) / (Size * Math.PI / 180));
+        }
+
+        /// <summary>
         /// A number in 7-bit groups, most significant first, bit 7 set on all but the last byte.
         /// The first byte also holds the colour above the number's bits (a row number has none).
         /// </summary>
@@ -299,7 +311,7 @@ namespace MarinePlotter.Tests
         /// </summary>
         public static string WriteImg(string folder, string name = "test02", double south = 50.0, double west = -1.1)
         {
-            const int width = 64, height = 48;
+            int width = 64, height = Height(width, south);
             string image = Path.Combine(folder, name + ".png");
             using (var bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb))
             {
