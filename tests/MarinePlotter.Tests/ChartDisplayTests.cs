@@ -97,10 +97,10 @@ namespace MarinePlotter.Tests
             ClassRncData chart = ClassRNC.RncList.Single();
             Assert.Equal("TEST RASTER CHART", chart.title);
             Assert.Equal(22000u, chart.scale);
-            Assert.Equal(new System.Drawing.Size(64, 48), chart.bitmap.Size);
+            Assert.Equal(new System.Drawing.Size(64, 100), chart.bitmap.Size);
             Assert.Equal(System.Drawing.Color.FromArgb(200, 230, 255), chart.bitmap.GetPixel(10, 5));
             Assert.Equal(System.Drawing.Color.FromArgb(250, 230, 180), chart.bitmap.GetPixel(40, 5));
-            Assert.Equal(System.Drawing.Color.FromArgb(0, 0, 0), chart.bitmap.GetPixel(40, 24));
+            Assert.Equal(System.Drawing.Color.FromArgb(0, 0, 0), chart.bitmap.GetPixel(40, 50));
             Assert.Equal(50.0, chart.boundary.South, 6);
             Assert.Equal(-1.0, chart.boundary.East, 6);
         }
@@ -391,6 +391,43 @@ namespace MarinePlotter.Tests
             }
             Assert.Equal("Standard Display", Item("plotCategory").Text);
             Assert.True(ClassObjects.IsVisible("LNDARE"));
+        }
+
+        [Fact]
+        public void ReferenceMarksOfRasterChartsAreDrawnAndSwitchedOffFromTheirMenus()
+        {
+            Open(new List<string> { TestCharts.WriteKap(folder), TestCharts.WriteImg(folder, "test02", 50.2) });
+            // A mark is a small red cross centred on the reference position.
+            Func<double, double, bool> marked = (lat, lon) => program.Ui(() =>
+            {
+                using (var plot = new System.Drawing.Bitmap(((PictureBox)Field("plot")).Image))
+                {
+                    int x = (int)Math.Round(program.Form.GetXfromLon(lon)), y = (int)Math.Round(program.Form.GetYfromLat(lat));
+                    return Enumerable.Range(-1, 3).Any(d => { var c = plot.GetPixel(x + 2, y + d); return c.R > 180 && c.G < 90 && c.B < 90; });
+                }
+            });
+            RunningProgram.WaitUntil(() => marked(50.0, -1.0) && marked(50.2, -1.0), 60);
+            try
+            {
+                Click("rncDisplayReference");
+                Click("imgDisplayReferences");
+                Assert.False(ClassRNC.bShowReferenceMarks);
+                Assert.False(ClassIMG.bShowReferenceMarks);
+                RunningProgram.WaitUntil(() => !marked(50.0, -1.0) && !marked(50.2, -1.0), 60);
+
+                // The filter sets both kinds of mark to its own new state.
+                Click("menuRncDisplayFilter");
+                if (!ClassRNC.bShowReferenceMarks) Click("menuRncDisplayFilter");
+                Assert.True(ClassRNC.bShowReferenceMarks && ClassRNC.bShowTextMarks && ((ToolStripMenuItem)Item("menuRncDisplayFilter")).Checked);
+                RunningProgram.WaitUntil(() => marked(50.0, -1.0), 60);
+                Click("menuRncDisplayFilter");
+                Assert.False(ClassRNC.bShowReferenceMarks || ClassRNC.bShowTextMarks);
+            }
+            finally
+            {
+                if (!ClassRNC.bShowReferenceMarks) Click("menuRncDisplayFilter");
+                if (!ClassIMG.bShowReferenceMarks) Click("imgDisplayReferences");
+            }
         }
 
         #region Helpers
