@@ -151,10 +151,10 @@ namespace MarinePlotter
             string pathName = ((string)comboBoxChart.SelectedItem).ToLower();
             foreach (ClassRncData rnc in ClassRNC.RncList)
             {
-                // Both sides are lowered and ".bsb" removed from the chart name, so "Harbour.BSB"
-                // matches a list entry "harbour"; Replace removes the text anywhere in the name,
-                // not only at the end.
-                if (rnc.GetChartName().ToLower().Replace(".bsb", "") == pathName)
+                // Both sides are lowered, and the chart's name is made as the list makes it (the
+                // file name without its extension), so "Harbour.KAP" matches a list entry
+                // "harbour".
+                if (FormMarinePlotter.GetChartName(rnc.pathname).ToLower() == pathName)
                 {
                     textBox.Text = (string)rnc.header;
                     return;
@@ -281,9 +281,8 @@ namespace MarinePlotter
             comboBoxChart.Items.Clear();
             foreach (ClassRncData rnc in ClassRNC.RncList)
             {
-                // Names come from the path through the main form's helper, while ShowData matches
-                // against each chart's own name with ".bsb" removed, so both must yield the same
-                // text.
+                // Names come from the path through the main form's helper, as ShowData makes
+                // them when it matches.
                 comboBoxChart.Items.Add(FormMarinePlotter.GetChartName(rnc.pathname));
             }
             // If the saved name is not in the list, nothing is selected and ShowData shows the
