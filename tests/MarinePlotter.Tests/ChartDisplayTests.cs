@@ -430,6 +430,69 @@ namespace MarinePlotter.Tests
             }
         }
 
+        [Fact]
+        public void ChartInformationShowsTheEncRecordsAndTheMcgAdministration()
+        {
+            string cell = TestCharts.WriteEnc(folder);
+            TestCharts.WriteEncUpdate(folder);
+            Open(new List<string> { cell, TestCharts.WriteMcg(folder) });
+
+            Click("menuEncInformation");
+            Form form = ClassForms.formChartInformation;
+            Func<string, string, string> show = (chart, type) => program.Ui(() =>
+            {
+                ((ComboBox)FormField(form, "comboBoxChart")).SelectedItem = chart;
+                ((ComboBox)FormField(form, "comboBoxData")).SelectedItem = type;
+                ((Button)FormField(form, "buttonUpdate")).PerformClick();
+                return ((TextBox)FormField(form, "textBox")).Text;
+            });
+            try
+            {
+                Assert.Equal(new[] { "TEST0001", "test03" }, program.Ui(() => ((ComboBox)FormField(form, "comboBoxChart")).Items.Cast<string>().ToArray()));
+                string identification = show("TEST0001", "Identification");
+                Assert.Contains("Data set name: TEST0001.000", identification);
+                Assert.Contains("Update number: 1", identification);
+                Assert.Contains("Intended usage: Navigational purpose - harbour", identification);
+                Assert.Contains("Geo records: 6", show("TEST0001", "Structure information"));
+                string parameters = show("TEST0001", "Parameters");
+                Assert.Contains("Compilation scale: 1:22000", parameters);
+                Assert.Contains("Coordinate multiplication factor: 10000000", parameters);
+                Assert.Contains("Horizontal geodetic datum: 2 WGS 84", parameters);
+                Assert.Contains("Area records: 2", show("TEST0001", "Tally"));
+                Assert.Equal("Data not found.", show("TEST0001", "Projection"));
+                Assert.Contains("TEST MCG", show("test03", "Identification"));
+            }
+            finally
+            {
+                program.Ui(() => form.Hide());
+            }
+        }
+
+        [Fact]
+        public void RncInformationShowsTheKapHeader()
+        {
+            Open(new List<string> { TestCharts.WriteKap(folder, "first"), TestCharts.WriteKap(folder, "second", 50.2) });
+
+            Click("menuRncInformation");
+            Form form = ClassForms.formRncInformation;
+            try
+            {
+                var charts = (ComboBox)FormField(form, "comboBoxChart");
+                Assert.Equal(new[] { "first", "second" }, program.Ui(() => charts.Items.Cast<string>().OrderBy(n => n).ToArray()));
+                string header = program.Ui(() =>
+                {
+                    charts.SelectedItem = "second";
+                    return ((TextBox)FormField(form, "textBox")).Text;
+                });
+                Assert.Contains("BSB/NA=TEST RASTER CHART,NU=SECOND", header);
+                Assert.Contains("REF/4,0,100,50.200000,-1.100000", header);
+            }
+            finally
+            {
+                program.Ui(() => form.Hide());
+            }
+        }
+
         #region Helpers
 
         /// <summary>The plot's colour at a position, once the charts have been drawn there.</summary>
