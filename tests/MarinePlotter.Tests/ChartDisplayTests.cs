@@ -493,6 +493,30 @@ namespace MarinePlotter.Tests
             }
         }
 
+        [Fact]
+        public void ImgInformationShowsTheImageHeader()
+        {
+            Open(new List<string> { TestCharts.WriteImg(folder) });
+
+            Click("menuImgInformation");
+            Form form = ClassForms.formImgInformation;
+            try
+            {
+                var charts = (ComboBox)FormField(form, "comboBoxChart");
+                string header = program.Ui(() =>
+                {
+                    charts.SelectedItem = "test02.png.hdr";
+                    return ((TextBox)FormField(form, "textBox")).Text;
+                });
+                Assert.Contains("BSB/NA=TEST IMAGE CHART,RA=64,100", header);
+                Assert.Contains("REF/2,64,100,50.000000,-1.000000", header);
+            }
+            finally
+            {
+                program.Ui(() => form.Hide());
+            }
+        }
+
         #region Helpers
 
         /// <summary>The plot's colour at a position, once the charts have been drawn there.</summary>
