@@ -517,6 +517,51 @@ namespace MarinePlotter.Tests
             }
         }
 
+        [Fact]
+        public void XyzSoundingsKeepTheDepthsFromTheSurfaceTo120MetresAndAreCleared()
+        {
+            Open(new List<string> { TestCharts.WriteEnc(folder) });
+            string xyz = Path.Combine(folder, "soundings.xyz");
+            File.WriteAllLines(xyz, new[] { "-1.05 50.05 -12.5", "-1.04 50.04 -0.0", "-1.03 50.03 4.0", "-1.02 50.02 -130", "-1.01 50.01 -120" });
+            bool drawSoundings = ClassDisplay.bDrawSoundings;
+            try
+            {
+                program.Ui(() => ClassObjects.SetVisible("SOUNDG", true));
+                AnswerFileDialog(xyz, "Open");
+                Answer("Completed processing the xyz-file", "OK");
+
+                Click("toolsXyzSoundingsOpen");
+
+                Assert.Equal(new[] { 12.5f, 0f, 120f }, ClassSoundings.XyzSoundings.Select(s => s.depth));
+                Assert.Equal(50.05, ClassSoundings.XyzSoundings[0].lat, 6);
+                Assert.Equal(-1.05, ClassSoundings.XyzSoundings[0].lon, 6);
+
+                Click("toolsXyzSoundingsClear");
+                Assert.Empty(ClassSoundings.XyzSoundings);
+            }
+            finally
+            {
+                ClassSoundings.XyzSoundings.Clear();
+                program.Ui(() => ClassObjects.SetVisible("SOUNDG", drawSoundings));
+            }
+        }
+
+        [Fact]
+        public void XyzTrimWritesACopyWithTheDepthsFromTheSurfaceTo120Metres()
+        {
+            string xyz = Path.Combine(folder, "survey.xyz");
+            File.WriteAllLines(xyz, new[] { "-1.05 50.05 -12.5", "-1.03 50.03 4.0", "bad line", "-1.02 50.02 -130", "-1.01 50.01 -120" });
+            // The folder the user last chose in the XYZ folder dialog.
+            ((FolderBrowserDialog)FormField(ClassForms.formNcvTileCache, "xyzSoundingsFolderBrowserDialog")).SelectedPath = folder;
+            Answer("Trim XYZ Soundings", "Yes");
+            RunningProgram.Answer(f => Controls(f).OfType<TreeView>().Any() && Controls(f).OfType<Button>().Any(b => b.Text == "Make New Folder") ? "OK" : null);
+            AnswerFileDialog(xyz, "Open");
+
+            Click("trimRangeToolStripMenuItem");
+
+            Assert.Equal(new[] { "-1.05 50.05 -12.5", "-1.01 50.01 -120" }, File.ReadAllLines(Path.Combine(folder, "survey 0-120.xyz")));
+        }
+
         #region Helpers
 
         /// <summary>The plot's colour at a position, once the charts have been drawn there.</summary>
