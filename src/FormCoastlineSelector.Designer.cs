@@ -1710,7 +1710,7 @@ namespace MarinePlotter
             {   // Find file
                 foreach (string s in names)
                 {
-                    int p = s.LastIndexOf('\\');
+                    int p = s.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                     if (p > -1)
                     {
                         string name = s.Substring(p + 1);
@@ -1731,7 +1731,7 @@ namespace MarinePlotter
             {
                 foreach (string s in names1)
                 {
-                    int p = s.LastIndexOf('\\');
+                    int p = s.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                     if (p > -1)
                     {
                         string name = s.Substring(p + 1);
