@@ -337,6 +337,42 @@ namespace MarinePlotter.Tests
 
         #endregion Raster
 
+        #region Coastline
+
+        /// <summary>
+        /// Writes a world-vector-shoreline coastline file "folder/name.dat" and returns its path.
+        /// Its window is the single one-degree cell holding the box; the cell holds one shoreline
+        /// of three points round the ENC's land: (south + 0.05, west + 0.01), (south + 0.08,
+        /// west + 0.01), (south + 0.08, west + 0.04). The file is one 3072-byte block of 128-byte
+        /// records: the header, the cell bit map and the cell's record.
+        /// </summary>
+        public static string WriteCoastline(string folder, string name = "test coast", double south = 50.0, double west = -1.1)
+        {
+            const int record = 128, unitsPerDegree = 3600;
+            int lat = (int)Math.Floor(south) + 90, lon = (int)Math.Floor(west) + 180;
+            var file = new byte[3072];
+            // Header: the record length, one unit per arc second, the window (from 0 N / 0 E).
+            file[3] = record;
+            file[5] = 1;
+            new[] { lat, lat + 1, lon, lon + 1 }.Select((v, i) => new { v, i }).ToList().ForEach(p => { file[6 + 2 * p.i] = (byte)(p.v >> 8); file[7 + 2 * p.i] = (byte)p.v; });
+            // The bit map: the one cell holds data.
+            file[record] = 0x80;
+            // The cell's record: a new segment of 3 points, its first point as the offset from the
+            // cell's corner, the others as steps (+128), then the record's used length + 1.
+            int latOffset = (int)Math.Round((south + 0.05 - (lat - 90)) * unitsPerDegree);
+            int lonOffset = (int)Math.Round((west + 0.01 - (lon - 180)) * unitsPerDegree);
+            int step = (int)Math.Round(0.03 * unitsPerDegree);
+            byte[] cell = { 0, 2 << 6, (byte)(latOffset >> 8), (byte)latOffset, (byte)(lonOffset >> 8), (byte)lonOffset,
+                            (byte)(128 + step), 128, 128, (byte)(128 + step) };
+            Array.Copy(cell, 0, file, 2 * record, cell.Length);
+            file[2 * record + record - 4] = (byte)(cell.Length + 1);
+            string path = Path.Combine(folder, name + ".dat");
+            File.WriteAllBytes(path, file);
+            return path;
+        }
+
+        #endregion Coastline
+
         #region MCG
 
         /// <summary>
