@@ -562,6 +562,60 @@ namespace MarinePlotter.Tests
             Assert.Equal(new[] { "-1.05 50.05 -12.5", "-1.01 50.01 -120" }, File.ReadAllLines(Path.Combine(folder, "survey 0-120.xyz")));
         }
 
+        [Fact]
+        public void TheChosenCoastlineIsLoadedAndDrawn()
+        {
+            string coastFolder = Path.Combine(folder, "Coastline");
+            Directory.CreateDirectory(coastFolder);
+            TestCharts.WriteCoastline(coastFolder);
+            Open(new List<string> { TestCharts.WriteEnc(folder) });
+            string priorFolder = ClassRegistry.GetCoastlineFolder();
+            FormCoastlineSelector selector = ClassForms.formCoastlineSelector;
+            var enabled = (ToolStripMenuItem)FormField(selector, "menuCoastlineEnabled");
+            var files = (ToolStripComboBox)FormField(selector, "comboBoxCoastlineFile");
+            try
+            {
+                // The folder the user chose (File > Folders).
+                ClassRegistry.SetCoastlineFolder(coastFolder);
+                Click("viewCoastlineSelect");
+                program.Ui(() =>
+                {
+                    if (!enabled.Checked) enabled.PerformClick();
+                    selector.LoadFileList();
+                    files.SelectedItem = "test coast";
+                });
+                Assert.Contains("test coast", program.Ui(() => files.Items.Cast<string>().ToList()));
+                RunningProgram.WaitUntil(() => program.Ui(() => selector.CoastlineExists() && !selector.CoastlineDataLoading()), 60);
+
+                List<ClassCoordinate> points = program.Ui(() => selector.GetSegmentCoordinates(50.1, -1.1, 50.0, -1.0));
+                Assert.Equal(new[] { "50.050 -1.090", "50.080 -1.090", "50.080 -1.060" },
+                    points.Select(p => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F3} {1:F3}", p.lat, p.lon)));
+
+                // The coastline is drawn below the charts; the cell only set the view.
+                Click("fileCloseAllCharts");
+                if (!((ToolStripMenuItem)Item("viewCoastline")).Checked) Click("viewCoastline");
+                Func<bool> drawn = () => program.Ui(() =>
+                {
+                    using (var plot = new System.Drawing.Bitmap(((PictureBox)Field("plot")).Image))
+                    {
+                        System.Drawing.Color c = plot.GetPixel((int)program.Form.GetXfromLon(-1.075), (int)Math.Round(program.Form.GetYfromLat(50.08)));
+                        return c.R < 60 && c.G < 60 && c.B < 60;
+                    }
+                });
+                RunningProgram.WaitUntil(drawn, 60);
+            }
+            finally
+            {
+                if (((ToolStripMenuItem)Item("viewCoastline")).Checked) Click("viewCoastline");
+                program.Ui(() =>
+                {
+                    if (enabled.Checked) enabled.PerformClick();
+                    selector.Hide();
+                });
+                ClassRegistry.SetCoastlineFolder(priorFolder);
+            }
+        }
+
         #region Helpers
 
         /// <summary>The plot's colour at a position, once the charts have been drawn there.</summary>
