@@ -619,8 +619,10 @@ namespace MarinePlotter
                                     }
                                 }
                                 // Runs after every file, so the view follows the batch as it
-                                // loads.
+                                // loads. A redraw asked for while this thread runs is skipped, so
+                                // the fitted view is redrawn after the batch.
                                 FitChartsToView();
+                                changed = true;
                             }
                             catch (Exception exc2)
                             {
