@@ -279,6 +279,14 @@ namespace MarinePlotter
             toolsXyzSoundingsRefresh.Enabled = (!string.IsNullOrWhiteSpace(xyzSoundingsFile));
         }
 
+        private void Tools_TestAllCharts(object sender, EventArgs e)
+        {
+            ClassForms.formTestAllCharts.Show();
+            ClassForms.formTestAllCharts.Activate();
+            if (ClassForms.formTestAllCharts.WindowState == FormWindowState.Minimized)
+                ClassForms.formTestAllCharts.WindowState = FormWindowState.Normal;
+        }
+
         /// <summary>
         /// Auto open the xyz sounding
         /// </summary>

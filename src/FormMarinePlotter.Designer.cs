@@ -4258,7 +4258,7 @@ namespace MarinePlotter
             // 
             this.toolsTestAllCharts.Name = "toolsTestAllCharts";
             this.toolsTestAllCharts.Text = "&Test all charts...";
-            this.toolsTestAllCharts.Visible = false;
+            this.toolsTestAllCharts.Click += new System.EventHandler(this.Tools_TestAllCharts);
             // 
             // toolsChartSizeScan
             // 
