@@ -48,11 +48,16 @@ namespace MarinePlotter.Tests
         [Fact]
         public void EncOpenLoadsTheCellAndAppliesItsUpdate()
         {
-            string cell = TestCharts.WriteEnc(folder);
-            TestCharts.WriteEncUpdate(folder);
+            // The view is zoomed in on a chart elsewhere, so it has to move to the cell.
+            OpenThroughDialog("menuRncOpen", TestCharts.WriteKap(folder, "elsewhere", 10.0, 10.0));
+            Click("fileCloseAllCharts");
+            string cell = TestCharts.WriteEnc(folder, "TEST0001", 20.0, 20.0);
+            TestCharts.WriteEncUpdate(folder, "TEST0001", 20.0, 20.0);
 
             OpenThroughDialog("menuEncFileOpen", cell);
 
+            // Drawn where it lies: its land and its water differ.
+            RunningProgram.WaitUntil(() => PlotPixel(20.065, 20.025) != PlotPixel(20.02, 20.08), 60);
             ClassEncData chart = ClassENC.EncList.Single();
             Assert.Equal(cell, chart.pathname);
             Assert.Equal("1", chart.s57Data.DSID.updn);
@@ -61,7 +66,7 @@ namespace MarinePlotter.Tests
             Assert.Equal("Updated Buoy", buoy.ATTFlist.Single(a => a.attl == 116).atvl);
             Assert.Equal(new[] { "DEPARE", "LNDARE" }, chart.Areas.List.Select(a => a.item.acronym).OrderBy(a => a));
             Assert.Equal(3, chart.Points.List.Count(p => p.item.acronym == "SOUNDG"));
-            Assert.Equal(50.1, chart.GetChartRectangle().North, 6);
+            Assert.Equal(20.1, chart.GetChartRectangle().North, 6);
         }
 
         [Fact]
@@ -90,19 +95,20 @@ namespace MarinePlotter.Tests
         [Fact]
         public void RncOpenReadsTheKapRasterWithItsDayPalette()
         {
-            string kap = TestCharts.WriteKap(folder, "Test01");
+            string kap = TestCharts.WriteKap(folder, "Test01", 10.0, 10.0);
 
             OpenThroughDialog("menuRncOpen", kap);
 
             ClassRncData chart = ClassRNC.RncList.Single();
             Assert.Equal("TEST RASTER CHART", chart.title);
             Assert.Equal(22000u, chart.scale);
-            Assert.Equal(new System.Drawing.Size(64, 100), chart.bitmap.Size);
+            Assert.Equal(new System.Drawing.Size(64, 65), chart.bitmap.Size);
             Assert.Equal(System.Drawing.Color.FromArgb(200, 230, 255), chart.bitmap.GetPixel(10, 5));
             Assert.Equal(System.Drawing.Color.FromArgb(250, 230, 180), chart.bitmap.GetPixel(40, 5));
-            Assert.Equal(System.Drawing.Color.FromArgb(0, 0, 0), chart.bitmap.GetPixel(40, 50));
-            Assert.Equal(50.0, chart.boundary.South, 6);
-            Assert.Equal(-1.0, chart.boundary.East, 6);
+            Assert.Equal(System.Drawing.Color.FromArgb(0, 0, 0), chart.bitmap.GetPixel(40, 32));
+            Assert.Equal(10.0, chart.boundary.South, 6);
+            Assert.Equal(10.1, chart.boundary.East, 6);
+            RunningProgram.WaitUntil(() => PlotPixel(10.09, 10.01) == System.Drawing.Color.FromArgb(200, 230, 255), 60);
         }
 
         [Fact]
@@ -363,9 +369,9 @@ namespace MarinePlotter.Tests
         public void DisplayFilterHidesAnObjectClassInTheMarinersDisplay()
         {
             Open(new List<string> { TestCharts.WriteEnc(folder) });
-            System.Drawing.Color land = PlotPixelWhenDrawn(50.065, -1.075);
-            System.Drawing.Color water = PlotPixel(50.02, -1.02);
-            Assert.NotEqual(land, water);
+            // Once the cell is drawn its land and its water differ.
+            RunningProgram.WaitUntil(() => PlotPixel(50.065, -1.075) != PlotPixel(50.02, -1.02), 60);
+            System.Drawing.Color land = PlotPixel(50.065, -1.075);
 
             Click("menuEncDisplayFilter");
             Form filter = ClassForms.formObjectDisplayFilter;
@@ -616,16 +622,83 @@ namespace MarinePlotter.Tests
             }
         }
 
-        #region Helpers
-
-        /// <summary>The plot's colour at a position, once the charts have been drawn there.</summary>
-        private System.Drawing.Color PlotPixelWhenDrawn(double lat, double lon)
+        [Fact]
+        public void TheWorldRectangleIsDrawnRoundTheWorld()
         {
-            System.Drawing.Color background = System.Drawing.Color.FromArgb(0, 0, 0, 0);
-            RunningProgram.WaitUntil(() => program.Ui(() => ((PictureBox)Field("plot")).Image != null) && PlotPixel(lat, lon) != background, 60);
-            program.Pump(1000);
-            return PlotPixel(lat, lon);
+            var item = (ToolStripMenuItem)Item("viewWorldRectangle");
+            bool wasChecked = item.Checked;
+            Func<bool> edgeDrawn = () => program.Ui(() =>
+            {
+                using (var plot = new System.Drawing.Bitmap(((PictureBox)Field("plot")).Image))
+                {
+                    int x = (int)Math.Round(program.Form.GetXfromLon(-180)), y = plot.Height / 2;
+                    return Enumerable.Range(-1, 3).Any(d => { var c = plot.GetPixel(x + d, y); return c.R < 60 && c.G < 60 && c.B < 60; });
+                }
+            });
+            try
+            {
+                program.Ui(() => ((ToolStripButton)Item("plotButtonFitWorld")).PerformClick());
+                program.Ui(() => ((ToolStripButton)Item("plotButtonZO")).PerformClick());
+                if (item.Checked) Click("viewWorldRectangle");
+                RunningProgram.WaitUntil(() => program.Ui(() => ((PictureBox)Field("plot")).Image != null) && !edgeDrawn(), 60);
+
+                Click("viewWorldRectangle");
+
+                Assert.True(item.Checked);
+                RunningProgram.WaitUntil(edgeDrawn, 60);
+            }
+            finally
+            {
+                if (item.Checked != wasChecked) Click("viewWorldRectangle");
+            }
         }
+
+        [Fact]
+        public void TestAllChartsOpensEveryEncUnderTheRootOneAfterAnother()
+        {
+            TestCharts.WriteEnc(folder, "TEST0001");
+            TestCharts.WriteEnc(folder, "TEST0002", 50.2);
+            string priorRoot = ClassRegistry.GetEncRootFolder();
+            FormTestAllCharts form = ClassForms.formTestAllCharts;
+            CheckBox errorStop = form.checkBoxErrorStop;
+            bool priorErrorStop = errorStop.Checked;
+            string result = null;
+            try
+            {
+                ClassRegistry.SetEncRootFolder(folder);
+                Click("toolsTestAllCharts");
+                Assert.True(form.Visible);
+                program.Ui(() =>
+                {
+                    errorStop.Checked = false;
+                    ((ToolStripMenuItem)FormField(form, "toolsTestAllEncCharts")).PerformClick();
+                });
+                Assert.Equal(" Test all \"ENC\" charts", form.Text);
+                RunningProgram.Answer(f =>
+                {
+                    if (f.Text != "Test all charts") return null;
+                    // The message box's text (Mono keeps it in this field).
+                    result = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
+                    return "OK";
+                });
+                program.Ui(() => ((Button)FormField(form, "buttonStartStop")).PerformClick());
+                RunningProgram.WaitUntil(() => result != null && program.Ui(() => !program.Form.TestAllChartsBusy()), 120);
+
+                Assert.Equal("Test Completed", result);
+                Assert.Equal(1, (int)program.Ui(() => form.numericStart.Value));
+            }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    errorStop.Checked = priorErrorStop;
+                    form.Hide();
+                });
+                ClassRegistry.SetEncRootFolder(priorRoot);
+            }
+        }
+
+        #region Helpers
 
         /// <summary>The colour the plot shows at a position.</summary>
         private System.Drawing.Color PlotPixel(double lat, double lon)
