@@ -698,6 +698,39 @@ namespace MarinePlotter.Tests
             }
         }
 
+        [Fact]
+        public void ChartSizeScanReportsTheRasterSizesUnderTheRncRoot()
+        {
+            TestCharts.WriteKap(folder, "north", 50.0);
+            TestCharts.WriteKap(folder, "south", 10.0);
+            string priorRoot = ClassRegistry.GetRncRootFolder();
+            string report = null;
+            try
+            {
+                ClassRegistry.SetRncRootFolder(folder);
+                Answer("Found 2 kap-files", "Yes");
+                RunningProgram.Answer(f =>
+                {
+                    if (f.Text != "Bitmap file scan completed") return null;
+                    report = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
+                    return "OK";
+                });
+
+                Click("toolsChartSizeScan");
+
+                // Each size is the side of the square of the same area: 64 x 100 gives 80, 64 x 65 gives 64.
+                Assert.Contains("Summary of 2 bitmap sizes:", report);
+                Assert.Contains("  - Min         64 pixels square", report);
+                Assert.Contains("  - Avg         72 pixels square", report);
+                Assert.Contains("  - Max         80 pixels square", report);
+                Assert.Contains(" 0000 : 2\r\n", report);
+            }
+            finally
+            {
+                ClassRegistry.SetRncRootFolder(priorRoot);
+            }
+        }
+
         #region Helpers
 
         /// <summary>The colour the plot shows at a position.</summary>
