@@ -531,9 +531,10 @@ namespace MarinePlotter
                 try
                 {
                     // Refresh failures are ignored so that a queued mode is never lost by an
-                    // exception. The plot is refreshed itself: Mono does not repaint a form's
-                    // nested controls on the form's Refresh, so the queue would never be drawn.
-                    plot.Refresh();
+                    // exception.
+                    Refresh();
+                    // Mono's Refresh invalidates direct children only; the plot sits deeper.
+                    plot.Invalidate();
                 }
                 catch (Exception)
                 { //ignore any error
