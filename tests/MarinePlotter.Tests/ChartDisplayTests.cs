@@ -23,9 +23,6 @@ namespace MarinePlotter.Tests
         public ChartDisplayTests(RunningProgram program)
         {
             this.program = program;
-            // The form's Load runs inside Show on Mono, so the fixture can come back before it
-            // ends; the program is ready once Form_Load has cleared bProgramStarting.
-            RunningProgram.WaitUntil(() => !(bool)Field("bProgramStarting"), 180);
             folder = Path.Combine(RunningProgram.ChartsFolder, "ChartDisplayTests", Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(folder);
         }
