@@ -802,7 +802,21 @@ namespace MarinePlotter.Tests
 
         private ToolStripItem Item(string name) => (ToolStripItem)Field(name);
 
-        private void Click(string item) => program.Ui(() => Item(item).PerformClick());
+        /// <summary>
+        /// Opens the item's menus, as a user does (their opening handlers bring the items up to
+        /// date), then clicks it.
+        /// </summary>
+        private void Click(string item)
+        {
+            program.Ui(() =>
+            {
+                var menus = new List<ToolStripItem>();
+                for (ToolStripItem owner = Item(item).OwnerItem; owner != null; owner = owner.OwnerItem) menus.Insert(0, owner);
+                foreach (ToolStripItem menu in menus.OfType<ToolStripDropDownItem>())
+                    typeof(ToolStripDropDownItem).GetMethod("OnDropDownShow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
+                Item(item).PerformClick();
+            });
+        }
 
         private void WaitForOpen()
         {
