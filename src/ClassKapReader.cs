@@ -163,9 +163,12 @@ namespace MarinePlotter
                             ClassErrors.Write("Error1866", "ClassKapReader", ".GetRow[0] ... header missing CTRL-Z: Image start not found!\r\n" + fName);
                         }
 
-                        // Steps past the CTRL-Z; rPos now counts bytes in step with the stream
+                        // Steps past the CTRL-Z, and the NUL and bit-depth byte that follow it
+                        // before the first row; rPos now counts bytes in step with the stream
                         // position and is used only to stop at end of file.
                         rPos++;
+                        fs.Seek(2, SeekOrigin.Current);
+                        rPos += 2;
 
                         // Read each image row
                         for (i = 0; i < bsbHeight; ++i)
