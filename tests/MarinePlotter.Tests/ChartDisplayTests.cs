@@ -100,7 +100,9 @@ namespace MarinePlotter.Tests
             Assert.Equal("TEST RASTER CHART", chart.title);
             Assert.Equal(22000u, chart.scale);
             Assert.Equal(new System.Drawing.Size(64, 65), chart.bitmap.Size);
+            Assert.Equal(System.Drawing.Color.FromArgb(200, 230, 255), chart.bitmap.GetPixel(0, 0));
             Assert.Equal(System.Drawing.Color.FromArgb(200, 230, 255), chart.bitmap.GetPixel(10, 5));
+            Assert.Equal(System.Drawing.Color.FromArgb(250, 230, 180), chart.bitmap.GetPixel(63, 64));
             Assert.Equal(System.Drawing.Color.FromArgb(250, 230, 180), chart.bitmap.GetPixel(40, 5));
             Assert.Equal(System.Drawing.Color.FromArgb(0, 0, 0), chart.bitmap.GetPixel(40, 32));
             Assert.Equal(10.0, chart.boundary.South, 6);
