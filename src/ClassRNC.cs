@@ -1557,7 +1557,7 @@ namespace MarinePlotter
             if (string.IsNullOrWhiteSpace(pathname))
                 return "";
             // the last \\ denotes the filename
-            if ((i = pathname.LastIndexOf('\\')) > -1)
+            if ((i = pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar })) > -1)
             {
                 pathname = pathname.Substring(i + 1);
                 // the last . starts the three-digit file tye
@@ -1600,9 +1600,6 @@ namespace MarinePlotter
         {
             string chartName;
             chartName = ClassRNC.GetChartName(pathname);
-            // The path is lowercased before it is stored, so later lookups compare lowercase
-            // paths.
-            pathname = pathname.ToLower();
 
             // Get header data from the file
             var data = OpenKapHeader( pathname );

@@ -619,8 +619,10 @@ namespace MarinePlotter
                                     }
                                 }
                                 // Runs after every file, so the view follows the batch as it
-                                // loads.
+                                // loads. A redraw asked for while this thread runs is skipped, so
+                                // the fitted view is redrawn after the batch.
                                 FitChartsToView();
+                                changed = true;
                             }
                             catch (Exception exc2)
                             {
@@ -954,7 +956,7 @@ namespace MarinePlotter
                 return null;
             }
             pathname = pathname.Substring(0, indx);
-            if ((indx = pathname.LastIndexOf('\\')) < 0)
+            if ((indx = pathname.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar })) < 0)
             {
                 string msg = string.Format(".GetChartUpdates ... invalid pathname, expect '\\name'\r\n{0}", pathname);
                 ClassErrors.Write("Error0051", "FormMarinePlotter", msg);

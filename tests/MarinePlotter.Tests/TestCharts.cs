@@ -19,10 +19,12 @@ namespace MarinePlotter.Tests
     /// soundings).</item>
     /// <item>WriteEncUpdate: its update "name.001": adds a LIGHTS point at a new node and renames
     /// the buoy.</item>
-    /// <item>WriteKap: a BSB 3 raster chart "name.kap", 64 x 48 pixels, 4 bits, palettes RGB, DAY,
-    /// DSK and NGT; the left half is sea (colour 1), the right half land (colour 2), with a black
-    /// (colour 3) line along the middle row.</item>
-    /// <item>WriteImg: an image chart "name.png" with its header "name.png.hdr" (returned).</item>
+    /// <item>WriteKap: a BSB 3 raster chart "name.kap", 64 pixels wide and as high as square
+    /// Mercator pixels make it (100 at 50 N), 4 bits, palettes RGB, DAY, DSK and NGT; the left half
+    /// is sea (colour 1), the right half land (colour 2), with a black (colour 3) line along the
+    /// middle row.</item>
+    /// <item>WriteImg: an image chart "name.png" of the same size, left half blue, right half buff,
+    /// with its header "name.png.hdr" (returned).</item>
     /// </list>
     /// </summary>
     public static class TestCharts
@@ -225,7 +227,7 @@ namespace MarinePlotter.Tests
         /// <summary>Writes the BSB raster chart and returns its path ("folder/name.kap").</summary>
         public static string WriteKap(string folder, string name = "test01", double south = 50.0, double west = -1.1)
         {
-            const int width = 64, height = 48;
+            int width = 64, height = Height(width, south);
             var header = new StringBuilder();
             header.Append("! Raster chart written by the tests\r\n");
             header.Append("VER/3.0\r\n");
@@ -275,6 +277,16 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>
+        /// The height in pixels that gives the box square pixels on a Mercator chart of this width
+        /// (about 100 for 64 at 50 N), as real raster charts have.
+        /// </summary>
+        private static int Height(int width, double south)
+        {
+            Func<double, double> y = lat => Math.Log(Math.Tan(Math.PI / 4 + lat * Math.PI / 360));
+            return (int)Math.Round(width * (y(south + Size) - y(south)) / (Size * Math.PI / 180));
+        }
+
+        /// <summary>
         /// A number in 7-bit groups, most significant first, bit 7 set on all but the last byte.
         /// The first byte also holds the colour above the number's bits (a row number has none).
         /// </summary>
@@ -299,7 +311,7 @@ namespace MarinePlotter.Tests
         /// </summary>
         public static string WriteImg(string folder, string name = "test02", double south = 50.0, double west = -1.1)
         {
-            const int width = 64, height = 48;
+            int width = 64, height = Height(width, south);
             string image = Path.Combine(folder, name + ".png");
             using (var bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb))
             {
@@ -324,6 +336,81 @@ namespace MarinePlotter.Tests
         }
 
         #endregion Raster
+
+        #region Coastline
+
+        /// <summary>
+        /// Writes a world-vector-shoreline coastline file "folder/name.dat" and returns its path.
+        /// Its window is the single one-degree cell holding the box; the cell holds one shoreline
+        /// of three points round the ENC's land: (south + 0.05, west + 0.01), (south + 0.08,
+        /// west + 0.01), (south + 0.08, west + 0.04). The file is one 3072-byte block of 128-byte
+        /// records: the header, the cell bit map and the cell's record.
+        /// </summary>
+        public static string WriteCoastline(string folder, string name = "test coast", double south = 50.0, double west = -1.1)
+        {
+            const int record = 128, unitsPerDegree = 3600;
+            int lat = (int)Math.Floor(south) + 90, lon = (int)Math.Floor(west) + 180;
+            var file = new byte[3072];
+            // Header: the record length, one unit per arc second, the window (from 0 N / 0 E).
+            file[3] = record;
+            file[5] = 1;
+            new[] { lat, lat + 1, lon, lon + 1 }.Select((v, i) => new { v, i }).ToList().ForEach(p => { file[6 + 2 * p.i] = (byte)(p.v >> 8); file[7 + 2 * p.i] = (byte)p.v; });
+            // The bit map: the one cell holds data.
+            file[record] = 0x80;
+            // The cell's record: a new segment of 3 points, its first point as the offset from the
+            // cell's corner, the others as steps (+128), then the record's used length + 1.
+            int latOffset = (int)Math.Round((south + 0.05 - (lat - 90)) * unitsPerDegree);
+            int lonOffset = (int)Math.Round((west + 0.01 - (lon - 180)) * unitsPerDegree);
+            int step = (int)Math.Round(0.03 * unitsPerDegree);
+            byte[] cell = { 0, 2 << 6, (byte)(latOffset >> 8), (byte)latOffset, (byte)(lonOffset >> 8), (byte)lonOffset,
+                            (byte)(128 + step), 128, 128, (byte)(128 + step) };
+            Array.Copy(cell, 0, file, 2 * record, cell.Length);
+            file[2 * record + record - 4] = (byte)(cell.Length + 1);
+            string path = Path.Combine(folder, name + ".dat");
+            File.WriteAllBytes(path, file);
+            return path;
+        }
+
+        #endregion Coastline
+
+        #region MCG
+
+        /// <summary>
+        /// Writes an MCG chart (XML, in the form and section order the program writes) and returns
+        /// its path ("folder/name.mcg"): nodes, a sounding of 12.3 m, a red BOYLAT point, a COALNE
+        /// line and an LNDARE area (clockwise).
+        /// </summary>
+        public static string WriteMcg(string folder, string name = "test03", double south = 50.0, double west = -1.1, string title = "TEST MCG")
+        {
+            Func<int, double, double, string> node = (id, dy, dx) => string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "    <n{0} y=\"{1:F6}\" x=\"{2:F6}\" />\r\n", id, south + dy, west + dx);
+            string xml = string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" +
+                "<Mariners_Cruising_Guide>\r\n" +
+                "  <version>1</version>\r\n" +
+                "  <administration>\r\n" +
+                "    <edition>1</edition>\r\n    <revision>1</revision>\r\n" +
+                "    <created>01/01/2024 00:00:00</created>\r\n    <revised>01/01/2024 00:00:00</revised>\r\n" +
+                "    <title>{0}</title>\r\n" +
+                "    <coverage n=\"{1:F6}\" w=\"{2:F6}\" s=\"{3:F6}\" e=\"{4:F6}\" />\r\n" +
+                "    <textMinScale>0</textMinScale>\r\n" +
+                "  </administration>\r\n" +
+                "  <nodes>\r\n{5}  </nodes>\r\n" +
+                "  <chains />\r\n  <boundary />\r\n" +
+                "  <soundings>\r\n    <s2 m=\"12.3\" />\r\n  </soundings>\r\n" +
+                "  <points>\r\n    <p1 rn=\"1\" nm=\"BOYLAT\">\r\n      <at>\r\n        <av nm=\"COLOUR\" v=\"3\" />\r\n      </at>\r\n    </p1>\r\n  </points>\r\n" +
+                "  <lines>\r\n    <l2 nm=\"COALNE\">\r\n      <ns>\r\n        <rn3 />\r\n        <rn4 />\r\n        <rn5 />\r\n      </ns>\r\n    </l2>\r\n  </lines>\r\n" +
+                "  <areas>\r\n    <a3 nm=\"LNDARE\">\r\n      <ns>\r\n        <rn6 />\r\n        <rn7 />\r\n        <rn8 />\r\n        <rn9 />\r\n        <rn6 />\r\n      </ns>\r\n    </a3>\r\n  </areas>\r\n" +
+                "</Mariners_Cruising_Guide>\r\n",
+                title, south + Size, west, south, west + Size,
+                node(1, 0.04, 0.07) + node(2, 0.03, 0.06) + node(3, 0.02, 0.02) + node(4, 0.03, 0.05) + node(5, 0.02, 0.08) +
+                node(6, 0.08, 0.01) + node(7, 0.08, 0.04) + node(8, 0.05, 0.04) + node(9, 0.05, 0.01));
+            string path = Path.Combine(folder, name + ".mcg");
+            File.WriteAllText(path, xml);
+            return path;
+        }
+
+        #endregion MCG
 
         private static string Write(string path, List<byte[]> records)
         {
