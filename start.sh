@@ -6,9 +6,10 @@
 #
 #   ./start.sh [chart files ...]
 #
-# On the first run the data and charts folders are set up as ~/MarinePlotterData and
-# ~/MarinePlotterCharts, filled as the program fills the folders a user picks (File > Folders
-# changes them later).
+# On the first run the data folder is set up as ~/MarinePlotterData, filled as the program fills the
+# folder a user picks, and ~/MarinePlotterCharts is made empty: the program asks for the charts
+# folder, and when it is chosen it copies the chart sub-folders into it and registers them as the
+# chart roots (File > Folders changes both later).
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$here/src" -nologo -v q
@@ -24,11 +25,9 @@ key="$HOME/.mono/registry/CurrentUser/software/harbourlight labs/marineplotter"
 if [ ! -e "$key/values.xml" ]; then
     mkdir -p "$key" "$HOME/MarinePlotterData" "$HOME/MarinePlotterCharts"
     cp -rn "$out/MarinePlotterData/." "$HOME/MarinePlotterData/"
-    cp -rn "$out/MarinePlotterCharts/." "$HOME/MarinePlotterCharts/"
     cat > "$key/values.xml" <<XML
 <values>
 <value name="Documents" type="string">$HOME/MarinePlotterData</value>
-<value name="Charts" type="string">$HOME/MarinePlotterCharts</value>
 </values>
 XML
 fi

@@ -33,6 +33,8 @@ namespace MarinePlotter.Tests
         public void Dispose()
         {
             RunningProgram.ClearAnswers();
+            // While the converter is busy the plot keeps its cell-select mode (CM93SelectCell).
+            RunningProgram.WaitUntil(() => Ui(() => !converter.IsBusy()), 30);
             Ui(() =>
             {
                 converter.DisableSelectCell();

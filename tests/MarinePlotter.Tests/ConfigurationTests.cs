@@ -183,6 +183,7 @@ namespace MarinePlotter.Tests
                     RunningProgram.ClearAnswers();
                     program.Ui(() => program.Form.FormClosing -= holdBack);
                     Parts.SetField(program.Form, "MarinePlotterClosed", false);
+                    Parts.SetField(program.Form, "bShuttingDown", false);
                     program.Form.bRestartProgram = false;
                     program.Form.bBackupSettings = false;
                     File.WriteAllText(config, original);
@@ -233,6 +234,8 @@ namespace MarinePlotter.Tests
             FormRecentCharts form = ClassForms.formRecentCharts;
             Point location = program.Ui(() => form.Location);
             Size size = program.Ui(() => form.Size);
+            // The program closes its windows once they have a handle; a close before that disposes them.
+            program.Ui(() => form.Handle);
             try
             {
                 program.Ui(() => { form.Location = new Point(123, 45); form.Size = new Size(456, 321); });
