@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using static MarinePlotter.Tests.TestMcgCharts;
@@ -63,6 +64,9 @@ namespace MarinePlotter.Tests
         private string OpenForEditing(string name, Action<ClassMcgData> fill = null)
         {
             string pathname = Make(program, folder, name, N, W, S, E, fill);
+            // The MCG root's file watcher reports the new file late; were the file open by then,
+            // the program would reload it and drop the edits made since.
+            Thread.Sleep(1500);
             program.Ui(() => Menu(Main, "MCG", "Edit...").PerformClick());
             AnswerFileDialog(pathname);
             Click("fileOpen");

@@ -216,7 +216,8 @@ namespace MarinePlotter.Tests
 
             Assert.Equal(lonLeft, Lon, 4);
             Assert.Equal(50.0, Lat, 4);
-            program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonX").PerformClick());
+            // A second click turns the hand off for good (X alone leaves it to come back on the next pan).
+            program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonHP").PerformClick());
             Assert.False(program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonHP").Checked));
         }
 
