@@ -185,9 +185,21 @@ namespace MarinePlotter.Tests
                 File.Copy(file, file.Replace(from, to), true);
         }
 
+        /// <summary>
+        /// Closes the program as a user does (its closing code stops its own threads and saves its
+        /// settings), so that the test host can end: a program left running keeps it alive.
+        /// </summary>
         public void Dispose()
         {
-            stopping = true;
+            try
+            {
+                Ui(() => Form.Close());
+                ui.Join(TimeSpan.FromSeconds(60));
+            }
+            finally
+            {
+                stopping = true;
+            }
         }
     }
 
