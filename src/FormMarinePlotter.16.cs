@@ -650,8 +650,9 @@ namespace MarinePlotter
             ClassCoordinate pos = ClassTiles.TileToWorldPos(x, y, tileLocation.Z);
             SetCenter(pos.lat, pos.lon, true);
             ShouldRedraw();
-            // The redraw runs when its paint is dispatched; the tiles are cut from what it drew.
-            DoPendingEvents();
+            // The redraw runs when the plot paints: it is painted at once (the paint timer clears
+            // the queue while tiles are made), and the tiles are cut from what it drew.
+            plot.Update();
 
             // The overlay clone is disposed once per tile location, after every tile visible from
             // this center has been cut from it.
