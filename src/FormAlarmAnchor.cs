@@ -137,8 +137,8 @@ public class FormAlarmAnchor : Form
 	}
 	public void SetAnchorLocation( double lat, double lon )
 	{
-		this.lat = lat;
-		this.lon = lon;
+		formSettings.AnchorLat = this.lat = lat;
+		formSettings.AnchorLon = this.lon = lon;
 	}
 
 	public void DrawAlarmZone( Graphics g, int W, int H, bool alarm )

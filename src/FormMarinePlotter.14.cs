@@ -719,15 +719,14 @@ namespace MarinePlotter
 
             // Spherical Right Angle Cross-Track Distance.
             double course = Math.PI * HeadingDegTrue / 180.0;
-            // Multiplying by π/10800 turns minutes of arc into radians, so the range here is taken
-            // as one unit per minute of arc, like nautical miles.
-            double distAD = Math.PI * RangeKmPrior / 10800.0;
+            // The range is in kilometres; over the earth's radius (6371 km) it is the angle in radians.
+            double distAD = RangeKmPrior / 6371.0;
             double localCourse = Math.PI * HeadingDegTruePrior / 180.0;
 
             // The sign follows sin(bearing to fix − course): a fix bearing clockwise of the course
             // line gives a positive result. For example, course 000° and fix bearing 090° give sin
             // = 1, which is positive, to the right.
-            return 3.6e6 * Math.Asin(Math.Sin(distAD) * Math.Sin(localCourse - course));    // Distance in meters
+            return 6.371e6 * Math.Asin(Math.Sin(distAD) * Math.Sin(localCourse - course));    // Distance in meters
         }
 
         // Get Cross Track Error

@@ -4142,6 +4142,8 @@ namespace MarinePlotter
             // 
             // alarmVoiceAnnounce
             // 
+            this.alarmVoiceAnnounce.Checked = true;
+            this.alarmVoiceAnnounce.CheckState = System.Windows.Forms.CheckState.Checked;
             this.alarmVoiceAnnounce.Name = "alarmVoiceAnnounce";
             this.alarmVoiceAnnounce.Text = "&Voice announce";
             this.alarmVoiceAnnounce.Click += new System.EventHandler(this.Alarms_VoiceAnnounce);

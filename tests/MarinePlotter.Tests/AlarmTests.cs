@@ -1,0 +1,478 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    /// <summary>
+    /// The Alarms menu: each alarm's window, its check in the once-a-second alarm timer with a GPS
+    /// receiver (or the simulator) and an AIS receiver as input, the pop-up, silence, sounds and
+    /// voice, and the view of the current alarm.
+    /// </summary>
+    [Collection("Program")]
+    public class AlarmTests
+    {
+        private readonly RunningProgram program;
+        private readonly FormMarinePlotter f;
+        private const double Lat = 49.5, Lon = 2.25;
+        // One degree of longitude at 49.5º N is 72.2 km, one of latitude 111.2 km.
+        private const double LonPerKm = 1 / 72.21, LatPerKm = 1 / 111.195;
+        private static readonly string Fix = "GPRMC,101500.00,A,4930.0000,N,00215.0000,E,10.0,0.0,150325,2.0,W,A";
+
+        public AlarmTests(RunningProgram program)
+        {
+            this.program = program;
+            f = program.Form;
+            Plot.Ready(program);
+            program.Ui(() => Plot.View(f, Lat, Lon, 12));
+        }
+
+        private T Ui<T>(Func<T> get) => program.Ui(get);
+
+        private string Popup() => Ui(() => ClassForms.formAlarmPopup.Visible ? Plot.Get<Label>(ClassForms.formAlarmPopup, "labelMessage").Text : "");
+
+        /// <summary>Runs the body with alarm messages shown; hides the pop-up and clears the alarms after.</summary>
+        private void WithMessages(Action body)
+        {
+            var display = Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuMessageDisplay"));
+            bool shown = Ui(() => display.Checked);
+            program.Ui(() => display.Checked = true);
+            try { body(); }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    display.Checked = shown;
+                    ClassForms.formAlarmPopup.Hide();
+                    f.ClearProximityAlarms();
+                });
+                RunningProgram.ClearAnswers();
+            }
+        }
+
+        private void Waypoint(double lat, double lon)
+        {
+            program.Ui(() =>
+            {
+                ClassWaypoints.SelectedWaypoint = new ClassWaypoint(lat, lon);
+                Plot.Click(f, "menuWaypointGoto");
+            });
+        }
+
+        private void EndGoto() => program.Ui(() => { if (ClassWaypoints.NextWaypoint != null) Plot.Click(f, "menuWaypointGoto"); ClassWaypoints.SelectedWaypoint = null; });
+
+        private static Process Ais(string folder, string interval, params string[][] sentences)
+        {
+            string link = Path.Combine(folder, "ais"), file = Path.Combine(folder, "ais.nmea");
+            File.WriteAllLines(file, sentences.SelectMany(s => s));
+            Process feeder = Temp.Start(Path.Combine(Temp.Repository, "stubs", "serial", "feed-serial.sh"), link, file, interval);
+            RunningProgram.WaitUntil(() => File.Exists(link), 10);
+            return feeder;
+        }
+
+        private void OpenAis(string folder)
+        {
+            program.Ui(() =>
+            {
+                Plot.Get<ComboBox>(ClassForms.formAIS, "comboBoxPort").Text = Path.Combine(folder, "ais");
+                ClassForms.formAIS.SerialPortEnabledCheckBox.Checked = true;
+            });
+            Assert.True(Ui(() => ClassForms.formAIS.PortOpened()));
+        }
+
+        /// <summary>Opens an alarm's window from its menu item and presses Test once the last announcement is over.</summary>
+        private void Test(Form form, string item)
+        {
+            program.Ui(() => Plot.Click(f, item));
+            var test = Ui(() => Plot.Get<Button>(form, "buttonTest"));
+            RunningProgram.WaitUntil(() => Ui(() => test.Enabled), 15);
+            program.Ui(() => test.PerformClick());
+        }
+
+        private static void Wait(Func<bool> condition, int seconds, Func<string> state)
+        {
+            try { RunningProgram.WaitUntil(condition, seconds); }
+            catch (TimeoutException e) { throw new TimeoutException(e.Message + ": " + state(), e); }
+        }
+
+        [Fact]
+        public void ALostGpsFixRaisesThePopupAndTheGpsAlarm()
+        {
+            var form = ClassForms.formAlarmGPS;
+            WithMessages(() =>
+            {
+                program.Ui(() => Plot.Click(f, "alarmGPS"));
+                Assert.True(Ui(() => form.Visible));
+                Assert.True(Ui(() => form.IsEnabled()));
+                // The receiver talks, but gives no valid position.
+                using (new GpsFeed(program, "GPRMC,101500.00,V,4930.0000,N,00215.0000,E,0.0,0.0,150325,2.0,W,N"))
+                {
+                    RunningProgram.WaitUntil(() => Popup() == "Lost the GPS signal", 20);
+                    Assert.True(ClassGPS.BLostFix);
+                    Assert.True(Ui(() => f.AlarmExists()));
+                }
+                program.Ui(() => form.Close());
+            });
+        }
+
+        [Fact]
+        public void ALostAisSignalRaisesThePopupAndTheAisAlarm()
+        {
+            string folder = Temp.Folder();
+            var lost = Ui(() => Plot.Get<NumericUpDown>(ClassForms.formAIS, "numericLostSignal"));
+            decimal seconds = Ui(() => lost.Value);
+            // One position, then silence for a minute.
+            using (Process feeder = Ais(folder, "60", Nmea.Sentences(Nmea.Position("235000501", 49.6, 2.3, 0, 0), 'A', 0)))
+            using (new GpsFeed(program, Fix))
+            {
+                WithMessages(() =>
+                {
+                    try
+                    {
+                        program.Ui(() => { lost.Value = 10; Plot.Click(f, "alarmAIS"); });
+                        Assert.True(Ui(() => ClassForms.formAlarmAIS.Visible && ClassForms.formAlarmAIS.IsEnabled()));
+                        OpenAis(folder);
+                        RunningProgram.WaitUntil(() => Popup() == "Lost the A I S signal", 20);
+                        Assert.True(ClassAIS.bLostSignal);
+                    }
+                    finally
+                    {
+                        program.Ui(() =>
+                        {
+                            ClassForms.formAIS.SerialPortEnabledCheckBox.Checked = false;
+                            lost.Value = seconds;
+                            ClassForms.formAlarmAIS.Close();
+                            Targets.Remove("235000501");
+                        });
+                        feeder.Kill();
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void TheAnchorAlarmSetAtTheCursorFiresOutsideItsRadiusIsSilencedAndShown()
+        {
+            var anchor = ClassForms.formAlarmAnchor;
+            var radius = Ui(() => Plot.Get<NumericUpDown>(anchor, "numericUpDown"));
+            decimal radiusBefore = Ui(() => radius.Value);
+            using (new GpsFeed(program, Fix))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 10, 20);
+                WithMessages(() =>
+                {
+                    double distance = 0;
+                    string refused = null;
+                    RunningProgram.Answer(d => { refused = Targets.Text(d); return "OK"; });
+                    program.Ui(() =>
+                    {
+                        // The anchor 300 m east of the fix, put there from the plot's context menu.
+                        int x = (int)f.GetXfromLon(Lon + 0.3 * LonPerKm), y = (int)f.GetYfromLat(Lat);
+                        Plot.Mouse(f, "Plot_MouseDown", MouseButtons.Right, x, y);
+                        Plot.Mouse(f, "Plot_MouseUp", MouseButtons.Right, x, y);
+                        Plot.Click(f, "anchorPositionToolStripMenuItem");
+                        distance = 1000 * ClassMercatorProjection.GetDistance(anchor.lat, anchor.lon, Lat, Lon);
+                        Plot.Click(f, "alarmAnchor");
+                        radius.Value = (decimal)Math.Round(distance) + 20;
+                        Plot.Get<CheckBox>(anchor, "checkBoxEnabled").Checked = true;
+                    });
+                    try
+                    {
+                        Assert.Null(refused);
+                        Assert.True(Ui(() => anchor.IsEnabled()));
+                        Assert.InRange(distance, 250, 350);
+                        // Inside the radius: no alarm.
+                        program.Pump(2500);
+                        Assert.False(Ui(() => f.AnchorAlarm()));
+                        Assert.NotEqual("Anchor Alarm", Popup());
+
+                        program.Ui(() => radius.Value = (decimal)Math.Round(distance) - 20);
+                        RunningProgram.WaitUntil(() => Ui(() => f.AnchorAlarm()) && Popup() == "Anchor Alarm", 10);
+
+                        // Show the current alarm: the view takes in the vessel and the anchor.
+                        program.Ui(() => { f.SetCenter(0, 0, true); Plot.Click(f, "alarmsDisplayCurrent"); });
+                        Plot.Idle(program);
+                        // Silence hides the pop-up and holds it back until clicked again.
+                        var silence = Ui(() => Plot.Get<ToolStripMenuItem>(f, "alarmSilence"));
+                        program.Ui(() => Plot.Click(f, "alarmSilence"));
+                        Assert.True(Ui(() => f.AlarmsSilenced()));
+                        Assert.Equal("&Re-enable alarm audio", Ui(() => silence.Text));
+                        Assert.Equal("", Popup());
+                        program.Pump(2500);
+                        Assert.Equal("", Popup());
+                        program.Ui(() => Plot.Click(f, "alarmSilence"));
+                        Assert.False(Ui(() => f.AlarmsSilenced()));
+                        RunningProgram.WaitUntil(() => Popup() == "Anchor Alarm", 5);
+
+                        // Show the current alarm: the vessel at the alarm scale.
+                        program.Ui(() => { f.SetCenter(0, 0, true); Plot.Click(f, "alarmsDisplayCurrent"); });
+                        Plot.Idle(program);
+                        Assert.Equal(Ui(() => ClassForms.formAutoScaling.scaleAlarm), Ui(() => f.MP.GetScale()));
+                        Assert.InRange(Ui(() => f.GetXfromLon(Lon)), 0, Ui(() => f.plot.Width));
+                        Assert.InRange(Ui(() => f.GetYfromLat(Lat)), 0, Ui(() => f.plot.Height));
+                    }
+                    finally
+                    {
+                        program.Ui(() =>
+                        {
+                            Plot.Get<CheckBox>(anchor, "checkBoxEnabled").Checked = false;
+                            radius.Value = radiusBefore;
+                            anchor.Close();
+                        });
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void SoundsVoiceAndMessageDisplayFollowTheirMenuItems()
+        {
+            string sound = Path.Combine(Temp.Folder(), "alarm.wav");
+            Environment.SetEnvironmentVariable("MARINEPLOTTER_SOUND_FILE", sound);
+            int spoken = 0;
+            EventHandler<System.Speech.Synthesis.SpeakStartedEventArgs> count = (s, e) => spoken++;
+            ClassSpeech.tts.SpeakStarted += count;
+            var sounds = Ui(() => Plot.Get<ToolStripMenuItem>(f, "alarmSounds"));
+            var voice = Ui(() => Plot.Get<ToolStripMenuItem>(f, "alarmVoiceAnnounce"));
+            bool soundsBefore = Ui(() => sounds.Checked), voiceBefore = Ui(() => voice.Checked);
+            try
+            {
+                WithMessages(() =>
+                {
+                    // Sounds off, voice off: the departure alarm's test is silent.
+                    program.Ui(() =>
+                    {
+                        if (sounds.Checked) Plot.Click(f, "alarmSounds");
+                        if (voice.Checked) Plot.Click(f, "alarmVoiceAnnounce");
+                    });
+                    Test(ClassForms.formAlarmDeparture, "alarmDeparture");
+                    program.Pump(3000);
+                    Assert.False(File.Exists(sound));
+                    Assert.Equal(0, spoken);
+
+                    // Sounds on: the lost GPS fix alarm's test plays its sound, still without a voice.
+                    program.Ui(() => Plot.Click(f, "alarmSounds"));
+                    Test(ClassForms.formAlarmGPS, "alarmGPS");
+                    RunningProgram.WaitUntil(() => File.Exists(sound), 10);
+                    program.Pump(1000);
+                    Assert.Equal(0, spoken);
+
+                    // Voice on, sounds off: the depth alarm's test speaks.
+                    program.Ui(() => { Plot.Click(f, "alarmSounds"); Plot.Click(f, "alarmVoiceAnnounce"); });
+                    Assert.True(Ui(() => !sounds.Checked && voice.Checked), Ui(() => $"{sounds.Checked} {voice.Checked}"));
+                    Test(ClassForms.formAlarmDepth, "alarmDepth");
+                    RunningProgram.WaitUntil(() => spoken == 1, 10);
+
+                    // Message display off: the pop-up goes and stays away.
+                    program.Ui(() => f.ShowPopupAlarm("Anchor Alarm"));
+                    Assert.Equal("Anchor Alarm", Popup());
+                    program.Ui(() => Plot.Click(f, "menuMessageDisplay"));
+                    Assert.Equal("", Popup());
+                    program.Ui(() => f.ShowPopupAlarm("Anchor Alarm"));
+                    Assert.Equal("", Popup());
+                });
+            }
+            finally
+            {
+                ClassSpeech.tts.SpeakStarted -= count;
+                Environment.SetEnvironmentVariable("MARINEPLOTTER_SOUND_FILE", null);
+                program.Ui(() =>
+                {
+                    if (sounds.Checked != soundsBefore) Plot.Click(f, "alarmSounds");
+                    if (voice.Checked != voiceBefore) Plot.Click(f, "alarmVoiceAnnounce");
+                    ClassForms.formAlarmDeparture.Close();
+                    ClassForms.formAlarmGPS.Close();
+                    ClassForms.formAlarmDepth.Close();
+                });
+            }
+        }
+
+        [Fact]
+        public void TheCrossTrackAlarmMeasuresTheErrorInMetresWithItsSide()
+        {
+            var form = ClassForms.formAlarmCrossTrack;
+            var enabled = Ui(() => Plot.Get<CheckBox>(form, "checkBoxEnabled"));
+            bool before = Ui(() => enabled.Checked);
+            using (new GpsFeed(program, Fix))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                WithMessages(() =>
+                {
+                    try
+                    {
+                        program.Ui(() => { Plot.Click(f, "alarmCrossTrack"); enabled.Checked = true; });
+                        float half = Ui(() => ClassForms.formAlarmWaypoint.GetArrivalAlarmRadius()) * 3 / 4;
+                        // A leg north, 1 km west of the vessel (which is off to its right), then one 1 km east.
+                        foreach (int side in new[] { 1, -1 })
+                        {
+                            program.Ui(() => ClassWaypoints.crossTrackError = 0);
+                            Waypoint(Lat + 5 * LatPerKm, Lon - side * LonPerKm);
+                            program.Ui(() => ClassWaypoints.PriorWaypoint = new ClassWaypoint(Lat - 5 * LatPerKm, Lon - side * LonPerKm));
+                            Wait(() => Ui(() => f.CrossTrackAlarm() == (half <= 1000) && Math.Abs(ClassWaypoints.crossTrackError) > 500), 20, () => $"{half} {ClassWaypoints.crossTrackError} {Ui(() => f.CrossTrackAlarm())} {Popup()} fix {ClassGPS.latFix} {ClassGPS.lonFix}");
+                            Assert.InRange(side * ClassWaypoints.crossTrackError, 985, 1015);
+                            if (half <= 1000) RunningProgram.WaitUntil(() => Popup() == "Off Course Alarm", 5);
+                            EndGoto();
+                            program.Ui(() => ClassForms.formAlarmPopup.Hide());
+                        }
+                    }
+                    finally
+                    {
+                        EndGoto();
+                        program.Ui(() => { enabled.Checked = before; form.Close(); });
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void TheArrivalAlarmFiresWithinTheArrivalRadius()
+        {
+            var form = ClassForms.formAlarmWaypoint;
+            var arrival = Ui(() => Plot.Get<CheckBox>(form, "checkBoxWaypointArrival"));
+            bool before = Ui(() => arrival.Checked);
+            using (new GpsFeed(program, Fix))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                WithMessages(() =>
+                {
+                    try
+                    {
+                        program.Ui(() => { Plot.Click(f, "alarmArrival"); arrival.Checked = true; });
+                        Assert.True(Ui(() => form.Visible && form.IsEnabled()));
+                        // Between half the radius (the waypoint counts as reached) and the radius.
+                        double km = Ui(() => form.GetArrivalAlarmRadius()) * 0.75 / 1000;
+                        Waypoint(Lat + km * LatPerKm, Lon);
+                        RunningProgram.WaitUntil(() => Popup() == "Waypoint Arrival", 10);
+                    }
+                    finally
+                    {
+                        EndGoto();
+                        program.Ui(() => { arrival.Checked = before; form.Close(); });
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void TheDepartureAlarmFiresWhenTheVesselSailsAwayFromItsWaypoint()
+        {
+            var form = ClassForms.formAlarmDeparture;
+            // The cross-track alarm steers a simulated vessel to its waypoint.
+            var crossTrack = Ui(() => Plot.Get<CheckBox>(ClassForms.formAlarmCrossTrack, "checkBoxEnabled"));
+            bool crossTrackBefore = Ui(() => crossTrack.Checked);
+            WithMessages(() =>
+            {
+                try
+                {
+                    program.Ui(() => { crossTrack.Checked = false; Plot.Click(f, "alarmDeparture"); });
+                    Assert.True(Ui(() => form.Visible && form.IsEnabled()));
+                    program.Ui(() => Plot.Simulate(f, 300, 300));
+                    double lat = ClassGPS.latFix, lon = ClassGPS.lonFix;
+                    Waypoint(lat + 2 * LatPerKm, lon);
+                    program.Ui(() =>
+                    {
+                        Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericCourse").Value = 180;
+                        Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed").Value = 30;
+                        Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
+                    });
+                    Wait(() => Popup() == "Waypoint Departure", 15, () => $"{Popup()} {ClassGPS.latFix - lat} {Plot.Get<double>(f, "priorDistance")}");
+                    Assert.True(ClassGPS.latFix < lat);
+                }
+                finally
+                {
+                    EndGoto();
+                    program.Ui(() => { Plot.StopSimulating(f); crossTrack.Checked = crossTrackBefore; form.Close(); });
+                }
+            });
+        }
+
+        [Fact]
+        public void AnAisTargetWithinTheProximityRadiusAlarmsUntilReset()
+        {
+            var form = ClassForms.formAlarmProximity;
+            var enabled = Ui(() => Plot.Get<CheckBox>(form, "checkBoxEnabled"));
+            var radius = Ui(() => Plot.Get<NumericUpDown>(form, "numericRadius"));
+            bool before = Ui(() => enabled.Checked);
+            decimal radiusBefore = Ui(() => radius.Value), sog = Ui(() => form.numericMinimumSOG.Value);
+            string folder = Temp.Folder();
+            // A target 500 m north of the vessel, making 5 knots.
+            using (Process feeder = Ais(folder, "0.5", Nmea.Sentences(Nmea.Position("235000601", Lat + 0.5 * LatPerKm, Lon, 5, 90), 'A', 0)))
+            using (new GpsFeed(program, Fix))
+            {
+                WithMessages(() =>
+                {
+                    try
+                    {
+                        program.Ui(() =>
+                        {
+                            Plot.Click(f, "alarmProximity");
+                            enabled.Checked = true;
+                            radius.Value = 1000;
+                            form.numericMinimumSOG.Value = 0;
+                        });
+                        RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                        OpenAis(folder);
+                        Wait(() => Popup().StartsWith("Alarm: A I S Proximity"), 20, () => $"{Popup()} gps {ClassGPS.BEnabled} {ClassGPS.latFix} {ClassGPS.lonFix} ais {ClassAIS.BEnabled} {ClassAIS.Exists("235000601")} list {Ui(() => Plot.Get<System.Collections.Generic.List<ClassAisVesselData>>(f, "proximityAisAlarmDataList").Count)} {(ClassAIS.Exists("235000601") ? ClassAIS.GetVesselData("235000601").alarmType + " " + ClassAIS.GetVesselData("235000601").separation : "")}");
+                        Assert.Contains(Ui(() => Plot.Get<System.Collections.Generic.List<ClassAisVesselData>>(f, "proximityAisAlarmDataList")), d => d.mmsi == "235000601");
+
+                        program.Ui(() => { Plot.Click(f, "menuAlarms"); Plot.Click(f, "alarmResetAll"); });
+                        Assert.Empty(Ui(() => Plot.Get<System.Collections.Generic.List<ClassAisVesselData>>(f, "proximityAisAlarmDataList")));
+                    }
+                    finally
+                    {
+                        program.Ui(() =>
+                        {
+                            ClassForms.formAIS.SerialPortEnabledCheckBox.Checked = false;
+                            enabled.Checked = before;
+                            radius.Value = radiusBefore;
+                            form.numericMinimumSOG.Value = sog;
+                            form.Close();
+                            Targets.Remove("235000601");
+                        });
+                        feeder.Kill();
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void AnAisTargetOnACollisionCourseRaisesTheCpaAlarm()
+        {
+            var cpa = ClassForms.formAlarmCPA;
+            var enabled = Ui(() => Plot.Get<CheckBox>(cpa, "checkBoxEnabled"));
+            bool before = Ui(() => enabled.Checked);
+            string folder = Temp.Folder();
+            // Head on: 1.5 km north, making 10 knots south; the vessel makes 10 knots north.
+            using (Process feeder = Ais(folder, "0.5", Nmea.Sentences(Nmea.Position("235000701", Lat + 1.5 * LatPerKm, Lon, 10, 180), 'A', 0)))
+            using (new GpsFeed(program, Fix))
+            {
+                WithMessages(() =>
+                {
+                    try
+                    {
+                        program.Ui(() => { Plot.Click(f, "alarmCPA"); enabled.Checked = true; });
+                        Assert.True(Ui(() => cpa.Visible && cpa.IsEnabled()));
+                        RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                        OpenAis(folder);
+                        Wait(() => ClassCPA.alarms.ContainsKey("235000701") && Popup().StartsWith("Closest Point of Approach"), 20, () => $"{Popup()} gps {ClassGPS.BEnabled} ais {ClassAIS.BEnabled} {ClassAIS.Exists("235000701")} alarms {ClassCPA.alarms.Count} scan {cpa.scanRadius.Value} dist {cpa.alarmDistance.Value} time {cpa.AlarmTime.Value} sog {cpa.numericMinimumSOG.Value} {ClassGPS.GetSOG()} {ClassGPS.GetCOG()}");
+                    }
+                    finally
+                    {
+                        program.Ui(() =>
+                        {
+                            ClassForms.formAIS.SerialPortEnabledCheckBox.Checked = false;
+                            enabled.Checked = before;
+                            cpa.Close();
+                            Targets.Remove("235000701");
+                            ClassCPA.ClearAlarms();
+                        });
+                        feeder.Kill();
+                    }
+                });
+            }
+        }
+    }
+}
