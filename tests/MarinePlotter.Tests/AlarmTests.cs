@@ -383,8 +383,10 @@ namespace MarinePlotter.Tests
                 }
                 finally
                 {
+                    // Clear the simulation first: it is offered only while its start point is the prior waypoint.
+                    program.Ui(() => Plot.StopSimulating(f));
                     EndGoto();
-                    program.Ui(() => { Plot.StopSimulating(f); crossTrack.Checked = crossTrackBefore; form.Close(); });
+                    program.Ui(() => { crossTrack.Checked = crossTrackBefore; form.Close(); });
                 }
             });
         }
