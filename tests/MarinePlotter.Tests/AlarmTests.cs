@@ -476,5 +476,53 @@ namespace MarinePlotter.Tests
                 });
             }
         }
+
+        [Fact]
+        public void TheDepthAlarmFiresNearAShallowSoundingOfAnOpenChart()
+        {
+            var depth = ClassForms.formAlarmDepth;
+            var proximity = ClassForms.formAlarmProximity;
+            var enabled = Ui(() => Plot.Get<CheckBox>(proximity, "checkBoxEnabled"));
+            bool before = Ui(() => enabled.Checked);
+            var radius = Ui(() => Plot.Get<NumericUpDown>(proximity, "numericRadius"));
+            decimal safe = Ui(() => depth.numericMinSafe.Value), radiusBefore = Ui(() => radius.Value);
+            string folder = Temp.Folder();
+            string cell = TestCharts.WriteEnc(folder);
+            // 360 m east of the 8.5 m sounding at 50.06 N 1.02 W.
+            using (new GpsFeed(program, "GPRMC,101500.00,A,5003.6000,N,00100.9000,W,0.0,0.0,150325,2.0,W,A"))
+            {
+                WithMessages(() =>
+                {
+                    try
+                    {
+                        PlotterReach.AnswerFile(cell);
+                        program.Ui(() => Plot.Click(f, "menuEncFileOpen"));
+                        RunningProgram.WaitUntil(() => Ui(() => ClassENC.EncList.Count == 1 && !f.ThreadFileOpenBusy()), 20);
+                        program.Ui(() =>
+                        {
+                            Plot.View(f, 50.06, -1.02, 14);
+                            Plot.Click(f, "alarmDepth");
+                            depth.numericMinSafe.Value = 10;
+                            radius.Value = 500;
+                            enabled.Checked = true;
+                        });
+                        Assert.True(Ui(() => depth.Visible && depth.IsEnabled()));
+                        Wait(() => Popup().Contains("depth"), 20, () => Popup());
+                        Assert.Contains("depth 8.5 meters", Popup());
+                    }
+                    finally
+                    {
+                        program.Ui(() =>
+                        {
+                            enabled.Checked = before;
+                            depth.numericMinSafe.Value = safe;
+                            radius.Value = radiusBefore;
+                            depth.Close();
+                            f.FileCloseAll();
+                        });
+                    }
+                });
+            }
+        }
     }
 }
