@@ -46,6 +46,8 @@ namespace MarinePlotter
                 ClassWaypoints.PriorWaypoint = new ClassWaypoint(ClassGPS.latFix, ClassGPS.lonFix);
                 ClassWaypoints.NextWaypoint = ClassWaypoints.SelectedWaypoint;
                 ClassWaypoints.IsGotoStarted = true;
+                // The new leg's progress is measured from its own first fix, not from the last leg's closest approach.
+                ClearPriorDistance();
                 // NextWaypoint must be set before NextWaypointChanged and SetCourse run, since
                 // both use it.
                 NextWaypointChanged();

@@ -53,6 +53,16 @@ namespace MarinePlotter.Tests
             }
         }
 
+        /// <summary>
+        /// Waits for more than n fixes, then for the alarm check to tick each second (it ticks
+        /// every 20 s while neither GPS nor AIS is on).
+        /// </summary>
+        private void Fixes(int n)
+        {
+            RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > n, 20);
+            RunningProgram.WaitUntil(() => Ui(() => Plot.Get<Timer>(f, "timerGpsAlarmCheck").Interval) == 1000, 20);
+        }
+
         private void Waypoint(double lat, double lon)
         {
             program.Ui(() =>
@@ -90,12 +100,6 @@ namespace MarinePlotter.Tests
             var test = Ui(() => Plot.Get<Button>(form, "buttonTest"));
             RunningProgram.WaitUntil(() => Ui(() => test.Enabled), 15);
             program.Ui(() => test.PerformClick());
-        }
-
-        private static void Wait(Func<bool> condition, int seconds, Func<string> state)
-        {
-            try { RunningProgram.WaitUntil(condition, seconds); }
-            catch (TimeoutException e) { throw new TimeoutException(e.Message + ": " + state(), e); }
         }
 
         [Fact]
@@ -161,7 +165,7 @@ namespace MarinePlotter.Tests
             decimal radiusBefore = Ui(() => radius.Value);
             using (new GpsFeed(program, Fix))
             {
-                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 10, 20);
+                Fixes(10);
                 WithMessages(() =>
                 {
                     double distance = 0;
@@ -190,7 +194,7 @@ namespace MarinePlotter.Tests
                         Assert.NotEqual("Anchor Alarm", Popup());
 
                         program.Ui(() => radius.Value = (decimal)Math.Round(distance) - 20);
-                        RunningProgram.WaitUntil(() => Ui(() => f.AnchorAlarm()) && Popup() == "Anchor Alarm", 10);
+                        RunningProgram.WaitUntil(() => Ui(() => f.AnchorAlarm()) && Popup() == "Anchor Alarm", 20);
 
                         // Show the current alarm: the view takes in the vessel and the anchor.
                         program.Ui(() => { f.SetCenter(0, 0, true); Plot.Click(f, "alarmsDisplayCurrent"); });
@@ -262,7 +266,7 @@ namespace MarinePlotter.Tests
 
                     // Voice on, sounds off: the depth alarm's test speaks.
                     program.Ui(() => { Plot.Click(f, "alarmSounds"); Plot.Click(f, "alarmVoiceAnnounce"); });
-                    Assert.True(Ui(() => !sounds.Checked && voice.Checked), Ui(() => $"{sounds.Checked} {voice.Checked}"));
+                    Assert.True(Ui(() => !sounds.Checked && voice.Checked));
                     Test(ClassForms.formAlarmDepth, "alarmDepth");
                     RunningProgram.WaitUntil(() => spoken == 1, 10);
 
@@ -298,22 +302,23 @@ namespace MarinePlotter.Tests
             bool before = Ui(() => enabled.Checked);
             using (new GpsFeed(program, Fix))
             {
-                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                Fixes(0);
                 WithMessages(() =>
                 {
                     try
                     {
                         program.Ui(() => { Plot.Click(f, "alarmCrossTrack"); enabled.Checked = true; });
-                        float half = Ui(() => ClassForms.formAlarmWaypoint.GetArrivalAlarmRadius()) * 3 / 4;
+                        // The alarm's limit is three quarters of the arrival radius (231 m by default).
+                        Assert.True(Ui(() => ClassForms.formAlarmWaypoint.GetArrivalAlarmRadius()) * 3 / 4 < 1000);
                         // A leg north, 1 km west of the vessel (which is off to its right), then one 1 km east.
                         foreach (int side in new[] { 1, -1 })
                         {
                             program.Ui(() => ClassWaypoints.crossTrackError = 0);
                             Waypoint(Lat + 5 * LatPerKm, Lon - side * LonPerKm);
                             program.Ui(() => ClassWaypoints.PriorWaypoint = new ClassWaypoint(Lat - 5 * LatPerKm, Lon - side * LonPerKm));
-                            Wait(() => Ui(() => f.CrossTrackAlarm() == (half <= 1000) && Math.Abs(ClassWaypoints.crossTrackError) > 500), 20, () => $"{half} {ClassWaypoints.crossTrackError} {Ui(() => f.CrossTrackAlarm())} {Popup()} fix {ClassGPS.latFix} {ClassGPS.lonFix}");
+                            RunningProgram.WaitUntil(() => Ui(() => f.CrossTrackAlarm() && Math.Abs(ClassWaypoints.crossTrackError) > 500), 20);
                             Assert.InRange(side * ClassWaypoints.crossTrackError, 985, 1015);
-                            if (half <= 1000) RunningProgram.WaitUntil(() => Popup() == "Off Course Alarm", 5);
+                            RunningProgram.WaitUntil(() => Popup() == "Off Course Alarm", 5);
                             EndGoto();
                             program.Ui(() => ClassForms.formAlarmPopup.Hide());
                         }
@@ -328,14 +333,14 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void TheArrivalAlarmFiresWithinTheArrivalRadius()
+        public void TheArrivalAlarmFiresWithinTheArrivalRadiusAndANewGotoStartsAfresh()
         {
             var form = ClassForms.formAlarmWaypoint;
             var arrival = Ui(() => Plot.Get<CheckBox>(form, "checkBoxWaypointArrival"));
             bool before = Ui(() => arrival.Checked);
             using (new GpsFeed(program, Fix))
             {
-                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                Fixes(0);
                 WithMessages(() =>
                 {
                     try
@@ -345,7 +350,14 @@ namespace MarinePlotter.Tests
                         // Between half the radius (the waypoint counts as reached) and the radius.
                         double km = Ui(() => form.GetArrivalAlarmRadius()) * 0.75 / 1000;
                         Waypoint(Lat + km * LatPerKm, Lon);
-                        RunningProgram.WaitUntil(() => Popup() == "Waypoint Arrival", 10);
+                        RunningProgram.WaitUntil(() => Popup() == "Waypoint Arrival", 20);
+
+                        // A new go-to farther off is measured afresh, not against the last waypoint's closest approach.
+                        EndGoto();
+                        program.Ui(() => ClassForms.formAlarmPopup.Hide());
+                        Waypoint(Lat - 2 * LatPerKm, Lon);
+                        program.Pump(3000);
+                        Assert.Equal("", Popup());
                     }
                     finally
                     {
@@ -378,7 +390,7 @@ namespace MarinePlotter.Tests
                         Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed").Value = 30;
                         Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
                     });
-                    Wait(() => Popup() == "Waypoint Departure", 15, () => $"{Popup()} {ClassGPS.latFix - lat} {Plot.Get<double>(f, "priorDistance")}");
+                    RunningProgram.WaitUntil(() => Popup() == "Waypoint Departure", 20);
                     Assert.True(ClassGPS.latFix < lat);
                 }
                 finally
@@ -415,9 +427,9 @@ namespace MarinePlotter.Tests
                             radius.Value = 1000;
                             form.numericMinimumSOG.Value = 0;
                         });
-                        RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                        Fixes(0);
                         OpenAis(folder);
-                        Wait(() => Popup().StartsWith("Alarm: A I S Proximity"), 20, () => $"{Popup()} gps {ClassGPS.BEnabled} {ClassGPS.latFix} {ClassGPS.lonFix} ais {ClassAIS.BEnabled} {ClassAIS.Exists("235000601")} list {Ui(() => Plot.Get<System.Collections.Generic.List<ClassAisVesselData>>(f, "proximityAisAlarmDataList").Count)} {(ClassAIS.Exists("235000601") ? ClassAIS.GetVesselData("235000601").alarmType + " " + ClassAIS.GetVesselData("235000601").separation : "")}");
+                        RunningProgram.WaitUntil(() => Popup().StartsWith("Alarm: A I S Proximity"), 20);
                         Assert.Contains(Ui(() => Plot.Get<System.Collections.Generic.List<ClassAisVesselData>>(f, "proximityAisAlarmDataList")), d => d.mmsi == "235000601");
 
                         program.Ui(() => { Plot.Click(f, "menuAlarms"); Plot.Click(f, "alarmResetAll"); });
@@ -457,9 +469,9 @@ namespace MarinePlotter.Tests
                     {
                         program.Ui(() => { Plot.Click(f, "alarmCPA"); enabled.Checked = true; });
                         Assert.True(Ui(() => cpa.Visible && cpa.IsEnabled()));
-                        RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 0, 20);
+                        Fixes(0);
                         OpenAis(folder);
-                        Wait(() => ClassCPA.alarms.ContainsKey("235000701") && Popup().StartsWith("Closest Point of Approach"), 20, () => $"{Popup()} gps {ClassGPS.BEnabled} ais {ClassAIS.BEnabled} {ClassAIS.Exists("235000701")} alarms {ClassCPA.alarms.Count} scan {cpa.scanRadius.Value} dist {cpa.alarmDistance.Value} time {cpa.AlarmTime.Value} sog {cpa.numericMinimumSOG.Value} {ClassGPS.GetSOG()} {ClassGPS.GetCOG()}");
+                        RunningProgram.WaitUntil(() => ClassCPA.alarms.ContainsKey("235000701") && Popup().StartsWith("Closest Point of Approach"), 20);
                     }
                     finally
                     {
@@ -507,7 +519,7 @@ namespace MarinePlotter.Tests
                             enabled.Checked = true;
                         });
                         Assert.True(Ui(() => depth.Visible && depth.IsEnabled()));
-                        Wait(() => Popup().Contains("depth"), 20, () => Popup());
+                        RunningProgram.WaitUntil(() => Popup().Contains("depth"), 20);
                         Assert.Contains("depth 8.5 meters", Popup());
                     }
                     finally
