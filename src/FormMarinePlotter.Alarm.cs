@@ -784,8 +784,7 @@ namespace MarinePlotter
                 {
                     int meters = (int)alarm.distance;
                     // Metres are rounded down to a multiple of ten, so 47 m shows as "40 meters".
-                    // For 1 m, 1000 * meters is 1000, never 1, so it shows "0 meters".
-                    distance = meters > 1 ? $"{10 * (meters / 10)} meters" : 1000 * meters == 1 ? " 1 meter" : "0 meters";
+                    distance = meters > 1 ? $"{10 * (meters / 10)} meters" : meters == 1 ? "1 meter" : "0 meters";
                 }
             }
 
@@ -797,7 +796,7 @@ namespace MarinePlotter
                 // Fractions of a minute are shown in whole tens of seconds, so 0.75 minutes
                 // becomes 45 s and shows as "less than 40 seconds".
                 int i = 10 * ((int)(alarm.minutes * 60f) / 10);
-                time = i < 10 ? "less that 10 seconds" : $"less than {i} seconds";
+                time = i < 10 ? "less than 10 seconds" : $"less than {i} seconds";
             }
             else
                 time = $"less than {(int)alarm.minutes} minutes";

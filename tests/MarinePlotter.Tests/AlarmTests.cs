@@ -536,5 +536,23 @@ namespace MarinePlotter.Tests
                 });
             }
         }
+
+        [Fact]
+        public void TheCpaMessageWordsTheDistanceAndTime()
+        {
+            var target = new ClassAisVesselData { mmsi = "235000801" };
+            Func<double, double, int, string> message = (metres, minutes, count) =>
+            {
+                program.Ui(() => f.ActivateCpaAlarm(new ClassCpaAlarm(target, metres, minutes, Lat, Lon, Lat, Lon, Lat, Lon), count));
+                return Popup();
+            };
+            WithMessages(() =>
+            {
+                Assert.Equal("Closest Point of Approach\r\n for 2 targets is 1.5 nautical miles in less than 5 minutes", message(2778, 5.5, 2));
+                Assert.Equal("Closest Point of Approach\r\n is 1.5 kilometers in less than 2 minutes", message(1500, 1.5, 1));
+                Assert.Equal("Closest Point of Approach\r\n is 40 meters in less than 30 seconds", message(47, 0.5, 1));
+                Assert.Equal("Closest Point of Approach\r\n is 1 meter in less than 10 seconds", message(1, 0.1, 1));
+            });
+        }
     }
 }
