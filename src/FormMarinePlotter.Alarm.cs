@@ -548,6 +548,7 @@ namespace MarinePlotter
                                 {
                                     setValue = new ClassAisVesselData
                                     {
+                                        name = area.item.acronym,
                                         featureData = area,
                                         separation = separation,
                                         lat = v.lat,
@@ -595,9 +596,8 @@ namespace MarinePlotter
                     return;
                 if (bBelow1)
                 {
-                    // encData.depth is not set anywhere in this method, so this test reads
-                    // whatever depth the entry already held.
-                    if (!ClassForms.formAlarmDepth.IsEnabled() || (double) encData.depth >= (double) safeDepth)
+                    // The depth is that of the area the entry belongs to.
+                    if (!ClassForms.formAlarmDepth.IsEnabled() || (double) (depth_new1 = GetDepthValue(((ClassAreaData) encData.featureData).frid)) >= (double) safeDepth)
                         return;
                 }
 
@@ -610,8 +610,6 @@ namespace MarinePlotter
                     if (bBelow1)
                     {
                         encData.alarmType = ClassAIS.AlarmType.Depth;
-                        // depth_new1 is the last depth read inside the loop, which may belong to a
-                        // different area from encData.
                         encData.depth = depth_new1;
                     }
                     else

@@ -490,7 +490,7 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void TheDepthAlarmFiresNearAShallowSoundingOfAnOpenChart()
+        public void TheDepthAlarmFiresNearAShallowSoundingAndInsideAShallowAreaOfAnOpenChart()
         {
             var depth = ClassForms.formAlarmDepth;
             var proximity = ClassForms.formAlarmProximity;
@@ -498,6 +498,7 @@ namespace MarinePlotter.Tests
             bool before = Ui(() => enabled.Checked);
             var radius = Ui(() => Plot.Get<NumericUpDown>(proximity, "numericRadius"));
             decimal safe = Ui(() => depth.numericMinSafe.Value), radiusBefore = Ui(() => radius.Value);
+            bool areas = Ui(() => depth.checkBoxDEPARE.Checked);
             string folder = Temp.Folder();
             string cell = TestCharts.WriteEnc(folder);
             // 360 m east of the 8.5 m sounding at 50.06 N 1.02 W.
@@ -515,12 +516,17 @@ namespace MarinePlotter.Tests
                             Plot.View(f, 50.06, -1.02, 14);
                             Plot.Click(f, "alarmDepth");
                             depth.numericMinSafe.Value = 10;
+                            depth.checkBoxDEPARE.Checked = false;
                             radius.Value = 500;
                             enabled.Checked = true;
                         });
                         Assert.True(Ui(() => depth.Visible && depth.IsEnabled()));
                         RunningProgram.WaitUntil(() => Popup().Contains("depth"), 20);
                         Assert.Contains("depth 8.5 meters", Popup());
+
+                        // With depth areas the vessel is inside one 5 m deep: the alarm is at the vessel.
+                        program.Ui(() => { depth.checkBoxDEPARE.Checked = true; ClassForms.formAlarmPopup.Hide(); });
+                        RunningProgram.WaitUntil(() => Popup().EndsWith("\r\ndepth 5.0 meters"), 20);
                     }
                     finally
                     {
@@ -528,6 +534,7 @@ namespace MarinePlotter.Tests
                         {
                             enabled.Checked = before;
                             depth.numericMinSafe.Value = safe;
+                            depth.checkBoxDEPARE.Checked = areas;
                             radius.Value = radiusBefore;
                             depth.Close();
                             f.FileCloseAll();
