@@ -538,6 +538,10 @@ namespace MarinePlotter.Tests
                             radius.Value = radiusBefore;
                             depth.Close();
                             f.FileCloseAll();
+                            // The chart closed is listed as a recent one; it is taken out.
+                            var recent = Plot.Get<DataGridView>(ClassForms.formRecentCharts, "dataGridView");
+                            foreach (DataGridViewRow r in recent.Rows.Cast<DataGridViewRow>().Where(r => ((string)r.Cells["ColumnPath"].Value).StartsWith(folder)).ToList())
+                                recent.Rows.Remove(r);
                         });
                     }
                 });
