@@ -548,6 +548,7 @@ namespace MarinePlotter
                                 {
                                     setValue = new ClassAisVesselData
                                     {
+                                        name = area.item.acronym,
                                         featureData = area,
                                         separation = separation,
                                         lat = v.lat,
@@ -595,9 +596,8 @@ namespace MarinePlotter
                     return;
                 if (bBelow1)
                 {
-                    // encData.depth is not set anywhere in this method, so this test reads
-                    // whatever depth the entry already held.
-                    if (!ClassForms.formAlarmDepth.IsEnabled() || (double) encData.depth >= (double) safeDepth)
+                    // The depth is that of the area the entry belongs to.
+                    if (!ClassForms.formAlarmDepth.IsEnabled() || (double) (depth_new1 = GetDepthValue(((ClassAreaData) encData.featureData).frid)) >= (double) safeDepth)
                         return;
                 }
 
@@ -610,8 +610,6 @@ namespace MarinePlotter
                     if (bBelow1)
                     {
                         encData.alarmType = ClassAIS.AlarmType.Depth;
-                        // depth_new1 is the last depth read inside the loop, which may belong to a
-                        // different area from encData.
                         encData.depth = depth_new1;
                     }
                     else
@@ -784,8 +782,7 @@ namespace MarinePlotter
                 {
                     int meters = (int)alarm.distance;
                     // Metres are rounded down to a multiple of ten, so 47 m shows as "40 meters".
-                    // For 1 m, 1000 * meters is 1000, never 1, so it shows "0 meters".
-                    distance = meters > 1 ? $"{10 * (meters / 10)} meters" : 1000 * meters == 1 ? " 1 meter" : "0 meters";
+                    distance = meters > 1 ? $"{10 * (meters / 10)} meters" : meters == 1 ? "1 meter" : "0 meters";
                 }
             }
 
@@ -797,7 +794,7 @@ namespace MarinePlotter
                 // Fractions of a minute are shown in whole tens of seconds, so 0.75 minutes
                 // becomes 45 s and shows as "less than 40 seconds".
                 int i = 10 * ((int)(alarm.minutes * 60f) / 10);
-                time = i < 10 ? "less that 10 seconds" : $"less than {i} seconds";
+                time = i < 10 ? "less than 10 seconds" : $"less than {i} seconds";
             }
             else
                 time = $"less than {(int)alarm.minutes} minutes";
