@@ -435,7 +435,8 @@ namespace MarinePlotter
     /// </summary>
     private ClassRectangleLatLon GetRectangle(DataGridViewRow row)
     {
-      if (row == null || row.IsNewRow)
+      // Mono adds a row, and selects it, before it sets the row's values.
+      if (row == null || row.IsNewRow || row.Cells["ColumnLatN"].Value == null)
       {
         return null;
       }
@@ -1132,8 +1133,9 @@ namespace MarinePlotter
       }
 
       // The chart is found by name anywhere below the folder. With several matches, the first one
-      // the search returns is used.
-      string[] files = Directory.GetFiles(chartFolder + "\\", name + ".000", SearchOption.AllDirectories);
+      // the search returns is used. (The folder is given without a trailing backslash: Mono kept
+      // it inside the paths found.)
+      string[] files = Directory.GetFiles(chartFolder, name + ".000", SearchOption.AllDirectories);
       string pathname;
       if (files.Length != 0)
       {

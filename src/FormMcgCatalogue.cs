@@ -652,7 +652,8 @@ namespace MarinePlotter
         {
             // Returns null for a null row or the new-row placeholder; callers pass the result to
             // IsValidRectangle.
-            if (row == null || row.IsNewRow)
+            // Mono adds a row, and selects it, before it sets the row's values.
+            if (row == null || row.IsNewRow || row.Cells["ColumnLatN"].Value == null)
             {
                 return null;
             }

@@ -582,7 +582,8 @@ namespace MarinePlotter
         /// </summary>
         private ClassRectangleLatLon GetRectangle(DataGridViewRow row)
         {
-            if (row == null || row.IsNewRow)
+            // Mono adds a row, and selects it, before it sets the row's values.
+            if (row == null || row.IsNewRow || row.Cells["ColumnLatN"].Value == null)
             {
                 return null;
             }

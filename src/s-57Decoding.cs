@@ -637,13 +637,14 @@ namespace MarinePlotter
 			// unchanged.
 			if (!string.IsNullOrWhiteSpace (PathName))
 				return false;
-			// The file needs both an extension and a backslash-separated folder. For
+			// The file needs both an extension and a folder (backslash, or the host's separator on
+			// Mono). For
 			// "C:\\charts\\ab1.000" the catalogue name is "AB1".
 			int i = pathname.LastIndexOf ('.');
 			if (i < 0)
 				return false;
 			string sP = pathname.Substring (0, i);
-			i = sP.LastIndexOf ("\\");
+			i = sP.LastIndexOfAny (new[] { '\\', System.IO.Path.DirectorySeparatorChar });
 			if (i < 0)
 				return false;
 			sP = sP.Substring (i + 1).ToUpper ();
