@@ -2148,8 +2148,8 @@ namespace MarinePlotter
         /// </summary>
         public static ClassRncCatalogueData GetCatalogueData(string pathname)
         {
-            pathname = pathname.ToLower();
-
+            // The path keeps its case (file names are case-sensitive on Mono); only the extension
+            // tests ignore it.
             // this is only used when adding new charts in the Chart Catalogue browser
             if (!File.Exists(pathname))
             {
@@ -2157,7 +2157,7 @@ namespace MarinePlotter
                 return null;
             }
 
-            if (pathname.Contains(".hdr"))
+            if (pathname.ToLower().Contains(".hdr"))
             {
                 var data = ClassIMG.GetCatalogueData(pathname);
                 if (data != null)
@@ -2181,7 +2181,7 @@ namespace MarinePlotter
                 }
             }
 
-            if (!pathname.Contains(".kap"))
+            if (!pathname.ToLower().Contains(".kap"))
                 return null;
 
             int i, j;

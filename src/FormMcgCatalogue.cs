@@ -188,6 +188,8 @@ namespace MarinePlotter
         private ToolStripMenuItem menuGroupF;
         private ToolStripMenuItem menuGroupG;
         private ToolStripMenuItem menuCatalogueOpen;
+        private ToolStripMenuItem menuCatalogueUnZip;
+        private ToolStripMenuItem menuCatalogueCM93Scales;
         /// <summary>
         /// MCG Catalogue dialog.
         /// </summary>
@@ -1137,8 +1139,8 @@ namespace MarinePlotter
                     }
 
                     // Base folder name.
-                    int pathname = zipFile.LastIndexOf('\\');
-                    // A path with no backslash is skipped without counting, and its ZipFile is not
+                    int pathname = zipFile.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
+                    // A path with no backslash (or host separator, Mono) is skipped without counting, and its ZipFile is not
                     // disposed here.
                     if (pathname >= 0)
                     {
@@ -2635,6 +2637,8 @@ namespace MarinePlotter
             this.menuCatalogue = new System.Windows.Forms.ToolStripDropDownButton();
             this.menuCatalogueCreate = new System.Windows.Forms.ToolStripMenuItem();
             this.menuCatalogueOpen = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCatalogueUnZip = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCatalogueCM93Scales = new System.Windows.Forms.ToolStripMenuItem();
             this.menuCatalogueSave = new System.Windows.Forms.ToolStripMenuItem();
             this.menuCatalogueDelete = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
@@ -2979,6 +2983,8 @@ namespace MarinePlotter
             this.menuCatalogueOpen,
             this.menuCatalogueSave,
             this.menuCatalogueDelete,
+            this.menuCatalogueUnZip,
+            this.menuCatalogueCM93Scales,
             this.toolStripMenuItem1,
             this.menuClearSelection,
             this.toolStripMenuItem2,
@@ -3021,6 +3027,20 @@ namespace MarinePlotter
             this.menuCatalogueDelete.Text = "&Delete...";
             this.menuCatalogueDelete.ToolTipText = "Delete the folder\'s MCG.catalogue.";
             this.menuCatalogueDelete.Click += new System.EventHandler(this.Catalogue_Delete);
+            // 
+            // menuCatalogueUnZip
+            // 
+            this.menuCatalogueUnZip.Name = "menuCatalogueUnZip";
+            this.menuCatalogueUnZip.Size = new System.Drawing.Size(180, 22);
+            this.menuCatalogueUnZip.Text = "&Install zip-files...";
+            this.menuCatalogueUnZip.Click += new System.EventHandler(this.Catalogue_UnZip);
+            // 
+            // menuCatalogueCM93Scales
+            // 
+            this.menuCatalogueCM93Scales.Name = "menuCatalogueCM93Scales";
+            this.menuCatalogueCM93Scales.Size = new System.Drawing.Size(180, 22);
+            this.menuCatalogueCM93Scales.Text = "CM93 group scales";
+            this.menuCatalogueCM93Scales.Click += new System.EventHandler(this.Catalogue_SetCM93Scales);
             // 
             // toolStripMenuItem1
             // 

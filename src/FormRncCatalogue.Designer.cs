@@ -56,6 +56,7 @@ namespace MarinePlotter
             this.labelSelected = new System.Windows.Forms.ToolStripLabel();
             this.labelWait = new System.Windows.Forms.Label();
             this.menuCatalogueOpen = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCatalogueUnZip = new System.Windows.Forms.ToolStripMenuItem();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView)).BeginInit();
             this.contextMenuStrip.SuspendLayout();
             this.toolStrip.SuspendLayout();
@@ -369,6 +370,7 @@ namespace MarinePlotter
             this.menuCatalogueOpen,
             this.menuCatalogueSave,
             this.menuCatalogueDelete,
+            this.menuCatalogueUnZip,
             this.toolStripMenuItem1,
             this.menuClearSelection});
             this.menuCatalogue.Image = ((System.Drawing.Image)(resources.GetObject("menuCatalogue.Image")));
@@ -456,6 +458,13 @@ namespace MarinePlotter
             this.menuCatalogueOpen.ToolTipText = "Open an existing catalogue.";
             this.menuCatalogueOpen.Click += new System.EventHandler(this.Catalogue_Open);
             // 
+            // menuCatalogueUnZip
+            // 
+            this.menuCatalogueUnZip.Name = "menuCatalogueUnZip";
+            this.menuCatalogueUnZip.Size = new System.Drawing.Size(180, 22);
+            this.menuCatalogueUnZip.Text = "&Install zip-files...";
+            this.menuCatalogueUnZip.Click += new System.EventHandler(this.Catalogue_UnZip);
+            // 
             // FormRncCatalogue
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -531,5 +540,6 @@ namespace MarinePlotter
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
         private System.Windows.Forms.ToolStripMenuItem menuClearSelection;
         private System.Windows.Forms.ToolStripMenuItem menuCatalogueOpen;
+        private System.Windows.Forms.ToolStripMenuItem menuCatalogueUnZip;
     }
 }

@@ -922,11 +922,11 @@ namespace MarinePlotter
                         }
                         continue; // next zip file;
                     }
-                    // The file name is taken after the last backslash, with ".zip" removed and
+                    // The file name is taken after the last backslash (or host separator, Mono), with ".zip" removed and
                     // converted to upper case. Entries are extracted into a folder of that name
                     // under the root folder. Only entries whose upper-case name contains the file
                     // name are extracted.
-                    int file_break = zipFile.LastIndexOf('\\');
+                    int file_break = zipFile.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                     if (file_break >= 0)
                     {
                         string file = zipFile.Substring(file_break + 1);

@@ -132,5 +132,112 @@ namespace MarinePlotter.Tests
                 Directory.Delete(root, true);
             }
         }
+        /// <summary>Writes a zip-file holding the given file under the entry name.</summary>
+        private static void Zip(string zipPath, string entryName, string file)
+        {
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry(entryName, File.ReadAllBytes(file));
+                zip.Save(zipPath);
+            }
+        }
+
+        /// <summary>The form's Install zip-files item, with the zip folder picked in its browser.</summary>
+        private void InstallZipFiles(Form form, string zips, string type)
+        {
+            program.Ui(() => CatalogueUi.Field<FolderBrowserDialog>(form, "zipFolderBrowserDialog").SelectedPath = zips);
+            RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+            RunningProgram.Answer(f => f.Text == "Verify unzip and install " + type + " files" ? "Yes" : null);
+            CatalogueUi.Click(program, "menuCatalogueUnZip", form);
+        }
+
+        [Fact]
+        public void TheMcgCatalogueIsMadeSavedReopenedAndItsZipUpdatesInstalled()
+        {
+            string root = Root("MCG", "FormMcg");
+            string zips = Root("MCG", "FormMcgZips");
+            TestCharts.WriteMcg(Directory.CreateDirectory(Path.Combine(root, "Bay")).FullName, "bay", title: "BAY CHART");
+            Directory.CreateDirectory(zips);
+            Zip(Path.Combine(zips, "Cove.zip"), "Cove/cove1.mcg", TestCharts.WriteMcg(zips, "cove1", title: "COVE CHART"));
+            string before = ClassRegistry.GetMcgRootFolder();
+            FormMcgCatalogue form = ClassForms.formMcgCatalogue;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            string catalogue = Path.Combine(root, "MCG.catalogue");
+            try
+            {
+                CatalogueUi.SetRoot("MCG", root);
+                CatalogueUi.Click(program, "menuMcgCatalogue");
+                SelectRootFolder(form);
+
+                RunningProgram.Answer(f => f.Text == "The MCG catalogue data has changed" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreate", form);
+                var saved = new ClassCatalogues(ChartType.MCG);
+                Assert.True(saved.FileOpen(catalogue), TestMcgCharts.ErrorLog());
+                Assert.Equal("BAY CHART", Assert.Single(saved.Items.Values).ChartTitle);
+
+                // Opened again, the saved catalogue fills the table.
+                program.Ui(() => grid.Rows.Clear());
+                CatalogueUi.Click(program, "menuCatalogueOpen", form);
+                Assert.Equal(new[] { "BAY CHART" }, program.Ui(() => Column(grid, "ColumnTitle")));
+
+                // A zip-file's charts go into the root folder named after the zip-file.
+                InstallZipFiles(form, zips, "MCG");
+                Assert.True(File.Exists(Path.Combine(root, "COVE", "cove1.mcg")), TestMcgCharts.ErrorLog());
+
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("really want to delete the catalogue") ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueDelete", form);
+                Assert.False(File.Exists(catalogue));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { program.Form.FileCloseAll(); form.Close(); });
+                CatalogueUi.SetRoot("MCG", before);
+                Directory.Delete(root, true);
+                Directory.Delete(zips, true);
+            }
+        }
+
+        [Fact]
+        public void TheRncCatalogueIsMadeFromTheKapFilesAndItsZipUpdatesInstalled()
+        {
+            string root = Root("RNC", "FormRnc");
+            string zips = Root("RNC", "FormRncZips");
+            string kap = TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, "11111")).FullName, "11111_1");
+            Directory.CreateDirectory(zips);
+            Zip(Path.Combine(zips, "22222.zip"), "BSB_ROOT/22222/22222_1.KAP", TestCharts.WriteKap(zips, "22222_1"));
+            string before = ClassRegistry.GetRncRootFolder();
+            FormRncCatalogue form = ClassForms.formRncCatalogue;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            string catalogue = Path.Combine(root, "RNC.catalogue");
+            try
+            {
+                CatalogueUi.SetRoot("RNC", root);
+                CatalogueUi.Click(program, "menuRncCatalogue");
+                SelectRootFolder(form);
+
+                RunningProgram.Answer(f => f.Text == "The RNC catalogue data has changed" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreate", form);
+                var saved = new ClassCatalogues(ChartType.RNC);
+                Assert.True(saved.FileOpen(catalogue), TestMcgCharts.ErrorLog());
+                ClassCatalogueData chart = Assert.Single(saved.Items.Values);
+                Assert.Equal(22000u, chart.Scale);
+                Assert.Equal(kap, chart.ChartPath);
+
+                program.Ui(() => { SelectRow(grid, "ColumnPath", kap); Press(form, "buttonOpen"); });
+                RunningProgram.WaitUntil(() => program.Ui(() => ClassRNC.IsLoaded(kap)), 20);
+
+                InstallZipFiles(form, zips, "RNC");
+                Assert.True(File.Exists(Path.Combine(root, "22222", "22222_1.KAP")), TestMcgCharts.ErrorLog());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { program.Form.FileCloseAll(); form.Close(); });
+                CatalogueUi.SetRoot("RNC", before);
+                Directory.Delete(root, true);
+                Directory.Delete(zips, true);
+            }
+        }
     }
 }
