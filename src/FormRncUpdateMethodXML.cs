@@ -188,7 +188,7 @@ namespace MarinePlotter
             MessageBoxIcon.Question
          );
          if (r == DialogResult.No) return;
-         string rncFolder = ClassRegistry.GetEncRootFolder();
+         string rncFolder = ClassRegistry.GetRncRootFolder();
          for (int i = 0;i < dataGridView.Rows.Count;i++)
          {
             DataGridViewRow row = dataGridView.Rows[i];
@@ -295,7 +295,7 @@ namespace MarinePlotter
          foreach (string s in catalogueNames)
          {
             string name = s;
-            v = name.LastIndexOf('\\');
+            v = name.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
             if (v > -1) name = name.Substring(v + 1);
             knownNames += name + "\r\n";
             if (name.ToLower() == xmlFileNameLowwerCase)
@@ -1156,7 +1156,7 @@ namespace MarinePlotter
             foreach (string file in names)
             {
                ClassForms.formMarinePlotter.DoPendingEvents();
-               int v1 = file.LastIndexOf("\\");
+               int v1 = file.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                if (v1 < 0) continue;
                string chart = file.Substring(v1 + 1);
                {
@@ -1821,7 +1821,7 @@ namespace MarinePlotter
                Directory.GetFiles(labelRncFolder.Text, "*.KAP", SearchOption.AllDirectories);
                foreach (string kap in kaps)
                {
-                  int i = kap.LastIndexOf('\\');
+                  int i = kap.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                   if (i < 0) continue;
                   ClassForms.formMarinePlotter.DoPendingEvents();
                   string file = kap.Substring(i + 1);
@@ -2335,9 +2335,10 @@ namespace MarinePlotter
          try
          {
             // A trailing separator is appended before the prefix test so that "C:\zipX" does not
-            // count as inside "C:\zip". Any path that GetFullPath rejects returns false.
+            // count as inside "C:\zip" (on Mono GetFullPath gives the host's separator). Any path
+            // that GetFullPath rejects returns false.
             string root = Path.GetFullPath(folder + "\\");
-            if (!root.EndsWith("\\")) root += "\\";
+            if (!root.EndsWith("\\") && !root.EndsWith(Path.DirectorySeparatorChar.ToString())) root += "\\";
             string full = Path.GetFullPath(path);
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
          }
@@ -2665,7 +2666,7 @@ namespace MarinePlotter
                   }
                   continue;
                }
-               int v = srcFile.LastIndexOf('\\');
+               int v = srcFile.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                if (v < 0) continue;
                
                string chart = srcFile.Substring(v + 1);

@@ -239,5 +239,156 @@ namespace MarinePlotter.Tests
                 Directory.Delete(zips, true);
             }
         }
+        private static string UpdateCell(string name, string status, string updn, string uadt)
+            => EncCell(name, name + " harbour", status, "<edtn>1</edtn><updn>" + updn + "</updn><uadt>" + uadt + "</uadt><isdt>" + uadt + "</isdt>");
+
+        private static Dictionary<string, string> Statuses(DataGridView grid)
+            => grid.Rows.Cast<DataGridViewRow>().ToDictionary(r => (string)r.Cells["ColumnChart"].Value, r => (string)r.Cells["ColumnStatus"].Value);
+
+        /// <summary>
+        /// Runs an action while no errors are on record: the comparison of a cell with its update
+        /// data takes any logged error as making it unreliable.
+        /// </summary>
+        private void WithoutLoggedErrors(Action action)
+        {
+            string log = Path.Combine(RunningProgram.DataFolder, "Error.log"), kept = log + ".kept";
+            if (File.Exists(log)) File.Move(log, kept);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                if (File.Exists(kept))
+                {
+                    string written = File.Exists(log) ? File.ReadAllText(log) : "";
+                    File.Delete(log);
+                    File.Move(kept, log);
+                    File.AppendAllText(log, written);
+                }
+            }
+        }
+
+        [Fact]
+        public void EncUpdatesByTheProductCatalogueAreComparedWithTheCellsAndInstalledFromZipFiles()
+        {
+            string root = Root("ENC", "FormUpdate");
+            foreach (string name in new[] { "GB5UPD01", "GB5OKAY1", "GB5XTRA1" })
+                TestCharts.WriteEnc(Directory.CreateDirectory(Path.Combine(root, name)).FullName, name);
+            File.WriteAllText(Path.Combine(root, "ENCProdCat.xml"), EncProductCatalogue(
+                UpdateCell("GB5UPD01", "Active", "2", "20240101"),
+                UpdateCell("GB5OKAY1", "Active", "0", "20240101"),
+                UpdateCell("GB5MISS1", "Active", "0", "20240101"),
+                UpdateCell("GB5GONE1", "Cancelled", "0", "20240101")));
+            string before = ClassRegistry.GetEncRootFolder();
+            FormEncUpdateMethodXML form = ClassForms.formEncUpdateMethodXML;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            string zips = null;
+            try
+            {
+                // The ENC root is chosen through the program's Folder root item, which hands it on.
+                CatalogueUi.SetRoot("ENC", root);
+                RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+                CatalogueUi.Click(program, "menuEncFolderRoot");
+                CatalogueUi.Click(program, "updateChartsToolStripMenuItem");
+                zips = program.Ui(() => CatalogueUi.Field<Label>(form, "labelZipFolder").Text);
+
+                // Not connected here: the copy of the catalogue in the ENC root is loaded.
+                program.Ui(() => CatalogueUi.Field<Button>(form, "buttonGetCatalogue").PerformClick());
+                Assert.Equal("Extra", program.Ui(() => Statuses(grid))["GB5XTRA1"]);
+
+                WithoutLoggedErrors(() => program.Ui(() => CatalogueUi.Field<Button>(form, "buttonCompare").PerformClick()));
+                var statuses = program.Ui(() => Statuses(grid));
+                Assert.Equal("UPDATE", statuses["GB5UPD01"]);
+                Assert.Equal("okay", statuses["GB5OKAY1"]);
+                Assert.Equal("missing", statuses["GB5MISS1"]);
+                Assert.Equal("CANCELLED", statuses["GB5GONE1"]);
+                Assert.True(program.Ui(() => (bool)grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["ColumnChart"].Value == "GB5UPD01").Cells["ColumnX"].Value));
+
+                // A downloaded zip-file's cell files go into the cell's folder in the ENC root.
+                string update = TestCharts.WriteEncUpdate(zips, "GB5UPD01");
+                Zip(Path.Combine(zips, "GB5UPD01.zip"), "ENC_ROOT/GB5UPD01/GB5UPD01.001", update);
+                File.Delete(update);
+                program.Ui(() => CatalogueUi.Field<Button>(form, "buttonInstall").PerformClick());
+                Assert.True(File.Exists(Path.Combine(root, "GB5UPD01", "GB5UPD01.001")), TestMcgCharts.ErrorLog());
+                Assert.Equal("installed", program.Ui(() => Statuses(grid))["GB5UPD01"]);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { grid.Rows.Clear(); form.Close(); form.SetEncRootFolder(before); });
+                CatalogueUi.SetRoot("ENC", before);
+                if (zips != null) File.Delete(Path.Combine(zips, "GB5UPD01.zip"));
+                Directory.Delete(root, true);
+            }
+        }
+
+        private static string RncChart(string number, string sourceDate)
+            => "<chart><number>" + number + "</number><title>Chart " + number + "</title><source_edition>1</source_edition>"
+               + "<raster_edition_last_correction>1</raster_edition_last_correction><source_date>" + sourceDate + "</source_date>"
+               + "<ntm_edition>1</ntm_edition><ntm_edition_last_correction>1</ntm_edition_last_correction><ntm_date>2024-01-01</ntm_date>"
+               + "<zipfile_datetime>20240301_000000</zipfile_datetime><zipfile_location>http://127.0.0.1/" + number + ".zip</zipfile_location></chart>\r\n";
+
+        [Fact]
+        public void RncUpdatesByTheProductCatalogueAreComparedExtrasDeletedAndZipFilesInstalled()
+        {
+            string root = Root("RNC", "FormRncUpdate");
+            // Named as the product's charts are (upper-case extension).
+            foreach (string number in new[] { "11111", "33333" })
+            {
+                string written = TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, number)).FullName, number + "_1");
+                File.Move(written, Path.ChangeExtension(written, ".KAP"));
+            }
+            File.WriteAllText(Path.Combine(root, "RNCProdCat.xml"), "<?xml version=\"1.0\"?>\r\n<RncProductCatalog><Header><title>RNC Product Catalog</title></Header>\r\n"
+                + RncChart("11111", "2024-03-01") + RncChart("22222", "2024-03-01") + "</RncProductCatalog>\r\n");
+            string before = ClassRegistry.GetRncRootFolder();
+            FormRncUpdateMethodXML form = ClassForms.formRncUpdateMethodXML;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            TextBox url = CatalogueUi.Field<TextBox>(form, "textBoxURL");
+            string urlBefore = null, zips = null;
+            try
+            {
+                CatalogueUi.SetRoot("RNC", root);
+                CatalogueUi.Click(program, "menuRncUpdateMethod");
+                RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+                CatalogueUi.Click(program, "menuRncFolder", form);
+                program.Ui(() => { urlBefore = url.Text; url.Text = "http://127.0.0.1/RNCProdCat.xml"; });
+                zips = program.Ui(() => CatalogueUi.Field<Label>(form, "labelZipFolder").Text);
+
+                // The catalogue downloaded before is used.
+                RunningProgram.Answer(f => f.Text == "A previously downloaded RNC Product Catalogue exists" ? "No" : null);
+                CatalogueUi.Click(program, "menuGetCatalogue", form);
+                Assert.Equal(new[] { "11111", "22222", "33333" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
+
+                // By chart edition date: the catalogue's source date is newer than the chart's.
+                RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" ? "OK" : null);
+                CatalogueUi.Click(program, "menuCompareCED", form);
+                RunningProgram.WaitUntil(() => program.Ui(() => CatalogueUi.Field<object>(form, "threadCompare") == null && Statuses(grid)["22222"] != "?"), 20);
+                var statuses = program.Ui(() => Statuses(grid));
+                Assert.Equal("UPDATE", statuses["11111"]);
+                Assert.Equal("missing", statuses["22222"]);
+                Assert.Equal("Extra", statuses["33333"]);
+
+                // Local charts the catalogue does not list are deleted from the RNC root.
+                RunningProgram.Answer(f => f.Text == "Delete extra chart files" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuDeleteExtras", form);
+                Assert.False(Directory.Exists(Path.Combine(root, "33333")));
+
+                // The chart's folder is emptied and the zip-file's chart files put in it.
+                string kap = TestCharts.WriteKap(zips, "11111_2");
+                Zip(Path.Combine(zips, "11111.zip"), "BSB_ROOT/11111/11111_2.KAP", kap);
+                File.Delete(kap);
+                CatalogueUi.Click(program, "menuInstall", form);
+                Assert.Equal(new[] { "11111_2.KAP" }, Directory.GetFiles(Path.Combine(root, "11111")).Select(Path.GetFileName).ToArray());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { if (urlBefore != null) url.Text = urlBefore; grid.Rows.Clear(); form.Close(); });
+                CatalogueUi.SetRoot("RNC", before);
+                if (zips != null) File.Delete(Path.Combine(zips, "11111.zip"));
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
