@@ -686,7 +686,7 @@ namespace MarinePlotter
 
         /// <summary>
         /// Matches charts whose rectangle equals R exactly as doubles; a chart path with no
-        /// backslash is left out of the result.
+        /// backslash (or host separator, Mono) is left out of the result.
         /// </summary>
         public List<Tuple<string, string, uint, double, string>> GetChartInformationTuple(ClassRectangleLatLon R)
         {
@@ -697,7 +697,7 @@ namespace MarinePlotter
                 if (R.North == CD.LatN && R.West == CD.LonW && R.South == CD.LatS && R.East == CD.LonE)
                 {
                     string name = CD.ChartPath;
-                    int x = name.LastIndexOf('\\');
+                    int x = name.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                     if (x >= 0)
                     {
                         name = name.Substring(x + 1);

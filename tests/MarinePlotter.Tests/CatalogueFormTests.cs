@@ -252,13 +252,17 @@ namespace MarinePlotter.Tests
         private void WithoutLoggedErrors(Action action)
         {
             string log = Path.Combine(RunningProgram.DataFolder, "Error.log"), kept = log + ".kept";
+            var shown = typeof(FormErrors).GetField("hasErrors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            bool wasShown = (bool)shown.GetValue(ClassForms.formErrors);
             if (File.Exists(log)) File.Move(log, kept);
+            shown.SetValue(ClassForms.formErrors, false);
             try
             {
                 action();
             }
             finally
             {
+                if (wasShown) shown.SetValue(ClassForms.formErrors, true);
                 if (File.Exists(kept))
                 {
                     string written = File.Exists(log) ? File.ReadAllText(log) : "";
@@ -388,6 +392,66 @@ namespace MarinePlotter.Tests
                 CatalogueUi.SetRoot("RNC", before);
                 if (zips != null) File.Delete(Path.Combine(zips, "11111.zip"));
                 Directory.Delete(root, true);
+            }
+        }
+        [Fact]
+        public void ChartsUnderTheMouseOpenAndCloseFromTheirCatalogueRectanglesAndFromTheChooseChartList()
+        {
+            string folder = Root("RNC", "FormPlot");
+            string kap = TestCharts.WriteKap(Directory.CreateDirectory(folder).FullName, "plot01");
+            string master = Path.Combine(RunningProgram.DataFolder, "Catalogues", "RNC.catalogues");
+            Directory.CreateDirectory(Path.GetDirectoryName(master));
+            CatalogueUi.WriteCatalogue(master, ChartType.RNC, CatalogueUi.Record(22000, 50.1, -1.1, 50.0, -1.0, "PLOT CHART", kap));
+            FormMarinePlotter main = program.Form;
+            Control plot = CatalogueUi.Field<Control>(main, "plot");
+            FormChooseChartAction choose = ClassForms.formChooseChartAction;
+            System.Drawing.Point centre = System.Drawing.Point.Empty;
+            try
+            {
+                program.Ui(() =>
+                {
+                    main.MasterRncChartCatalogue.FileOpen(master);
+                    CatalogueUi.Field<ClassMercatorProjection>(main, "MP").SetScale(11f);
+                    main.SetCenter(50.05, -1.05, true);
+                    centre = new System.Drawing.Point((int)Math.Round(main.GetXfromLon(-1.05)), (int)Math.Round(main.GetYfromLat(50.05)));
+                });
+                CatalogueUi.Click(program, "menuRncDrawRectanglesByScale");
+
+                // B9: the rectangle under the mouse is selected; a double-click opens its chart, another closes it.
+                program.Ui(() => TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, centre));
+                Assert.NotNull(program.Ui(() => CatalogueUi.Field<ClassRectangleLatLon>(main, "selectedChartRectangle")));
+                program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
+                Assert.True(program.Ui(() => ClassRNC.IsLoaded(kap)), TestMcgCharts.ErrorLog());
+                program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
+                Assert.False(program.Ui(() => ClassRNC.IsLoaded(kap)));
+
+                // B10: a right click lists the charts under the point; Apply opens the selected one.
+                program.Ui(() =>
+                {
+                    TestMcgCharts.Mouse(plot, "MouseDown", MouseButtons.Right, centre);
+                    TestMcgCharts.Mouse(plot, "MouseUp", MouseButtons.Right, centre);
+                });
+                DataGridView grid = CatalogueUi.Field<DataGridView>(choose, "dataGridView");
+                Assert.True(program.Ui(() => choose.Visible));
+                Assert.Equal(new[] { "Open" }, program.Ui(() => Column(grid, "ColumnAction")));
+                Assert.Equal(new[] { kap }, program.Ui(() => Column(grid, "ColumnPath")));
+                program.Ui(() => { grid.Rows[0].Selected = true; CatalogueUi.Field<Button>(choose, "buttonApply").PerformClick(); });
+                Assert.True(program.Ui(() => ClassRNC.IsLoaded(kap)), TestMcgCharts.ErrorLog());
+                Assert.Equal(new[] { "Close" }, program.Ui(() => Column(grid, "ColumnAction")));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                CatalogueUi.Click(program, "menuRncDrawRectangles");
+                program.Ui(() =>
+                {
+                    choose.Close();
+                    main.FileCloseAll();
+                    main.SetSelectedChartRectangle(null);
+                    main.MasterRncChartCatalogue.FileClose();
+                });
+                File.Delete(master);
+                Directory.Delete(folder, true);
             }
         }
     }
