@@ -48,6 +48,14 @@ namespace MarinePlotter.Tests
             i.PerformClick();
         });
 
+        /// <summary>Waits until the charts' open thread has opened the chart and ended (it then marks the catalogue row).</summary>
+        private void WaitForOpened(Func<bool> loaded)
+        {
+            System.Threading.Thread.Sleep(500);
+            RunningProgram.WaitUntil(() => program.Ui(() => !program.Form.ThreadFileOpenBusy()), 20);
+            Assert.True(program.Ui(loaded), TestMcgCharts.ErrorLog());
+        }
+
         private static bool FolderBrowserDialogForm(Form f) => !CatalogueUi.IsMessageBox(f) && CatalogueUi.HasButton(f, "OK") && !CatalogueUi.HasButton(f, "Open");
 
         private static string[] Column(DataGridView grid, string column)
@@ -106,7 +114,7 @@ namespace MarinePlotter.Tests
                 Assert.Equal(cell, program.Ui(() => Column(grid, "ColumnPath"))[0]);
                 // The selected row's chart opens, and its context menu closes it.
                 program.Ui(() => { SelectRow(grid, "ColumnPath", cell); Press(form, "buttonOpen"); });
-                RunningProgram.WaitUntil(() => program.Ui(() => ClassENC.IsLoaded(cell)), 20);
+                WaitForOpened(() => ClassENC.IsLoaded(cell));
                 program.Ui(() => SelectRow(grid, "ColumnPath", cell));
                 ContextMenu(form, "menuCloseChart");
                 Assert.False(program.Ui(() => ClassENC.IsLoaded(cell)));
@@ -225,7 +233,7 @@ namespace MarinePlotter.Tests
                 Assert.Equal(kap, chart.ChartPath);
 
                 program.Ui(() => { SelectRow(grid, "ColumnPath", kap); Press(form, "buttonOpen"); });
-                RunningProgram.WaitUntil(() => program.Ui(() => ClassRNC.IsLoaded(kap)), 20);
+                WaitForOpened(() => ClassRNC.IsLoaded(kap));
 
                 InstallZipFiles(form, zips, "RNC");
                 Assert.True(File.Exists(Path.Combine(root, "22222", "22222_1.KAP")), TestMcgCharts.ErrorLog());
@@ -365,9 +373,10 @@ namespace MarinePlotter.Tests
                 Assert.Equal(new[] { "11111", "22222", "33333" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
 
                 // By chart edition date: the catalogue's source date is newer than the chart's.
-                RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" ? "OK" : null);
+                bool summarised = false;
+                RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summarised = true) ? "OK" : null);
                 CatalogueUi.Click(program, "menuCompareCED", form);
-                RunningProgram.WaitUntil(() => program.Ui(() => CatalogueUi.Field<object>(form, "threadCompare") == null && Statuses(grid)["22222"] != "?"), 20);
+                RunningProgram.WaitUntil(() => summarised, 20);
                 var statuses = program.Ui(() => Statuses(grid));
                 Assert.Equal("UPDATE", statuses["11111"]);
                 Assert.Equal("missing", statuses["22222"]);
@@ -388,7 +397,8 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
-                program.Ui(() => { if (urlBefore != null) url.Text = urlBefore; grid.Rows.Clear(); form.Close(); });
+                // The form opens its Procedure menu to lead the user on; it is closed with the form.
+                program.Ui(() => { CatalogueUi.Field<ToolStripMenuItem>(form, "menuProcedure").HideDropDown(); if (urlBefore != null) url.Text = urlBefore; grid.Rows.Clear(); form.Close(); });
                 CatalogueUi.SetRoot("RNC", before);
                 if (zips != null) File.Delete(Path.Combine(zips, "11111.zip"));
                 Directory.Delete(root, true);
@@ -416,10 +426,15 @@ namespace MarinePlotter.Tests
                     centre = new System.Drawing.Point((int)Math.Round(main.GetXfromLon(-1.05)), (int)Math.Round(main.GetYfromLat(50.05)));
                 });
                 CatalogueUi.Click(program, "menuRncDrawRectanglesByScale");
+                RunningProgram.WaitUntil(() => program.Ui(() => !program.Form.ThreadFileOpenBusy()), 20);
 
                 // B9: the rectangle under the mouse is selected; a double-click opens its chart, another closes it.
-                program.Ui(() => TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, centre));
-                Assert.NotNull(program.Ui(() => CatalogueUi.Field<ClassRectangleLatLon>(main, "selectedChartRectangle")));
+                program.Ui(() =>
+                {
+                    TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, new System.Drawing.Point(centre.X + 1, centre.Y + 1));
+                    TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, centre);
+                });
+                Assert.Equal(kap, program.Ui(() => CatalogueUi.Field<ClassRectangleLatLon>(main, "selectedChartRectangle")?.FilePath));
                 program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
                 Assert.True(program.Ui(() => ClassRNC.IsLoaded(kap)), TestMcgCharts.ErrorLog());
                 program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
