@@ -137,7 +137,8 @@ namespace MarinePlotter.Tests
                 RunningProgram.ClearAnswers();
                 program.Ui(() => { program.Form.FileCloseAll(); form.Close(); });
                 CatalogueUi.SetRoot("ENC", before);
-                Directory.Delete(root, true);
+                // The folder stays (emptied): Mono's file dialog keeps it as the folder it opens next.
+                foreach (string entry in Directory.GetFileSystemEntries(root)) { if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry); }
             }
         }
         /// <summary>Writes a zip-file holding the given file under the entry name.</summary>
@@ -429,12 +430,13 @@ namespace MarinePlotter.Tests
                 RunningProgram.WaitUntil(() => program.Ui(() => !program.Form.ThreadFileOpenBusy()), 20);
 
                 // B9: the rectangle under the mouse is selected; a double-click opens its chart, another closes it.
-                program.Ui(() =>
+                // (A move is passed over while the plot is being drawn: the mouse moves on and back.)
+                RunningProgram.WaitUntil(() => program.Ui(() =>
                 {
                     TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, new System.Drawing.Point(centre.X + 1, centre.Y + 1));
                     TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, centre);
-                });
-                Assert.Equal(kap, program.Ui(() => CatalogueUi.Field<ClassRectangleLatLon>(main, "selectedChartRectangle")?.FilePath));
+                    return CatalogueUi.Field<ClassRectangleLatLon>(main, "selectedChartRectangle")?.FilePath == kap;
+                }), 20);
                 program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
                 Assert.True(program.Ui(() => ClassRNC.IsLoaded(kap)), TestMcgCharts.ErrorLog());
                 program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
