@@ -1,0 +1,475 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Ionic.Zip;
+using Xunit;
+
+namespace MarinePlotter.Tests
+{
+    /// <summary>
+    /// The per-folder ENC/MCG/RNC catalogue windows (create, save, open, delete, scales, zip
+    /// updates), the ENC and RNC update windows (catalogue, compare, install), and opening charts
+    /// from the master catalogue's rectangles on the plot.
+    /// </summary>
+    [Collection("Program")]
+    public class CatalogueFormTests
+    {
+        private readonly RunningProgram program;
+
+        public CatalogueFormTests(RunningProgram program)
+        {
+            this.program = program;
+            RunningProgram.ClearAnswers();
+        }
+
+        private static string Root(string type, string name) => Path.Combine(RunningProgram.ChartsFolder, type + "_ROOT", name);
+
+        /// <summary>Clicks a form's tool-strip button or menu item on the UI thread.</summary>
+        private void Press(Form form, string name) => program.Ui(() => CatalogueUi.Field<ToolStripItem>(form, name).PerformClick());
+
+        /// <summary>The form's folder button, with the browser answered as proposed (the type's root folder).</summary>
+        private void SelectRootFolder(Form form)
+        {
+            RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+            Press(form, "toolStripFolder");
+        }
+
+        /// <summary>Opens a form's context menu (its Opening handler enables the items) and clicks an item.</summary>
+        private void ContextMenu(Form form, string item) => program.Ui(() =>
+        {
+            var menu = CatalogueUi.Field<ContextMenuStrip>(form, "contextMenuStrip");
+            typeof(ToolStripDropDown).GetMethod("OnOpening", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(menu, new object[] { new System.ComponentModel.CancelEventArgs() });
+            ToolStripItem i = CatalogueUi.Field<ToolStripItem>(form, item);
+            Assert.True(i.Enabled, item + " is disabled");
+            i.PerformClick();
+        });
+
+        /// <summary>Waits until the charts' open thread has opened the chart and ended (it then marks the catalogue row).</summary>
+        private void WaitForOpened(Func<bool> loaded)
+        {
+            System.Threading.Thread.Sleep(500);
+            RunningProgram.WaitUntil(() => program.Ui(() => !program.Form.ThreadFileOpenBusy()), 20);
+            Assert.True(program.Ui(loaded), TestMcgCharts.ErrorLog());
+        }
+
+        private static bool FolderBrowserDialogForm(Form f) => !CatalogueUi.IsMessageBox(f) && CatalogueUi.HasButton(f, "OK") && !CatalogueUi.HasButton(f, "Open");
+
+        private static string[] Column(DataGridView grid, string column)
+            => grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(r.Cells[column].Value, CultureInfo.InvariantCulture)).ToArray();
+
+        private static void SelectRow(DataGridView grid, string column, string value)
+        {
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells[column].Value) == value).Selected = true;
+        }
+
+        private static string EncProductCatalogue(params string[] cells)
+            => "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n<EncProductCatalogue>\r\n<title>ENC Product Catalogue</title>\r\n<date_valid>20240101</date_valid>\r\n" + string.Concat(cells) + "</EncProductCatalogue>\r\n";
+
+        private static string EncCell(string name, string title, string status, string extra = "")
+            => "<cell><name>" + name + "</name><lname>" + title + "</lname><zipfile_location>http://127.0.0.1/" + name + ".zip</zipfile_location>"
+               + "<status>" + status + "</status>" + extra
+               + "<cov><panel><vertex><lat>50.1</lat><long>-1.1</long></vertex><vertex><lat>50.0</lat><long>-1.0</long></vertex></panel></cov></cell>\r\n";
+
+        [Fact]
+        public void TheEncCatalogueIsMadeFromTheProductCatalogueAndFromTheCellsAndOpensItsCharts()
+        {
+            string root = Root("ENC", "FormCells");
+            string cell = TestCharts.WriteEnc(Directory.CreateDirectory(Path.Combine(root, "GB5FORM1")).FullName, "GB5FORM1");
+            string xml = Path.Combine(root, "ENCProdCat.xml");
+            File.WriteAllText(xml, EncProductCatalogue(
+                EncCell("GB5FORM1", "Form harbour", "Active"),
+                EncCell("GB5GONE1", "Gone harbour", "Cancelled"),
+                EncCell("GB5MISS1", "Missing harbour", "Active")));
+            string before = ClassRegistry.GetEncRootFolder();
+            FormEncCatalogue form = ClassForms.formEncCatalogue;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            string catalogue = Path.Combine(root, "ENC.catalogue");
+            try
+            {
+                CatalogueUi.SetRoot("ENC", root);
+                CatalogueUi.Click(program, "menuEncCatalogue");
+                SelectRootFolder(form);
+
+                // From the product catalogue: the cell on disk is listed with its title; the
+                // cancelled cell and the one not on disk are not.
+                TestMcgCharts.AnswerFileDialog(xml);
+                RunningProgram.Answer(f => f.Text == "The ENC catalogue data has changed" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreateXML", form);
+                var saved = new ClassCatalogues(ChartType.ENC);
+                Assert.True(saved.FileOpen(catalogue), TestMcgCharts.ErrorLog());
+                ClassCatalogueData chart = Assert.Single(saved.Items.Values);
+                Assert.Equal("Form harbour", chart.ChartTitle, StringComparer.OrdinalIgnoreCase);
+                Assert.Equal(50.1, chart.LatN, 6);
+                Assert.Equal(-1.0, chart.LonE, 6);
+
+                // The product catalogue gave no scale: the chart's own compilation scale is read.
+                program.Ui(() => form.GetChartScales());
+                Assert.Equal(new[] { "22000" }, program.Ui(() => Column(grid, "ColumnScale")));
+
+                Assert.Equal(cell, program.Ui(() => Column(grid, "ColumnPath"))[0]);
+                // The selected row's chart opens, and its context menu closes it.
+                program.Ui(() => { SelectRow(grid, "ColumnPath", cell); Press(form, "buttonOpen"); });
+                WaitForOpened(() => ClassENC.IsLoaded(cell));
+                program.Ui(() => SelectRow(grid, "ColumnPath", cell));
+                ContextMenu(form, "menuCloseChart");
+                Assert.False(program.Ui(() => ClassENC.IsLoaded(cell)));
+
+                // By scanning the cells: the scale comes from the cell itself.
+                RunningProgram.Answer(f => f.Text == "Verify you want to create the ENC catalogue" ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text == "The ENC catalogue data has changed" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreateENCs", form);
+                saved = new ClassCatalogues(ChartType.ENC);
+                Assert.True(saved.FileOpen(catalogue));
+                Assert.Equal(22000u, Assert.Single(saved.Items.Values).Scale);
+
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("really want to delete the catalogue") ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueDelete", form);
+                Assert.False(File.Exists(catalogue));
+                Assert.Empty(program.Ui(() => Column(grid, "ColumnName")));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { program.Form.FileCloseAll(); form.Close(); });
+                CatalogueUi.SetRoot("ENC", before);
+                // The folder stays (emptied): Mono's file dialog keeps it as the folder it opens next.
+                foreach (string entry in Directory.GetFileSystemEntries(root)) { if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry); }
+            }
+        }
+        /// <summary>Writes a zip-file holding the given file under the entry name.</summary>
+        private static void Zip(string zipPath, string entryName, string file)
+        {
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry(entryName, File.ReadAllBytes(file));
+                zip.Save(zipPath);
+            }
+        }
+
+        /// <summary>The form's Install zip-files item, with the zip folder picked in its browser.</summary>
+        private void InstallZipFiles(Form form, string zips, string type)
+        {
+            program.Ui(() => CatalogueUi.Field<FolderBrowserDialog>(form, "zipFolderBrowserDialog").SelectedPath = zips);
+            RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+            RunningProgram.Answer(f => f.Text == "Verify unzip and install " + type + " files" ? "Yes" : null);
+            CatalogueUi.Click(program, "menuCatalogueUnZip", form);
+        }
+
+        [Fact]
+        public void TheMcgCatalogueIsMadeSavedReopenedAndItsZipUpdatesInstalled()
+        {
+            string root = Root("MCG", "FormMcg");
+            string zips = Root("MCG", "FormMcgZips");
+            TestCharts.WriteMcg(Directory.CreateDirectory(Path.Combine(root, "Bay")).FullName, "bay", title: "BAY CHART");
+            Directory.CreateDirectory(zips);
+            Zip(Path.Combine(zips, "Cove.zip"), "Cove/cove1.mcg", TestCharts.WriteMcg(zips, "cove1", title: "COVE CHART"));
+            string before = ClassRegistry.GetMcgRootFolder();
+            FormMcgCatalogue form = ClassForms.formMcgCatalogue;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            string catalogue = Path.Combine(root, "MCG.catalogue");
+            try
+            {
+                CatalogueUi.SetRoot("MCG", root);
+                CatalogueUi.Click(program, "menuMcgCatalogue");
+                SelectRootFolder(form);
+
+                RunningProgram.Answer(f => f.Text == "The MCG catalogue data has changed" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreate", form);
+                var saved = new ClassCatalogues(ChartType.MCG);
+                Assert.True(saved.FileOpen(catalogue), TestMcgCharts.ErrorLog());
+                Assert.Equal("BAY CHART", Assert.Single(saved.Items.Values).ChartTitle);
+
+                // Opened again, the saved catalogue fills the table.
+                program.Ui(() => grid.Rows.Clear());
+                CatalogueUi.Click(program, "menuCatalogueOpen", form);
+                Assert.Equal(new[] { "BAY CHART" }, program.Ui(() => Column(grid, "ColumnTitle")));
+
+                // A zip-file's charts go into the root folder named after the zip-file.
+                InstallZipFiles(form, zips, "MCG");
+                Assert.True(File.Exists(Path.Combine(root, "COVE", "cove1.mcg")), TestMcgCharts.ErrorLog());
+
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("really want to delete the catalogue") ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueDelete", form);
+                Assert.False(File.Exists(catalogue));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { program.Form.FileCloseAll(); form.Close(); });
+                CatalogueUi.SetRoot("MCG", before);
+                Directory.Delete(root, true);
+                Directory.Delete(zips, true);
+            }
+        }
+
+        [Fact]
+        public void TheRncCatalogueIsMadeFromTheKapFilesAndItsZipUpdatesInstalled()
+        {
+            string root = Root("RNC", "FormRnc");
+            string zips = Root("RNC", "FormRncZips");
+            string kap = TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, "11111")).FullName, "11111_1");
+            Directory.CreateDirectory(zips);
+            Zip(Path.Combine(zips, "22222.zip"), "BSB_ROOT/22222/22222_1.KAP", TestCharts.WriteKap(zips, "22222_1"));
+            string before = ClassRegistry.GetRncRootFolder();
+            FormRncCatalogue form = ClassForms.formRncCatalogue;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            string catalogue = Path.Combine(root, "RNC.catalogue");
+            try
+            {
+                CatalogueUi.SetRoot("RNC", root);
+                CatalogueUi.Click(program, "menuRncCatalogue");
+                SelectRootFolder(form);
+
+                RunningProgram.Answer(f => f.Text == "The RNC catalogue data has changed" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreate", form);
+                var saved = new ClassCatalogues(ChartType.RNC);
+                Assert.True(saved.FileOpen(catalogue), TestMcgCharts.ErrorLog());
+                ClassCatalogueData chart = Assert.Single(saved.Items.Values);
+                Assert.Equal(22000u, chart.Scale);
+                Assert.Equal(kap, chart.ChartPath);
+
+                program.Ui(() => { SelectRow(grid, "ColumnPath", kap); Press(form, "buttonOpen"); });
+                WaitForOpened(() => ClassRNC.IsLoaded(kap));
+
+                InstallZipFiles(form, zips, "RNC");
+                Assert.True(File.Exists(Path.Combine(root, "22222", "22222_1.KAP")), TestMcgCharts.ErrorLog());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { program.Form.FileCloseAll(); form.Close(); });
+                CatalogueUi.SetRoot("RNC", before);
+                Directory.Delete(root, true);
+                Directory.Delete(zips, true);
+            }
+        }
+        private static string UpdateCell(string name, string status, string updn, string uadt)
+            => EncCell(name, name + " harbour", status, "<edtn>1</edtn><updn>" + updn + "</updn><uadt>" + uadt + "</uadt><isdt>" + uadt + "</isdt>");
+
+        private static Dictionary<string, string> Statuses(DataGridView grid)
+            => grid.Rows.Cast<DataGridViewRow>().ToDictionary(r => (string)r.Cells["ColumnChart"].Value, r => (string)r.Cells["ColumnStatus"].Value);
+
+        /// <summary>
+        /// Runs an action while no errors are on record: the comparison of a cell with its update
+        /// data takes any logged error as making it unreliable.
+        /// </summary>
+        private void WithoutLoggedErrors(Action action)
+        {
+            string log = Path.Combine(RunningProgram.DataFolder, "Error.log"), kept = log + ".kept";
+            var shown = typeof(FormErrors).GetField("hasErrors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            bool wasShown = (bool)shown.GetValue(ClassForms.formErrors);
+            if (File.Exists(log)) File.Move(log, kept);
+            shown.SetValue(ClassForms.formErrors, false);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                if (wasShown) shown.SetValue(ClassForms.formErrors, true);
+                if (File.Exists(kept))
+                {
+                    string written = File.Exists(log) ? File.ReadAllText(log) : "";
+                    File.Delete(log);
+                    File.Move(kept, log);
+                    File.AppendAllText(log, written);
+                }
+            }
+        }
+
+        [Fact]
+        public void EncUpdatesByTheProductCatalogueAreComparedWithTheCellsAndInstalledFromZipFiles()
+        {
+            string root = Root("ENC", "FormUpdate");
+            foreach (string name in new[] { "GB5UPD01", "GB5OKAY1", "GB5XTRA1" })
+                TestCharts.WriteEnc(Directory.CreateDirectory(Path.Combine(root, name)).FullName, name);
+            File.WriteAllText(Path.Combine(root, "ENCProdCat.xml"), EncProductCatalogue(
+                UpdateCell("GB5UPD01", "Active", "2", "20240101"),
+                UpdateCell("GB5OKAY1", "Active", "0", "20240101"),
+                UpdateCell("GB5MISS1", "Active", "0", "20240101"),
+                UpdateCell("GB5GONE1", "Cancelled", "0", "20240101")));
+            string before = ClassRegistry.GetEncRootFolder();
+            FormEncUpdateMethodXML form = ClassForms.formEncUpdateMethodXML;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            string zips = null;
+            try
+            {
+                // The ENC root is chosen through the program's Folder root item, which hands it on.
+                CatalogueUi.SetRoot("ENC", root);
+                RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+                CatalogueUi.Click(program, "menuEncFolderRoot");
+                CatalogueUi.Click(program, "updateChartsToolStripMenuItem");
+                zips = program.Ui(() => CatalogueUi.Field<Label>(form, "labelZipFolder").Text);
+
+                // Not connected here: the copy of the catalogue in the ENC root is loaded.
+                program.Ui(() => CatalogueUi.Field<Button>(form, "buttonGetCatalogue").PerformClick());
+                Assert.Equal("Extra", program.Ui(() => Statuses(grid))["GB5XTRA1"]);
+
+                WithoutLoggedErrors(() => program.Ui(() => CatalogueUi.Field<Button>(form, "buttonCompare").PerformClick()));
+                var statuses = program.Ui(() => Statuses(grid));
+                Assert.Equal("UPDATE", statuses["GB5UPD01"]);
+                Assert.Equal("okay", statuses["GB5OKAY1"]);
+                Assert.Equal("missing", statuses["GB5MISS1"]);
+                Assert.Equal("CANCELLED", statuses["GB5GONE1"]);
+                Assert.True(program.Ui(() => (bool)grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["ColumnChart"].Value == "GB5UPD01").Cells["ColumnX"].Value));
+
+                // A downloaded zip-file's cell files go into the cell's folder in the ENC root.
+                string update = TestCharts.WriteEncUpdate(zips, "GB5UPD01");
+                Zip(Path.Combine(zips, "GB5UPD01.zip"), "ENC_ROOT/GB5UPD01/GB5UPD01.001", update);
+                File.Delete(update);
+                program.Ui(() => CatalogueUi.Field<Button>(form, "buttonInstall").PerformClick());
+                Assert.True(File.Exists(Path.Combine(root, "GB5UPD01", "GB5UPD01.001")), TestMcgCharts.ErrorLog());
+                Assert.Equal("installed", program.Ui(() => Statuses(grid))["GB5UPD01"]);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { grid.Rows.Clear(); form.Close(); form.SetEncRootFolder(before); });
+                CatalogueUi.SetRoot("ENC", before);
+                if (zips != null) File.Delete(Path.Combine(zips, "GB5UPD01.zip"));
+                Directory.Delete(root, true);
+            }
+        }
+
+        private static string RncChart(string number, string sourceDate)
+            => "<chart><number>" + number + "</number><title>Chart " + number + "</title><source_edition>1</source_edition>"
+               + "<raster_edition_last_correction>1</raster_edition_last_correction><source_date>" + sourceDate + "</source_date>"
+               + "<ntm_edition>1</ntm_edition><ntm_edition_last_correction>1</ntm_edition_last_correction><ntm_date>2024-01-01</ntm_date>"
+               + "<zipfile_datetime>20240301_000000</zipfile_datetime><zipfile_location>http://127.0.0.1/" + number + ".zip</zipfile_location></chart>\r\n";
+
+        [Fact]
+        public void RncUpdatesByTheProductCatalogueAreComparedExtrasDeletedAndZipFilesInstalled()
+        {
+            string root = Root("RNC", "FormRncUpdate");
+            // Named as the product's charts are (upper-case extension).
+            foreach (string number in new[] { "11111", "33333" })
+            {
+                string written = TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, number)).FullName, number + "_1");
+                File.Move(written, Path.ChangeExtension(written, ".KAP"));
+            }
+            File.WriteAllText(Path.Combine(root, "RNCProdCat.xml"), "<?xml version=\"1.0\"?>\r\n<RncProductCatalog><Header><title>RNC Product Catalog</title></Header>\r\n"
+                + RncChart("11111", "2024-03-01") + RncChart("22222", "2024-03-01") + "</RncProductCatalog>\r\n");
+            string before = ClassRegistry.GetRncRootFolder();
+            FormRncUpdateMethodXML form = ClassForms.formRncUpdateMethodXML;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            TextBox url = CatalogueUi.Field<TextBox>(form, "textBoxURL");
+            string urlBefore = null, zips = null;
+            try
+            {
+                CatalogueUi.SetRoot("RNC", root);
+                CatalogueUi.Click(program, "menuRncUpdateMethod");
+                RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+                CatalogueUi.Click(program, "menuRncFolder", form);
+                program.Ui(() => { urlBefore = url.Text; url.Text = "http://127.0.0.1/RNCProdCat.xml"; });
+                zips = program.Ui(() => CatalogueUi.Field<Label>(form, "labelZipFolder").Text);
+
+                // The catalogue downloaded before is used.
+                RunningProgram.Answer(f => f.Text == "A previously downloaded RNC Product Catalogue exists" ? "No" : null);
+                CatalogueUi.Click(program, "menuGetCatalogue", form);
+                Assert.Equal(new[] { "11111", "22222", "33333" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
+
+                // By chart edition date: the catalogue's source date is newer than the chart's.
+                bool summarised = false;
+                RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summarised = true) ? "OK" : null);
+                CatalogueUi.Click(program, "menuCompareCED", form);
+                RunningProgram.WaitUntil(() => summarised, 20);
+                var statuses = program.Ui(() => Statuses(grid));
+                Assert.Equal("UPDATE", statuses["11111"]);
+                Assert.Equal("missing", statuses["22222"]);
+                Assert.Equal("Extra", statuses["33333"]);
+
+                // Local charts the catalogue does not list are deleted from the RNC root.
+                RunningProgram.Answer(f => f.Text == "Delete extra chart files" ? "Yes" : null);
+                CatalogueUi.Click(program, "menuDeleteExtras", form);
+                Assert.False(Directory.Exists(Path.Combine(root, "33333")));
+
+                // The chart's folder is emptied and the zip-file's chart files put in it.
+                string kap = TestCharts.WriteKap(zips, "11111_2");
+                Zip(Path.Combine(zips, "11111.zip"), "BSB_ROOT/11111/11111_2.KAP", kap);
+                File.Delete(kap);
+                CatalogueUi.Click(program, "menuInstall", form);
+                Assert.Equal(new[] { "11111_2.KAP" }, Directory.GetFiles(Path.Combine(root, "11111")).Select(Path.GetFileName).ToArray());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                // The form opens its Procedure menu to lead the user on; it is closed with the form.
+                program.Ui(() => { CatalogueUi.Field<ToolStripMenuItem>(form, "menuProcedure").HideDropDown(); if (urlBefore != null) url.Text = urlBefore; grid.Rows.Clear(); form.Close(); });
+                CatalogueUi.SetRoot("RNC", before);
+                if (zips != null) File.Delete(Path.Combine(zips, "11111.zip"));
+                Directory.Delete(root, true);
+            }
+        }
+        [Fact]
+        public void ChartsUnderTheMouseOpenAndCloseFromTheirCatalogueRectanglesAndFromTheChooseChartList()
+        {
+            string folder = Root("RNC", "FormPlot");
+            string kap = TestCharts.WriteKap(Directory.CreateDirectory(folder).FullName, "plot01");
+            string master = Path.Combine(RunningProgram.DataFolder, "Catalogues", "RNC.catalogues");
+            Directory.CreateDirectory(Path.GetDirectoryName(master));
+            CatalogueUi.WriteCatalogue(master, ChartType.RNC, CatalogueUi.Record(22000, 50.1, -1.1, 50.0, -1.0, "PLOT CHART", kap));
+            FormMarinePlotter main = program.Form;
+            Control plot = CatalogueUi.Field<Control>(main, "plot");
+            FormChooseChartAction choose = ClassForms.formChooseChartAction;
+            System.Drawing.Point centre = System.Drawing.Point.Empty;
+            try
+            {
+                program.Ui(() =>
+                {
+                    main.MasterRncChartCatalogue.FileOpen(master);
+                    CatalogueUi.Field<ClassMercatorProjection>(main, "MP").SetScale(11f);
+                    main.SetCenter(50.05, -1.05, true);
+                    centre = new System.Drawing.Point((int)Math.Round(main.GetXfromLon(-1.05)), (int)Math.Round(main.GetYfromLat(50.05)));
+                });
+                CatalogueUi.Click(program, "menuRncDrawRectanglesByScale");
+                RunningProgram.WaitUntil(() => program.Ui(() => !program.Form.ThreadFileOpenBusy()), 20);
+
+                // B9: the rectangle under the mouse is selected; a double-click opens its chart, another closes it.
+                // (A move is passed over while the plot is being drawn: the mouse moves on and back.)
+                RunningProgram.WaitUntil(() => program.Ui(() =>
+                {
+                    TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, new System.Drawing.Point(centre.X + 1, centre.Y + 1));
+                    TestMcgCharts.Mouse(plot, "MouseMove", MouseButtons.None, centre);
+                    return CatalogueUi.Field<ClassRectangleLatLon>(main, "selectedChartRectangle")?.FilePath == kap;
+                }), 20);
+                program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
+                Assert.True(program.Ui(() => ClassRNC.IsLoaded(kap)), TestMcgCharts.ErrorLog());
+                program.Ui(() => TestMcgCharts.Call(plot, "OnDoubleClick", EventArgs.Empty));
+                Assert.False(program.Ui(() => ClassRNC.IsLoaded(kap)));
+
+                // B10: a right click lists the charts under the point; Apply opens the selected one.
+                program.Ui(() =>
+                {
+                    TestMcgCharts.Mouse(plot, "MouseDown", MouseButtons.Right, centre);
+                    TestMcgCharts.Mouse(plot, "MouseUp", MouseButtons.Right, centre);
+                });
+                DataGridView grid = CatalogueUi.Field<DataGridView>(choose, "dataGridView");
+                Assert.True(program.Ui(() => choose.Visible));
+                Assert.Equal(new[] { "Open" }, program.Ui(() => Column(grid, "ColumnAction")));
+                Assert.Equal(new[] { kap }, program.Ui(() => Column(grid, "ColumnPath")));
+                program.Ui(() => { grid.Rows[0].Selected = true; CatalogueUi.Field<Button>(choose, "buttonApply").PerformClick(); });
+                Assert.True(program.Ui(() => ClassRNC.IsLoaded(kap)), TestMcgCharts.ErrorLog());
+                Assert.Equal(new[] { "Close" }, program.Ui(() => Column(grid, "ColumnAction")));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                CatalogueUi.Click(program, "menuRncDrawRectangles");
+                program.Ui(() =>
+                {
+                    choose.Close();
+                    main.FileCloseAll();
+                    main.SetSelectedChartRectangle(null);
+                    main.MasterRncChartCatalogue.FileClose();
+                });
+                File.Delete(master);
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
