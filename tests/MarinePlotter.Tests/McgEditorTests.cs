@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using static MarinePlotter.Tests.TestMcgCharts;
@@ -25,7 +24,9 @@ namespace MarinePlotter.Tests
         public McgEditorTests(RunningProgram program)
         {
             this.program = program;
-            folder = Path.Combine(RunningProgram.ChartsFolder, "MCG_ROOT", "tests", Guid.NewGuid().ToString("N").Substring(0, 8));
+            // Outside the MCG root: its file watcher reports each written file late, and a chart
+            // open by then is reloaded, which drops the edits made since.
+            folder = Path.Combine(RunningProgram.ChartsFolder, "McgEditorTests", Guid.NewGuid().ToString("N").Substring(0, 8));
             program.WaitForUiThread();
         }
 
@@ -64,9 +65,6 @@ namespace MarinePlotter.Tests
         private string OpenForEditing(string name, Action<ClassMcgData> fill = null)
         {
             string pathname = Make(program, folder, name, N, W, S, E, fill);
-            // The MCG root's file watcher reports the new file late; were the file open by then,
-            // the program would reload it and drop the edits made since.
-            Thread.Sleep(1500);
             program.Ui(() => Menu(Main, "MCG", "Edit...").PerformClick());
             AnswerFileDialog(pathname);
             Click("fileOpen");
