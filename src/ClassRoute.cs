@@ -91,28 +91,29 @@ namespace MarinePlotter
 
         /// <summary>
         /// Sums the leg distances from the route point whose position equals
-        /// ClassWaypoints.PriorWaypoint to the end of the primary route. Example: with points A, B,
-        /// C and prior waypoint A, the result is AB plus BC. If no point matches, the result is 0.
+        /// ClassWaypoints.NextWaypoint to the end of the primary route, the part of the route left
+        /// after the leg now sailed. Example: with points A, B, C and next waypoint A, the result is
+        /// AB plus BC. If no point matches, the result is 0.
         /// </summary>
         public static double GetRemainingDistance()
         {
             int i;
             double distance = 0;
 
-            // find the route point matching the last reached waypoint
+            // find the route point matching the waypoint being sailed to
             ClassRoutePoint startPoint = null;
             for (i = 0; i < points.Count; i++)
             {
                 ClassRoutePoint rp = points[i];
-                // Positions are compared with exact double equality, so the prior waypoint has to
+                // Positions are compared with exact double equality, so the next waypoint has to
                 // carry the same coordinates as the route point.
-                if ((ClassWaypoints.PriorWaypoint.lat == rp.lat) && (ClassWaypoints.PriorWaypoint.lon == rp.lon))
+                if ((ClassWaypoints.NextWaypoint.lat == rp.lat) && (ClassWaypoints.NextWaypoint.lon == rp.lon))
                 {
                     startPoint = rp;
                     break;
                 }
             }
-            if (startPoint == null)  // didn't find the prior waypoint
+            if (startPoint == null)  // didn't find the next waypoint
             {
                 return distance;
             }

@@ -97,7 +97,8 @@ namespace MarinePlotter
 			Size size = new Size (16, 16);
 			WaypointSymbolDictionary.Clear ();
 			foreach (string file in coastlineFiles) {
-				int j = file.LastIndexOf ('\\');
+				// Either separator: on Mono the file paths end in '/'.
+				int j = file.LastIndexOfAny (new[] { '\\', '/' });
 				// The symbol name is the file name up to its first dot, in lower case. Two files
 				// whose names match up to the first dot make Add throw.
 				string symName = file.Substring (j + 1);

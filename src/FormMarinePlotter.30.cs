@@ -637,7 +637,7 @@ namespace MarinePlotter
 
 		private void Trace_FileDropDownOpening(object sender, EventArgs e)
 		{
-			routeFileSave.Enabled = ClassRoute.IsModified;
+			traceFileSave.Enabled = ClassRoute.IsModified;
 			bool bEnabled = ClassRoute.FileExists();
 			traceFileSaveAs.Enabled = bEnabled;
 			traceFileClose.Enabled = bEnabled;

@@ -506,7 +506,7 @@ namespace MarinePlotter
 
             // Requires a folder separator so chartName is only the file part, e.g.
             // "C:\\charts\\a.kap" gives "a.kap".
-            int pos = CRRPath.LastIndexOf('\\');
+            int pos = CRRPath.LastIndexOfAny(new[] { '\\', '/' });
             if (pos < 0)
             {
                 MessageBox.Show(this, $"The chart path name is not valid.\r\n\r\n{regionClippingPolygonChartPathname}", "Could not save the clipping region polygon");
@@ -701,7 +701,9 @@ namespace MarinePlotter
 
                 if (XMLReader.Name.ToUpper() == "NAME")
                 {
-                    string name = XMLReader.ReadElementContentAsString();
+                    // The reader is left on the end tag, so the loop's Read reaches the element
+                    // that follows (reading past the end tag here made the loop skip it).
+                    string name = XMLReader.ReadString();
 
                     if (name.ToUpper() != "MARINEPLOTTER")
                     {
@@ -717,15 +719,16 @@ namespace MarinePlotter
                     try
                     {
                         // A bad start time is logged and loading carries on.
-                        ClassRoute.startTime = XMLReader.ReadElementContentAsDateTime();
+                        ClassRoute.startTime = System.Xml.XmlConvert.ToDateTime(XMLReader.ReadString(), System.Xml.XmlDateTimeSerializationMode.RoundtripKind);
+                        // A time the report's picker cannot show (a route saved before any start
+                        // time was set has 0001-01-01) is logged like an unreadable one.
+                        ClassForms.formRouteReport.SetStartTime();
                     }
                     catch (Exception e)
                     {
                         ClassErrors.Write("Error0374", "FormMarinePlotter",
                             string.Format(".RouteFileOpen ... Start time: {0}", e.Message));
                     }
-
-                    ClassForms.formRouteReport.SetStartTime();
                 }
                 else if (XMLReader.Name.ToUpper() == "ALTERNATES")
                 {

@@ -211,8 +211,8 @@ namespace MarinePlotter
 		private void Numeric_WidthChanged(object sender, EventArgs e)
 		{
 			// The static width is stored at once, but the vessel width is stored only by
-			// SaveFormSettings, and its control has no ValueChanged handler, so changing it does
-			// not enable Apply.
+			// SaveFormSettings; changing the vessel width or count enables Apply through
+			// CheckBox_TextChanged.
 			formSettings.StaticRingWidth = staticRingWidth.Value;
 
 			buttonApply.Enabled = true;
@@ -446,6 +446,7 @@ namespace MarinePlotter
 			this.vesselRingWidth.TabIndex = 4;
 			this.toolTip.SetToolTip(this.vesselRingWidth, "Vessel Ring \r\nline thickness.");
 			this.vesselRingWidth.Value = new decimal(new int[] { 1, 0, 0, 0 });
+			this.vesselRingWidth.ValueChanged += new EventHandler(this.CheckBox_TextChanged);
 			// 
 			// vesselRingText
 			// 
@@ -471,6 +472,7 @@ namespace MarinePlotter
 			this.vesselRingCount.TabIndex = 2;
 			this.toolTip.SetToolTip(this.vesselRingCount, "Number \r\nof vessel \r\nrange rings.");
 			this.vesselRingCount.Value = new decimal(new int[] { 1, 0, 0, 0 });
+			this.vesselRingCount.ValueChanged += new EventHandler(this.CheckBox_TextChanged);
 			// 
 			// colorDialog
 			// 

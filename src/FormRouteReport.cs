@@ -654,7 +654,7 @@ namespace MarinePlotter
 					distance *= 0.539957;	// convert to nautical miles
 					speed = rpB.speed;
 					// calculate and fill in the table's columns for this point
-					SetRowData(i, selected, rpA, distance, bearing, speed, ref totalTime, ref totalDistance, ref arrivalTime);
+					SetRowData(i, selected, rpB, distance, bearing, speed, ref totalTime, ref totalDistance, ref arrivalTime);
 					rpA = rpB;
 				}
 			}
