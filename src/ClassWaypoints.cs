@@ -120,11 +120,13 @@ namespace MarinePlotter
 				if (listLon.ContainsKey (lon)) {
 					ClassWaypoint compareWp = (ClassWaypoint)listLon [lon];
 					// Removes only when the stored object is this same instance, not merely one at
-					// the same position. An emptied latitude entry stays in the outer dictionary.
+					// the same position. An emptied latitude entry goes too, so points.Count stays
+					// the number of waypoint rows (the menus and Display > Waypoints read it).
 					if (wp == compareWp) {
 						// this is the one: remove it and return true
 						points [lat] [lon] = null;
 						points [lat].Remove (lon);
+						if (points [lat].Count == 0) points.Remove (lat);
 						SelectedWaypoint = null;
 						Modified = true;
 						return true;

@@ -168,6 +168,9 @@ public class FormRouteAlternateLink: Form
 	private void Form_Closing(System.Object sender, FormClosingEventArgs e)
 	{
         ClassHelp.Close(this, "");
+        // Shown as a dialog (a new one each time, by Route_LinkModify), it closes: under Mono a
+        // dialog that is only hidden leaves its owner disabled.
+        if(Modal) { return; }
         // Closing is cancelled and the form only hidden, so the same instance can be shown again;
         // only FormFinalClose is meant to end it, and it still goes through this handler.
         e.Cancel = true;  // Cancel closing.

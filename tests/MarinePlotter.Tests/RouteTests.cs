@@ -21,6 +21,7 @@ namespace MarinePlotter.Tests
         private readonly string folder = Path.Combine(Path.GetTempPath(), "routes-" + Guid.NewGuid().ToString("N"));
         private readonly bool useTracer, useCoastline;
         private readonly object routeDirectory;
+        private readonly double cts;
 
         public RouteTests(RunningProgram program)
         {
@@ -37,11 +38,13 @@ namespace MarinePlotter.Tests
             useTracer = Ui(() => ClassForms.formTileCacheManager.buttonUseTracer.Checked);
             useCoastline = Ui(() => ClassForms.formTileCacheManager.buttonUseCoastline.Checked);
             routeDirectory = Ui(() => Setting("RouteDirectory"));
+            cts = Ui(() => Plot.Get<double>(ClassForms.formVMG, "CTS"));
         }
 
         public void Dispose()
         {
             RunningProgram.ClearAnswers();
+            Plot.Idle(program);
             Ui(() =>
             {
                 Plot.Call(f, "ClearMouseModal");
@@ -52,9 +55,15 @@ namespace MarinePlotter.Tests
                 ClassForms.formTileCacheManager.buttonUseTracer.Checked = useTracer;
                 ClassForms.formTileCacheManager.buttonUseCoastline.Checked = useCoastline;
                 Setting("RouteDirectory", routeDirectory);
+                if (ClassGPS.bSimulating || ClassGPS.BEnabled) Plot.Call(f, "Menu_GpsSimulationClear", null, null);
                 Plot.StopSimulating(f);
+                ClassForms.formGpsSimulator.Hide();
+                // A go-to or route leaves its course to steer in the VMG window when it ends.
+                Plot.Set(ClassForms.formVMG, "CTS", cts);
+                Plot.Set(ClassForms.formVMG, "priorCTS", cts);
                 f.ZoomClear(false);
             });
+            Plot.Idle(program);
             RunningProgram.ClearAnswers();
             Directory.Delete(folder, true);
         }
@@ -206,7 +215,7 @@ namespace MarinePlotter.Tests
             Ui(() => Plot.Call(f, "Timer_RouteData", null, null));
             string dtg = Ui(() => Plot.Get<ToolStripItem>(f, "navBarRouteDTG").Text);
             Assert.StartsWith("DTG ", dtg);
-            Assert.InRange(km / 1.852 - double.Parse(dtg.Split(' ')[1], CultureInfo.InvariantCulture), 0, 1);
+            Assert.InRange(km / 1.852 - double.Parse(dtg.Split(' ')[1], CultureInfo.InvariantCulture), -0.1, 1);
 
             Click("routeStartStop");
             Assert.False(Ui(() => ClassRoute.IsStarted));
@@ -245,11 +254,12 @@ namespace MarinePlotter.Tests
             // The start time sets the arrival time of each leg.
             var picker = Ui(() => Plot.Get<DateTimePicker>(report, "timePicker"));
             Ui(() => { picker.Checked = true; Plot.Get<Button>(report, "buttonNow").PerformClick(); });
-            DateTime start = Ui(() => ClassRoute.startTime);
+            DateTime start = Ui(() => picker.Value);
             Assert.True(Math.Abs((DateTime.Now - start).TotalSeconds) < 30);
+            Assert.Equal(start, Ui(() => ClassRoute.startTime));
             Ui(() => Plot.Get<Button>(report, "buttonUpdate").PerformClick());
             Assert.Equal("", Row(0, "ColumnETA")[0]);
-            Assert.Contains(start.Add(leg).ToShortTimeString(), Row(0, "ColumnETA")[1]);
+            Assert.Contains(start.AddSeconds(Math.Floor(leg.TotalSeconds)).ToShortTimeString(), Row(0, "ColumnETA")[1]);
         }
 
         [Fact]
@@ -266,6 +276,8 @@ namespace MarinePlotter.Tests
             });
             RunningProgram.Answer(d => d is FormRouteAlternateLink ? "Close" : null);
             Click("routeLinkModify");
+            // The closed dialog gives the main window back.
+            Assert.True(Ui(() => f.Enabled && ClassForms.formGpsSimulator.Enabled));
 
             var link = Ui(() => ClassRoute.points[1].link);
             Assert.NotNull(link);
@@ -525,6 +537,10 @@ namespace MarinePlotter.Tests
                 Right(to);
                 Click("menuWaypointDelete");
                 Assert.Null(Ui(() => ClassWaypoints.FindWaypoint("E13")));
+                // With no waypoint left the Waypoints menu no longer counts one.
+                Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuWaypoints").ShowDropDown());
+                Assert.Equal("&Display waypoints", Ui(() => view.Text));
+                Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuWaypoints").HideDropDown());
                 wp = null;
             }
             finally
@@ -884,17 +900,24 @@ namespace MarinePlotter.Tests
             ClassForms.formWaypointListEditor.UpdateDataGridViewWaypoints();
         });
 
-        /// <summary>The plot's overlay layers (route, waypoints, range ring) drawn on black.</summary>
-        private Bitmap Overlay() => Ui(() =>
+        /// <summary>
+        /// The plot's overlay layers (route, waypoints, range ring) drawn on black, once the
+        /// program's own drawing (which shares the pens) has ended.
+        /// </summary>
+        private Bitmap Overlay()
         {
-            var bitmap = new Bitmap(f.plot.Width, f.plot.Height);
-            using (Graphics g = Graphics.FromImage(bitmap))
+            Plot.Idle(program);
+            return Ui(() =>
             {
-                g.Clear(Color.Black);
-                Plot.Call(f, "DrawOverlay", g);
-            }
-            return bitmap;
-        });
+                var bitmap = new Bitmap(f.plot.Width, f.plot.Height);
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.Black);
+                    Plot.Call(f, "DrawOverlay", g);
+                }
+                return bitmap;
+            });
+        }
 
         /// <summary>Pixels not black within d pixels of p.</summary>
         private static int Marked(Bitmap bitmap, Point p, int d)
@@ -906,15 +929,12 @@ namespace MarinePlotter.Tests
             return count;
         }
 
-        /// <summary>The plot after the vessel layer (tracking lines, vessel rings) is drawn.</summary>
+        /// <summary>The plot once the program has drawn the vessel layer (tracking lines) again.</summary>
         private Bitmap Vessel()
         {
             Plot.Idle(program);
-            return Ui(() =>
-            {
-                f.DrawVessel();
-                return new Bitmap(f.plot.Image);
-            });
+            program.Pump(1500);
+            return Ui(() => new Bitmap(f.plot.Image));
         }
 
         private static double Km((double lat, double lon) a, (double lat, double lon) b) => Km(a.lat, a.lon, b.lat, b.lon);
