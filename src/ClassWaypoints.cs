@@ -97,7 +97,8 @@ namespace MarinePlotter
 			Size size = new Size (16, 16);
 			WaypointSymbolDictionary.Clear ();
 			foreach (string file in coastlineFiles) {
-				int j = file.LastIndexOf ('\\');
+				// Either separator: on Mono the file paths end in '/'.
+				int j = file.LastIndexOfAny (new[] { '\\', '/' });
 				// The symbol name is the file name up to its first dot, in lower case. Two files
 				// whose names match up to the first dot make Add throw.
 				string symName = file.Substring (j + 1);
@@ -119,11 +120,13 @@ namespace MarinePlotter
 				if (listLon.ContainsKey (lon)) {
 					ClassWaypoint compareWp = (ClassWaypoint)listLon [lon];
 					// Removes only when the stored object is this same instance, not merely one at
-					// the same position. An emptied latitude entry stays in the outer dictionary.
+					// the same position. An emptied latitude entry goes too, so points.Count stays
+					// the number of waypoint rows (the menus and Display > Waypoints read it).
 					if (wp == compareWp) {
 						// this is the one: remove it and return true
 						points [lat] [lon] = null;
 						points [lat].Remove (lon);
+						if (points [lat].Count == 0) points.Remove (lat);
 						SelectedWaypoint = null;
 						Modified = true;
 						return true;
