@@ -1933,15 +1933,16 @@ namespace MarinePlotter
         }
         public static string GetOffsetFile(string pathname)
         {
-            // The offset path is the lowercased chart path with ".kap" replaced. Every ".kap" in
-            // the path is replaced, including any in folder names.
+            // The offset path is the chart path, its case kept (paths are case-sensitive under
+            // Mono), with ".kap" of any case replaced. Every ".kap" in the path is replaced,
+            // including any in folder names.
             var filename = pathname.ToLower();
 
             // convert the KAP pathname extension to an offsets pathname extension
             if (filename.LastIndexOf(".kap") < 0)
                 return "-- invalid RNC offset file --";
 
-            return filename.Replace(".kap", ".offset");
+            return Regex.Replace(pathname, @"\.kap", ".offset", RegexOptions.IgnoreCase);
         }
         private static void ChartPaletteRead(ClassRncData data)
         {
@@ -2134,9 +2135,10 @@ namespace MarinePlotter
         {
             var filename = pathname.ToLower();
 
-            // convert the KAP pathname extension to a palette-file pathname extension
+            // convert the KAP pathname extension to a palette-file pathname extension (the chart
+            // path's case is kept, as for the offset file)
             if (filename.LastIndexOf(".kap") > -1)
-                return filename.Replace(".kap", ".palette");
+                return Regex.Replace(pathname, @"\.kap", ".palette", RegexOptions.IgnoreCase);
 
             ClassErrors.Write("Error1933", "ClassRNC", string.Format(".GetPaletteFile ... Expect a '*.kap' file: {0}", pathname));
             return "";

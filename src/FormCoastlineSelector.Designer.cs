@@ -926,7 +926,7 @@ namespace MarinePlotter
                     continue;
                 }
                 string name = subfolder;
-                int p = name.LastIndexOf('\\');
+                int p = name.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                 if (p < 0) continue;
                 name = name.Substring(p + 1).ToLower();
                 string color;
@@ -1951,6 +1951,7 @@ namespace MarinePlotter
         private ToolStripMenuItem menuCoastlineFolder;
         private ToolStripEx toolStrip;
         private ToolStripMenuItem menuLoadCoastAreas;
+        private ToolStripMenuItem menuMakeCoastAreas;
         private Label labelStatus;
         private ProgressBar progressBar;
         private PictureBox plot;
@@ -1972,6 +1973,7 @@ namespace MarinePlotter
             menuCoastlineFolder = new ToolStripMenuItem();
             menuLoadtCoastline = new ToolStripMenuItem();
             menuLoadCoastAreas = new ToolStripMenuItem();
+            menuMakeCoastAreas = new ToolStripMenuItem("&Make coast areas", null, Button_MakeCoastAreas) { Name = "menuMakeCoastAreas" };
             comboBoxCoastlineFile = new ToolStripComboBox();
             progressBar = new ProgressBar();
             labelStatus = new Label();
@@ -2041,7 +2043,7 @@ namespace MarinePlotter
             // 
             toolStripDropDownButtonCoastLine.BackColor = Color.Cyan;
             toolStripDropDownButtonCoastLine.DisplayStyle = ToolStripItemDisplayStyle.Text;
-            toolStripDropDownButtonCoastLine.DropDownItems.AddRange(new ToolStripItem[] { menuCoastlineEnabled, menuCoastlineFolder, menuLoadtCoastline, menuLoadCoastAreas });
+            toolStripDropDownButtonCoastLine.DropDownItems.AddRange(new ToolStripItem[] { menuCoastlineEnabled, menuCoastlineFolder, menuLoadtCoastline, menuLoadCoastAreas, menuMakeCoastAreas });
             toolStripDropDownButtonCoastLine.ImageTransparentColor = Color.Magenta;
             toolStripDropDownButtonCoastLine.Name = "toolStripDropDownButtonCoastLine";
             toolStripDropDownButtonCoastLine.Size = new Size(69, 22);

@@ -539,7 +539,7 @@ namespace MarinePlotter
             var folderName = ClassForms.formNcvTileCache.GetXyzSoundingsFileFolder();
             if (string.IsNullOrWhiteSpace(folderName)) { return; }
             var selectedFiles = ClassForms.formNcvTileCache.GetXyzSoundingsFiles(folderName);
-            if (selectedFiles.Length == 0) { MessageBox.Show(this, $"No xys-files found in the folder:\r\n\r\n{folderName}", "Could not trim the XYZ Soundings files"); return; }
+            if (selectedFiles == null || selectedFiles.Length == 0) { MessageBox.Show(this, $"No xys-files found in the folder:\r\n\r\n{folderName}", "Could not trim the XYZ Soundings files"); return; }
             int count = 0;
             ShowWait(true, $"Creating a trimmed xyz-soundings files . . . please wait", true, true);
             ShouldTerminate(false);
