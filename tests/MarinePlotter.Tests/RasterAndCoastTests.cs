@@ -96,6 +96,55 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void ImgAlignerSavesTheMovedImageAsTheChartOffsetAndResetDeletesIt()
+        {
+            string hdr = TestCharts.WriteImg(folder, "Aligned");
+            string offsetFile = Path.Combine(folder, "Aligned.png.offset");
+            Open(hdr);
+            FormMarinePlotter main = program.Form;
+            FormImgAlignWnd aligner = null;
+            // The aligner holds the menu click while it is shown, so the click is not waited for.
+            Action start = () =>
+            {
+                main.MainMenuStrip.BeginInvoke((Action)(() => CatalogueUi.Menu(main, "menuImgAligner").PerformClick()));
+                RunningProgram.WaitUntil(() => (aligner = program.Ui(() => CatalogueUi.Field<FormImgAlignWnd>(main, "formImgAligner"))) != null && program.Ui(() => aligner.Visible), 20);
+                // As on screen, the plot repaints while the aligner is up: the redraw hides the
+                // aligner and opens it again from within the paint, where it stays until it closes.
+                program.Ui(() => main.plot.Invalidate());
+                RunningProgram.WaitUntil(() => program.Ui(() => CatalogueUi.Field<bool>(main, "paintBusy") && aligner.Visible), 20);
+            };
+            try
+            {
+                start();
+                Assert.False(ClassIMG.ImgList.Single().visible);
+
+                // Shift+Right moves the image ten pixels east; the save takes its new place.
+                program.Ui(() => CatalogueUi.Call(aligner, "Form_KeyDown", aligner, new KeyEventArgs(Keys.Right | Keys.Shift)));
+                RunningProgram.Answer(f => f.Text == "IMG alignment" ? "Yes" : null);
+                program.Ui(() => CatalogueUi.Field<ToolStripMenuItem>(aligner, "menuSave").PerformClick());
+                RunningProgram.WaitUntil(() => program.Ui(() => !aligner.Visible && ClassIMG.ImgList.Single().visible), 5);
+
+                double pixel = program.Ui(() => main.GetLonFromX(1) - main.GetLonFromX(0));
+                string[] lines = File.ReadAllLines(offsetFile);
+                Assert.Equal(0.0, double.Parse(lines[0], CultureInfo.InvariantCulture), pixel * 1.5);
+                Assert.Equal(10 * pixel, double.Parse(lines[1], CultureInfo.InvariantCulture), pixel * 1.5);
+                Assert.Equal(double.Parse(lines[1], CultureInfo.InvariantCulture), ClassIMG.ImgList.Single().xOffset, 12);
+
+                // Reset alignment removes the offset file and the offset.
+                start();
+                program.Ui(() => CatalogueUi.Field<ToolStripMenuItem>(aligner, "menuReset").PerformClick());
+                Assert.False(File.Exists(offsetFile));
+                Assert.Equal(0.0, ClassIMG.ImgList.Single().xOffset);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                if (aligner != null) program.Ui(() => aligner.Hide());
+                RunningProgram.WaitUntil(() => program.Ui(() => ClassIMG.ImgList.All(i => i.visible)), 5);
+            }
+        }
+
+        [Fact]
         public void RncAlignCreatesSavesModifiesResetsAndDeletesTheChartOffset()
         {
             string kap = TestCharts.WriteKap(folder, "Align01");
