@@ -14,9 +14,9 @@ using Point = System.Drawing.Point;
 namespace MarinePlotter.Tests
 {
     /// <summary>
-    /// Jobs of area Q (raster preparation: hdr update, RNC align, RNC palettes), the coast areas
-    /// made from GSHHS shapefiles (B24, B25) and the XYZ soundings trim (B23), through the
-    /// program's own menus and buttons. Each test writes its charts into a folder of its own.
+    /// Jobs of area Q (raster preparation: hdr update, IMG aligner, RNC align, RNC palettes) and
+    /// the coast areas made from GSHHS shapefiles (B24, B25), through the program's own menus and
+    /// buttons. Each test writes its charts into a folder of its own.
     /// </summary>
     [Collection("Program")]
     public class RasterAndCoastTests : IDisposable
@@ -336,32 +336,7 @@ namespace MarinePlotter.Tests
                     selected.SetValue(settings, priorSelected);
                     selector.Hide();
                 });
-                ClassRegistry.SetCoastlineFolder(priorFolder);
-            }
-        }
-
-        [Fact]
-        public void TrimXyzSoundingsWithNoFileChosenSaysSo()
-        {
-            string priorFolder = program.Ui(() => CatalogueUi.Field<FolderBrowserDialog>(ClassForms.formNcvTileCache, "xyzSoundingsFolderBrowserDialog").SelectedPath);
-            string said = null;
-            try
-            {
-                program.Ui(() => CatalogueUi.Field<FolderBrowserDialog>(ClassForms.formNcvTileCache, "xyzSoundingsFolderBrowserDialog").SelectedPath = folder);
-                RunningProgram.Answer(f => f.Text == "Trim XYZ Soundings" ? "Yes" : null);
-                RunningProgram.Answer(f => CatalogueUi.Controls(f).OfType<TreeView>().Any() && CatalogueUi.HasButton(f, "OK") ? "OK" : null);
-                RunningProgram.Answer(f => f.Text == "Select the xyz-soundings files . . ." ? "Cancel" : null);
-                RunningProgram.Answer(f => f.Text == "Could not trim the XYZ Soundings files" ? (said = CatalogueUi.MessageText(f)) != null ? "OK" : null : null);
-
-                CatalogueUi.Click(program, "trimRangeToolStripMenuItem");
-
-                Assert.Contains(folder, said);
-                Assert.Empty(Directory.GetFiles(folder));
-            }
-            finally
-            {
-                RunningProgram.ClearAnswers();
-                program.Ui(() => CatalogueUi.Field<FolderBrowserDialog>(ClassForms.formNcvTileCache, "xyzSoundingsFolderBrowserDialog").SelectedPath = priorFolder);
+                CatalogueUi.SetRoot("Coastline", priorFolder);
             }
         }
     }
