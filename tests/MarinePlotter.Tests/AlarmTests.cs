@@ -152,6 +152,9 @@ namespace MarinePlotter.Tests
                             Targets.Remove("235000501");
                         });
                         feeder.Kill();
+                        // A sentence read before the port closed may still add the target: it is removed again.
+                        program.Pump(500);
+                        program.Ui(() => Targets.Remove("235000501"));
                     }
                 });
             }
@@ -447,6 +450,9 @@ namespace MarinePlotter.Tests
                             Targets.Remove("235000601");
                         });
                         feeder.Kill();
+                        // A sentence read before the port closed may still add the target: it is removed again.
+                        program.Pump(500);
+                        program.Ui(() => Targets.Remove("235000601"));
                     }
                 });
             }
@@ -484,6 +490,9 @@ namespace MarinePlotter.Tests
                             ClassCPA.ClearAlarms();
                         });
                         feeder.Kill();
+                        // A sentence read before the port closed may still add the target: it is removed again.
+                        program.Pump(500);
+                        program.Ui(() => Targets.Remove("235000701"));
                     }
                 });
             }
