@@ -726,7 +726,8 @@ namespace MarinePlotter
                 {
                     if (value == 0)
                     {
-                        if (value > progressBar.Maximum) progressBar.Maximum += value + 100;
+                        // A step past the end raises the maximum (the value tested here is always 0).
+                        if (progressBar.Value >= progressBar.Maximum) progressBar.Maximum += 100;
                         progressBar.Value += 1;
                         progressBar.Refresh();
                     }

@@ -567,7 +567,7 @@ namespace MarinePlotter.Tests
             Assert.Equal(new[] { "-1.05 50.05 -12.5", "-1.01 50.01 -120" }, File.ReadAllLines(Path.Combine(folder, "survey 0-120.xyz")));
         }
 
-        [Fact(Skip = "Passes alone; after the coast-area test in the shared program the chosen .dat coastline does not load (open fault, see the closing note)")]
+        [Fact]
         public void TheChosenCoastlineIsLoadedAndDrawn()
         {
             string coastFolder = Path.Combine(folder, "Coastline");
