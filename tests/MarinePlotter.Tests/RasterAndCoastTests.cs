@@ -53,7 +53,7 @@ namespace MarinePlotter.Tests
 
         private static string Invariant(double d) => d.ToString(CultureInfo.InvariantCulture);
 
-        [Fact(Skip = "Passes alone; timed out once in the whole suite in the shared program (open, see the closing note)")]
+        [Fact]
         public void UpdateRewritesAnOldHeaderWithTheValuesItLacks()
         {
             // A header of an older version: no attribution and no chart scale.
@@ -74,12 +74,12 @@ namespace MarinePlotter.Tests
                 // The update waits for [Next] on each header, so the menu click is not waited for.
                 program.Form.MainMenuStrip.BeginInvoke((Action)(() => CatalogueUi.Menu(editor, "fileUpdateCmd").PerformClick()));
 
-                RunningProgram.WaitUntil(() => program.Ui(() => CatalogueUi.Field<TextBox>(editor, "textBoxTitle").Text == "OLD" && CatalogueUi.Field<Button>(editor, "buttonNext").Enabled), 20);
+                RunningProgram.WaitUntil(() => program.Ui(() => CatalogueUi.Field<TextBox>(editor, "textBoxTitle").Text == "OLD" && CatalogueUi.Field<Button>(editor, "buttonNext").Enabled), 60);
                 Assert.Equal("1500000", program.Ui(() => CatalogueUi.Field<TextBox>(editor, "textBoxChartScale").Text));
                 program.Ui(() => CatalogueUi.Field<ComboBox>(editor, "comboBoxAttributions").SelectedItem = "NOAA");
                 RunningProgram.Answer(f => f.Text == "The image header file has changed" ? "Yes" : null);
                 program.Ui(() => CatalogueUi.Field<Button>(editor, "buttonNext").PerformClick());
-                RunningProgram.WaitUntil(() => finished != null, 20);
+                RunningProgram.WaitUntil(() => finished != null, 60);
 
                 Assert.Contains("Updated 1", finished);
                 string[] header = File.ReadAllLines(image + ".hdr");
