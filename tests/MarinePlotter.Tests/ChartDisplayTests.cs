@@ -143,6 +143,8 @@ namespace MarinePlotter.Tests
         [Fact]
         public void AnMcgChangedOnDiskIsReloadedAndOneDeletedIsClosed()
         {
+            // With no chart left open, the MCG root's watcher starts with this chart, on today's root.
+            Click("fileCloseAllCharts");
             string mcg = TestCharts.WriteMcg(McgFolder());
             OpenThroughDialog("menuMcgFileOpen", mcg);
 
