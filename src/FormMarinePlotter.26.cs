@@ -390,7 +390,7 @@ namespace MarinePlotter
             // already raising events.
             if (ClassMCG.McgList.Count > 0 && !mcgFileSystemWatcher.EnableRaisingEvents)
             {
-                mcgFileSystemWatcher.Path = ClassRegistry.GetMcgRootFolder();
+                mcgFileSystemWatcher.Path = ClassRegistry.GetMcgRootFolder().Replace('\\', System.IO.Path.DirectorySeparatorChar);
                 mcgFileSystemWatcher.EnableRaisingEvents = true;
             }
             return true;

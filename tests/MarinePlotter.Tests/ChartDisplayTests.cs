@@ -18,7 +18,7 @@ namespace MarinePlotter.Tests
     {
         private readonly RunningProgram program;
         private readonly string folder;
-        private bool setMcgRoot;
+        private string priorMcgRoot;
 
         public ChartDisplayTests(RunningProgram program)
         {
@@ -39,7 +39,7 @@ namespace MarinePlotter.Tests
                     ((DataGridView)FormField(ClassForms.formRecentCharts, "dataGridView")).Rows.Remove(r);
                 ClassForms.formRecentCharts.Hide();
             });
-            if (setMcgRoot) ClassRegistry.SetMcgRootFolder("");
+            if (priorMcgRoot != null) ClassRegistry.SetMcgRootFolder(priorMcgRoot);
         }
 
         [Fact]
@@ -777,18 +777,15 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>
-        /// A folder under the MCG root, which the program watches for changed charts. A root not
-        /// chosen yet is set to the charts folder's MCG_ROOT, as the first run sets it, and is
-        /// cleared again when the test ends.
+        /// A folder under the MCG root, which the program watches for changed charts. The root is
+        /// the charts folder's MCG_ROOT, registered as the first run registers it (joined with a
+        /// backslash), and the root before is set back when the test ends.
         /// </summary>
         private string McgFolder()
         {
-            if (string.IsNullOrEmpty(ClassRegistry.GetMcgRootFolder()))
-            {
-                ClassRegistry.SetMcgRootFolder(Path.Combine(RunningProgram.ChartsFolder, "MCG_ROOT"));
-                setMcgRoot = true;
-            }
-            string mcgFolder = Path.Combine(ClassRegistry.GetMcgRootFolder(), "ChartDisplayTests", Path.GetFileName(folder));
+            priorMcgRoot = ClassRegistry.GetMcgRootFolder();
+            ClassRegistry.SetMcgRootFolder(RunningProgram.ChartsFolder + "\\MCG_ROOT");
+            string mcgFolder = Path.Combine(RunningProgram.ChartsFolder, "MCG_ROOT", "ChartDisplayTests", Path.GetFileName(folder));
             Directory.CreateDirectory(mcgFolder);
             return mcgFolder;
         }
