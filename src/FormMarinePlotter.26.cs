@@ -612,7 +612,7 @@ namespace MarinePlotter
                 var chartName = rnc.GetChartName();
                 if ((ClassForms.formRncCatalogue != null) && ClassForms.formRncCatalogue.Visible)
                     ClassForms.formRncCatalogue.SetChartOpeningStatus(pathname, "closed");
-                ClassForms.formRecentCharts.AddItem("RNC", chartName, rnc.title, pathname);
+                ClassForms.formRecentCharts.AddItem("RNC", chartName, rnc.title, rnc.pathname);
                 ClassForms.formRecentCharts.ShowItem("RNC", chartName, true);
                 ClassForms.formViewOpenCharts.UpdateTable();
                 ChartClosedFormUpdate(chartName);
@@ -629,7 +629,7 @@ namespace MarinePlotter
                     var chartName = enc.GetChartName();
                     if ((ClassForms.formEncCatalogue != null) && ClassForms.formEncCatalogue.Visible)
                         ClassForms.formEncCatalogue.SetChartOpeningStatus(pathname, "closed");
-                    ClassForms.formRecentCharts.AddItem("ENC", chartName, enc.title, pathname);
+                    ClassForms.formRecentCharts.AddItem("ENC", chartName, enc.title, enc.pathname);
                     ClassForms.formRecentCharts.ShowItem("ENC", chartName, true);
                     ClassForms.formViewOpenCharts.UpdateTable();
                     ChartClosedFormUpdate(chartName);
@@ -680,7 +680,7 @@ namespace MarinePlotter
                     var chartName = img.GetChartName();
                     if ((ClassForms.formImgCatalogue != null) && ClassForms.formImgCatalogue.Visible)
                         ClassForms.formImgCatalogue.SetChartOpeningStatus(pathname, "closed");
-                    ClassForms.formRecentCharts.AddItem("IMG", chartName, img.title, pathname);
+                    ClassForms.formRecentCharts.AddItem("IMG", chartName, img.title, img.pathname);
                     ClassForms.formRecentCharts.ShowItem("IMG", chartName, true);
                     ClassForms.formImgHeaderEditor.FileClose(img);
                     ClassForms.formViewOpenCharts.UpdateTable();

@@ -227,29 +227,35 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void CloseSelectedClosesOnlyTheTickedCharts()
+        public void CloseSelectedClosesOnlyTheTickedChartsAndListsThemAsRecent()
         {
             string enc = TestCharts.WriteEnc(folder);
+            string closedEnc = TestCharts.WriteEnc(folder, "TEST0002", 50.2);
             string kap = TestCharts.WriteKap(folder);
             string img = TestCharts.WriteImg(folder);
-            Open(new List<string> { enc, kap, img });
+            Open(new List<string> { enc, closedEnc, kap, img });
             string[] listed = null;
             RunningProgram.Answer(f =>
             {
                 if (!(f is FormChartCloseSelector)) return null;
                 var rows = ((DataGridView)FormField(f, "dataGridView")).Rows.Cast<DataGridViewRow>().ToList();
                 listed = rows.Select(r => r.Cells["ColumnType"].Value + " " + r.Cells["ColumnChart"].Value).ToArray();
-                foreach (DataGridViewRow r in rows.Where(r => (string)r.Cells["ColumnType"].Value != "ENC"))
+                foreach (DataGridViewRow r in rows.Where(r => (string)r.Cells["ColumnChart"].Value != "TEST0001"))
                     r.Cells["ColumnX"].Value = true;
                 return "Okay";
             });
 
             Click("fileCloseCharts");
 
-            Assert.Equal(new[] { "ENC TEST0001", "IMG test02.png", "RNC test01" }, listed.OrderBy(t => t));
+            Assert.Equal(new[] { "ENC TEST0001", "ENC TEST0002", "IMG test02.png", "RNC test01" }, listed.OrderBy(t => t));
             Assert.Equal(enc, ClassENC.EncList.Single().pathname);
             Assert.Empty(ClassRNC.RncList);
             Assert.Empty(ClassIMG.ImgList);
+            // Each closed chart is listed as a recent one, under its own path.
+            RunningProgram.WaitUntil(() => program.Ui(() => RecentRows().Count(r => ((string)r.Cells["ColumnPath"].Value).Contains(Path.GetFileName(folder))) == 3), 10);
+            Assert.Equal(new[] { "ENC " + closedEnc, "IMG " + img, "RNC " + kap },
+                program.Ui(() => RecentRows().Where(r => ((string)r.Cells["ColumnPath"].Value).Contains(Path.GetFileName(folder)))
+                                             .Select(r => r.Cells["ColumnType"].Value + " " + r.Cells["ColumnPath"].Value).OrderBy(t => t).ToArray()));
         }
 
         [Fact]
