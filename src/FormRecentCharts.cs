@@ -919,7 +919,7 @@ namespace MarinePlotter
 			this.dataGridView.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 			this.dataGridView.Size = new Size(233, 161);
 			this.dataGridView.TabIndex = 1;
-			this.dataGridView.CellContentDoubleClick += new DataGridViewCellEventHandler(this.DataGridView_CellDoubleClick);
+			this.dataGridView.CellDoubleClick += new DataGridViewCellEventHandler(this.DataGridView_CellDoubleClick);
 			this.dataGridView.DataError += new DataGridViewDataErrorEventHandler(this.Form_DataError);
 			// 
 			// ColumnX

@@ -227,6 +227,38 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void RecentChartsOpensADoubleClickedRow()
+        {
+            string chart = TestCharts.WriteKap(folder, Id("r"));
+            Open(new List<string> { chart });
+            Click("fileCloseAllCharts");
+            Click("fileRecent");
+            var grid = (DataGridView)FormField(ClassForms.formRecentCharts, "dataGridView");
+            // The row's chart name is double-clicked with the mouse, through the X server.
+            System.Drawing.Point cell = program.Ui(() =>
+            {
+                ClassForms.formRecentCharts.BringToFront();
+                DataGridViewRow row = RecentRows().Single(r => (string)r.Cells["ColumnChart"].Value == Id("R"));
+                grid.FirstDisplayedScrollingRowIndex = row.Index;
+                System.Drawing.Rectangle bounds = grid.GetCellDisplayRectangle(grid.Columns["ColumnChart"].Index, row.Index, true);
+                return grid.PointToScreen(new System.Drawing.Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
+            });
+
+            try
+            {
+                RunningProgram.Xdotool($"mousemove {cell.X} {cell.Y} click --repeat 2 --delay 80 1");
+                RunningProgram.WaitUntil(() => program.Ui(() => ClassRNC.RncList.Count == 1), 30);
+            }
+            finally
+            {
+                RunningProgram.Xdotool("mousemove 0 0");
+            }
+            WaitForOpen();
+            Assert.Equal(chart, ClassRNC.RncList.Single().pathname);
+            Assert.False(ClassForms.formRecentCharts.Visible);
+        }
+
+        [Fact]
         public void CloseSelectedClosesOnlyTheTickedChartsAndListsThemAsRecent()
         {
             string enc = TestCharts.WriteEnc(folder);

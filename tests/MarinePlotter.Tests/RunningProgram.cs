@@ -111,6 +111,16 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>
+        /// Moves or clicks the pointer through the X server, as a user's mouse does (xdotool), so
+        /// the program gets the events through its own windowing code.
+        /// </summary>
+        public static void Xdotool(string args)
+        {
+            using (var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
+                p.WaitForExit();
+        }
+
+        /// <summary>
         /// The next dialog (a MessageBox or a modal form) for which <paramref name="rule"/> returns a
         /// button's text is answered with that button. Without a rule, the warning is accepted and
         /// any other dialog gets its default (accept) button.
