@@ -446,6 +446,7 @@ namespace MarinePlotter
                                     $"Line:  {text}\r\n\r\n{ex.Message}\r\n\r\nDo you want to continue?",
                                     "Could not parse the input line LON",
                                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) { goto exit; }
+                                continue;
                             }
                             text = text.Substring(i + 1).Trim();
 
@@ -459,6 +460,7 @@ namespace MarinePlotter
                                         $"Line:  {text}\r\n\r\n{ex.Message}\r\n\r\nDo you want to continue?",
                                         "Could not parse the input line LAT",
                                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) { goto exit; }
+                                    continue;
                                 }
                                 text = text.Substring(i + 1).Trim();
                                 try { depth = float.Parse(text, CultureInfo.InvariantCulture); }
@@ -468,6 +470,7 @@ namespace MarinePlotter
                                         $"Line:  {text}\r\n\r\n{ex.Message}\r\n\r\nDo you want to continue?",
                                         "Could not parse the input line DEPTH",
                                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) { goto exit; }
+                                    continue;
                                 }
                                 // Keeps only depths from 0 down to -120, so soundings are stored
                                 // negative in the file; e.g. -35.2 is kept and stored as depth

@@ -563,16 +563,19 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void XyzSoundingsKeepTheDepthsFromTheSurfaceTo120MetresAndAreCleared()
+        public void XyzSoundingsKeepTheDepthsFromTheSurfaceTo120MetresSkipBadLinesAndAreCleared()
         {
             Open(new List<string> { TestCharts.WriteEnc(folder) });
             string xyz = Path.Combine(folder, "soundings.xyz");
-            File.WriteAllLines(xyz, new[] { "-1.05 50.05 -12.5", "-1.04 50.04 -0.0", "-1.03 50.03 4.0", "-1.02 50.02 -130", "-1.01 50.01 -120" });
+            // Each field of a line can be bad; the user answers that the reading goes on, past that line.
+            File.WriteAllLines(xyz, new[] { "-1.05 50.05 -12.5", "bad 50.045 -7", "-1.045 bad -8", "-1.045 50.045 bad", "-1.04 50.04 -0.0", "-1.03 50.03 4.0", "-1.02 50.02 -130", "-1.01 50.01 -120" });
             bool drawSoundings = ClassDisplay.bDrawSoundings;
             try
             {
                 program.Ui(() => ClassObjects.SetVisible("SOUNDG", true));
                 AnswerFileDialog(xyz, "Open");
+                foreach (string field in new[] { "LON", "LAT", "DEPTH" })
+                    Answer("Could not parse the input line " + field, "Yes");
                 Answer("Completed processing the xyz-file", "OK");
 
                 Click("toolsXyzSoundingsOpen");
