@@ -922,6 +922,7 @@ namespace MarinePlotter
             {
                 // Use the last folder chars as the extension in F,H,I,L or C
                 string[] files = System.IO.Directory.GetFiles(subfolder, "*.shp");
+                Array.Sort(files);
                 if (files.Length == 0)
                 {
                     continue;

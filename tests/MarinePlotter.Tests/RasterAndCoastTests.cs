@@ -316,8 +316,9 @@ namespace MarinePlotter.Tests
                 RunningProgram.WaitUntil(() => program.Ui(() => ClassCoastAreas.Exists && !selector.CoastlineDataLoading()), 20);
 
                 List<ClassCoastArea> areas = program.Ui(() => ClassCoastAreas.Areas.ToList());
-                // Level 1 (land) and level 2 (lake) each give an area of their colour.
-                Assert.Equal(new[] { "DEPMS", "LANDA" }, areas.Select(a => a.ColorToken).OrderBy(t => t));
+                // Level 1 (land) and level 2 (lake) each give an area of their colour, in the order
+                // of the levels, so the lake is painted over the land.
+                Assert.Equal(new[] { "LANDA", "DEPMS" }, areas.Select(a => a.ColorToken));
                 ClassCoastArea land = areas.Single(a => a.ColorToken == "LANDA");
                 Assert.Equal(new[] { 50.1, -1.1, 50.0, -1.0 }, new[] { land.MaxLat, land.MinLon, land.MinLat, land.MaxLon }.Select(d => Math.Round(d, 6)));
                 // The outer ring and its hole, points as latitude then longitude.
