@@ -200,6 +200,7 @@ namespace MarinePlotter
                 // false on the chart loading thread. The handles are made here, on the UI thread.
                 CreateHandle();
                 foreach (Control c in new Control[] { labelWait, labelBusyWait, progressBar, buttonStopActivity, buttonShowAttributionLinks }) { IntPtr h = c.Handle; }
+                Application.AddMessageFilter(this);
             }
             catch (Exception ex)
             {

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace MarinePlotter
 {
-	public partial class FormMarinePlotter : Form
+	public partial class FormMarinePlotter : Form, IMessageFilter
 	{
 		private void SetMcgOffset(double xOffset, double yOffset, ClassMcgData mcg) {
 			if (mcg == null) {
@@ -54,6 +54,18 @@ namespace MarinePlotter
 			bMouseInPlotWindow = false;
 			// Clear the hover label when the mouse leaves the plot.
 			SetLabelData("", 0, 0);
+		}
+
+		/// <summary>
+		/// Mono sends the wheel to the focused control only, which the plot seldom is: a wheel
+		/// message while the mouse is over the plot goes to the plot's wheel handler.
+		/// </summary>
+		public bool PreFilterMessage(ref Message m)
+		{
+			if (m.Msg != 0x020A || !bMouseInPlotWindow || m.HWnd == plot.Handle) return false;
+			Point p = plot.PointToClient(MousePosition);
+			Plot_MouseWheel(plot, new MouseEventArgs(MouseButtons, 0, p.X, p.Y, (short)((long)m.WParam >> 16)));
+			return true;
 		}
 
 		private void Plot_MouseWheel(object sender, MouseEventArgs e)

@@ -168,6 +168,35 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void TheWheelTurnedOverThePlotZooms()
+        {
+            bool basic = program.Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuTilesDisplayBasic").Checked);
+            // The pointer goes onto the plot and the wheel turns, through the X server.
+            System.Drawing.Point inside = program.Ui(() =>
+            {
+                f.BringToFront();
+                return Plot.Get<PictureBox>(f, "plot").PointToScreen(new System.Drawing.Point(Plot.Get<int>(f, "W") / 4, Plot.Get<int>(f, "H") / 4));
+            });
+            try
+            {
+                RunningProgram.Xdotool("mousemove 0 0");
+                RunningProgram.Xdotool($"mousemove {inside.X} {inside.Y}");
+                RunningProgram.WaitUntil(() => program.Ui(() => Plot.Get<bool>(f, "bMouseInPlotWindow")), 10);
+
+                RunningProgram.Xdotool("click 4");
+                RunningProgram.WaitUntil(() => Scale != 8, 10);
+                Assert.Equal(basic ? 9f : 8.1f, Scale, 3);
+
+                RunningProgram.Xdotool("click 5");
+                RunningProgram.WaitUntil(() => Math.Abs(Scale - 8) < 0.001, 10);
+            }
+            finally
+            {
+                RunningProgram.Xdotool("mousemove 0 0");
+            }
+        }
+
+        [Fact]
         public void ADraggedRectangleBecomesTheView()
         {
             var (w, h) = program.Ui(() => (Plot.Get<int>(f, "W"), Plot.Get<int>(f, "H")));
