@@ -978,8 +978,8 @@ namespace MarinePlotter
                         ClassForms.formGpsFixData.ShowError(false);
                     }
 
-                    // In a non-zero orientation the overlay is drawn back onto itself rotated by
-                    // −COG about the bitmap centre, so the course points up.
+                    // In a non-zero orientation a copy of the overlay is drawn back onto it rotated
+                    // by −COG about the bitmap centre, so the course points up.
                     if (0 < this.selectedPlotOrientation)
                     {
                         float courseAngle = ClassGPS.GetCOG();
@@ -989,7 +989,8 @@ namespace MarinePlotter
                         graphics.TranslateTransform(xm, ym);
                         graphics.RotateTransform(-courseAngle);
                         graphics.TranslateTransform(-xm, -ym);
-                        graphics.DrawImage(bitmap, new Point(0, 0));
+                        using (Bitmap copy = new Bitmap(bitmap))
+                            graphics.DrawImage(copy, new Point(0, 0));
                         graphics.Flush();
                         // The north arrow shows where north lies on the turned chart.
                         using (Graphics arrow = Graphics.FromImage(northArrowPicture.Image))

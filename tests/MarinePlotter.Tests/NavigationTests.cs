@@ -468,6 +468,60 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void HeadingUpTurnsTheWholeChartWithTheCourse()
+        {
+            string folder = System.IO.Path.Combine(RunningProgram.ChartsFolder, "heading-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            // The raster's left half is sea, its right half land.
+            string kap = TestCharts.WriteKap(folder, "heading01");
+            program.Ui(() => f.ThreadMultiFileOpen(new List<string> { kap }, true));
+            Thread.Sleep(500);
+            RunningProgram.WaitUntil(() => program.Ui(() => !f.ThreadFileOpenBusy()), 120);
+            var sea = System.Drawing.Color.FromArgb(200, 230, 255);
+            var land = System.Drawing.Color.FromArgb(250, 230, 180);
+            var probes = new[] { (50.08, -1.09, sea), (50.08, -1.01, land), (50.02, -1.09, sea), (50.02, -1.01, land) };
+            // With the course 180 the chart is turned half round the middle of the picture: each
+            // point is drawn where its mirror through the middle lies north-up.
+            Func<bool> turned = () => program.Ui(() =>
+            {
+                using (var plot = new System.Drawing.Bitmap(Plot.Get<PictureBox>(f, "plot").Image))
+                    return probes.All(p => plot.GetPixel(plot.Width / 2 * 2 - (int)f.GetXfromLon(p.Item2), plot.Height / 2 * 2 - (int)f.GetYfromLat(p.Item1)) == p.Item3);
+            });
+            var course = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericCourse");
+            var speed = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed");
+            decimal priorCourse = course.Value, priorSpeed = speed.Value;
+            try
+            {
+                program.Ui(() =>
+                {
+                    Plot.View(f, 50.05, -1.05, 12);
+                    Plot.Simulate(f, Plot.Get<int>(f, "W") / 2, Plot.Get<int>(f, "H") / 2);
+                    course.Value = 180;
+                    speed.Value = 0;
+                    Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
+                    Plot.Click(f, "headingUpToolStripMenuItem");
+                });
+
+                RunningProgram.WaitUntil(turned, 30);
+            }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    Plot.Call(f, "Plot_Orientation_North_Up", null, null);
+                    Plot.StopSimulating(f);
+                    course.Value = priorCourse;
+                    speed.Value = priorSpeed;
+                    f.FileCloseAll();
+                    var recent = Plot.Get<DataGridView>(ClassForms.formRecentCharts, "dataGridView");
+                    foreach (DataGridViewRow r in recent.Rows.Cast<DataGridViewRow>().Where(r => ((string)r.Cells["ColumnPath"].Value).Contains(folder)).ToList())
+                        recent.Rows.Remove(r);
+                });
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void EscapeEndsTheMouseMode()
         {
             program.Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonRB").PerformClick());
