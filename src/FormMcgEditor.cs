@@ -2079,7 +2079,10 @@ namespace MarinePlotter
             );
           return;
         }
+        string pathname = this.mcg.pathname;
         this.FileClose();
+        // The deleted MCG is closed as a chart, too.
+        ClassForms.formMarinePlotter.FileClose(pathname);
       }
     }
 
@@ -2186,12 +2189,12 @@ namespace MarinePlotter
           return;
         }
 
-        // Save as a new file name if errors were corrected.
-        if (this.mcg.FixedAttributes())
+        // Save as a new file name if errors were corrected, or if the file has no name yet.
+        if (this.mcg.FixedAttributes() || string.IsNullOrWhiteSpace(this.mcg.pathname))
         {
-          // When attributes were fixed automatically, the data goes through the Save As dialog
-          // instead of overwriting the current path. Cancelling that dialog saves nothing, and the
-          // flag is still cleared below.
+          // When attributes were fixed automatically, or the MCG is new, the data goes through the
+          // Save As dialog instead of overwriting the current path. Cancelling that dialog saves
+          // nothing, and the flag is still cleared below.
           this.File_SaveAs(null, null);
         }
         else

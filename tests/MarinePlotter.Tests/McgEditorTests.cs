@@ -200,6 +200,26 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void ANewMcgClosedWithChangesIsSavedThroughSaveAs()
+        {
+            string pathname = Path.Combine(folder, "closed new.mcg");
+            program.Ui(() => Menu(Main, "MCG", "Edit...").PerformClick());
+            Click("fileNew");
+            TypeIn("textBoxTitle", "Closed new");
+            TypeIn("textBoxN", "10.5");
+            TypeIn("textBoxW", "20");
+            TypeIn("textBoxS", "10");
+            TypeIn("textBoxE", "20.5");
+
+            AnswerMessage("The MCG data has changed", "Yes");
+            AnswerFileDialog(pathname);
+            Click("fileClose");
+            Assert.Null(Mcg);
+            Assert.True(File.Exists(pathname), ErrorLog());
+            Assert.Contains("<title>Closed new</title>", File.ReadAllText(pathname));
+        }
+
+        [Fact]
         public void SaveVersionWritesTheNextVersionAndDeleteRemovesTheFile()
         {
             Make(program, folder, "v-1", N, W, S, E);
@@ -218,10 +238,14 @@ namespace MarinePlotter.Tests
             Assert.Contains("<title>Version 4</title>", File.ReadAllText(v4));
             Assert.Equal(v4, Mcg.pathname);
 
+            Assert.True(ClassMCG.IsLoaded(v4));
+
             AnswerMessage("Do you really want to delete the MCG?", "Yes");
             Click("fileDelete");
             Assert.False(File.Exists(v4));
             Assert.Null(Mcg);
+            // The chart is closed too.
+            Assert.False(ClassMCG.IsLoaded(v4));
         }
 
         [Fact]
