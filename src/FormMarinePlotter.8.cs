@@ -184,6 +184,7 @@ namespace MarinePlotter
                         {
                             ClassForms.formNamedLocation.Remark(g, plotNorth, plotWest, plotSouth, plotEast);
                         }
+                        ClassForms.formNamedLocation.PlotAll(g);
                         if (NcoMode == NCOMODE.AddLine) NCO.LineCoordinatesDraw(g);
                         if (viewWorldRectangle.Checked)
                         {

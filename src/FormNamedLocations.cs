@@ -733,6 +733,7 @@ namespace MarinePlotter
 					entryDropDown.Enabled = true;
 					comboBoxTypes.Enabled = true;
 					textBoxFind.Enabled = true;
+					buttonPlotAll.Enabled = (dataGridView.Rows.Count > 0);
 					buttonMark.Checked = true;
 					this.UseWaitCursor = false;
 					labelMark.Hide();
@@ -2758,65 +2759,73 @@ namespace MarinePlotter
 				return;
 				}
 			buttonPlotAll.Checked = true;
+			Bitmap bitmap = ClassBitmaps.GetOverlayClone();
+			using (Graphics g = ClassDisplay.GetGraphics(bitmap))
+				{
+				PlotAll(g);
+				}
+			ClassForms.formMarinePlotter.SetImage(bitmap, false);
+			}
+		// Draws the names of the listed locations in the view; the overlay redraw calls it too, so
+		// the names stay while Plot-All is checked.
+		public void PlotAll(Graphics g)
+			{
+			if (!buttonPlotAll.Checked)
+				return;
 			this.UseWaitCursor = true;
 			busySelectionChanged = true;
 
-			Bitmap bitmap = ClassBitmaps.GetOverlayClone();
 			using (Font f = new Font(FontFamily.GenericSerif, 14.0f, FontStyle.Bold))
 				{
-				using (Graphics g = ClassDisplay.GetGraphics(bitmap))
+				foreach (DataGridViewRow row in dataGridView.Rows)
 					{
-					foreach (DataGridViewRow row in dataGridView.Rows)
+					if (row.Visible)
 						{
-						if (row.Visible)
+						try
 							{
+							string s;
+							double lat, lon;
+
+							s = (string)row.Cells["ColumnLat"].Value;
+							if (String.IsNullOrWhiteSpace(s))
+								continue;
 							try
 								{
-								string s;
-								double lat, lon;
-
-								s = (string)row.Cells["ColumnLat"].Value;
-								if (String.IsNullOrWhiteSpace(s))
-									continue;
-								try
-									{
-									lat = Double.Parse(s, CultureInfo.InvariantCulture);
-									}
-								catch (Exception)
-									{
-									continue;
-									}
-								s = (string)row.Cells["ColumnLon"].Value;
-								if (String.IsNullOrWhiteSpace(s))
-									continue;
-								try
-									{
-									lon = Double.Parse(s, CultureInfo.InvariantCulture);
-									}
-								catch (Exception)
-									{
-									continue;
-									}
-								float x, y;
-
-								x = ClassForms.formMarinePlotter.GetXfromLon(lon);
-								y = ClassForms.formMarinePlotter.GetYfromLat(lat);
-								if (x < 0 || x >= ClassForms.formMarinePlotter.ClientRectangle.Width || y < 0 || y >= ClassForms.formMarinePlotter.ClientRectangle.Height)
-									continue;
-
-								g.DrawRectangle(Pens.Red, x, y, 2, 2);
-								string type = (string)row.Cells["ColumnType"].Value;
-								string name = (string)row.Cells["ColumnLocation"].Value;
-								SizeF size = g.MeasureString(name, f);
-								g.FillRectangle(Brushes.LightGray, x + 10, y - 30, size.Width + 2, size.Height + 1);
-								g.DrawString(name, f, Brushes.Black, x + 12, y - 29);
+								lat = Double.Parse(s, CultureInfo.InvariantCulture);
 								}
-							catch (Exception) { }
+							catch (Exception)
+								{
+								continue;
+								}
+							s = (string)row.Cells["ColumnLon"].Value;
+							if (String.IsNullOrWhiteSpace(s))
+								continue;
+							try
+								{
+								lon = Double.Parse(s, CultureInfo.InvariantCulture);
+								}
+							catch (Exception)
+								{
+								continue;
+								}
+							float x, y;
+
+							x = ClassForms.formMarinePlotter.GetXfromLon(lon);
+							y = ClassForms.formMarinePlotter.GetYfromLat(lat);
+							if (x < 0 || x >= ClassForms.formMarinePlotter.ClientRectangle.Width || y < 0 || y >= ClassForms.formMarinePlotter.ClientRectangle.Height)
+								continue;
+
+							g.DrawRectangle(Pens.Red, x, y, 2, 2);
+							string type = (string)row.Cells["ColumnType"].Value;
+							string name = (string)row.Cells["ColumnLocation"].Value;
+							SizeF size = g.MeasureString(name, f);
+							g.FillRectangle(Brushes.LightGray, x + 10, y - 30, size.Width + 2, size.Height + 1);
+							g.DrawString(name, f, Brushes.Black, x + 12, y - 29);
 							}
+						catch (Exception) { }
 						}
 					}
 				}
-			ClassForms.formMarinePlotter.SetImage(bitmap, false);
 			this.UseWaitCursor = false;
 			busySelectionChanged = false;
 			}
@@ -3527,6 +3536,8 @@ namespace MarinePlotter
 			// 
 			this.textBoxFind.Name = "textBoxFind";
 			this.textBoxFind.Size = new Size(100, 25);
+			// Mono lays the box out at its text's width (none while empty), so it keeps its width as a minimum.
+			this.textBoxFind.TextBox.MinimumSize = new Size(100, 0);
 			this.textBoxFind.ToolTipText = "Enter name to find";
 			this.textBoxFind.KeyUp += new KeyEventHandler(this.Key_Up);
 			this.textBoxFind.TextChanged += new EventHandler(this.TextBox_TextChanged);

@@ -129,6 +129,8 @@ namespace MarinePlotter.Tests
             Click("fileConvertCSV");
             Assert.Equal(new[] { "HBR", "Port Test", "B8", "FR", "10", "", "43.5", "7.1", "" }, Rows[0]);
             Assert.Equal("calm", Rows[1][8]);
+            // The converted locations can be plotted.
+            Assert.True(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Enabled));
 
             Click("fileToggle");
             Assert.True(program.Ui(() => raw.Visible));
@@ -214,6 +216,8 @@ namespace MarinePlotter.Tests
         {
             Open(Locations("find", Harbour, Bay, Cape));
             ToolStripTextBox find = Field<ToolStripTextBox>(Form, "textBoxFind");
+            // The empty box is laid out at its width, so it is drawn and can be clicked into.
+            Assert.Equal(100, program.Ui(() => find.TextBox.Width));
 
             program.Ui(() => find.Text = "test");
             program.Ui(() => Field<ToolStripButton>(Form, "buttonFind").PerformClick());
@@ -262,6 +266,18 @@ namespace MarinePlotter.Tests
                     red |= c.R > 200 && c.G < 80 && c.B < 80;
                 }
             Assert.True(red, "the harbour is marked");
+
+            // A redraw of the overlay keeps the names while Plot-All is checked.
+            PictureBox plot = Field<PictureBox>(program.Form, "plot");
+            Image drawn = program.Ui(() => plot.Image);
+            program.Ui(() => program.Form.ShouldDrawNewOverlay());
+            RunningProgram.WaitUntil(() => program.Ui(() => plot.Image != drawn), 30);
+            shown = program.Ui(() => (Bitmap)plot.Image.Clone());
+            int label = 0;
+            for (int x = harbour.X + 11; x < harbour.X + 40; x++)
+                for (int y = harbour.Y - 29; y < harbour.Y - 15; y++)
+                    label += shown.GetPixel(x, y).ToArgb() == Color.LightGray.ToArgb() ? 1 : 0;
+            Assert.True(label > 50, "the harbour's name is shown: " + label);
 
             program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").PerformClick());
             Assert.False(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Checked));
