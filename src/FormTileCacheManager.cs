@@ -686,6 +686,8 @@ namespace MarinePlotter
         {
             if (!buttonUseRectangle.Checked && (ClassTiles.DownloadRectangle != null))
             {
+                // The rectangle is dropped with its method, so it no longer limits a tile delete.
+                ClassTiles.DownloadRectangle = null;
                 ClassForms.formMarinePlotter.ShouldDrawNewOverlay();
             }
         }

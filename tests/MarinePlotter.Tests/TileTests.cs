@@ -191,6 +191,8 @@ namespace MarinePlotter.Tests
                 string other = source.TilePath(7, 10, 10);
                 source.WriteViewTiles(6, Color.Blue);
                 source.WriteTile(7, 10, 10, Color.Blue);
+                FormTileCacheManager manager = ClassForms.formTileCacheManager;
+                RadioButton method = Ui(() => new[] { manager.buttonUseRectangle, manager.buttonUseWaypoints, manager.buttonUseTracer, manager.buttonUseCoastline, manager.buttonUseENC, manager.buttonUseMCG }.First(r => r.Checked));
                 try
                 {
                     source.Display(true);
@@ -200,6 +202,14 @@ namespace MarinePlotter.Tests
                     RunningProgram.ClearAnswers();
                     Assert.True(File.Exists(file));
 
+                    // A rectangle traced before, away from the view, no longer limits the delete
+                    // once the trace method is Coastline again.
+                    Ui(() =>
+                    {
+                        manager.buttonUseRectangle.Checked = true;
+                        ClassTiles.DownloadRectangle = new ClassRectangleLatLon(10.5, 0.5, 10, 1, "");
+                        manager.buttonUseCoastline.Checked = true;
+                    });
                     Reach.WaitIdle(program);
                     RunningProgram.Answer(f => "Yes");
                     Ui(() => Reach.Click(program.Form, "menuTileDownloadDelete"));
@@ -212,7 +222,12 @@ namespace MarinePlotter.Tests
                 }
                 finally
                 {
-                    Ui(() => ClassForms.formTileCacheManager.SetButtonNone(true));
+                    Ui(() =>
+                    {
+                        ClassTiles.DownloadRectangle = null;
+                        method.Checked = true;
+                        manager.SetButtonNone(true);
+                    });
                     source.Display(false);
                 }
             }
