@@ -82,38 +82,36 @@ namespace MarinePlotter
         {
             // While range selection is off, any T1/T2 range is dropped, and tileRangeZ goes back
             // to -1 (no zoom).
-            bool enableRangeMenu = ncvMenuEnableRangeSelect.Checked;
-            // Editing needs exactly one selected tile.
-            ncvMenuTileEdit.Enabled = (ClassTiles.SelectedTileLocations.Count == 1);
-            ncvMenuSelectT1.Enabled = enableRangeMenu;
-            ncvMenuSelectT2.Enabled = enableRangeMenu;
+            bool enableRangeMenu = nciMenuEnableRangeSelect.Checked;
+            nciMenuSelectT1.Enabled = enableRangeMenu;
+            nciMenuSelectT2.Enabled = enableRangeMenu;
             if (enableRangeMenu)
             {
-                ncvMenuSelectT1.Checked = ClassTiles.tileRangePosition1 != null;
-                ncvMenuSelectT2.Checked = ClassTiles.tileRangePosition2 != null;
+                nciMenuSelectT1.Checked = ClassTiles.tileRangePosition1 != null;
+                nciMenuSelectT2.Checked = ClassTiles.tileRangePosition2 != null;
             }
             else
             {
                 ClassTiles.tileRangeZ = -1;
                 ClassTiles.tileRangePosition1 = null;
                 ClassTiles.tileRangePosition2 = null;
-                ncvMenuSelectT1.Checked = false;
-                ncvMenuSelectT2.Checked = false;
+                nciMenuSelectT1.Checked = false;
+                nciMenuSelectT2.Checked = false;
             }
 
-            bool enableRange = enableRangeMenu && ncvMenuSelectT1.Checked && ncvMenuSelectT2.Checked;
-            ncvMenuSelectRange.Text = ClassTiles.SelectedTileLocations.Count > 0
+            bool enableRange = enableRangeMenu && nciMenuSelectT1.Checked && nciMenuSelectT2.Checked;
+            nciMenuSelectRange.Text = ClassTiles.SelectedTileLocations.Count > 0
                 ? string.Format("Select range [{0}]", ClassTiles.SelectedTileLocations.Count)
                 : "Select &range";
             // Selecting a range needs both ends set and at least two selected tiles, which T1 and
             // T2 provide.
-            ncvMenuSelectRange.Enabled = enableRange && ClassTiles.SelectedTileLocations.Count >= 2;
-            ncvMenuUnselectRange.Enabled = enableRange && ClassTiles.SelectedTileLocations.Count > 0;
-            ncvMenuUnselectAllTiles.Enabled = ClassTiles.SelectedTileLocations.Count > 0;
+            nciMenuSelectRange.Enabled = enableRange && ClassTiles.SelectedTileLocations.Count >= 2;
+            nciMenuUnselectRange.Enabled = enableRange && ClassTiles.SelectedTileLocations.Count > 0;
+            nciMenuUnselectAllTiles.Enabled = ClassTiles.SelectedTileLocations.Count > 0;
         }
         private void NCI_TilesEnableRangeSelect(object sender, EventArgs e)
         {
-            ncvMenuEnableRangeSelect.Checked = !ncvMenuEnableRangeSelect.Checked;
+            nciMenuEnableRangeSelect.Checked = !nciMenuEnableRangeSelect.Checked;
         }
         private void NCI_TilesDisableSelector(object sender, EventArgs e)
         {

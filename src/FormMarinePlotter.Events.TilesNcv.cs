@@ -76,8 +76,7 @@ namespace MarinePlotter
         // Select tile location and tile range selector.
         private void NCV_TilesSelectOpening(object sender, CancelEventArgs e)
         {
-            // The same menu items are used as for NCI; with range selection off, T1, T2 and
-            // tileRangeZ are reset.
+            // As for NCI, with range selection off, T1, T2 and tileRangeZ are reset.
             bool enableRangeMenu = ncvMenuEnableRangeSelect.Checked;
             ncvMenuTileEdit.Enabled = (ClassTiles.SelectedTileLocations.Count == 1);
             // Editing and listing both need exactly one selected tile.

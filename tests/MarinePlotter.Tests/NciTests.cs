@@ -39,6 +39,7 @@ namespace MarinePlotter.Tests
                 if (ClassForms.formNciTileCache.Visible) ClassForms.formNciTileCache.Close();
                 ClassTiles.SelectedTileLocationsClear();
                 ClassTiles.ClearTileRange();
+                Menu("nciMenuEnableRangeSelect").Checked = false;
                 if (Menu("menuTilesDisplayNCI").Checked) form.DisplayTilesNCI(false);
                 if (Menu("menuNciSelectAndEditTile").Checked) Menu("menuNciSelectAndEditOff").PerformClick();
                 if (ClassForms.formNciTileCache.SelectTileLocations()) ClassForms.formNciTileCache.DisableSelectTileLocations();
@@ -289,11 +290,15 @@ namespace MarinePlotter.Tests
 
             // T1 and T2, two tiles apart each way, select the 3 x 3 tiles between them.
             Point t1 = new Point(c.X - 256, c.Y - 256), t2 = new Point(c.X + 256, c.Y + 256);
+            // T1 and T2 are offered once range select is enabled, and the menu ticks what is set.
             RightClick(t1);
+            Assert.False(Ui(() => Menu("nciMenuSelectT1").Enabled));
             Ui(() => Menu("nciMenuEnableRangeSelect").PerformClick());
             RightClick(t1);
+            Assert.True(Ui(() => Menu("nciMenuEnableRangeSelect").Checked && Menu("nciMenuSelectT1").Enabled));
             Ui(() => Menu("nciMenuSelectT1").PerformClick());
             RightClick(t2);
+            Assert.True(Ui(() => Menu("nciMenuSelectT1").Checked));
             Ui(() => Menu("nciMenuSelectT2").PerformClick());
             RightClick(t2);
             Ui(() => Menu("nciMenuSelectRange").PerformClick());
