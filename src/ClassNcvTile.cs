@@ -1800,8 +1800,8 @@ namespace MarinePlotter
 
 		/// <summary>
 		/// Turns a 256 by 256 bitmap into fill runs for the given area. Pure white pixels count as
-		/// white, and any other color counts as black. An all-black tile returns true and adds
-		/// nothing. An all-white tile marks the area filled.
+		/// white, and any other color counts as black. An all-white tile returns true and adds
+		/// nothing. An all-black tile marks the area filled.
 		/// </summary>
 		public bool VectorizeBitmap(Bitmap tileBmp, ClassNcvArea area)
 		{
@@ -1908,11 +1908,11 @@ namespace MarinePlotter
 				ProjectData.ClearProjectError();
 				return false;
 			}
-			if (isBlackTile)
+			if (isWhiteTile)
 			{
 				return true;
 			}
-			if (isWhiteTile)
+			if (isBlackTile)
 			{
 				SetAreaFilled(area);
 				return true;

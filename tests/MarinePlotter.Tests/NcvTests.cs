@@ -138,6 +138,20 @@ namespace MarinePlotter.Tests
             PlotterReach.PlotImage(program, after => PlotterReach.Differences(before, after, new Rectangle(c.X - 10, c.Y - 10, 20, 20)) > 100);
         }
         [Fact]
+        public void ATileWhollyInsideAnAreaIsWrittenFilled()
+        {
+            MakeEncBinFiles();
+            MakeTiles(Path.Combine(bins, "Areas", "DEPARE_MS.ncvBin"));
+
+            // A tile of open sea, all inside the depth area.
+            ClassTilePosition sea = ClassTiles.WorldToTilePos(50.07, -1.03, 13);
+            string tile = Path.Combine(tiles, "13", ((int)sea.X).ToString(), (int)sea.Y + ".ncv");
+            Assert.True(File.Exists(tile), string.Join(", ", Directory.GetFiles(tiles, "*", SearchOption.AllDirectories)));
+            ClassNcvTile ncv = new ClassNcvTile();
+            Assert.True(ncv.FileOpen(tile));
+            Assert.True(Assert.Single(ncv.Areas).filled);
+        }
+        [Fact]
         public void ATileSelectedOnThePlotListsItsData()
         {
             MakeEncBinFiles();
