@@ -2752,22 +2752,12 @@ namespace MarinePlotter
 			}
 		private void Button_PlotAllLocations(object sender, EventArgs e)
 			{
-			if (buttonPlotAll.Checked)
-				{
-				ClassForms.formMarinePlotter.ShouldDrawNewOverlay();
-				buttonPlotAll.Checked = false;
-				return;
-				}
-			buttonPlotAll.Checked = true;
-			Bitmap bitmap = ClassBitmaps.GetOverlayClone();
-			using (Graphics g = ClassDisplay.GetGraphics(bitmap))
-				{
-				PlotAll(g);
-				}
-			ClassForms.formMarinePlotter.SetImage(bitmap, false);
+			// The overlay redraw draws the names while the button is checked, so a repaint of the
+			// plot (the vessel's, each second) keeps them.
+			buttonPlotAll.Checked = !buttonPlotAll.Checked;
+			ClassForms.formMarinePlotter.ShouldDrawNewOverlay();
 			}
-		// Draws the names of the listed locations in the view; the overlay redraw calls it too, so
-		// the names stay while Plot-All is checked.
+		// Draws the names of the listed locations in the view, from the overlay redraw.
 		public void PlotAll(Graphics g)
 			{
 			if (!buttonPlotAll.Checked)

@@ -254,6 +254,8 @@ namespace MarinePlotter.Tests
 
             program.Ui(() => Form.buttonMark.PerformClick());
             Assert.True(program.Ui(() => Form.buttonMark.Checked));
+            // The redraw the marks asked for is done before Plot-All is pressed.
+            RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
             program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").PerformClick());
             Assert.True(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Checked));
             Point harbour = program.Ui(() => new Point((int)program.Form.GetXfromLon(7.1), (int)program.Form.GetYfromLat(43.5)));
@@ -267,17 +269,22 @@ namespace MarinePlotter.Tests
                 }
             Assert.True(red, "the harbour is marked");
 
-            // A redraw of the overlay keeps the names while Plot-All is checked.
+            // The names stay while Plot-All is checked, also when the vessel is drawn again.
             PictureBox plot = Field<PictureBox>(program.Form, "plot");
+            int Label()
+            {
+                Bitmap image = program.Ui(() => (Bitmap)plot.Image.Clone());
+                int n = 0;
+                for (int x = harbour.X + 11; x < harbour.X + 40; x++)
+                    for (int y = harbour.Y - 29; y < harbour.Y - 15; y++)
+                        n += image.GetPixel(x, y).ToArgb() == Color.LightGray.ToArgb() ? 1 : 0;
+                return n;
+            }
+            RunningProgram.WaitUntil(() => Label() > 50, 30);
             Image drawn = program.Ui(() => plot.Image);
-            program.Ui(() => program.Form.ShouldDrawNewOverlay());
+            program.Ui(() => Call(program.Form, "Timer_ShouldDrawAisGps", null, EventArgs.Empty));
             RunningProgram.WaitUntil(() => program.Ui(() => plot.Image != drawn), 30);
-            shown = program.Ui(() => (Bitmap)plot.Image.Clone());
-            int label = 0;
-            for (int x = harbour.X + 11; x < harbour.X + 40; x++)
-                for (int y = harbour.Y - 29; y < harbour.Y - 15; y++)
-                    label += shown.GetPixel(x, y).ToArgb() == Color.LightGray.ToArgb() ? 1 : 0;
-            Assert.True(label > 50, "the harbour's name is shown: " + label);
+            Assert.True(Label() > 50, "the harbour's name is shown");
 
             program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").PerformClick());
             Assert.False(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Checked));
