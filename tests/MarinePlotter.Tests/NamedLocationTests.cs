@@ -129,6 +129,8 @@ namespace MarinePlotter.Tests
             Click("fileConvertCSV");
             Assert.Equal(new[] { "HBR", "Port Test", "B8", "FR", "10", "", "43.5", "7.1", "" }, Rows[0]);
             Assert.Equal("calm", Rows[1][8]);
+            // The converted locations can be plotted.
+            Assert.True(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Enabled));
 
             Click("fileToggle");
             Assert.True(program.Ui(() => raw.Visible));
@@ -214,6 +216,8 @@ namespace MarinePlotter.Tests
         {
             Open(Locations("find", Harbour, Bay, Cape));
             ToolStripTextBox find = Field<ToolStripTextBox>(Form, "textBoxFind");
+            // The empty box is laid out at its width, so it is drawn and can be clicked into.
+            Assert.Equal(100, program.Ui(() => find.TextBox.Width));
 
             program.Ui(() => find.Text = "test");
             program.Ui(() => Field<ToolStripButton>(Form, "buttonFind").PerformClick());
@@ -250,6 +254,8 @@ namespace MarinePlotter.Tests
 
             program.Ui(() => Form.buttonMark.PerformClick());
             Assert.True(program.Ui(() => Form.buttonMark.Checked));
+            // The redraw the marks asked for is done before Plot-All is pressed.
+            RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
             program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").PerformClick());
             Assert.True(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Checked));
             Point harbour = program.Ui(() => new Point((int)program.Form.GetXfromLon(7.1), (int)program.Form.GetYfromLat(43.5)));
@@ -262,6 +268,23 @@ namespace MarinePlotter.Tests
                     red |= c.R > 200 && c.G < 80 && c.B < 80;
                 }
             Assert.True(red, "the harbour is marked");
+
+            // The names stay while Plot-All is checked, also when the vessel is drawn again.
+            PictureBox plot = Field<PictureBox>(program.Form, "plot");
+            int Label()
+            {
+                Bitmap image = program.Ui(() => (Bitmap)plot.Image.Clone());
+                int n = 0;
+                for (int x = harbour.X + 11; x < harbour.X + 40; x++)
+                    for (int y = harbour.Y - 29; y < harbour.Y - 15; y++)
+                        n += image.GetPixel(x, y).ToArgb() == Color.LightGray.ToArgb() ? 1 : 0;
+                return n;
+            }
+            RunningProgram.WaitUntil(() => Label() > 50, 30);
+            Image drawn = program.Ui(() => plot.Image);
+            program.Ui(() => Call(program.Form, "Timer_ShouldDrawAisGps", null, EventArgs.Empty));
+            RunningProgram.WaitUntil(() => program.Ui(() => plot.Image != drawn), 30);
+            Assert.True(Label() > 50, "the harbour's name is shown");
 
             program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").PerformClick());
             Assert.False(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Checked));
