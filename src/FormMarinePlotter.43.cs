@@ -26,10 +26,11 @@ namespace MarinePlotter
         {
 
             // The log is cleared first, so the entries it holds after startup belong to this run
-            // only.
+            // only. Its path is set here when the data folder is known already.
             try
             {
-                ClassErrors.DeleteLog();
+                if (Directory.Exists(ClassRegistry.GetMarinePlotterDataFolder()) && ClassErrors.SetErrorLogPath())
+                    ClassErrors.DeleteLog();
             }
             catch (Exception ex)
             {

@@ -14,14 +14,16 @@ namespace MarinePlotter.Tests
     /// on a UI thread of its own, its Form_Load creating every window through ClassForms.Create.
     /// The first-run folders are set up as a user's answers leave them (registry values Documents
     /// and Charts, filled from the program's own MarinePlotterData and MarinePlotterCharts), and the
-    /// "not for navigation" warning is accepted through its own button. tests/run gives the
-    /// process a scratch HOME and a network namespace with loopback only.
+    /// "not for navigation" warning is accepted through its own button. The data folder holds the
+    /// error log of a last run (LastRunError). tests/run gives the process a scratch HOME and a
+    /// network namespace with loopback only.
     /// </summary>
     public sealed class RunningProgram : IDisposable
     {
         public static readonly string Scratch = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "MarinePlotter.Tests");
         public static string DataFolder => Path.Combine(Scratch, "MarinePlotterData");
         public static string ChartsFolder => Path.Combine(Scratch, "MarinePlotterCharts");
+        public const string LastRunError = "Error9999 FormMarinePlotter.Test an error of the last run";
 
         private readonly Thread ui;
         private readonly Thread answering;
@@ -37,6 +39,7 @@ namespace MarinePlotter.Tests
             if (Directory.Exists(Scratch)) Directory.Delete(Scratch, true);
             CopyFolder(Path.Combine(exeFolder, "MarinePlotterData"), DataFolder);
             CopyFolder(Path.Combine(exeFolder, "MarinePlotterCharts"), ChartsFolder);
+            File.WriteAllText(Path.Combine(DataFolder, "Error.log"), LastRunError + "\r\n");
             // The program copies its shared data from beside its exe on the first run; here the
             // exe is the test host, elsewhere, so the copy is made as that first run makes it.
             string shared = ClassFolders.GetMarinePlotterApplicationDataFolder();
