@@ -11,7 +11,13 @@ namespace MarinePlotter
 
         private void Folder_SelectMarinePlotterDataFolder(object sender, EventArgs e)
         {
-            GetTheMarinePlotterDocumentFolder();
+            // The picker is offered whether or not a folder is set; a cancelled pick keeps the
+            // stored folder.
+            string docFolder = SelectMarinePlotterDataFolder();
+            if (!string.IsNullOrWhiteSpace(docFolder))
+            {
+                ClassRegistry.SetMarinePlotterDataFolder(docFolder);
+            }
         }
 
         private void Folder_SelectMarinePlotterChartsFolder(object sender, EventArgs e)

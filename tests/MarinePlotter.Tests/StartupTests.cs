@@ -63,17 +63,26 @@ namespace MarinePlotter.Tests
             }
         }
 
-        // A6: File > Folders > Documents, when the data folder is missing, asks for it and fills
-        // the chosen folder with the program's sub-folders.
+        // A1: the error log a last run left is cleared at start, so it holds this run's entries only.
         [Fact]
-        public void TheDataFolderIsAskedForAndFilledWhenMissing()
+        public void TheErrorLogOfTheLastRunIsClearedAtStart()
+        {
+            string log = Path.Combine(RunningProgram.DataFolder, "Error.log");
+
+            Assert.False(File.Exists(log) && File.ReadAllText(log).Contains(RunningProgram.LastRunError));
+        }
+
+        // A6: File > Folders > Documents lets the user pick the data folder again while one is set,
+        // and fills the chosen folder with the program's sub-folders.
+        [Fact]
+        public void TheDataFolderIsPickedAgainAndFilled()
         {
             string chosen = Path.Combine(RunningProgram.Scratch, "Chosen data " + Guid.NewGuid().ToString("N"));
+            var dialog = (FolderBrowserDialog)Parts.Field(program.Form, "folderBrowserDialog");
             using (new RegistrySnapshot())
             {
-                ClassRegistry.SetMarinePlotterDataFolder(chosen);
                 var asked = new List<string>();
-                RunningProgram.Answer(f => f.Text == "Browse For Folder" ? Do(() => Directory.CreateDirectory(chosen), "OK") : null);
+                RunningProgram.Answer(f => f.Text == "Browse For Folder" ? Do(() => { Directory.CreateDirectory(chosen); dialog.SelectedPath = chosen; }, "OK") : null);
                 RunningProgram.Answer(f => f.Text == "Verify your 'MarinePlotterData' folder location" ? Note(asked, f, "Yes") : null);
                 RunningProgram.Answer(f => f.Text == "Verify this is the correct 'MarinePlotterData' folder" ? Note(asked, f, "Yes") : null);
 
