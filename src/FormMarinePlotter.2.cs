@@ -197,9 +197,10 @@ namespace MarinePlotter
                 InitializeComponent();
                 // Mono raises Load inside the making of a form's handle, before it records the UI
                 // thread, and makes no handle for a hidden control, so InvokeRequired would be
-                // false on the chart loading thread. The handles are made here, on the UI thread.
+                // false on the chart loading thread. The handles are made here, on the UI thread,
+                // the parents' first: a control made before its parent stays in a hidden window.
                 CreateHandle();
-                foreach (Control c in new Control[] { labelWait, labelBusyWait, progressBar, buttonStopActivity, buttonShowAttributionLinks }) { IntPtr h = c.Handle; }
+                foreach (Control c in new Control[] { toolStripContainer, toolStripContainer.ContentPanel, labelWait, labelBusyWait, progressBar, buttonStopActivity, buttonShowAttributionLinks }) { IntPtr h = c.Handle; }
             }
             catch (Exception ex)
             {

@@ -270,5 +270,36 @@ namespace MarinePlotter.Tests
                 program.Ui(() => { program.Form.ShowStopButton(false); program.Form.ShouldTerminate(false); });
             }
         }
+
+        // T13: the wait text, the progress bar and the Stop button a long job shows, and the tiles'
+        // attribution button, lie in the main window: every window above each, up to the main
+        // window, is mapped.
+        [Fact]
+        public void TheWaitTextProgressBarStopAndAttributionButtonsLieInTheMainWindow()
+        {
+            try
+            {
+                program.Ui(() => { program.Form.ProgressBarSetMaximum(400); program.Form.ShowWait(true, "Opening ENC 1 of 400", true, true); });
+
+                foreach (string name in new[] { "labelWait", "progressBar", "buttonStopActivity", "buttonShowAttributionLinks" })
+                    Assert.True(program.Ui(() => InTheMainWindow(program.Form, (Control)Parts.Field(program.Form, name))), name);
+            }
+            finally
+            {
+                program.Ui(() => { program.Form.ShowWait(false); program.Form.ProgressBarSetMaximum(0); });
+            }
+        }
+
+        private static bool InTheMainWindow(Form form, Control control)
+        {
+            Type hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+            object w = hwnd.GetMethod("ObjectFromHandle").Invoke(null, new object[] { control.Handle });
+            while ((w = hwnd.GetProperty("Parent").GetValue(w)) != null)
+            {
+                if (!(bool)hwnd.GetProperty("Mapped").GetValue(w)) return false;
+                if ((IntPtr)hwnd.GetProperty("Handle").GetValue(w) == form.Handle) return true;
+            }
+            return false;
+        }
     }
 }
