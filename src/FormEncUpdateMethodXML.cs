@@ -288,6 +288,7 @@ namespace MarinePlotter
             row.Cells["ColumnStatus"].Value = status;
             row.Cells["ColumnX"].Value = status == "UPDATE";
          }
+         ClassForms.formMarinePlotter.ShowWait(false, "", true, true);
          ClassForms.formMarinePlotter.EnableTools(true);
          UseWaitCursor = false;
          SetStatus(string.Format("Compared {0} cells: {1} to update, {2} missing", count, updates, missing));

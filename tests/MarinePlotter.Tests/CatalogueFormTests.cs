@@ -317,6 +317,8 @@ namespace MarinePlotter.Tests
                 Assert.Equal("missing", statuses["GB5MISS1"]);
                 Assert.Equal("CANCELLED", statuses["GB5GONE1"]);
                 Assert.True(program.Ui(() => (bool)grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["ColumnChart"].Value == "GB5UPD01").Cells["ColumnX"].Value));
+                // The comparison's wait text and Stop button are taken down when it ends.
+                Assert.False(program.Ui(() => ((Label)Parts.Field(program.Form, "labelWait")).Visible || ((Button)Parts.Field(program.Form, "buttonStopActivity")).Visible));
 
                 // A downloaded zip-file's cell files go into the cell's folder in the ENC root.
                 string update = TestCharts.WriteEncUpdate(zips, "GB5UPD01");
