@@ -215,15 +215,19 @@ namespace MarinePlotter
 
             // The nav bar is shown only while GPS is enabled, whatever the caller asks for.
             // Mono does not lay the container out again when its side panel changes width.
+            // The plot's bitmaps are made for its size, so a bar that changes it remakes them.
+            Size plotSize = plot.ClientSize;
             if (show && ClassGPS.BEnabled)
             {
                 navBar.Show();
                 toolStripContainer.PerformLayout();
+                if (plot.ClientSize != plotSize) FormResize();
                 return;
             }
 
             navBar.Hide();
             toolStripContainer.PerformLayout();
+            if (plot.ClientSize != plotSize) FormResize();
         }
 
         private delegate void ShowAttributionDelegate(bool show);

@@ -580,10 +580,15 @@ namespace MarinePlotter
 
     private void FormResize()
     {
-      // A resize that arrives while the plot is missing or a redraw is running is ignored and not
-      // replayed.
-      if (this.plot == null || this.bRedrawing)
+      // A resize that arrives while the plot is missing is ignored; one that arrives while a redraw
+      // is running (which draws on the bitmaps) is made when the redraw ends.
+      if (this.plot == null)
         return;
+      if (this.bRedrawing)
+      {
+        this.bResizeAfterRedraw = true;
+        return;
+      }
       // bResizing stays true until a rebuild succeeds or the resize is abandoned; every exit path
       // below clears it again.
       this.bResizing = true;

@@ -540,12 +540,13 @@ namespace MarinePlotter {
                 break;       // success.
             }
 // The common exit, reached by success, failure or a stop request: restores the cursor, the aligner
-// and the re-entry flag.
+// and the re-entry flag, and makes a resize that came while the redraw ran.
 L4:
             if (!ClassTiles.bAutomaticDownload) { ClassForms.formTileCacheManager.SetButtonNone(true); }
             if (bImageAligner) { OpenImageAligner(); }
             UseWaitCursor = false;
             bRedrawing = false;
+            if (bResizeAfterRedraw) { bResizeAfterRedraw = false; FormResize(); }
             // A stopped or resizing redraw ends here and skips any follow-up redraw for downloaded
             // tiles.
             if (bTerminate || bResizing) { ButtonStop(); return; }

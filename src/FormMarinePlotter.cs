@@ -271,6 +271,7 @@ namespace MarinePlotter {
         private bool bLoadFailureExit;
         private bool MarinePlotterClosed;
         private bool bResizing;
+        private bool bResizeAfterRedraw;
         private bool bWindowStateMinimized;
         private FormWindowState priorWindowState;
 

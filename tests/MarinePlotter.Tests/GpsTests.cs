@@ -370,6 +370,8 @@ namespace MarinePlotter.Tests
                 program.Pump(1500);
                 Assert.True(Ui(() => nav.Visible));
                 Assert.True(Ui(() => Plot.Get<PictureBox>(f, "plot").Width) < plotWidth - 50, "the plot gives the bar its room");
+                // The chart is drawn again to the plot's new size, so it lies where the mouse reads it.
+                RunningProgram.WaitUntil(() => Ui(() => Plot.Get<PictureBox>(f, "plot").Image?.Size == Plot.Get<PictureBox>(f, "plot").ClientSize), 30);
                 Assert.Equal("COG 060º T", Ui(() => Plot.Get<ToolStripItem>(f, "navBarCOG").Text));
                 Assert.Equal("SOG 10.0 knots", Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG").Text));
 
@@ -384,6 +386,7 @@ namespace MarinePlotter.Tests
                 Assert.False(Ui(() => nav.Visible));
                 Assert.False(Ui(() => Plot.Get<ToolStripMenuItem>(f, "viewNavigationBar").Checked));
                 Assert.Equal(plotWidth, Ui(() => Plot.Get<PictureBox>(f, "plot").Width));
+                RunningProgram.WaitUntil(() => Ui(() => Plot.Get<PictureBox>(f, "plot").Image?.Size == Plot.Get<PictureBox>(f, "plot").ClientSize), 30);
             }
             finally
             {
