@@ -473,8 +473,10 @@ namespace MarinePlotter
                 }
                 else
                 {
-                    ClassForms.formGpsSimulator.Stop();
-                    ClassRoute.Stop();
+                    // The route or go-to ends as its own Stop item ends it, so it is arrived at
+                    // once and can be started again.
+                    if (ClassRoute.IsStarted) Route_StartStop(null, null);
+                    else Menu_WaypointGoto(null, null);
                     return;
                 }
             }

@@ -827,8 +827,9 @@ namespace MarinePlotter
                 sog = ClassGPS.GetSOG();
             }
             // A speed of zero shows TTG as unknown (-1 days) and the ETA as DateTime.MaxValue, so
-            // no division by zero happens.
-            if (sog == 0.0f) {
+            // no division by zero happens. A speed that shows as 0.0, or none (the VMG on the
+            // waypoint itself is NaN), counts as zero: its time to go would overflow.
+            if (float.IsNaN(sog) || Math.Abs(sog) < 0.05f) {
                 this.SetTTG(-1, 0, 0, 0, this.navBarRouteTTG);
                 this.SetETA(DateTime.MaxValue);
                 return;

@@ -372,6 +372,33 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void AtTheGotoWaypointTheGotoEndsWithOneDestinationArrival()
+        {
+            using (new GpsFeed(program, Fix))
+            {
+                Fixes(0);
+                WithMessages(() =>
+                {
+                    try
+                    {
+                        Waypoint(Lat, Lon);
+                        RunningProgram.WaitUntil(() => Popup() == "Destination Arrival", 30);
+                        // The go-to ends as its own menu item ends it, and is not arrived at again.
+                        RunningProgram.WaitUntil(() => Ui(() => ClassWaypoints.NextWaypoint == null), 10);
+                        Assert.False(Ui(() => ClassWaypoints.IsGotoStarted));
+                        program.Ui(() => ClassForms.formAlarmPopup.Hide());
+                        program.Pump(3000);
+                        Assert.Equal("", Popup());
+                    }
+                    finally
+                    {
+                        EndGoto();
+                    }
+                });
+            }
+        }
+
+        [Fact]
         public void TheDepartureAlarmFiresWhenTheVesselSailsAwayFromItsWaypoint()
         {
             var form = ClassForms.formAlarmDeparture;

@@ -223,6 +223,38 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void E4_FollowingAcrossTheCourseHasNoTimeToGoAndTheRouteEndsOnceAtItsLastPoint()
+        {
+            // A fix on the first of two route points, the second a quarter of the arrival radius
+            // north; the vessel makes 10 knots east, across the course, so its VMG is about 1e-16.
+            double north = Ui(() => ClassForms.formAlarmWaypoint.GetArrivalAlarmRadius()) / 4 / 111195.0;
+            string file = Path.Combine(folder, "end.route");
+            File.WriteAllText(file, string.Format(CultureInfo.InvariantCulture,
+                "<gpx><rte><name>MarinePlotter</name><rtept lat=\"49.5\" lon=\"2.25\" /><rtept lat=\"{0}\" lon=\"2.25\" /></rte></gpx>", 49.5 + north));
+            Assert.True(Ui(() => f.RouteFileOpen(file)));
+            Ui(() => Plot.View(f, 49.5, 2.25, 12));
+            using (new GpsFeed(program, "GPRMC,101500.00,A,4930.0000,N,00215.0000,E,10.0,90.0,150325,2.0,W,A"))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 2, 20);
+                Right(Ui(() => new Point((int)f.GetXfromLon(2.25), (int)f.GetYfromLat(49.5))));
+                // The route data at once: its time to go had overflowed and ended the program.
+                Assert.True(Ui(() =>
+                {
+                    Plot.Click(f, "routeStartStop");
+                    Plot.Call(f, "Timer_RouteData", null, null);
+                    return ClassRoute.IsStarted;
+                }));
+
+                // Both points are reached; the route ends as its Stop item ends it.
+                RunningProgram.WaitUntil(() => Ui(() => !ClassRoute.IsStarted && ClassWaypoints.NextWaypoint == null), 40);
+                Assert.False(Ui(() => Plot.Get<Timer>(f, "timerRouteData").Enabled));
+                // Start following is offered again.
+                Right(Ui(() => new Point((int)f.GetXfromLon(2.25), (int)f.GetYfromLat(49.5))));
+                Assert.True(Ui(() => { Plot.Click(f, "routeStartStop"); return ClassRoute.IsStarted; }));
+            }
+        }
+
+        [Fact]
         public void E5_ThePlanListsEachLegWithItsDistanceBearingAndTime()
         {
             NewRoute(A, B, C);
