@@ -750,6 +750,8 @@ namespace MarinePlotter
 		{
 			formSettings.Reload();	// reload
 			Size formSize = formSettings.FormSize;
+			// Mono does not hold a restored size to MinimumSize, which Update and Close need.
+			formSize = new Size(Math.Max(formSize.Width, MinimumSize.Width), Math.Max(formSize.Height, MinimumSize.Height));
 			Location = ClassForms.GetValidFormLocation(formSettings.FormLocation, ref formSize, true);
 			Size = formSize;
 			if (formSettings.BStartTime)
@@ -1072,6 +1074,8 @@ namespace MarinePlotter
 			this.dataGridView.Size = new System.Drawing.Size(584, 161);
 			this.dataGridView.TabIndex = 7;
 			this.dataGridView.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.DataGridView_CellValidated);
+			// Mono raises CellValidated before the typed value is in the cell, and CellEndEdit after.
+			this.dataGridView.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.DataGridView_CellValidated);
 			this.dataGridView.SelectionChanged += new System.EventHandler(this.DataGridView_SelectionChanged);
 			// 
 			// ColumnPoint

@@ -263,6 +263,8 @@ namespace MarinePlotter.Tests
             var report = ClassForms.formRouteReport;
             var grid = Ui(() => Plot.Get<DataGridView>(report, "dataGridView"));
             Assert.True(Ui(() => report.Visible));
+            // It opens no smaller than its minimum size, which keeps Update and Close in view.
+            Assert.True(Ui(() => report.Width >= report.MinimumSize.Width), "the plan opens " + Ui(() => report.Size));
             string[] Row(int i, string column) => Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[column].Value).ToArray());
 
             Assert.Equal(new[] { "000", ((int)Bearing(p[1], p[2])).ToString("000") }, Row(0, "ColumnBearing"));
@@ -271,11 +273,13 @@ namespace MarinePlotter.Tests
             Assert.Equal(Km(p[1], p[2]) / 1.852, legs[1], 1);
             Assert.Equal(legs[0] + legs[1], double.Parse(Row(0, "ColumnTogoD")[0], CultureInfo.InvariantCulture), 2);
 
-            // A speed typed in the second leg's row is that leg's speed.
+            // A speed typed in the second leg's row is that leg's speed once the cell is left.
             Ui(() =>
             {
-                grid.Rows[1].Cells["ColumnSpeed"].Value = "10";
-                Plot.Call(report, "DataGridView_CellValidated", grid, new DataGridViewCellEventArgs(grid.Columns["ColumnSpeed"].Index, 1));
+                grid.CurrentCell = grid.Rows[1].Cells["ColumnSpeed"];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "10";
+                grid.CurrentCell = grid.Rows[1].Cells["ColumnNotes"];
                 Plot.Get<Button>(report, "buttonUpdate").PerformClick();
             });
             Assert.Equal(new[] { "", "10.0" }, Row(0, "ColumnSpeed"));
