@@ -290,6 +290,9 @@ namespace MarinePlotter
                 try
                 {
                     line = port.ReadLine();
+                    // Every NMEA line ends in CR LF, so an empty one is Mono's answer, at once and
+                    // again and again, once the device has closed: the end of the stream.
+                    if (line.Length == 0) throw new System.IO.EndOfStreamException("the device has closed");
                 }
                 catch (TimeoutException)
                 {

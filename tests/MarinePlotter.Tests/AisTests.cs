@@ -83,6 +83,42 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void WhenTheAisReceiverGoesAwayThePortFailsAndTheProgramGoesOn()
+        {
+            string folder = Temp.Folder();
+            string link = Path.Combine(folder, "ais0");
+            string file = Path.Combine(folder, "ais.nmea");
+            File.WriteAllLines(file, Nmea.Sentences(Nmea.Position("244123457", 51.5, 1.25, 10.3, 45.6), 'A', 0));
+            FormAIS form = ClassForms.formAIS;
+            using (Process feeder = Temp.Start(Path.Combine(Temp.Repository, "stubs", "serial", "feed-serial.sh"), link, file, "0.05"))
+            {
+                RunningProgram.WaitUntil(() => File.Exists(link), 10);
+                try
+                {
+                    Ui(() =>
+                    {
+                        Reach.Get<ComboBox>(form, "comboBoxPort").Text = link;
+                        form.SerialPortEnabledCheckBox.Checked = true;
+                    });
+                    RunningProgram.WaitUntil(() => Ui(() => ClassAIS.Exists("244123457")), 20);
+                    feeder.Kill();
+                    // The closed device ends in the port's failure path, and the program answers.
+                    RunningProgram.WaitUntil(() => Ui(() => ClassAIS.currentStatus) == "Port " + link + " failed: the device has closed", 20);
+                    Assert.False(Ui(() => form.PortOpened()));
+                    Assert.False(Ui(() => ClassAIS.BEnabled));
+                }
+                finally
+                {
+                    Ui(() =>
+                    {
+                        form.SerialPortEnabledCheckBox.Checked = false;
+                        Targets.Remove("244123457");
+                    });
+                }
+            }
+        }
+
+        [Fact]
         public void TargetsAreDrawnWithTheirVectorTailAndHighlight()
         {
             using (new View(program, 50, 0, 12))

@@ -57,6 +57,13 @@ namespace MarinePlotter.Tests
             throw new DirectoryNotFoundException("stubs/serial");
         }
 
+        /// <summary>The receiver goes away: its pseudo-terminal closes under the open port.</summary>
+        public void Unplug()
+        {
+            feeder.Kill();
+            feeder.WaitForExit(5000);
+        }
+
         public void Dispose()
         {
             program.Ui(() =>
@@ -117,6 +124,20 @@ namespace MarinePlotter.Tests
                 Assert.Matches(@"Errors [1-9]", counts);
 
                 program.Ui(() => Plot.Get<Button>(ClassForms.formGPS, "buttonOpen").PerformClick());
+                Assert.False(Ui(() => ClassForms.formGPS.PortOpened()));
+                Assert.False(ClassGPS.BEnabled);
+            }
+        }
+
+        [Fact]
+        public void WhenTheReceiverGoesAwayThePortFailsAndTheProgramGoesOn()
+        {
+            using (var feed = new GpsFeed(program, Receiver))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 5, 30);
+                feed.Unplug();
+                // The closed device ends in the port's failure path, and the program answers.
+                RunningProgram.WaitUntil(() => Ui(() => ClassGPS.currentStatus) == "GPS port failed: the device has closed", 20);
                 Assert.False(Ui(() => ClassForms.formGPS.PortOpened()));
                 Assert.False(ClassGPS.BEnabled);
             }
