@@ -15,6 +15,12 @@ namespace MarinePlotter
 
         private void NumericUpDown_ChangedCTS(object sender, EventArgs e)
         {
+            // SetCTS shows its course cut to whole degrees, so only a course typed here replaces it.
+            if (numericCTS.Value == (int)CTS)
+                return;
+            CTS = (double)numericCTS.Value;
+            ComputeVMG();
+            priorCTS = CTS;
         }
 
         /// <summary>

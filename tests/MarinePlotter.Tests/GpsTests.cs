@@ -419,6 +419,7 @@ namespace MarinePlotter.Tests
         [Fact]
         public void TheVmgWindowShowsTheSpeedMadeGoodAlongTheCourseToSteer()
         {
+            var cts = Ui(() => Plot.Get<NumericUpDown>(ClassForms.formVMG, "numericCTS"));
             Sail(200, 200, 60, 10);
             try
             {
@@ -429,13 +430,17 @@ namespace MarinePlotter.Tests
                 Assert.Equal("VMG\r\n5.0\r\nkts", Ui(() => Plot.Get<Label>(ClassForms.formVMG, "labelVMG").Text));
                 Assert.Equal(5f, Ui(() => ClassForms.formVMG.GetVMG()), 3);
 
+                // A course to steer typed in the window: 10 knots along it are all made good.
+                program.Ui(() => cts.Value = 60);
+                Assert.Equal("VMG\r\n10.0\r\nkts", Ui(() => Plot.Get<Label>(ClassForms.formVMG, "labelVMG").Text));
+
                 program.Ui(() => Plot.Click(f, "viewVMG"));
                 Assert.False(Ui(() => ClassForms.formVMG.Visible));
                 Assert.False(Ui(() => Plot.Get<ToolStripMenuItem>(f, "viewVMG").Checked));
             }
             finally
             {
-                program.Ui(() => Plot.StopSimulating(f));
+                program.Ui(() => { Plot.StopSimulating(f); cts.Value = 0; });
             }
         }
     }
