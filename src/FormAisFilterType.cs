@@ -35,15 +35,15 @@ namespace MarinePlotter
 
         /// <summary>
         /// True when any checked row's type text is a substring of the given type, so a short row
-        /// such as "Cargo" also enables every longer cargo label. The empty first row is a
-        /// substring of every string, so while it stays checked this always returns true. Cells are
-        /// cast directly, so a null cell value throws.
+        /// such as "Cargo" also enables every longer cargo label. The empty first row stands for
+        /// vessels with no type only. Cells are cast directly, so a null cell value throws.
         /// </summary>
         public bool CanDraw(string type)
         {
             foreach (DataGridViewRow row in this.dataGridView.Rows)
             {
-                if ((bool)row.Cells["ColumnX"].Value && type.Contains((string)row.Cells["ColumnType"].Value))
+                string rowType = (string)row.Cells["ColumnType"].Value;
+                if ((bool)row.Cells["ColumnX"].Value && (rowType == "" ? type == "" : type.Contains(rowType)))
                 {
                     return true;
                 }

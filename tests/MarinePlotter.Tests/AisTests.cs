@@ -229,24 +229,33 @@ namespace MarinePlotter.Tests
                         ClassAIS.AddVesselData("235000201", "", "TANKER ONE", "Tanker, all ships of this type");
                         ClassAIS.AddVesselData("235000202", 50, 0.01, 0, 0, 0, "");
                         ClassAIS.AddVesselData("235000202", "", "CARGO ONE", "Cargo, all ships of this type");
+                        ClassAIS.AddVesselData("235000203", 50, 0.02, 0, 0, 0, "");
                         click(row("Tanker, all ships of this type"));
-                        click(row("Tanker"));
                     });
                     PointF tanker = Ui(() => new PointF(program.Form.GetXfromLon(0), program.Form.GetYfromLat(50)));
                     PointF cargo = Ui(() => new PointF(program.Form.GetXfromLon(0.01), program.Form.GetYfromLat(50)));
+                    PointF untyped = Ui(() => new PointF(program.Form.GetXfromLon(0.02), program.Form.GetYfromLat(50)));
 
-                    // A row is part of every longer type it begins ("Tanker" of "Tanker, all ships of
-                    // this type"), and the blank first row of every type: while it is checked every
-                    // target is drawn.
+                    // A row is part of every longer type it begins: "Tanker" still shows "Tanker, all
+                    // ships of this type".
                     using (Bitmap drawn = Targets.Draw(program))
                     {
                         Assert.True(Targets.Shown(drawn, tanker), "the target is not drawn");
                     }
 
-                    Ui(() => click(row("")));
+                    // With both unchecked the tanker is hidden; the blank row stands for no type only.
+                    Ui(() => click(row("Tanker")));
                     using (Bitmap drawn = Targets.Draw(program))
                     {
                         Assert.False(Targets.Shown(drawn, tanker), "a hidden target is drawn");
+                        Assert.True(Targets.Shown(drawn, cargo), "the target is not drawn");
+                        Assert.True(Targets.Shown(drawn, untyped), "the target with no type is not drawn");
+                    }
+
+                    Ui(() => click(row("")));
+                    using (Bitmap drawn = Targets.Draw(program))
+                    {
+                        Assert.False(Targets.Shown(drawn, untyped), "a hidden target is drawn");
                         Assert.True(Targets.Shown(drawn, cargo), "the target is not drawn");
                     }
                 }
@@ -258,7 +267,7 @@ namespace MarinePlotter.Tests
                         {
                             r.Cells[0].Value = true;
                         }
-                        Targets.Remove("235000201", "235000202");
+                        Targets.Remove("235000201", "235000202", "235000203");
                     });
                 }
             }
