@@ -330,6 +330,9 @@ namespace MarinePlotter
                         ClassMercatorProjection.GetNextLatLon(data.sog, data.cog, t.TotalHours, ref lat, ref lon);
                         data.lat = lat;
                         data.lon = lon;
+                        // A moved target gets its tail and CPA update as a received one does.
+                        ClassAisTail.Update(data);
+                        ClassCPA.AddTarget(data);
 
                         // With no current waypoint, the code asks the route for one first. A
                         // second null means the route is used up, so the target is marked arrived

@@ -446,6 +446,8 @@ namespace MarinePlotter.Tests
             });
             FormAisSimulator form = ClassForms.formAisSimulator;
             DataGridView table = Reach.Get<DataGridView>(form, "dataGridView");
+            CheckBox tails = Reach.Get<CheckBox>(ClassForms.formAisTail, "checkBoxEnabled");
+            bool tailsWere = Ui(() => tails.Checked);
             using (new View(program, 50, 0, 10))
             {
                 try
@@ -458,9 +460,16 @@ namespace MarinePlotter.Tests
                     Assert.Equal(new[] { "235000601" }, Ui(() => table.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["ColumnMMSI"].Value).ToArray()));
                     Assert.Equal("SIM ONE", Ui(() => ClassAIS.GetVesselData("235000601").name));
 
-                    Ui(() => Reach.Click(form, "bnStartStop"));
+                    int tail = Ui(() =>
+                    {
+                        tails.Checked = true;
+                        Reach.Click(form, "bnStartStop");
+                        return ClassAIS.GetVesselData("235000601").Tail.Length;
+                    });
                     Assert.True(Ui(() => ClassAIS.bSimulating && ClassAIS.BEnabled));
                     RunningProgram.WaitUntil(() => Ui(() => ClassAIS.GetVesselData("235000601").lon) > 0.001, 20);
+                    // The moving target's tail grows, as a received one's does.
+                    Assert.True(Ui(() => ClassAIS.GetVesselData("235000601").Tail.Length) > tail, "the simulated target's tail does not grow");
                     Ui(() => Reach.Click(form, "bnStartStop"));
                     Assert.False(Ui(() => ClassAIS.bSimulating));
                     double stopped = Ui(() => ClassAIS.GetVesselData("235000601").lon);
@@ -486,6 +495,7 @@ namespace MarinePlotter.Tests
                         ClassAisSimulator.Modified = false;
                         if (ClassAisSimulator.IsOpen) Reach.Click(form, "fileClose");
                         form.Hide();
+                        tails.Checked = tailsWere;
                     });
                 }
             }
