@@ -201,6 +201,7 @@ namespace MarinePlotter.Tests
         public void E4_FollowingARouteSetsTheNextRoutePointAndTheDistanceToGo()
         {
             Ui(() => Plot.Simulate(f, V.X, V.Y));
+            Settled();
             NewRoute(A, B, C);
             var p = Points();
             Right(A);
@@ -236,6 +237,7 @@ namespace MarinePlotter.Tests
             using (new GpsFeed(program, "GPRMC,101500.00,A,4930.0000,N,00215.0000,E,10.0,90.0,150325,2.0,W,A"))
             {
                 RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 2, 20);
+                Settled();
                 Right(Ui(() => new Point((int)f.GetXfromLon(2.25), (int)f.GetYfromLat(49.5))));
                 // The route data at once: its time to go had overflowed and ended the program.
                 Assert.True(Ui(() =>
@@ -591,10 +593,12 @@ namespace MarinePlotter.Tests
         {
             var view = Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuViewWaypoints"));
             bool shown = Ui(() => view.Checked);
+            Ui(() => Plot.Simulate(f, V.X, V.Y));
+            Settled();
             var wp = AddWaypoint("E14", C, "waypoint");
             try
             {
-                Ui(() => { view.Checked = true; Plot.Simulate(f, V.X, V.Y); });
+                Ui(() => view.Checked = true);
                 Right(C);
                 Click("menuWaypointGoto");
                 Assert.True(Ui(() => ClassWaypoints.IsGotoStarted));
@@ -633,6 +637,7 @@ namespace MarinePlotter.Tests
             try
             {
                 Ui(() => Plot.Simulate(f, V.X, V.Y));
+                Settled();
                 Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonMOB").PerformClick());
                 gps = Ui(() => ClassWaypoints.FindWaypoint("MOB1"));
                 Assert.Equal((float)ClassGPS.latFix, gps.lat, 6);
@@ -649,7 +654,7 @@ namespace MarinePlotter.Tests
 
                 // The line from the vessel to the MOB is drawn in red.
                 var image = Vessel();
-                Point mid = new Point((V.X + C.X) / 2, (V.Y + C.Y) / 2);
+                Point v = Fix(), mid = new Point((v.X + C.X) / 2, (v.Y + C.Y) / 2);
                 Assert.Equal(ClassColors.Colors.GetColor("CHRED").ToArgb(), image.GetPixel(mid.X, mid.Y).ToArgb());
             }
             finally
@@ -664,6 +669,7 @@ namespace MarinePlotter.Tests
         {
             var tracking = Ui(() => Plot.Get<ToolStripMenuItem>(f, "targetTrackingEnabled"));
             Ui(() => Plot.Simulate(f, V.X, V.Y));
+            Settled();
             try
             {
                 Ui(() =>
@@ -678,7 +684,7 @@ namespace MarinePlotter.Tests
                 Assert.Equal(LatLon(C), (target.lat, target.lon), new Near());
 
                 var image = Vessel();
-                Point mid = new Point((V.X + C.X) / 2, (V.Y + C.Y) / 2);
+                Point v = Fix(), mid = new Point((v.X + C.X) / 2, (v.Y + C.Y) / 2);
                 Assert.Equal(ClassColors.Colors.GetColor("NINFO").ToArgb(), image.GetPixel(mid.X, mid.Y).ToArgb());
 
                 // Picking the same target again offers Remove.
@@ -773,15 +779,17 @@ namespace MarinePlotter.Tests
 
                 // The vessel ring is dragged out from the fix.
                 Ui(() => Plot.Simulate(f, V.X, V.Y));
+                Settled();
+                Point v = Fix();
                 Ui(() =>
                 {
                     Plot.Get<ToolStripButton>(f, "plotButtonVR").PerformClick();
-                    Plot.Mouse(f, "Plot_MouseDown", MouseButtons.Left, V.X, V.Y);
-                    Plot.Mouse(f, "Plot_MouseMove", MouseButtons.Left, V.X + 40, V.Y);
-                    Plot.Mouse(f, "Plot_MouseUp", MouseButtons.Left, V.X + 40, V.Y);
+                    Plot.Mouse(f, "Plot_MouseDown", MouseButtons.Left, v.X, v.Y);
+                    Plot.Mouse(f, "Plot_MouseMove", MouseButtons.Left, v.X + 40, v.Y);
+                    Plot.Mouse(f, "Plot_MouseUp", MouseButtons.Left, v.X + 40, v.Y);
                 });
                 Assert.True(Ui(() => Plot.Get<bool>(f, "bVRR")));
-                Assert.Equal(Math.Abs(LatLon(V).lon - LatLon(new Point(V.X + 40, V.Y)).lon), Ui(() => form.GetVesselRingRadius().lon), 6);
+                Assert.Equal(Math.Abs(ClassGPS.lonFix - LatLon(new Point(v.X + 40, v.Y)).lon), Ui(() => form.GetVesselRingRadius().lon), 6);
             }
             finally
             {
@@ -903,6 +911,15 @@ namespace MarinePlotter.Tests
             Click("routeAppend");
             Assert.Equal(at.Length, Points().Length);
         }
+
+        /// <summary>
+        /// Waits until the chart is drawn at the plot's size: the nav bar that comes with the GPS
+        /// narrows the plot, and pixels then stand for other places.
+        /// </summary>
+        private void Settled() => RunningProgram.WaitUntil(() => Ui(() => f.plot.Image?.Size == f.plot.ClientSize), 30);
+
+        /// <summary>Where the vessel is drawn.</summary>
+        private Point Fix() => Ui(() => new Point((int)Math.Round(f.GetXfromLon(ClassGPS.lonFix)), (int)Math.Round(f.GetYfromLat(ClassGPS.latFix))));
 
         private (double lat, double lon)[] Points() => Ui(() => ClassRoute.points.Select(p => (p.lat, p.lon)).ToArray());
 
