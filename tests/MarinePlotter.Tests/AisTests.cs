@@ -83,6 +83,42 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void WhenTheAisReceiverGoesAwayThePortFailsAndTheProgramGoesOn()
+        {
+            string folder = Temp.Folder();
+            string link = Path.Combine(folder, "ais0");
+            string file = Path.Combine(folder, "ais.nmea");
+            File.WriteAllLines(file, Nmea.Sentences(Nmea.Position("244123457", 51.5, 1.25, 10.3, 45.6), 'A', 0));
+            FormAIS form = ClassForms.formAIS;
+            using (Process feeder = Temp.Start(Path.Combine(Temp.Repository, "stubs", "serial", "feed-serial.sh"), link, file, "0.05"))
+            {
+                RunningProgram.WaitUntil(() => File.Exists(link), 10);
+                try
+                {
+                    Ui(() =>
+                    {
+                        Reach.Get<ComboBox>(form, "comboBoxPort").Text = link;
+                        form.SerialPortEnabledCheckBox.Checked = true;
+                    });
+                    RunningProgram.WaitUntil(() => Ui(() => ClassAIS.Exists("244123457")), 20);
+                    feeder.Kill();
+                    // The closed device ends in the port's failure path, and the program answers.
+                    RunningProgram.WaitUntil(() => Ui(() => ClassAIS.currentStatus) == "Port " + link + " failed: the device has closed", 20);
+                    Assert.False(Ui(() => form.PortOpened()));
+                    Assert.False(Ui(() => ClassAIS.BEnabled));
+                }
+                finally
+                {
+                    Ui(() =>
+                    {
+                        form.SerialPortEnabledCheckBox.Checked = false;
+                        Targets.Remove("244123457");
+                    });
+                }
+            }
+        }
+
+        [Fact]
         public void TargetsAreDrawnWithTheirVectorTailAndHighlight()
         {
             using (new View(program, 50, 0, 12))
@@ -193,24 +229,33 @@ namespace MarinePlotter.Tests
                         ClassAIS.AddVesselData("235000201", "", "TANKER ONE", "Tanker, all ships of this type");
                         ClassAIS.AddVesselData("235000202", 50, 0.01, 0, 0, 0, "");
                         ClassAIS.AddVesselData("235000202", "", "CARGO ONE", "Cargo, all ships of this type");
+                        ClassAIS.AddVesselData("235000203", 50, 0.02, 0, 0, 0, "");
                         click(row("Tanker, all ships of this type"));
-                        click(row("Tanker"));
                     });
                     PointF tanker = Ui(() => new PointF(program.Form.GetXfromLon(0), program.Form.GetYfromLat(50)));
                     PointF cargo = Ui(() => new PointF(program.Form.GetXfromLon(0.01), program.Form.GetYfromLat(50)));
+                    PointF untyped = Ui(() => new PointF(program.Form.GetXfromLon(0.02), program.Form.GetYfromLat(50)));
 
-                    // A row is part of every longer type it begins ("Tanker" of "Tanker, all ships of
-                    // this type"), and the blank first row of every type: while it is checked every
-                    // target is drawn.
+                    // A row is part of every longer type it begins: "Tanker" still shows "Tanker, all
+                    // ships of this type".
                     using (Bitmap drawn = Targets.Draw(program))
                     {
                         Assert.True(Targets.Shown(drawn, tanker), "the target is not drawn");
                     }
 
-                    Ui(() => click(row("")));
+                    // With both unchecked the tanker is hidden; the blank row stands for no type only.
+                    Ui(() => click(row("Tanker")));
                     using (Bitmap drawn = Targets.Draw(program))
                     {
                         Assert.False(Targets.Shown(drawn, tanker), "a hidden target is drawn");
+                        Assert.True(Targets.Shown(drawn, cargo), "the target is not drawn");
+                        Assert.True(Targets.Shown(drawn, untyped), "the target with no type is not drawn");
+                    }
+
+                    Ui(() => click(row("")));
+                    using (Bitmap drawn = Targets.Draw(program))
+                    {
+                        Assert.False(Targets.Shown(drawn, untyped), "a hidden target is drawn");
                         Assert.True(Targets.Shown(drawn, cargo), "the target is not drawn");
                     }
                 }
@@ -222,7 +267,7 @@ namespace MarinePlotter.Tests
                         {
                             r.Cells[0].Value = true;
                         }
-                        Targets.Remove("235000201", "235000202");
+                        Targets.Remove("235000201", "235000202", "235000203");
                     });
                 }
             }
@@ -401,6 +446,8 @@ namespace MarinePlotter.Tests
             });
             FormAisSimulator form = ClassForms.formAisSimulator;
             DataGridView table = Reach.Get<DataGridView>(form, "dataGridView");
+            CheckBox tails = Reach.Get<CheckBox>(ClassForms.formAisTail, "checkBoxEnabled");
+            bool tailsWere = Ui(() => tails.Checked);
             using (new View(program, 50, 0, 10))
             {
                 try
@@ -413,9 +460,16 @@ namespace MarinePlotter.Tests
                     Assert.Equal(new[] { "235000601" }, Ui(() => table.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["ColumnMMSI"].Value).ToArray()));
                     Assert.Equal("SIM ONE", Ui(() => ClassAIS.GetVesselData("235000601").name));
 
-                    Ui(() => Reach.Click(form, "bnStartStop"));
+                    int tail = Ui(() =>
+                    {
+                        tails.Checked = true;
+                        Reach.Click(form, "bnStartStop");
+                        return ClassAIS.GetVesselData("235000601").Tail.Length;
+                    });
                     Assert.True(Ui(() => ClassAIS.bSimulating && ClassAIS.BEnabled));
                     RunningProgram.WaitUntil(() => Ui(() => ClassAIS.GetVesselData("235000601").lon) > 0.001, 20);
+                    // The moving target's tail grows, as a received one's does.
+                    Assert.True(Ui(() => ClassAIS.GetVesselData("235000601").Tail.Length) > tail, "the simulated target's tail does not grow");
                     Ui(() => Reach.Click(form, "bnStartStop"));
                     Assert.False(Ui(() => ClassAIS.bSimulating));
                     double stopped = Ui(() => ClassAIS.GetVesselData("235000601").lon);
@@ -441,6 +495,7 @@ namespace MarinePlotter.Tests
                         ClassAisSimulator.Modified = false;
                         if (ClassAisSimulator.IsOpen) Reach.Click(form, "fileClose");
                         form.Hide();
+                        tails.Checked = tailsWere;
                     });
                 }
             }

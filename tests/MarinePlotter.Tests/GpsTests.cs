@@ -57,6 +57,13 @@ namespace MarinePlotter.Tests
             throw new DirectoryNotFoundException("stubs/serial");
         }
 
+        /// <summary>The receiver goes away: its pseudo-terminal closes under the open port.</summary>
+        public void Unplug()
+        {
+            feeder.Kill();
+            feeder.WaitForExit(5000);
+        }
+
         public void Dispose()
         {
             program.Ui(() =>
@@ -117,6 +124,20 @@ namespace MarinePlotter.Tests
                 Assert.Matches(@"Errors [1-9]", counts);
 
                 program.Ui(() => Plot.Get<Button>(ClassForms.formGPS, "buttonOpen").PerformClick());
+                Assert.False(Ui(() => ClassForms.formGPS.PortOpened()));
+                Assert.False(ClassGPS.BEnabled);
+            }
+        }
+
+        [Fact]
+        public void WhenTheReceiverGoesAwayThePortFailsAndTheProgramGoesOn()
+        {
+            using (var feed = new GpsFeed(program, Receiver))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 5, 30);
+                feed.Unplug();
+                // The closed device ends in the port's failure path, and the program answers.
+                RunningProgram.WaitUntil(() => Ui(() => ClassGPS.currentStatus) == "GPS port failed: the device has closed", 20);
                 Assert.False(Ui(() => ClassForms.formGPS.PortOpened()));
                 Assert.False(ClassGPS.BEnabled);
             }
@@ -370,6 +391,8 @@ namespace MarinePlotter.Tests
                 program.Pump(1500);
                 Assert.True(Ui(() => nav.Visible));
                 Assert.True(Ui(() => Plot.Get<PictureBox>(f, "plot").Width) < plotWidth - 50, "the plot gives the bar its room");
+                // The chart is drawn again to the plot's new size, so it lies where the mouse reads it.
+                RunningProgram.WaitUntil(() => Ui(() => Plot.Get<PictureBox>(f, "plot").Image?.Size == Plot.Get<PictureBox>(f, "plot").ClientSize), 30);
                 Assert.Equal("COG 060º T", Ui(() => Plot.Get<ToolStripItem>(f, "navBarCOG").Text));
                 Assert.Equal("SOG 10.0 knots", Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG").Text));
 
@@ -384,6 +407,7 @@ namespace MarinePlotter.Tests
                 Assert.False(Ui(() => nav.Visible));
                 Assert.False(Ui(() => Plot.Get<ToolStripMenuItem>(f, "viewNavigationBar").Checked));
                 Assert.Equal(plotWidth, Ui(() => Plot.Get<PictureBox>(f, "plot").Width));
+                RunningProgram.WaitUntil(() => Ui(() => Plot.Get<PictureBox>(f, "plot").Image?.Size == Plot.Get<PictureBox>(f, "plot").ClientSize), 30);
             }
             finally
             {
@@ -395,6 +419,7 @@ namespace MarinePlotter.Tests
         [Fact]
         public void TheVmgWindowShowsTheSpeedMadeGoodAlongTheCourseToSteer()
         {
+            var cts = Ui(() => Plot.Get<NumericUpDown>(ClassForms.formVMG, "numericCTS"));
             Sail(200, 200, 60, 10);
             try
             {
@@ -405,13 +430,17 @@ namespace MarinePlotter.Tests
                 Assert.Equal("VMG\r\n5.0\r\nkts", Ui(() => Plot.Get<Label>(ClassForms.formVMG, "labelVMG").Text));
                 Assert.Equal(5f, Ui(() => ClassForms.formVMG.GetVMG()), 3);
 
+                // A course to steer typed in the window: 10 knots along it are all made good.
+                program.Ui(() => cts.Value = 60);
+                Assert.Equal("VMG\r\n10.0\r\nkts", Ui(() => Plot.Get<Label>(ClassForms.formVMG, "labelVMG").Text));
+
                 program.Ui(() => Plot.Click(f, "viewVMG"));
                 Assert.False(Ui(() => ClassForms.formVMG.Visible));
                 Assert.False(Ui(() => Plot.Get<ToolStripMenuItem>(f, "viewVMG").Checked));
             }
             finally
             {
-                program.Ui(() => Plot.StopSimulating(f));
+                program.Ui(() => { Plot.StopSimulating(f); cts.Value = 0; });
             }
         }
     }

@@ -201,6 +201,7 @@ namespace MarinePlotter.Tests
         public void E4_FollowingARouteSetsTheNextRoutePointAndTheDistanceToGo()
         {
             Ui(() => Plot.Simulate(f, V.X, V.Y));
+            Settled();
             NewRoute(A, B, C);
             var p = Points();
             Right(A);
@@ -223,6 +224,39 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void E4_FollowingAcrossTheCourseHasNoTimeToGoAndTheRouteEndsOnceAtItsLastPoint()
+        {
+            // A fix on the first of two route points, the second a quarter of the arrival radius
+            // north; the vessel makes 10 knots east, across the course, so its VMG is about 1e-16.
+            double north = Ui(() => ClassForms.formAlarmWaypoint.GetArrivalAlarmRadius()) / 4 / 111195.0;
+            string file = Path.Combine(folder, "end.route");
+            File.WriteAllText(file, string.Format(CultureInfo.InvariantCulture,
+                "<gpx><rte><name>MarinePlotter</name><rtept lat=\"49.5\" lon=\"2.25\" /><rtept lat=\"{0}\" lon=\"2.25\" /></rte></gpx>", 49.5 + north));
+            Assert.True(Ui(() => f.RouteFileOpen(file)));
+            Ui(() => Plot.View(f, 49.5, 2.25, 12));
+            using (new GpsFeed(program, "GPRMC,101500.00,A,4930.0000,N,00215.0000,E,10.0,90.0,150325,2.0,W,A"))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 2, 20);
+                Settled();
+                Right(Ui(() => new Point((int)f.GetXfromLon(2.25), (int)f.GetYfromLat(49.5))));
+                // The route data at once: its time to go had overflowed and ended the program.
+                Assert.True(Ui(() =>
+                {
+                    Plot.Click(f, "routeStartStop");
+                    Plot.Call(f, "Timer_RouteData", null, null);
+                    return ClassRoute.IsStarted;
+                }));
+
+                // Both points are reached; the route ends as its Stop item ends it.
+                RunningProgram.WaitUntil(() => Ui(() => !ClassRoute.IsStarted && ClassWaypoints.NextWaypoint == null), 40);
+                Assert.False(Ui(() => Plot.Get<Timer>(f, "timerRouteData").Enabled));
+                // Start following is offered again.
+                Right(Ui(() => new Point((int)f.GetXfromLon(2.25), (int)f.GetYfromLat(49.5))));
+                Assert.True(Ui(() => { Plot.Click(f, "routeStartStop"); return ClassRoute.IsStarted; }));
+            }
+        }
+
+        [Fact]
         public void E5_ThePlanListsEachLegWithItsDistanceBearingAndTime()
         {
             NewRoute(A, B, C);
@@ -231,6 +265,8 @@ namespace MarinePlotter.Tests
             var report = ClassForms.formRouteReport;
             var grid = Ui(() => Plot.Get<DataGridView>(report, "dataGridView"));
             Assert.True(Ui(() => report.Visible));
+            // It opens no smaller than its minimum size, which keeps Update and Close in view.
+            Assert.True(Ui(() => report.Width >= report.MinimumSize.Width), "the plan opens " + Ui(() => report.Size));
             string[] Row(int i, string column) => Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[column].Value).ToArray());
 
             Assert.Equal(new[] { "000", ((int)Bearing(p[1], p[2])).ToString("000") }, Row(0, "ColumnBearing"));
@@ -239,11 +275,13 @@ namespace MarinePlotter.Tests
             Assert.Equal(Km(p[1], p[2]) / 1.852, legs[1], 1);
             Assert.Equal(legs[0] + legs[1], double.Parse(Row(0, "ColumnTogoD")[0], CultureInfo.InvariantCulture), 2);
 
-            // A speed typed in the second leg's row is that leg's speed.
+            // A speed typed in the second leg's row is that leg's speed once the cell is left.
             Ui(() =>
             {
-                grid.Rows[1].Cells["ColumnSpeed"].Value = "10";
-                Plot.Call(report, "DataGridView_CellValidated", grid, new DataGridViewCellEventArgs(grid.Columns["ColumnSpeed"].Index, 1));
+                grid.CurrentCell = grid.Rows[1].Cells["ColumnSpeed"];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "10";
+                grid.CurrentCell = grid.Rows[1].Cells["ColumnNotes"];
                 Plot.Get<Button>(report, "buttonUpdate").PerformClick();
             });
             Assert.Equal(new[] { "", "10.0" }, Row(0, "ColumnSpeed"));
@@ -555,10 +593,12 @@ namespace MarinePlotter.Tests
         {
             var view = Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuViewWaypoints"));
             bool shown = Ui(() => view.Checked);
+            Ui(() => Plot.Simulate(f, V.X, V.Y));
+            Settled();
             var wp = AddWaypoint("E14", C, "waypoint");
             try
             {
-                Ui(() => { view.Checked = true; Plot.Simulate(f, V.X, V.Y); });
+                Ui(() => view.Checked = true);
                 Right(C);
                 Click("menuWaypointGoto");
                 Assert.True(Ui(() => ClassWaypoints.IsGotoStarted));
@@ -597,6 +637,7 @@ namespace MarinePlotter.Tests
             try
             {
                 Ui(() => Plot.Simulate(f, V.X, V.Y));
+                Settled();
                 Ui(() => Plot.Get<ToolStripButton>(f, "plotButtonMOB").PerformClick());
                 gps = Ui(() => ClassWaypoints.FindWaypoint("MOB1"));
                 Assert.Equal((float)ClassGPS.latFix, gps.lat, 6);
@@ -613,7 +654,7 @@ namespace MarinePlotter.Tests
 
                 // The line from the vessel to the MOB is drawn in red.
                 var image = Vessel();
-                Point mid = new Point((V.X + C.X) / 2, (V.Y + C.Y) / 2);
+                Point v = Fix(), mid = new Point((v.X + C.X) / 2, (v.Y + C.Y) / 2);
                 Assert.Equal(ClassColors.Colors.GetColor("CHRED").ToArgb(), image.GetPixel(mid.X, mid.Y).ToArgb());
             }
             finally
@@ -628,6 +669,7 @@ namespace MarinePlotter.Tests
         {
             var tracking = Ui(() => Plot.Get<ToolStripMenuItem>(f, "targetTrackingEnabled"));
             Ui(() => Plot.Simulate(f, V.X, V.Y));
+            Settled();
             try
             {
                 Ui(() =>
@@ -642,7 +684,7 @@ namespace MarinePlotter.Tests
                 Assert.Equal(LatLon(C), (target.lat, target.lon), new Near());
 
                 var image = Vessel();
-                Point mid = new Point((V.X + C.X) / 2, (V.Y + C.Y) / 2);
+                Point v = Fix(), mid = new Point((v.X + C.X) / 2, (v.Y + C.Y) / 2);
                 Assert.Equal(ClassColors.Colors.GetColor("NINFO").ToArgb(), image.GetPixel(mid.X, mid.Y).ToArgb());
 
                 // Picking the same target again offers Remove.
@@ -737,15 +779,17 @@ namespace MarinePlotter.Tests
 
                 // The vessel ring is dragged out from the fix.
                 Ui(() => Plot.Simulate(f, V.X, V.Y));
+                Settled();
+                Point v = Fix();
                 Ui(() =>
                 {
                     Plot.Get<ToolStripButton>(f, "plotButtonVR").PerformClick();
-                    Plot.Mouse(f, "Plot_MouseDown", MouseButtons.Left, V.X, V.Y);
-                    Plot.Mouse(f, "Plot_MouseMove", MouseButtons.Left, V.X + 40, V.Y);
-                    Plot.Mouse(f, "Plot_MouseUp", MouseButtons.Left, V.X + 40, V.Y);
+                    Plot.Mouse(f, "Plot_MouseDown", MouseButtons.Left, v.X, v.Y);
+                    Plot.Mouse(f, "Plot_MouseMove", MouseButtons.Left, v.X + 40, v.Y);
+                    Plot.Mouse(f, "Plot_MouseUp", MouseButtons.Left, v.X + 40, v.Y);
                 });
                 Assert.True(Ui(() => Plot.Get<bool>(f, "bVRR")));
-                Assert.Equal(Math.Abs(LatLon(V).lon - LatLon(new Point(V.X + 40, V.Y)).lon), Ui(() => form.GetVesselRingRadius().lon), 6);
+                Assert.Equal(Math.Abs(ClassGPS.lonFix - LatLon(new Point(v.X + 40, v.Y)).lon), Ui(() => form.GetVesselRingRadius().lon), 6);
             }
             finally
             {
@@ -867,6 +911,15 @@ namespace MarinePlotter.Tests
             Click("routeAppend");
             Assert.Equal(at.Length, Points().Length);
         }
+
+        /// <summary>
+        /// Waits until the chart is drawn at the plot's size: the nav bar that comes with the GPS
+        /// narrows the plot, and pixels then stand for other places.
+        /// </summary>
+        private void Settled() => RunningProgram.WaitUntil(() => Ui(() => f.plot.Image?.Size == f.plot.ClientSize), 30);
+
+        /// <summary>Where the vessel is drawn.</summary>
+        private Point Fix() => Ui(() => new Point((int)Math.Round(f.GetXfromLon(ClassGPS.lonFix)), (int)Math.Round(f.GetYfromLat(ClassGPS.latFix))));
 
         private (double lat, double lon)[] Points() => Ui(() => ClassRoute.points.Select(p => (p.lat, p.lon)).ToArray());
 
