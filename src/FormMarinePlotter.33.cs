@@ -56,12 +56,15 @@ namespace MarinePlotter
                 // plot stops reacting to that event.
                 plot.LoadCompleted += new System.ComponentModel.AsyncCompletedEventHandler(Plot_LoadCompleted);
                 plot.Paint += new PaintEventHandler(Plot_Paint);
+                plot.DoubleClick += new EventHandler(Plot_DoubleClick);
                 plot.MouseDown += new MouseEventHandler(Plot_MouseDown);
+                plot.MouseEnter += new EventHandler(Plot_MouseEnter);
                 plot.MouseLeave += new EventHandler(Plot_MouseLeave);
                 plot.MouseMove += new MouseEventHandler(Plot_MouseMove);
                 plot.MouseUp += new MouseEventHandler(Plot_MouseUp);
                 plot.MouseWheel += new MouseEventHandler(Plot_MouseWheel);
                 plot.Validating += new System.ComponentModel.CancelEventHandler(Plot_Validating);
+                plot.Validated += new EventHandler(Plot_Validated);
                 // Forces a full redraw, since the new PictureBox has no image yet.
                 SetPaintMode(PaintMode.StartRedraw);
             }

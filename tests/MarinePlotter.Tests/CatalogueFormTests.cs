@@ -405,7 +405,7 @@ namespace MarinePlotter.Tests
                 Directory.Delete(root, true);
             }
         }
-        [Fact(Skip = "Passes alone and with the catalogue tests; after the whole suite the double-click on the rectangle does not open the RNC (the open is made with the program's terminate flag, likely left set by an earlier job; open, see the closing note)")]
+        [Fact]
         public void ChartsUnderTheMouseOpenAndCloseFromTheirCatalogueRectanglesAndFromTheChooseChartList()
         {
             string folder = Root("RNC", "FormPlot");

@@ -238,6 +238,20 @@ namespace MarinePlotter.Tests
             Assert.Same(panel, program.Ui(() => plot.Parent));
             Assert.Equal(DockStyle.Fill, plot.Dock);
             Assert.Same(Parts.Field(program.Form, "contextMenuStrip"), plot.ContextMenuStrip);
+
+            // The new plot answers as the old one did: a double-click zooms in one level.
+            ClassMercatorProjection mp = program.Form.MP;
+            float scale = program.Ui(() => mp.GetScale());
+            double lat = program.Ui(() => mp.GetCenterLat()), lon = program.Ui(() => mp.GetCenterLon());
+            try
+            {
+                program.Ui(() => Parts.Call(plot, "OnDoubleClick", EventArgs.Empty));
+                Assert.Equal(scale + 1, program.Ui(() => mp.GetScale()));
+            }
+            finally
+            {
+                program.Ui(() => { program.Form.SetCenter(lat, lon); mp.SetScale(scale); program.Form.SetPlotScale(scale); });
+            }
         }
 
         // T11: the developers' error reporting item only says it is reserved.
