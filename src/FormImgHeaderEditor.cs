@@ -1617,9 +1617,11 @@ namespace MarinePlotter
                     ClassForms.formMarinePlotter.FileCloseAll();
                     if (FileOpen(path, false))
                     {
+                        // Set before the chart is opened: the open pumps events, and a [Next]
+                        // clicked meanwhile ends this file's wait.
+                        bNext = true;
                         ClassForms.formMarinePlotter.FileOpenIMG(data.pathname, true);
                         nUpdates++;
-                        bNext = true;
                         // Same pumping loop as in the create process: it waits for Next, Skip or
                         // Quit. Without Thread.Sleep the loop would spin a full CPU core while the
                         // user edits.

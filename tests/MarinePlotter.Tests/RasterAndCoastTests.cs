@@ -53,7 +53,7 @@ namespace MarinePlotter.Tests
 
         private static string Invariant(double d) => d.ToString(CultureInfo.InvariantCulture);
 
-        [Fact(Skip = "Passes alone; in the whole suite it sometimes waits over a minute for the header editor's update step (open, see the closing note)")]
+        [Fact]
         public void UpdateRewritesAnOldHeaderWithTheValuesItLacks()
         {
             // A header of an older version: no attribution and no chart scale.
@@ -61,7 +61,9 @@ namespace MarinePlotter.Tests
             File.WriteAllLines(image + ".hdr", File.ReadAllLines(image + ".hdr").Where(l => !l.StartsWith("!SRC")).Select(l => l.Replace(",SC=0", "")));
             FormImgHeaderEditor editor = ClassForms.formImgHeaderEditor;
             string before = ClassRegistry.GetImgRootFolder();
-            string finished = null;
+            string finished = null, scale = null;
+            Label wait = CatalogueUi.Field<Label>(program.Form, "labelWait");
+            EventHandler loading = null;
             try
             {
                 CatalogueUi.SetRoot("IMG", folder);
@@ -71,16 +73,23 @@ namespace MarinePlotter.Tests
                 RunningProgram.Answer(f => !CatalogueUi.IsMessageBox(f) && CatalogueUi.HasButton(f, "OK") ? "OK" : null);
                 RunningProgram.Answer(f => f.Text == "Ready to update the IMG hdr-files" ? "Yes" : null);
                 RunningProgram.Answer(f => f.Text == "The hdr-file update finished." ? (finished = CatalogueUi.MessageText(f)) != null ? "OK" : null : null);
+                RunningProgram.Answer(f => f.Text == "The image header file has changed" ? "Yes" : null);
+                // The header is edited and [Next] clicked while its chart is still being opened
+                // (the wait message shows; the editor's timer enables [Next] during the update).
+                loading = (s, e) =>
+                {
+                    if (!wait.Text.StartsWith("Loading IMG")) return;
+                    scale = CatalogueUi.Field<TextBox>(editor, "textBoxChartScale").Text;
+                    CatalogueUi.Field<ComboBox>(editor, "comboBoxAttributions").SelectedItem = "NOAA";
+                    CatalogueUi.Call(editor, "Timer_References", null, EventArgs.Empty);
+                    wait.BeginInvoke((Action)(() => CatalogueUi.Field<Button>(editor, "buttonNext").PerformClick()));
+                };
+                program.Ui(() => wait.TextChanged += loading);
                 // The update waits for [Next] on each header, so the menu click is not waited for.
                 program.Form.MainMenuStrip.BeginInvoke((Action)(() => CatalogueUi.Menu(editor, "fileUpdateCmd").PerformClick()));
-
-                RunningProgram.WaitUntil(() => program.Ui(() => CatalogueUi.Field<TextBox>(editor, "textBoxTitle").Text == "OLD" && CatalogueUi.Field<Button>(editor, "buttonNext").Enabled), 60);
-                Assert.Equal("1500000", program.Ui(() => CatalogueUi.Field<TextBox>(editor, "textBoxChartScale").Text));
-                program.Ui(() => CatalogueUi.Field<ComboBox>(editor, "comboBoxAttributions").SelectedItem = "NOAA");
-                RunningProgram.Answer(f => f.Text == "The image header file has changed" ? "Yes" : null);
-                program.Ui(() => CatalogueUi.Field<Button>(editor, "buttonNext").PerformClick());
                 RunningProgram.WaitUntil(() => finished != null, 60);
 
+                Assert.Equal("1500000", scale);
                 Assert.Contains("Updated 1", finished);
                 string[] header = File.ReadAllLines(image + ".hdr");
                 Assert.Contains("!SRC=NOAA", header);
@@ -91,7 +100,7 @@ namespace MarinePlotter.Tests
             {
                 RunningProgram.ClearAnswers();
                 CatalogueUi.SetRoot("IMG", before);
-                program.Ui(() => { ClassForms.formImgCoordinates.Hide(); editor.Hide(); });
+                program.Ui(() => { wait.TextChanged -= loading; typeof(FormImgHeaderEditor).GetField("bUpdate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(editor, false); ClassForms.formImgCoordinates.Hide(); editor.Hide(); });
             }
         }
 
