@@ -254,8 +254,8 @@ namespace MarinePlotter
 			{
 				// Width is measured along the north edge and height along the west edge. Any
 				// failure is logged and gives an area of 0.
-				double width = 1.852 * ClassMercatorProjection.GetDistance(North, West, North, East);
-				double height = 1.852 * ClassMercatorProjection.GetDistance(North, West, South, West);
+				double width = ClassMercatorProjection.GetDistance(North, West, North, East) / 1.852;
+				double height = ClassMercatorProjection.GetDistance(North, West, South, West) / 1.852;
 
 				return	(double)Math.Abs(width * height);
 			}

@@ -232,6 +232,8 @@ namespace MarinePlotter.Tests
                 ClassCatalogueData chart = Assert.Single(saved.Items.Values);
                 Assert.Equal(22000u, chart.Scale);
                 Assert.Equal(kap, chart.ChartPath);
+                // The 0.1 by 0.1 degree chart at 50 N is about 3.85 by 6 nautical miles.
+                Assert.Equal(new[] { "24" }, program.Ui(() => Column(grid, "ColumnArea")));
 
                 program.Ui(() => { SelectRow(grid, "ColumnPath", kap); Press(form, "buttonOpen"); });
                 WaitForOpened(() => ClassRNC.IsLoaded(kap));
