@@ -322,7 +322,7 @@ namespace MarinePlotter
             }
             try
             {
-                Process.Start("NotePad.exe", log);
+                Process.Start("NotePad.exe", string.Format("\"{0}\"", log));
             }
             catch (Exception ex)
             {

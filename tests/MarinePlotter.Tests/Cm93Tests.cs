@@ -110,13 +110,13 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>Opens the converter on the test's folders and lists the cells by a scan.</summary>
-        private void OpenAndScan(string question = "Yes", string button = "buttonRescan")
+        private void OpenAndScan(string question = "Yes", string button = "buttonRescan", string mcgFolder = null)
         {
             Ui(() =>
             {
                 PlotterReach.Field<ToolStripMenuItem>(form, "toolsCM93toMCG").PerformClick();
                 Part<Label>("labelCM93Folder").Text = cm93;
-                Part<Label>("labelMcgFolder").Text = mcg;
+                Part<Label>("labelMcgFolder").Text = mcgFolder ?? mcg;
                 Part<ToolStripMenuItem>("menuFlatLayers").Checked = false;
             });
             Assert.True(Ui(() => converter.Visible));
@@ -240,6 +240,32 @@ namespace MarinePlotter.Tests
             finally
             {
                 Ui(() => form.FileClose(made));
+            }
+        }
+
+        [Fact]
+        public void ViewTheLogOpensTheSelectedCellsLogInTheTextEditor()
+        {
+            WriteCell("03001234.A");
+            // The MCG folder named as the program names its chart roots (<Charts>\MCG_ROOT).
+            OpenAndScan(mcgFolder: Path.GetDirectoryName(mcg) + "\\" + Path.GetFileName(mcg));
+            Ui(() => converter.ToggleCheckBoxes("All", true));
+            Convert();
+            string log = Path.Combine(mcg, "00300000", "A", "03001234-A.log");
+            Assert.True(File.Exists(log));
+            System.Diagnostics.Process editor = null;
+            try
+            {
+                Ui(() =>
+                {
+                    Part<DataGridView>("dataGridView").Rows[0].Selected = true;
+                    Part<ToolStripMenuItem>("menuViewLogs").PerformClick();
+                });
+                RunningProgram.WaitUntil(() => (editor = CatalogueUi.ProcessWith(log)) != null, 20);
+            }
+            finally
+            {
+                editor?.Kill();
             }
         }
 
