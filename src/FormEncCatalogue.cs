@@ -586,7 +586,8 @@ namespace MarinePlotter
       }
 
       UseWaitCursor = true;
-      string[] catalogues = Directory.GetFiles(chartFolder, "Catalog*.031");
+      // The name is compared without case, as Windows does: the standard name is CATALOG.031.
+      string[] catalogues = Array.FindAll(Directory.GetFiles(chartFolder, "*.031"), f => Path.GetFileName(f).StartsWith("Catalog", StringComparison.OrdinalIgnoreCase));
       UseWaitCursor = false;
 
       // Flag - Chart catalogue differs from simple catalogue
@@ -1420,7 +1421,7 @@ namespace MarinePlotter
           UInt32 area = (UInt32)Math.Ceiling(rect.GetArea());
           // The chart is searched for below the folder of the catalogue file, not below
           // chartFolder.
-          int k = m.LastIndexOf("\\");
+          int k = m.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
           if (k > -1)
           {
             m = m.Substring(0, k);
@@ -1953,7 +1954,7 @@ namespace MarinePlotter
       }
 
       UseWaitCursor = true;
-      files = Directory.GetFiles(chartFolder, "Catalog.031");
+      files = Array.FindAll(Directory.GetFiles(chartFolder, "*.031"), f => Path.GetFileName(f).Equals("Catalog.031", StringComparison.OrdinalIgnoreCase));
       UseWaitCursor = false;
       if (files.Length != 0)
       {

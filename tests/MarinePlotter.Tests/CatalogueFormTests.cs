@@ -141,6 +141,38 @@ namespace MarinePlotter.Tests
                 foreach (string entry in Directory.GetFileSystemEntries(root)) { if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry); }
             }
         }
+        [Fact]
+        public void TheEncCatalogueIsMadeFromTheExchangeSetsCatalog031()
+        {
+            string root = Root("ENC", "Form031");
+            string cell = TestCharts.WriteEnc(Directory.CreateDirectory(Path.Combine(root, "GB5CAT01")).FullName, "GB5CAT01");
+            string catalog = TestCharts.WriteCatalog031(root, "GB5CAT01\\GB5CAT01.000");
+            string before = ClassRegistry.GetEncRootFolder();
+            FormEncCatalogue form = ClassForms.formEncCatalogue;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            try
+            {
+                CatalogueUi.SetRoot("ENC", root);
+                CatalogueUi.Click(program, "menuEncCatalogue");
+                SelectRootFolder(form);
+
+                // The standard name, upper case; the cell is found below the catalogue's folder.
+                TestMcgCharts.AnswerFileDialog(catalog);
+                RunningProgram.Answer(f => f.Text == "The ENC catalogue data has changed" ? "No" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreate031", form);
+                Assert.Equal(new[] { cell }, program.Ui(() => Column(grid, "ColumnPath")));
+                Assert.Equal(new[] { "22000" }, program.Ui(() => Column(grid, "ColumnScale")));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { program.Form.FileCloseAll(); grid.Rows.Clear(); form.Close(); });
+                CatalogueUi.SetRoot("ENC", before);
+                // The folder stays (emptied): Mono's file dialog keeps it as the folder it opens next.
+                foreach (string entry in Directory.GetFileSystemEntries(root)) { if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry); }
+            }
+        }
+
         /// <summary>Writes a zip-file holding the given file under the entry name.</summary>
         private static void Zip(string zipPath, string entryName, string file)
         {

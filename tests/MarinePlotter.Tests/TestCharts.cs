@@ -19,6 +19,7 @@ namespace MarinePlotter.Tests
     /// soundings).</item>
     /// <item>WriteEncUpdate: its update "name.001": adds a LIGHTS point at a new node and renames
     /// the buoy.</item>
+    /// <item>WriteCatalog031: an exchange set's catalogue "CATALOG.031" listing cells of the box.</item>
     /// <item>WriteKap: a BSB 3 raster chart "name.kap", 64 pixels wide and as high as square
     /// Mercator pixels make it (100 at 50 N), 4 bits, palettes RGB, DAY, DSK and NGT; the left half
     /// is sea (colour 1), the right half land (colour 2), with a black (colour 3) line along the
@@ -88,6 +89,31 @@ namespace MarinePlotter.Tests
                       Field("ATTF", Attf(OBJNAM, "Updated Buoy"))),
             };
             return Write(Path.Combine(folder, name + ".001"), records);
+        }
+
+        /// <summary>
+        /// Writes an exchange set's catalogue "folder/CATALOG.031" (ISO 8211) and returns its path:
+        /// a CATD record for each given file, named as the catalogue names it (relative to its
+        /// folder, with backslashes, e.g. "GB5X0001\GB5X0001.000"), covering the default box.
+        /// </summary>
+        public static string WriteCatalog031(string folder, params string[] files)
+        {
+            var c = System.Globalization.CultureInfo.InvariantCulture;
+            double south = 50.0, west = -1.1;
+            var records = new List<byte[]>
+            {
+                Ddr("0001CATD", new[]
+                {
+                    new[] { "0001", "0100", "ISO 8211 Record Identifier", "", "(b12)" },
+                    new[] { "CATD", "1600", "Catalogue directory field", "RCNM!RCID!FILE!LFIL!VOLM!IMPL!SLAT!WLON!NLAT!ELON!CRCS!COMT", "(A(2),I(10),3A,A(3),4R,2A)" },
+                }),
+            };
+            for (int i = 0; i < files.Length; i++)
+            {
+                records.Add(Dr(i + 1, Field("CATD", Ascii("CD"), Ascii((i + 1).ToString("D10")), A(files[i]), A(""), A("V01X01"), Ascii("BIN"),
+                    A(south.ToString(c)), A(west.ToString(c)), A((south + Size).ToString(c)), A((west + Size).ToString(c)), A(""), A(""))));
+            }
+            return Write(Path.Combine(folder, "CATALOG.031"), records);
         }
 
         private static int Y(double lat) => (int)Math.Round(lat * Comf);
@@ -162,6 +188,12 @@ namespace MarinePlotter.Tests
             };
             if (update) definitions = definitions.Where(d => d[0] != "DSPM").ToArray();
             string pairs = "0001DSIDDSIDDSSI0001VRIDVRIDVRPTVRIDSG2DVRIDSG3D0001FRIDFRIDFOIDFRIDATTFFRIDFSPT" + (update ? "" : "0001DSPM");
+            return Ddr(pairs, definitions);
+        }
+
+        /// <summary>A data descriptive record of the given field tag pairs and field definitions.</summary>
+        private static byte[] Ddr(string pairs, string[][] definitions)
+        {
             var fields = new List<KeyValuePair<string, byte[]>>
             {
                 new KeyValuePair<string, byte[]>("0000", Concat(Ascii("0000;&   "), new[] { UT }, Ascii(pairs), new[] { FT })),
