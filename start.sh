@@ -14,6 +14,7 @@ set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$here/src" -nologo -v q
 dotnet build "$here/stubs/TileServer" -nologo -v q
+dotnet build "$here/stubs/ImgKap" -nologo -v q
 out=$here/src/bin/Debug/net48
 
 export MONO_IOMAP=all

@@ -101,25 +101,24 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void ConvertToKapHandsTheImageAndAHeaderCopyToImgkapAndCountsTheKap()
+        public void ConvertToKapMakesAKapThatOpensAtTheHeadersCorners()
         {
             string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "ToKap");
             string image = CatalogueUi.MakeImg(folder, "Lagoon", 5.5, 70.0, 5.25, 70.25, 40000);
+            // More colours than a BSB 3 chart can hold: no two pixels alike.
+            using (var bm = new Bitmap(40, 30))
+            {
+                for (int x = 0; x < 40; x++)
+                    for (int y = 0; y < 30; y++) bm.SetPixel(x, y, Color.FromArgb(x * 6, y * 8, 255 - x * 6));
+                bm.Save(image, ImageFormat.Png);
+            }
             string rnc = Path.Combine(RunningProgram.ChartsFolder, "RNC_ROOT", "FromImg");
             Directory.CreateDirectory(rnc);
-            // imgkap, which imgkap.exe's stand-in hands on to, is not in Debian: this one records
-            // its arguments and writes the kap from the header copy it is given.
-            string bin = Path.Combine(RunningProgram.Scratch, "imgkap-bin");
-            Directory.CreateDirectory(bin);
-            File.WriteAllText(Path.Combine(bin, "imgkap"), "#!/bin/sh\necho \"$@\" > \"$3.args\"\ncp \"$2\" \"$3\"\n");
-            Process.Start("chmod", "+x " + Path.Combine(bin, "imgkap")).WaitForExit();
-            string path = Environment.GetEnvironmentVariable("PATH");
             string before = ClassRegistry.GetRncRootFolder();
             string imgRoot = ClassRegistry.GetImgRootFolder();
             string shown = null;
             try
             {
-                Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
                 CatalogueUi.SetRoot("RNC", rnc);
                 CatalogueUi.SetRoot("IMG", folder);
                 CatalogueUi.OnUi(program, () => CatalogueUi.Field<OpenFileDialog>(program.Form, "openImgFileDialog").InitialDirectory = "");
@@ -129,18 +128,24 @@ namespace MarinePlotter.Tests
                 RunningProgram.Answer(f => f.Text == "IMG to KAP conversion process finished" ? (shown = CatalogueUi.MessageText(f)) != null ? "OK" : null : null);
 
                 CatalogueUi.Click(program, "menuImgToKap");
-    
-                string kap = Path.Combine(rnc, "Lagoon.kap");
+
                 Assert.Contains("Converted 1", shown);
-                Assert.Equal(File.ReadAllText(image + ".hdr"), File.ReadAllText(kap));
-                string[] args = File.ReadAllText(kap + ".args").Trim().Split(' ');
-                Assert.Equal(new[] { image, Path.Combine(folder, "Lagoon.txt"), rnc + "/Lagoon.kap", "-n" }, args);
                 Assert.False(File.Exists(Path.Combine(folder, "Lagoon.txt")));
+                string kap = Path.Combine(rnc, "Lagoon.kap");
+                CatalogueUi.OnUi(program, () => program.Form.ThreadMultiFileOpen(new System.Collections.Generic.List<string> { kap }, true));
+                RunningProgram.WaitUntil(() => CatalogueUi.OnUi(program, () => ClassRNC.IsLoaded(kap) && !program.Form.ThreadFileOpenBusy()), 30);
+                ClassRncData chart = ClassRNC.RncList.Single();
+                Assert.Equal(new[] { 5.5, 70.0, 5.25, 70.25 }, new[] { chart.boundary.North, chart.boundary.West, chart.boundary.South, chart.boundary.East });
+                Assert.InRange(chart.iRGB, 2, 127);
+                Color corner = CatalogueUi.OnUi(program, () => chart.bitmap.GetPixel(39, 29));
+                Assert.InRange(corner.R, 234 - 32, 234 + 32);
+                Assert.InRange(corner.G, 232 - 32, 232 + 32);
+                Assert.InRange(corner.B, 21 - 32, 21 + 32);
             }
             finally
             {
                 RunningProgram.ClearAnswers();
-                Environment.SetEnvironmentVariable("PATH", path);
+                CatalogueUi.OnUi(program, () => program.Form.FileCloseAll());
                 CatalogueUi.SetRoot("RNC", before);
                 CatalogueUi.SetRoot("IMG", imgRoot);
                 Directory.Delete(folder, true);
