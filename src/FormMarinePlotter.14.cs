@@ -385,6 +385,13 @@ namespace MarinePlotter
 
             SetCTS(trueHeadingRad);
             SetDTG(rangeKm);
+            // Time to go: nautical miles over the VMG in knots, as for the route. With no speed
+            // towards the waypoint (none yet, none, or away from it) it is unknown (-1 days).
+            double hoursToGo = rangeKm / 1.852 / ClassForms.formVMG.GetVMG();
+            if (!(hoursToGo >= 0.0 && hoursToGo / 24.0 < int.MaxValue))
+                SetTTG(-1, 0, 0, 0);
+            else
+                SetTTG((int)(hoursToGo / 24.0), (int)(hoursToGo % 24.0), (int)(hoursToGo * 60.0 % 60.0), (int)(hoursToGo * 3600.0 % 60.0));
 
             // Update range and ETR information
             arrivalAlarmRadiusMeters = ClassForms.formAlarmWaypoint.GetArrivalAlarmRadius();

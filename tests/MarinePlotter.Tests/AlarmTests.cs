@@ -54,13 +54,14 @@ namespace MarinePlotter.Tests
         }
 
         /// <summary>
-        /// Waits for more than n fixes, then for the alarm check to tick each second (it ticks
-        /// every 20 s while neither GPS nor AIS is on).
+        /// Waits for more than n fixes, then for the alarm check to tick each second (it is started
+        /// 20 s after start-up, and ticks every 20 s while neither GPS nor AIS is on).
         /// </summary>
         private void Fixes(int n)
         {
             RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > n, 20);
-            RunningProgram.WaitUntil(() => Ui(() => Plot.Get<Timer>(f, "timerGpsAlarmCheck").Interval) == 1000, 20);
+            var check = Ui(() => Plot.Get<Timer>(f, "timerGpsAlarmCheck"));
+            RunningProgram.WaitUntil(() => Ui(() => check.Enabled && check.Interval == 1000), 45);
         }
 
         private void Waypoint(double lat, double lon)
@@ -369,6 +370,30 @@ namespace MarinePlotter.Tests
                     }
                 });
             }
+        }
+
+        [Fact]
+        public void TheNavBarShowsTheWaypointsTimeToGoAsTheDistanceOverTheSpeedMadeGood()
+        {
+            var ttg = Ui(() => Plot.Get<ToolStripItem>(f, "navBarWaypointTTG"));
+            // A fix moving 18.5 m to and fro at 10 knots, heading 000 to a waypoint 10 km north, then 180 away from it.
+            foreach (string course in new[] { "0.0", "180.0" })
+                using (new GpsFeed(program, new[] { "4930.0000", "4930.0100" }.Select(lat => Fix.Replace("4930.0000", lat).Replace(",10.0,0.0,", ",10.0," + course + ",")).ToArray()))
+                {
+                    Fixes(0);
+                    try
+                    {
+                        Waypoint(Lat + 10 * LatPerKm, Lon);
+                        Assert.True(Ui(() => ttg.Visible));
+                        // 5.39 nm at 10 knots is 32.3 minutes; with no speed towards it the time is unknown.
+                        string expected = course == "0.0" ? $"TTG {(int)(9.98 / 1.852 / 10 * 60)} minutes" : "";
+                        RunningProgram.WaitUntil(() => Ui(() => ttg.Text) == expected, 20);
+                    }
+                    finally
+                    {
+                        EndGoto();
+                    }
+                }
         }
 
         [Fact]
