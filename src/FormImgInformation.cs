@@ -382,7 +382,7 @@ namespace MarinePlotter
             ShowInTaskbar = false;
             SizeGripStyle = SizeGripStyle.Show;
             StartPosition = FormStartPosition.Manual;
-            Text = "  RNC Information";
+            Text = "  IMG Information";
             FormClosing += Form_Closing;
             Load += Form_Load;
             VisibleChanged += Form_VisibilityChanged;

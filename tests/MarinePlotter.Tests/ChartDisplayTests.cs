@@ -509,6 +509,7 @@ namespace MarinePlotter.Tests
             Form form = ClassForms.formImgInformation;
             try
             {
+                Assert.Equal("  IMG Information", program.Ui(() => form.Text));
                 var charts = (ComboBox)FormField(form, "comboBoxChart");
                 string header = program.Ui(() =>
                 {
