@@ -375,12 +375,16 @@ namespace MarinePlotter.Tests
         [Fact]
         public void TheNavBarShowsTheWaypointsTimeToGoAsTheDistanceOverTheSpeedMadeGood()
         {
+            var nav = Ui(() => Plot.Get<ToolStrip>(f, "navBar"));
             var ttg = Ui(() => Plot.Get<ToolStripItem>(f, "navBarWaypointTTG"));
             // A fix moving 18.5 m to and fro at 10 knots, heading 000 to a waypoint 10 km north, then 180 away from it.
             foreach (string course in new[] { "0.0", "180.0" })
                 using (new GpsFeed(program, new[] { "4930.0000", "4930.0100" }.Select(lat => Fix.Replace("4930.0000", lat).Replace(",10.0,0.0,", ",10.0," + course + ",")).ToArray()))
                 {
                     Fixes(0);
+                    // With the GPS on, View > Navigation bar shows the bar if it was hidden.
+                    bool shown = Ui(() => nav.Visible);
+                    if (!shown) program.Ui(() => Plot.Click(f, "viewNavigationBar"));
                     try
                     {
                         Waypoint(Lat + 10 * LatPerKm, Lon);
@@ -392,6 +396,7 @@ namespace MarinePlotter.Tests
                     finally
                     {
                         EndGoto();
+                        if (!shown) program.Ui(() => Plot.Click(f, "viewNavigationBar"));
                     }
                 }
         }
