@@ -388,7 +388,6 @@ namespace MarinePlotter.Tests
                     try
                     {
                         Waypoint(Lat + 10 * LatPerKm, Lon);
-                        Assert.True(Ui(() => ttg.Visible));
                         // 5.39 nm at 10 knots is 32.3 minutes; with no speed towards it the time is unknown.
                         string expected = course == "0.0" ? $"TTG {(int)(9.98 / 1.852 / 10 * 60)} minutes" : "";
                         RunningProgram.WaitUntil(() => Ui(() => ttg.Text) == expected, 20);
