@@ -2521,6 +2521,8 @@ namespace MarinePlotter
 
 			foreach (DataGridViewRow row in dataGridView.SelectedRows)  // only one selected
 				{
+				// An edited cell left empty fails validation, which would keep the removed row current.
+				dataGridView.CancelEdit();
 				dataGridView.Rows.Remove(row);
 				ClassForms.formMarinePlotter.ShouldDrawNewOverlay();
 				bModified = true;

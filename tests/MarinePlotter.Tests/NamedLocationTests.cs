@@ -315,6 +315,29 @@ namespace MarinePlotter.Tests
             Assert.Equal(2, Rows.Length);
         }
 
+        // Entry > Add, a click on the new row's Type cell (the types dialog, then the cell in edit),
+        // Delete, and a click on the next row added: the edited row is gone from the table.
+        [Fact]
+        public void ARowDeletedWhileItsTypeIsEditedLeavesTheTableUsable()
+        {
+            program.Ui(() => program.Form.DisplayLocation(43.45, 7.15, 10));
+            program.Ui(() => Form.buttonAdd.PerformClick());
+            LeftClick(Px(43.46, 7.16));
+            AnswerForm<FormNamedLocationType>(f => "Cancel");
+            program.Ui(() =>
+            {
+                Call(Form, "DataGridView_CellClick", Table, new DataGridViewCellEventArgs(0, 0));
+                Table.BeginEdit(true);
+            });
+            AnswerMessage("Delete the select row", "Yes");
+            program.Ui(() => Form.buttonDelete.PerformClick());
+
+            program.Ui(() => Form.buttonAdd.PerformClick());
+            LeftClick(Px(43.47, 7.17));
+            program.Ui(() => Table.CurrentCell = Table.Rows[0].Cells[1]);
+            Assert.Equal(program.Ui(() => program.Form.GetLatFromY(Px(43.47, 7.17).Y)).ToString("F6", CultureInfo.InvariantCulture), Rows.Single()[6]);
+        }
+
         [Fact]
         public void TheTypesAndCountryCodesListsAreShown()
         {
