@@ -362,6 +362,10 @@ namespace MarinePlotter
             {
                 components.Dispose();
             }
+            // The selection handler keeps a defined type's row selected, also while Mono's grid
+            // clears its selection to be disposed, and the grid then throws.
+            if (disposing)
+                dataGridViewObjects.SelectionChanged -= DataGridView_SelectChanged;
             base.Dispose(disposing);
         }
 
