@@ -44,7 +44,7 @@ namespace MarinePlotter
             }
             string folder = ClassRegistry.GetMarinePlotterChartsFolder();
             if (!Directory.Exists(folder)) throw new Exception(string.Format("ClassCatalogues.RebuildMasterCatalogue: Could not find the required folder:\r\n{0}", folder));
-            FormCatalogueSelector form = new FormCatalogueSelector(chartType, false);
+            using FormCatalogueSelector form = new FormCatalogueSelector(chartType, false);
             if (form.ShowDialog(ClassForms.formMarinePlotter) == DialogResult.OK)
             {
                 // Clearing first means the master holds only the folders picked this time, so
@@ -735,7 +735,7 @@ namespace MarinePlotter
 
         private List<string> SelectChartFolders(string rootFolder, ChartType chartType, bool usingExistingCatalogue)
         {
-            FormCatalogueSelector form = new FormCatalogueSelector(chartType, usingExistingCatalogue);
+            using FormCatalogueSelector form = new FormCatalogueSelector(chartType, usingExistingCatalogue);
             if (form.ShowDialog(ClassForms.formMarinePlotter) == DialogResult.OK)
             {
                 return form.FileList();

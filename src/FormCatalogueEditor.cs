@@ -117,7 +117,7 @@ namespace MarinePlotter
         private void Button_Add(object sender, EventArgs e)
         {
             if (catalogue == null) return;
-            FormCatalogueSelector form = new FormCatalogueSelector(chartType, true);
+            using FormCatalogueSelector form = new FormCatalogueSelector(chartType, true);
             if (form.ShowDialog(this) != DialogResult.OK) return;
             bool added = false;
             UseWaitCursor = true;

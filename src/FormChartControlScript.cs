@@ -220,7 +220,7 @@ namespace MarinePlotter
         /// </summary>
         private void Button_Add(object sender, EventArgs e)
         {
-            FormChartControlSelect select = new FormChartControlSelect();
+            using FormChartControlSelect select = new FormChartControlSelect();
             if (select.ShowDialog(this) != DialogResult.OK) return;
             int min = (int)ClassForms.formMarinePlotter.MP.GetScale();
             int max = (int)ClassForms.formMarinePlotter.MP.GetMaxScale();
@@ -232,7 +232,6 @@ namespace MarinePlotter
                     (double)row.Cells["ColumnSouth"].Value, (double)row.Cells["ColumnEast"].Value);
                 modified = true;
             }
-            select.Dispose();
             buttonSave.Enabled = modified;
         }
 

@@ -984,7 +984,7 @@ namespace MarinePlotter {
 
 		private void Menu_AddC1(object sender, EventArgs e)
 		{
-			var form = new FormImgCoordinate() {
+			using var form = new FormImgCoordinate() {
 				Text = " Enter the C1 coordinate:"
 			};
 
@@ -1018,7 +1018,7 @@ namespace MarinePlotter {
 
 		private void Menu_AddC2(object sender, EventArgs e)
 		{
-			var form = new FormImgCoordinate() {
+			using var form = new FormImgCoordinate() {
 				Text = " Enter the C2 coordinate:"
 			};
 
@@ -1061,7 +1061,7 @@ namespace MarinePlotter {
 				return;
 			}
 
-			var form = new FormImgCoordinate() {
+			using var form = new FormImgCoordinate() {
 				Text = " Enter the C1 coordinate:"
 			};
 
@@ -1103,7 +1103,7 @@ namespace MarinePlotter {
 				return;
 			}
 
-			var form = new FormImgCoordinate() {
+			using var form = new FormImgCoordinate() {
 				Text = " Enter the C2 coordinate:"
 			};
 

@@ -924,7 +924,7 @@ namespace MarinePlotter
             // MCG editor must be open.
             if (ClassForms.formMcgEditor.GetMCG() == null) return;
 
-            FormMcgEditFeatureSounding fse = new FormMcgEditFeatureSounding(sounding);
+            using FormMcgEditFeatureSounding fse = new FormMcgEditFeatureSounding(sounding);
             if (fse.ShowDialog(this) == DialogResult.OK)
             {
                 ClassMcgFeatureSoundings soundings = ClassForms.formMcgEditor.GetSoundings();
@@ -945,7 +945,7 @@ namespace MarinePlotter
             // nothing is created.
             if ((point = SelectFromMultiplePointObjects(point)) == null) return;
 
-            FormMcgEditFeaturePoint formMcgEditFeaturePoint = new FormMcgEditFeaturePoint(point);
+            using FormMcgEditFeaturePoint formMcgEditFeaturePoint = new FormMcgEditFeaturePoint(point);
             if (formMcgEditFeaturePoint.ShowDialog(this) == DialogResult.OK)
             {
                 points.Add(point);
@@ -971,7 +971,7 @@ namespace MarinePlotter
         {
             // Check if more than one object has the same coordinate.
             uint nid = point.node.nid;
-            FormMcgEditSelectFeature formMcgEditSelectFeature = new FormMcgEditSelectFeature();
+            using FormMcgEditSelectFeature formMcgEditSelectFeature = new FormMcgEditSelectFeature();
             foreach (ClassMcgPoint c in point.mcg.Points.list)
                 if (nid == c.node.nid)
                     formMcgEditSelectFeature.AddChoice(string.Format("{0} {1}", c.fid, c.acronym));

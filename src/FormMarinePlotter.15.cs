@@ -87,7 +87,7 @@ namespace MarinePlotter
             {
                 return;
             }
-            FormMcgEditFeaturePoint form = new FormMcgEditFeaturePoint(point);
+            using FormMcgEditFeaturePoint form = new FormMcgEditFeaturePoint(point);
             if (form.ShowDialog(this) == DialogResult.OK)
             {
                 ClassMcgFeaturePoints points = point.mcg.Points;
@@ -154,7 +154,7 @@ namespace MarinePlotter
                 ClassErrors.Write("Error0226", "FormMarinePlotter", ".McgLineCreate ... Line undefined.");
                 return false;
             }
-            FormMcgEditFeatureLine form = new FormMcgEditFeatureLine(line);
+            using FormMcgEditFeatureLine form = new FormMcgEditFeatureLine(line);
             if (form.ShowDialog(this) == DialogResult.OK)
             {
                 ClassMcgFeatureLines lines = ClassForms.formMcgEditor.GetLines();
@@ -246,7 +246,7 @@ namespace MarinePlotter
                 ClassErrors.Write("Error0230", "FormMarinePlotter", ".McgAreaModify ... Area undefined.");
                 return false;
             }
-            FormMcgEditFeatureArea form = new FormMcgEditFeatureArea(area);
+            using FormMcgEditFeatureArea form = new FormMcgEditFeatureArea(area);
             if (form.ShowDialog(this) == DialogResult.OK)
             {
                 if (mcg == null)
@@ -1189,7 +1189,7 @@ namespace MarinePlotter
         /// </summary>
         private ClassMcgPoint SelectFromMultiplePoints(ClassMcgData mcg, List<ClassMcgPoint> pointList)
         {
-            FormMcgEditSelectFeature form = new FormMcgEditSelectFeature();
+            using FormMcgEditSelectFeature form = new FormMcgEditSelectFeature();
             foreach (ClassMcgPoint point in pointList)
             {
                 form.AddChoice(string.Format("point {0} {1}", point.fid, point.acronym));
@@ -1239,7 +1239,7 @@ namespace MarinePlotter
         /// </summary>
         private ClassMcgLine SelectFromMultipleLines(ClassMcgData mcg, List<ClassMcgLine> lineList)
         {
-            FormMcgEditSelectFeature form = new FormMcgEditSelectFeature();
+            using FormMcgEditSelectFeature form = new FormMcgEditSelectFeature();
             foreach (ClassMcgLine line in lineList)
             {
                 form.AddChoice(string.Format("line {0} {1}", line.fid, line.acronym));

@@ -432,7 +432,7 @@ continue;
 				this.Invoke(wrapper, new object[] { reportText });
 				return;
 			}
-			FormCrashDiagnosticsReport rp = new FormCrashDiagnosticsReport();
+			using FormCrashDiagnosticsReport rp = new FormCrashDiagnosticsReport();
 			rp.SetReport(reportText);
 			DialogResult d = rp.ShowDialog(this);
 			// If the dialog is closed without OK, no confirmation is sent to the SDK at all. With

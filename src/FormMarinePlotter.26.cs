@@ -250,7 +250,7 @@ namespace MarinePlotter
             ThreadFileOpenStop();
             RedrawStop();
 
-            var formChartCloseSelector = new FormChartCloseSelector();
+            using var formChartCloseSelector = new FormChartCloseSelector();
             formChartCloseSelector.Initialize();
             foreach (var img in ClassIMG.ImgList)
             {

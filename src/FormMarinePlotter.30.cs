@@ -545,7 +545,7 @@ namespace MarinePlotter
 		private void Route_LinkModify(object sender, EventArgs e)
 		{
 			// On OK, the route point under the cursor is looked up again after the dialog closes.
-			FormRouteAlternateLink DlgAlternateLink = new FormRouteAlternateLink();
+			using FormRouteAlternateLink DlgAlternateLink = new FormRouteAlternateLink();
 			if (DlgAlternateLink.ShowDialog(this) == DialogResult.OK)
 				GetRoutePoint(plotMouseBU.X, plotMouseBU.Y);
 		}

@@ -44,7 +44,7 @@ namespace MarinePlotter
                 }
 
                 if (ncv != null) {
-                    FormNcvTileDataList f = new() {
+                    using FormNcvTileDataList f = new() {
                         textBox = {
                             Text = ncv.GetTextRepresentation()
                         }
@@ -914,7 +914,7 @@ namespace MarinePlotter
 
         private void Tools_Configuration(object? sender, EventArgs e)
         {
-            FormConfiguration f = new();
+            using FormConfiguration f = new();
             if (f.ShowDialog(this) == DialogResult.OK) {
                 DialogResult dr = MessageBox.Show(this, "Do you want to restart the program now?", "MarinePlotter configuration changed", MessageBoxButtons.YesNo);
                 if (dr == DialogResult.No) {

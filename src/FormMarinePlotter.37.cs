@@ -419,6 +419,7 @@ namespace MarinePlotter
                   {
                      ShouldRedraw();
                   }
+                  ncoform.Dispose();
                   break;
 
                // ------------------------------
@@ -453,6 +454,7 @@ namespace MarinePlotter
                         break;
                      }
                   }
+                  ncoform.Dispose();
                   break;
 
                // ------------------------------
@@ -584,6 +586,7 @@ namespace MarinePlotter
                            ShouldRedraw();
                         }
                      }
+                     ncoform.Dispose();
                   }
                   break;
 
@@ -631,6 +634,7 @@ namespace MarinePlotter
                         NCO.Delete(items[0]);
                         ncoSelectedPoints.Clear();
                         ShouldRedraw();
+                        form.Dispose();
                         break;
                      }
                      for (int item = 0; item < items.Count; item++)
@@ -641,6 +645,7 @@ namespace MarinePlotter
                      }
                      ncoSelectedPoints.Clear();
                   }
+                  form.Dispose();
                   break;
 
                // ------------------------------
@@ -687,6 +692,7 @@ namespace MarinePlotter
                         ncoSelectedLine.max = ncoform.Max;
                         ShouldRedraw();
                      }
+                     ncoform.Dispose();
                   }
                   break;
 
@@ -928,6 +934,7 @@ namespace MarinePlotter
                         ncoSelectedArea.max = ncoform.Max;
                         ShouldRedraw();
                      }
+                     ncoform.Dispose();
                   }
                   break;
 
@@ -2060,7 +2067,7 @@ namespace MarinePlotter
                            if (mcg == null || !mcg.Boundary.PointInPolygon(latM, lonM, true)) return;
 
                            // Get a new sounding depth.
-                           FormDepth formDepth = new FormDepth();
+                           using FormDepth formDepth = new FormDepth();
                            // The last depth entered is offered as the default. float.MaxValue
                            // means no depth has been entered yet.
                            if (priorSounding < float.MaxValue)

@@ -533,7 +533,7 @@ namespace MarinePlotter
 
         private void Help_About(object sender, EventArgs e)
         {
-            AboutBox box = new AboutBox();
+            using AboutBox box = new AboutBox();
             box.ShowDialog(this);
         }
 
@@ -558,7 +558,7 @@ namespace MarinePlotter
             // again only after the user agrees.
             if (formSplashScreen != null && !formSplashScreen.IsDisposed)
                 formSplashScreen.Hide();
-            FormNotForNavigationWarning form = new FormNotForNavigationWarning();
+            using FormNotForNavigationWarning form = new FormNotForNavigationWarning();
             if (form.ShowDialog(this) == DialogResult.OK)
             {
                 if (formSplashScreen != null && !formSplashScreen.IsDisposed)
@@ -642,7 +642,7 @@ namespace MarinePlotter
             if (hiddenCells.Count > 1)
             {
                 // let the user select one or more CM93 cells for conversion
-                FormCM93CellSelector formCM93CellSelector = new FormCM93CellSelector();
+                using FormCM93CellSelector formCM93CellSelector = new FormCM93CellSelector();
                 formCM93CellSelector.Initialize();
                 foreach (ClassCM93Coverage c in hiddenCells)
                     formCM93CellSelector.Add(c);

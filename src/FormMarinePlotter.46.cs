@@ -907,7 +907,7 @@ namespace MarinePlotter
          var mcgdata = ClassForms.formMcgEditor.GetMCG();
          if (mcgdata == null) return;
 
-         var depthDialog = new FormDepthMinScale();
+         using var depthDialog = new FormDepthMinScale();
          // The dialog shows the display scale plus one.
          depthDialog.labelChartScale.Text = (ClassDisplay.GetDisplayScale() + 1).ToString();
          depthDialog.textBoxValue.Text = mcgdata.Soundings.SCAMIN.ToString();

@@ -134,7 +134,7 @@ namespace MarinePlotter
         private void Tiles_GoToLocation(object sender, EventArgs e)
         {
             // Asks for a zoom, X and Y tile location and centres the plot on that tile.
-            var formXYZ = new FormTileLocationZXY();
+            using var formXYZ = new FormTileLocationZXY();
             if (formXYZ.ShowDialog(this) == DialogResult.OK)
             {
                 if (formXYZ.GetLocation(out int tileZoom, out int tileX, out int tileY))

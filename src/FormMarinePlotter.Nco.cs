@@ -200,7 +200,7 @@ namespace MarinePlotter
             List<ClassCoordinate> coordinates = mp.NCO.GetAreaCoordinates();
             if (coordinates.Count > 1)
             {
-                FormNcoObjects ncoform = new FormNcoObjects();
+                using FormNcoObjects ncoform = new FormNcoObjects();
                 ncoform.SetData(mp.NCO, NCOMODE.AddArea, coordinates[0].lat, coordinates[0].lon);
                 if (ncoform.ShowDialog(mp) == DialogResult.OK)
                 {
@@ -226,7 +226,7 @@ namespace MarinePlotter
             List<ClassCoordinate> coordinates = mp.NCO.GetLineCoordinates();
             if (coordinates.Count > 1)
             {
-                FormNcoObjects ncoform = new FormNcoObjects();
+                using FormNcoObjects ncoform = new FormNcoObjects();
                 ncoform.SetData(mp.NCO, NCOMODE.AddLine, coordinates[0].lat, coordinates[0].lon);
                 if (ncoform.ShowDialog(mp) == DialogResult.OK)
                 {
@@ -268,7 +268,7 @@ namespace MarinePlotter
 
         private void NCO_ContextEdit(object sender, EventArgs e)
         {
-            FormNcoObjects ncoform = new FormNcoObjects();
+            using FormNcoObjects ncoform = new FormNcoObjects();
             if (ncoSelectedPoints.Count > 0)
             {
                 foreach (ClassNcoPoint point in ncoSelectedPoints)

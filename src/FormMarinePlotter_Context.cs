@@ -1011,7 +1011,7 @@ namespace MarinePlotter
         /// </summary>
         public void TileCacheDownloadBasicTilesOpen()
         {
-            var myFormTileCacheWorld = new FormTileCacheDownloadBasicTiles();
+            using var myFormTileCacheWorld = new FormTileCacheDownloadBasicTiles();
             if (myFormTileCacheWorld.ShowDialog(this) != DialogResult.OK)
             {
                 return;

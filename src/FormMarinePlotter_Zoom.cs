@@ -78,7 +78,7 @@ namespace MarinePlotter
 
 		private void Display_ChartSequence(object sender, EventArgs e)
         {
-			FormChartDisplaySequenceType f = new FormChartDisplaySequenceType();
+			using FormChartDisplaySequenceType f = new FormChartDisplaySequenceType();
 			f.ShowDialog(this);
         }
 

@@ -55,7 +55,7 @@ namespace MarinePlotter
         /// </summary>
         private void EditAttributes()
         {
-            var form = new FormMcgEditAttributesArea(area);
+            using var form = new FormMcgEditAttributesArea(area);
             if (form.ShowDialog(this) == DialogResult.OK)
             {
                 dataGridViewAttributes.Rows.Clear();

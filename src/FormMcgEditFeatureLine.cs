@@ -52,7 +52,7 @@ namespace MarinePlotter
         /// </summary>
         private void EditAttributes()
         {
-            var form = new FormMcgEditAttributesLine(line);
+            using var form = new FormMcgEditAttributesLine(line);
             // The attribute grid is rebuilt only when the dialog returns OK; titles are blank for
             // attributes not found in the catalogue.
             if (form.ShowDialog(this) == DialogResult.OK)

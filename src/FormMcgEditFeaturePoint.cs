@@ -45,7 +45,7 @@ namespace MarinePlotter
 
         private void EditAttributes()
         {
-            FormMcgEditAttributesPoint f1 = new FormMcgEditAttributesPoint(point);
+            using FormMcgEditAttributesPoint f1 = new FormMcgEditAttributesPoint(point);
             if (f1.ShowDialog(this) == DialogResult.OK)
             {
                 dataGridViewAttributes.Rows.Clear();

@@ -61,7 +61,7 @@ namespace MarinePlotter
 
         private void EditAttributes()
         {
-            FormMcgEditAttributesSounding form = new FormMcgEditAttributesSounding(sounding);
+            using FormMcgEditAttributesSounding form = new FormMcgEditAttributesSounding(sounding);
             if (form.ShowDialog(this) == DialogResult.OK)
             {
                 // The attributes form edits the same collection, so the grid is rebuilt from it
@@ -108,7 +108,7 @@ namespace MarinePlotter
 
         public override void Button_Depth(object sender, EventArgs e)
         {
-            FormDepth form = new FormDepth();
+            using FormDepth form = new FormDepth();
             // Invariant "F1" gives a dot and one decimal, the format FormDepth checks. For
             // example, a depth of 4 shows as "4.0".
             form.textBoxValue.Text = sounding.depth.ToString("F1", CultureInfo.InvariantCulture);

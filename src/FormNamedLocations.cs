@@ -230,7 +230,7 @@ namespace MarinePlotter
 				return;
 			if (e.ColumnIndex == 0)
 				{
-				FormNamedLocationType dlg = new FormNamedLocationType();
+				using FormNamedLocationType dlg = new FormNamedLocationType();
 				if (dlg.ShowDialog(this) == DialogResult.OK)
 					{
 					if (dlg.comboBox.SelectedItem == null)
@@ -711,7 +711,7 @@ namespace MarinePlotter
 			{
 			if (csvDGV.Columns.Count > 0 && csvDGV.Columns[0].Name != "ColumnType")
 				{
-				FormNamedLocationsColumns dlg = new FormNamedLocationsColumns();
+				using FormNamedLocationsColumns dlg = new FormNamedLocationsColumns();
 				dlg.SetDataGridView(csvDGV);
 				if (dlg.ShowDialog(this) == DialogResult.OK)
 					{
@@ -1148,7 +1148,7 @@ namespace MarinePlotter
 			labelItemCount.Text = "0";
 			labelMark.Show();
 
-			FormNamedLocationsSelectCsvSeparator formSeparator = new FormNamedLocationsSelectCsvSeparator();
+			using FormNamedLocationsSelectCsvSeparator formSeparator = new FormNamedLocationsSelectCsvSeparator();
 
 			csvDGV.Rows.Clear();
 			csvDGV.Columns.Clear();
@@ -2500,7 +2500,7 @@ namespace MarinePlotter
 			}
 		private void Button_Types(object sender, EventArgs e)
 			{
-			FormNamedLocationType dlg = new FormNamedLocationType();
+			using FormNamedLocationType dlg = new FormNamedLocationType();
 			dlg.ShowDialog(this);
 			}
 		private void Button_Add(object sender, EventArgs e)
@@ -2540,7 +2540,7 @@ namespace MarinePlotter
 				type = (string)row.Cells["ColumnType"].Value;
 				break;
 				}
-			FormNamedLocationsTypeQuery dlg = new FormNamedLocationsTypeQuery();
+			using FormNamedLocationsTypeQuery dlg = new FormNamedLocationsTypeQuery();
 			dlg.textBoxType.Text = type;
 			if (dlg.ShowDialog(this) == DialogResult.Cancel)
 				return;
@@ -2648,7 +2648,7 @@ namespace MarinePlotter
 		private void Button_CountryCodes(object sender, EventArgs e)
 			{
 			this.Refresh();
-			FormNamedLocationsCountryCodes dlg = new FormNamedLocationsCountryCodes();
+			using FormNamedLocationsCountryCodes dlg = new FormNamedLocationsCountryCodes();
 			dlg.ShowDialog(this);
 			}
 		private void Button_UnselectRows(object sender, EventArgs e)
@@ -2847,7 +2847,7 @@ namespace MarinePlotter
 			{
 			ShouldSave();
 			this.formSettings.Pathname = "";
-			FormNamedLocationExtractor formExtractor = new FormNamedLocationExtractor();
+			using FormNamedLocationExtractor formExtractor = new FormNamedLocationExtractor();
 			comboBoxTypes.SelectedItem = "All";
 			formExtractor.ShowDialog(this);
 			}

@@ -647,7 +647,7 @@ namespace MarinePlotter
         /// </summary>
         private void NCV_MakeTilesFromScript(object sender, EventArgs e)
         {
-            FormNcvScript ncvScriptForm = new FormNcvScript(ncvScript);
+            using FormNcvScript ncvScriptForm = new FormNcvScript(ncvScript);
             if (ncvScriptForm.ShowDialog(this) == DialogResult.OK && !ncvScript.IsEmpty())
             {
                 labelStatus.Text = "Processing the NCV Script . . . please wait";

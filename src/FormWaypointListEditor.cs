@@ -215,7 +215,7 @@ namespace MarinePlotter
 		{
 			Refresh();
 
-			var waypointEditor = new FormWaypointEditor(this);
+			using var waypointEditor = new FormWaypointEditor(this);
 
 			// The dialog reopens after each successful add so several waypoints can be entered in
 			// a row. Cancel ends the loop, a blank latitude or longitude reopens the dialog, and a
@@ -683,7 +683,7 @@ namespace MarinePlotter
 				return;
 			if (String.IsNullOrWhiteSpace(wp.name))
 				wp.name = GetNewWaypointName();
-			var waypointEditor = new FormWaypointEditor(this);
+			using var waypointEditor = new FormWaypointEditor(this);
 			waypointEditor.SetData(wp, "");
 			if (waypointEditor.ShowDialog() == DialogResult.OK)
 			{

@@ -316,14 +316,16 @@ namespace MarinePlotter.Tests
         }
 
         // Entry > Add, a click on the new row's Type cell (the types dialog, then the cell in edit),
-        // Delete, and a click on the next row added: the edited row is gone from the table.
+        // Delete, and a click on the next row added: the edited row is gone from the table, and
+        // the program still answers after its finalizers have run.
         [Fact]
         public void ARowDeletedWhileItsTypeIsEditedLeavesTheTableUsable()
         {
             program.Ui(() => program.Form.DisplayLocation(43.45, 7.15, 10));
             program.Ui(() => Form.buttonAdd.PerformClick());
             LeftClick(Px(43.46, 7.16));
-            AnswerForm<FormNamedLocationType>(f => "Cancel");
+            FormNamedLocationType types = null;
+            AnswerForm<FormNamedLocationType>(f => { types = f; return "Cancel"; });
             program.Ui(() =>
             {
                 Call(Form, "DataGridView_CellClick", Table, new DataGridViewCellEventArgs(0, 0));
@@ -336,6 +338,9 @@ namespace MarinePlotter.Tests
             LeftClick(Px(43.47, 7.17));
             program.Ui(() => Table.CurrentCell = Table.Rows[0].Cells[1]);
             Assert.Equal(program.Ui(() => program.Form.GetLatFromY(Px(43.47, 7.17).Y)).ToString("F6", CultureInfo.InvariantCulture), Rows.Single()[6]);
+            // The types dialog is disposed when closed, not left to Mono's finalizer thread.
+            Assert.True(program.Ui(() => types.IsDisposed));
+            program.CollectGarbage();
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -32,6 +33,12 @@ namespace MarinePlotter.Tests
             return image;
         }
 
+        private static Form Kept(List<Form> forms, Form f)
+        {
+            forms.Add(f);
+            return f;
+        }
+
         /// <summary>Fills the corner dialog (pixel and latitude/longitude) and returns its Okay.</summary>
         private static string Corner(Form f, int x, int y, string lat, string lon)
         {
@@ -50,6 +57,7 @@ namespace MarinePlotter.Tests
             FormImgHeaderEditor editor = ClassForms.formImgHeaderEditor;
             FormImgCoordinates coordinates = ClassForms.formImgCoordinates;
             Process notepad = null;
+            var corners = new List<Form>();
             try
             {
                 CatalogueUi.Click(program, "menuImgEdit");
@@ -68,9 +76,9 @@ namespace MarinePlotter.Tests
                     CatalogueUi.Field<Button>(editor, "buttonEditImage").PerformClick();
                 });
                 Assert.True(CatalogueUi.OnUi(program, () => coordinates.Visible));
-                RunningProgram.Answer(f => f.Text == " Enter the C1 coordinate:" ? Corner(f, 0, 0, "12.5", "-61.25") : null);
+                RunningProgram.Answer(f => f.Text == " Enter the C1 coordinate:" ? Corner(Kept(corners, f), 0, 0, "12.5", "-61.25") : null);
                 CatalogueUi.Click(program, "menuC1Add", coordinates);
-                RunningProgram.Answer(f => f.Text == " Enter the C2 coordinate:" ? Corner(f, 39, 29, "12.25", "-61") : null);
+                RunningProgram.Answer(f => f.Text == " Enter the C2 coordinate:" ? Corner(Kept(corners, f), 39, 29, "12.25", "-61") : null);
                 CatalogueUi.Click(program, "menuC2Add", coordinates);
 
                 RunningProgram.Answer(f => f.Text == "The image header file has changed" ? "Yes" : null);
@@ -82,6 +90,10 @@ namespace MarinePlotter.Tests
                 Assert.Contains("KNP/GD=WGS84,PR=MERCATOR,SK=0.000000,UN=meters,SC=25000", header);
                 Assert.Contains("REF/1,0,0,12.500000,-61.250000", header);
                 Assert.Contains("REF/2,39,29,12.250000,-61.000000", header);
+                // The corner dialogs are disposed when closed, not left to Mono's finalizer thread.
+                Assert.Equal(2, corners.Count);
+                Assert.All(corners, c => Assert.True(c.IsDisposed));
+                program.CollectGarbage();
 
                 // File > View shows the header in Notepad (its stand-in opens a text editor).
                 CatalogueUi.Click(program, "menuImgEdit");

@@ -100,6 +100,18 @@ namespace MarinePlotter.Tests
         /// <summary>Lets the program's UI thread work for a while (timers, queued invokes).</summary>
         public void Pump(int milliseconds) => Thread.Sleep(milliseconds);
 
+        /// <summary>
+        /// Runs the finalizers of what the program has let go of, as Mono's collector does some
+        /// time after a job, on its finalizer thread (where an exception ends the process), and
+        /// checks that the program still answers.
+        /// </summary>
+        public void CollectGarbage()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.True(Ui(() => Form.Visible));
+        }
+
         public static void WaitUntil(Func<bool> condition, int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
