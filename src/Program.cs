@@ -25,6 +25,13 @@ namespace MarinePlotter
                 Application.Run(form);
             }
 
+            // Mono finalizes every object when the process ends, also the windows ClassForms keeps
+            // (their closing handlers only hide them). A window left to that is disposed on the
+            // finalizer thread, where the layout of its tool strips or of its owner can throw in
+            // GDI+ and end the process with an error, so they are disposed here, on the UI thread.
+            foreach (System.Reflection.FieldInfo field in typeof(ClassForms).GetFields())
+                (field.GetValue(null) as Form)?.Dispose();
+
             if (form.bRestartProgram)
             {
                 Application.Restart();
