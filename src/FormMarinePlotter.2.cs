@@ -172,6 +172,9 @@ namespace MarinePlotter
         public FormMarinePlotter(string[] args)
         {
             Args = args;
+            // Mono's message box takes the key I for its third button, Ignore, and throws when it
+            // has fewer buttons; the throw leaves the box's modal loop and Mono ends the program.
+            Application.AddMessageFilter(new MessageBoxKeyFilter());
             // Each start-up stage has its own try block, so a failed splash screen or failed
             // designer initialisation is reported with a stage number and a separate error code,
             // and the constructor still goes on.
@@ -451,6 +454,16 @@ namespace MarinePlotter
 
             // The rectangle is drawn whether it was kept or is about to be created.
             bTileCacheSelectionRectangleDraw = true;
+        }
+
+        /// <summary>Keeps the key I, typed or with Alt, from Mono's message boxes.</summary>
+        private sealed class MessageBoxKeyFilter : IMessageFilter
+        {
+            public bool PreFilterMessage(ref Message m)
+            {
+                return (m.Msg == 0x0102 || m.Msg == 0x0106) && char.ToUpperInvariant((char)(int)m.WParam) == 'I'
+                    && Control.FromHandle(m.HWnd)?.FindForm()?.GetType().Name == "MessageBoxForm";
+            }
         }
     }
 }

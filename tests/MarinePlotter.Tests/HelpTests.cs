@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -109,6 +110,34 @@ namespace MarinePlotter.Tests
             program.Ui(() => Parts.Menu(program.Form, "checkForupdateToolStripMenuItem").PerformClick());
 
             Assert.True(told);
+        }
+
+        // T3: an I typed while that message box is up (Mono's message box takes it for a third
+        // button, Ignore) leaves the box to its OK and the program running.
+        [Fact]
+        public void AnITypedIntoAMessageBoxLeavesTheProgramRunning()
+        {
+            bool told = false;
+            RunningProgram.Answer(f => f.Text == "Could not check for update" ? Type(f, 'i') : null);
+            RunningProgram.Answer(f => f.Text == "Could not check for update" ? StartupTests.Said(ref told, "OK") : null);
+
+            program.Ui(() => Parts.Menu(program.Form, "checkForupdateToolStripMenuItem").PerformClick());
+
+            Assert.True(told);
+            program.CollectGarbage();
+        }
+
+        /// <summary>
+        /// Posts a character to a window's focused control, as Mono's X11 driver does for a key, and
+        /// returns an answer that clicks no button, so the window stays up for the next answer.
+        /// </summary>
+        private static string Type(Form f, char c)
+        {
+            Type xplat = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+            Type msg = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
+            xplat.GetMethod("PostMessage", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+                .Invoke(null, new object[] { (f.ActiveControl ?? f).Handle, Enum.ToObject(msg, 0x0102), (IntPtr)c, IntPtr.Zero });
+            return "";
         }
 
         // T4: Help > Go to the web site and Help > Tutorials; without the Internet each says so.
