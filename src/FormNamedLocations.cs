@@ -230,7 +230,7 @@ namespace MarinePlotter
 				return;
 			if (e.ColumnIndex == 0)
 				{
-				FormNamedLocationType dlg = new FormNamedLocationType();
+				using FormNamedLocationType dlg = new FormNamedLocationType();
 				if (dlg.ShowDialog(this) == DialogResult.OK)
 					{
 					if (dlg.comboBox.SelectedItem == null)
@@ -711,7 +711,7 @@ namespace MarinePlotter
 			{
 			if (csvDGV.Columns.Count > 0 && csvDGV.Columns[0].Name != "ColumnType")
 				{
-				FormNamedLocationsColumns dlg = new FormNamedLocationsColumns();
+				using FormNamedLocationsColumns dlg = new FormNamedLocationsColumns();
 				dlg.SetDataGridView(csvDGV);
 				if (dlg.ShowDialog(this) == DialogResult.OK)
 					{
@@ -1149,7 +1149,7 @@ namespace MarinePlotter
 			labelItemCount.Text = "0";
 			labelMark.Show();
 
-			FormNamedLocationsSelectCsvSeparator formSeparator = new FormNamedLocationsSelectCsvSeparator();
+			using FormNamedLocationsSelectCsvSeparator formSeparator = new FormNamedLocationsSelectCsvSeparator();
 
 			csvDGV.Rows.Clear();
 			csvDGV.Columns.Clear();
@@ -2501,7 +2501,7 @@ namespace MarinePlotter
 			}
 		private void Button_Types(object sender, EventArgs e)
 			{
-			FormNamedLocationType dlg = new FormNamedLocationType();
+			using FormNamedLocationType dlg = new FormNamedLocationType();
 			dlg.ShowDialog(this);
 			}
 		private void Button_Add(object sender, EventArgs e)
@@ -2522,6 +2522,8 @@ namespace MarinePlotter
 
 			foreach (DataGridViewRow row in dataGridView.SelectedRows)  // only one selected
 				{
+				// An edited cell left empty fails validation, which would keep the removed row current.
+				dataGridView.CancelEdit();
 				dataGridView.Rows.Remove(row);
 				ClassForms.formMarinePlotter.ShouldDrawNewOverlay();
 				bModified = true;
@@ -2539,7 +2541,7 @@ namespace MarinePlotter
 				type = (string)row.Cells["ColumnType"].Value;
 				break;
 				}
-			FormNamedLocationsTypeQuery dlg = new FormNamedLocationsTypeQuery();
+			using FormNamedLocationsTypeQuery dlg = new FormNamedLocationsTypeQuery();
 			dlg.textBoxType.Text = type;
 			if (dlg.ShowDialog(this) == DialogResult.Cancel)
 				return;
@@ -2647,7 +2649,7 @@ namespace MarinePlotter
 		private void Button_CountryCodes(object sender, EventArgs e)
 			{
 			this.Refresh();
-			FormNamedLocationsCountryCodes dlg = new FormNamedLocationsCountryCodes();
+			using FormNamedLocationsCountryCodes dlg = new FormNamedLocationsCountryCodes();
 			dlg.ShowDialog(this);
 			}
 		private void Button_UnselectRows(object sender, EventArgs e)
@@ -2844,7 +2846,7 @@ namespace MarinePlotter
 			{
 			ShouldSave();
 			this.formSettings.Pathname = "";
-			FormNamedLocationExtractor formExtractor = new FormNamedLocationExtractor();
+			using FormNamedLocationExtractor formExtractor = new FormNamedLocationExtractor();
 			comboBoxTypes.SelectedItem = "All";
 			formExtractor.ShowDialog(this);
 			}
