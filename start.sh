@@ -1,8 +1,11 @@
 #!/usr/bin/env bash
 # Builds MarinePlotter and starts it under Mono, as it runs here: in a network namespace of its own
 # with loopback only (nothing leaves this machine), with the stand-ins of stubs/ (the Windows programs
-# it starts, on PATH; the serial-port shim; a sound device that writes to a file; the local tile
-# server on 127.0.0.1:8090). Without a DISPLAY it runs under Xvfb.
+# it starts, on PATH; the serial-port shim; a sound device that writes to a file; the hosts file
+# stubs/hosts over /etc/hosts in a mount namespace of its own, which maps the names the program
+# pings and fetches from to 127.0.0.1; the local tile and web server on 127.0.0.1:8090 and :80,
+# which serves the files of ~/MarinePlotterWeb and ends with the program). Without a DISPLAY it runs
+# under Xvfb.
 #
 #   ./start.sh [chart files ...]
 #
@@ -32,8 +35,12 @@ if [ ! -e "$key/values.xml" ]; then
 XML
 fi
 
+mkdir -p "$HOME/MarinePlotterWeb"
+
 x=""
 [ -n "${DISPLAY:-}" ] || x="xvfb-run -a -s '-screen 0 1280x1024x24'"
-exec unshare -n sh -c "ip link set lo up
-mono '$here/stubs/TileServer/bin/Debug/net48/TileServer.exe' 8090 >/dev/null 2>&1 &
-cd '$out' && exec $x mono MarinePlotter.exe \"\$@\"" start.sh "$@"
+exec unshare -n -m sh -c "ip link set lo up && mount --bind '$here/stubs/hosts' /etc/hosts || exit
+mono '$here/stubs/TileServer/bin/Debug/net48/TileServer.exe' 8090 '$HOME/MarinePlotterWeb' >/dev/null 2>&1 &
+trap \"kill \$!\" EXIT
+trap 'exit 130' INT TERM HUP
+cd '$out' && $x mono MarinePlotter.exe \"\$@\"" start.sh "$@"

@@ -1,11 +1,17 @@
-// Stand-in for an outside web tile server (the kind a MarinePlotter tile source's `servers`/`cmd`
-// point at). It listens on the loopback address only and answers GET /{z}/{x}/{y}.png with a plain
-// 256 x 256 PNG: one colour per tile (two shades in a checkerboard, darker at higher levels) with a
-// one-pixel border, so downloaded tiles are seen to join up and are never "blank". A tile outside
-// the z/x/y grid (z above 21, x or y not in 0 .. 2^z - 1) or any other path gets 404 Not Found.
+// Stand-in for the outside web servers MarinePlotter reaches. On the tile port (default 8090, the
+// port of the shipped tile sources) it is a web tile server: it answers GET /{z}/{x}/{y}.png, and
+// the GoogleMaps form /kh?x={x}&y={y}&z={z}, with a plain 256 x 256 PNG: one colour per tile (two
+// shades in a checkerboard, darker at higher levels) with a one-pixel border, so downloaded tiles
+// are seen to join up and are never "blank". A tile outside the z/x/y grid (z above 21, x or y not
+// in 0 .. 2^z - 1) gets 404 Not Found.
+// Given a folder, it also answers on port 80 for every name that /etc/hosts maps to 127.0.0.1 (the
+// run's private hosts file, stubs/hosts), and any path that is not a tile, on either port, is the
+// file <folder>/<host name>/<path>, sent with a Last-Modified header from the file's time, or 404
+// Not Found when there is no such file. It listens on the loopback address only.
 //
-//     mono TileServer.exe [port]        (default port 8090, the port of the shipped OpenStreetMap.attribution; runs until killed)
+//     mono TileServer.exe [port [folder]]        (runs until killed)
 using System;
+using System.Collections.Specialized;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -17,11 +23,27 @@ namespace TileServerStub
     public class TileServer
     {
         private readonly HttpListener listener = new HttpListener();
+        private readonly string folder;
         private Thread thread;
 
-        public TileServer(int port)
+        public TileServer(int port, string folder)
         {
+            this.folder = folder;
             listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            if (folder == null)
+            {
+                return;
+            }
+            // The listener matches the request's host name, so each name mapped here gets a prefix.
+            listener.Prefixes.Add("http://127.0.0.1:80/");
+            foreach (string line in File.ReadAllLines("/etc/hosts"))
+            {
+                string[] names = line.Split('#')[0].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                for (int i = 1; (names.Length > 1) && (names[0] == "127.0.0.1") && (i < names.Length); i++)
+                {
+                    listener.Prefixes.Add(string.Format("http://{0}:80/", names[i]));
+                }
+            }
         }
 
         public void Start()
@@ -57,29 +79,40 @@ namespace TileServerStub
             }
         }
 
-        private static void Answer(HttpListenerContext context)
+        private void Answer(HttpListenerContext context)
         {
             HttpListenerResponse response = context.Response;
-            string path = context.Request.Url.AbsolutePath;
-            byte[] png = null;
-            if (TryParseTile(path, out int z, out int x, out int y))
+            Uri url = context.Request.Url;
+            string path = url.AbsolutePath;
+            byte[] body = null;
+            DateTime modified = DateTime.UtcNow;
+            if (TryParseTile(path, out int z, out int x, out int y) || TryParseGoogleTile(path, context.Request.QueryString, out z, out x, out y))
             {
-                png = RenderTile(z, x, y);
+                body = RenderTile(z, x, y);
+                response.ContentType = "image/png";
             }
-            Console.WriteLine("{0} {1}", png == null ? 404 : 200, path);
+            else if (folder != null)
+            {
+                string file = Path.GetFullPath(Path.Combine(folder, url.Host, Uri.UnescapeDataString(path).TrimStart('/')));
+                if (file.StartsWith(Path.GetFullPath(folder) + Path.DirectorySeparatorChar) && File.Exists(file))
+                {
+                    body = File.ReadAllBytes(file);
+                    modified = File.GetLastWriteTimeUtc(file);
+                }
+            }
+            Console.WriteLine("{0} {1}", body == null ? 404 : 200, url);
             try
             {
-                if (png == null)
+                if (body == null)
                 {
                     response.StatusCode = 404;
                 }
                 else
                 {
                     response.StatusCode = 200;
-                    response.ContentType = "image/png";
-                    response.Headers[HttpResponseHeader.LastModified] = DateTime.UtcNow.ToString("R");
-                    response.ContentLength64 = png.Length;
-                    response.OutputStream.Write(png, 0, png.Length);
+                    response.Headers[HttpResponseHeader.LastModified] = modified.ToString("R");
+                    response.ContentLength64 = body.Length;
+                    response.OutputStream.Write(body, 0, body.Length);
                 }
             }
             finally
@@ -103,6 +136,20 @@ namespace TileServerStub
             {
                 return false;
             }
+            return InGrid(z, x, y);
+        }
+
+        /// <summary>
+        /// "/kh?...&x=..&y=..&z=.." (the GoogleMaps source's command) with z, x, y inside the grid.
+        /// </summary>
+        private static bool TryParseGoogleTile(string path, NameValueCollection query, out int z, out int x, out int y)
+        {
+            z = x = y = 0;
+            return (path == "/kh") && int.TryParse(query["z"], out z) && int.TryParse(query["x"], out x) && int.TryParse(query["y"], out y) && InGrid(z, x, y);
+        }
+
+        private static bool InGrid(int z, int x, int y)
+        {
             if ((z < 0) || (z > 21))
             {
                 return false;
@@ -136,9 +183,14 @@ namespace TileServerStub
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8090;
-            TileServer server = new TileServer(port);
+            string folder = args.Length > 1 ? args[1] : null;
+            TileServer server = new TileServer(port, folder);
             server.Start();
             Console.WriteLine("Tile server stand-in: http://127.0.0.1:{0}/{{z}}/{{x}}/{{y}}.png", port);
+            if (folder != null)
+            {
+                Console.WriteLine("Web server stand-in: http://<name>/<path> on port 80 is {0}/<name>/<path>", folder);
+            }
             Thread.Sleep(Timeout.Infinite);
         }
     }
