@@ -468,7 +468,14 @@ namespace MarinePlotter
                                           MessageBoxButtons.YesNo) == DialogResult.No)
                     return;
 
-                Process.Start(urlProgram);
+                try
+                {
+                    Process.Start(urlProgram);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(this, ex.Message, "Could not open the MarinePlotter web page");
+                }
                 return;
             }
 
@@ -490,7 +497,16 @@ namespace MarinePlotter
                     "download the setup files.\r\n\r\n" +
                     "Click the \"Yes\" button to go to the download page.",
                     sCaption, MessageBoxButtons.YesNo) == DialogResult.Yes)
-                    Process.Start(urlProgram);
+                {
+                    try
+                    {
+                        Process.Start(urlProgram);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(this, ex.Message, "Could not open the MarinePlotter web page");
+                    }
+                }
             }
             else if (thisVersion.CompareTo(currentVersionNumber) > 0)
                 MessageBox.Show(this, "Your MarinePlotter copy is the newest version." +
@@ -512,7 +528,14 @@ namespace MarinePlotter
                 return;
             }
 
-            Process.Start(urlProgram);
+            try
+            {
+                Process.Start(urlProgram);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "Could not go to web-site");
+            }
         }
 
         private void Help_MarinePlotterCopy(object sender, EventArgs e)
@@ -528,7 +551,14 @@ namespace MarinePlotter
                 return;
             }
 
-            Process.Start("https://www.youtube.com/channel/UCexampleTutorialChannel");
+            try
+            {
+                Process.Start("https://www.youtube.com/channel/UCexampleTutorialChannel");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "Could not open the tutorials");
+            }
         }
 
         private void Help_About(object sender, EventArgs e)

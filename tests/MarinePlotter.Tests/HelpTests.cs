@@ -97,33 +97,58 @@ namespace MarinePlotter.Tests
             }
         }
 
-        // T3: Help > Check for update; here (loopback only) the program says the Internet is not
-        // available instead of reading the version file.
+        // T3: Help > Check for update reads the published version from the web site (the stand-in)
+        // and compares it with the program's: newer (Yes goes to the download page, which cannot be
+        // opened here), the same, older.
         [Fact]
-        public void CheckForUpdateWithoutTheInternetSaysSo()
+        public void CheckForUpdateComparesThePublishedVersion()
         {
-            Assert.False(ClassInternet.IsConnected);
-            bool told = false;
-            RunningProgram.Answer(f => f.Text == "Could not check for update" ? StartupTests.Said(ref told, "OK") : null);
+            Web.WaitConnected();
+            string published = Web.File("http://www.marineplotter.example/MarinePlotter/Version.xml");
+            Version version = typeof(FormMarinePlotter).Assembly.GetName().Version;
+            var told = new System.Collections.Generic.List<string>();
+            try
+            {
+                foreach (string other in new[] { "99.0.0.0", version.ToString(), "1.0.0.0" })
+                {
+                    File.WriteAllText(published, "<?xml version=\"1.0\"?>\r\n<MarinePlotter>\r\n<version>" + other + "</version>\r\n</MarinePlotter>\r\n");
+                    RunningProgram.Answer(f => f.Text == "MarinePlotter version check completed" ? StartupTests.Do(() => told.Add(Targets.Text(f)), Targets.Text(f).Contains("new version") ? "Yes" : "OK") : null);
+                    RunningProgram.Answer(f => f.Text == "Could not open the MarinePlotter web page" ? StartupTests.Do(() => told.Add(f.Text), "OK") : null);
 
-            program.Ui(() => Parts.Menu(program.Form, "checkForupdateToolStripMenuItem").PerformClick());
+                    program.Ui(() => Parts.Menu(program.Form, "checkForupdateToolStripMenuItem").PerformClick());
+                    RunningProgram.ClearAnswers();
+                }
 
-            Assert.True(told);
+                Assert.Equal(4, told.Count);
+                Assert.Contains("MarinePlotter new version [99.0.0.0] detected.", told[0]);
+                Assert.Equal("Could not open the MarinePlotter web page", told[1]);
+                Assert.Contains("Your MarinePlotter copy is the current version.", told[2]);
+                Assert.Contains("Your MarinePlotter copy is the newest version.", told[3]);
+                Assert.Contains("The latest release is: 1.0.0.0", told[3]);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                File.Delete(published);
+            }
         }
 
-        // T4: Help > Go to the web site and Help > Tutorials; without the Internet each says so.
+        // T4: Help > Go to the web site and Help > Tutorials: no browser can be opened here, and
+        // each says so instead of ending the program.
         [Fact]
-        public void WebSiteAndTutorialsWithoutTheInternetSaySo()
+        public void WebSiteAndTutorialsSayWhenNoBrowserOpens()
         {
-            Assert.False(ClassInternet.IsConnected);
-            int told = 0;
-            RunningProgram.Answer(f => f.Text == "Could not go to web-site" ? StartupTests.Count(ref told, "OK") : null);
-            RunningProgram.Answer(f => f.Text == "Could access the tutorials." ? StartupTests.Count(ref told, "OK") : null);
+            Web.WaitConnected();
+            var told = new System.Collections.Generic.List<string>();
+            RunningProgram.Answer(f => f.Text == "Could not go to web-site" ? StartupTests.Do(() => told.Add(Targets.Text(f)), "OK") : null);
+            RunningProgram.Answer(f => f.Text == "Could not open the tutorials" ? StartupTests.Do(() => told.Add(Targets.Text(f)), "OK") : null);
 
             program.Ui(() => Parts.Menu(program.Form, "gotoWebsiteToolStripMenuItem").PerformClick());
             program.Ui(() => Parts.Menu(program.Form, "tutorialsToolStripMenuItem").PerformClick());
 
-            Assert.Equal(2, told);
+            RunningProgram.ClearAnswers();
+            Assert.Equal(2, told.Count);
+            Assert.DoesNotContain(told, t => t.Contains("Internet not available."));
         }
 
         // T5: Help > About shows the product, version and company recorded in the program.

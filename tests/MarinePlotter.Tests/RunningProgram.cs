@@ -203,6 +203,29 @@ namespace MarinePlotter.Tests
         }
     }
 
+    /// <summary>
+    /// The web server stand-in that tests/run starts (stubs/TileServer): the names of stubs/hosts
+    /// reach it, and it serves the URL http://host/path from the file Folder/host/path.
+    /// </summary>
+    internal static class Web
+    {
+        public static readonly string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "MarinePlotterWeb");
+
+        public static string File(string url)
+        {
+            var uri = new Uri(url);
+            string file = Path.Combine(Folder, uri.Host, uri.AbsolutePath.TrimStart('/'));
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            return file;
+        }
+
+        /// <summary>Waits for the program's Internet check to reach the names the hosts file maps here.</summary>
+        public static void WaitConnected()
+        {
+            RunningProgram.WaitUntil(() => ClassInternet.IsConnected, 60);
+        }
+    }
+
     [CollectionDefinition("Program")]
     public class ProgramCollection : ICollectionFixture<RunningProgram>
     {
