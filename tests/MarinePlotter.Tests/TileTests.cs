@@ -78,6 +78,8 @@ namespace MarinePlotter.Tests
             }
         }
 
+        // I4: Tiles > Download missing tiles fetches the view's tiles from the source's server in
+        // one pass; a tile the server does not have is remembered and not asked for again.
         [Fact]
         public void MissingTilesOfTheViewAreDownloadedFromTheSourcesServer()
         {
@@ -90,23 +92,11 @@ namespace MarinePlotter.Tests
                     ClassTilePosition centre = ClassTiles.WorldToTilePos(50, 1, 5);
                     int missingRow = (int)centre.Y + 1;
                     source.NotFound = (z, x, y) => y == missingRow;
+                    Web.WaitConnected();
 
-                    // The plot's command first asks whether the Internet is there; here it is not.
-                    string message = null;
-                    RunningProgram.Answer(f => { message = Targets.Text(f); return "OK"; });
-                    Ui(() => Reach.Click(program.Form, "menuTileDownloadNew"));
-                    RunningProgram.ClearAnswers();
-                    Assert.Contains("The Internet is not available.", message);
-                    Assert.Empty(source.Requests);
-
-                    // The cache manager's Missing mode fetches the view's tiles in one pass.
                     int newTiles = ClassTiles.CountNewTiles;
                     Reach.WaitIdle(program);
-                    Ui(() =>
-                    {
-                        Reach.Get<RadioButton>(ClassForms.formTileCacheManager, "radioMissing").Checked = true;
-                        program.Form.ShouldRedraw();
-                    });
+                    Ui(() => Reach.Click(program.Form, "menuTileDownloadNew"));
                     string file = source.TilePath(5, (int)centre.X, (int)centre.Y);
                     RunningProgram.WaitUntil(() => File.Exists(file) && !Ui(() => ClassForms.formTileCacheManager.IsButtonMissingChecked()), 60);
                     RunningProgram.WaitUntil(() => source.CentrePixel() == source.Colour.ToArgb(), 20);
@@ -117,7 +107,6 @@ namespace MarinePlotter.Tests
                     }
                     Assert.True(ClassTiles.CountNewTiles > newTiles);
                     Assert.Contains("/5/" + (int)centre.X + "/" + (int)centre.Y + ".png", source.Requests);
-                    // A tile the server does not have is remembered and not asked for again.
                     string missing = source.TilePath(5, (int)centre.X, missingRow);
                     Assert.False(File.Exists(missing));
                     Assert.True(ClassTiles.TileNotFoundExists(new ClassTileDownloadParameters("", missing, source.Name, 0, 0, new ClassTilePosition(centre.X, missingRow), 5)));
@@ -125,11 +114,7 @@ namespace MarinePlotter.Tests
                     Assert.Equal(1, asked);
 
                     Reach.WaitIdle(program);
-                    Ui(() =>
-                    {
-                        Reach.Get<RadioButton>(ClassForms.formTileCacheManager, "radioMissing").Checked = true;
-                        program.Form.ShouldRedraw();
-                    });
+                    Ui(() => Reach.Click(program.Form, "menuTileDownloadNew"));
                     RunningProgram.WaitUntil(() => !Ui(() => ClassForms.formTileCacheManager.IsButtonMissingChecked()), 60);
                     Assert.Equal(asked, source.Requests.Count(r => r == "/5/" + (int)centre.X + "/" + missingRow + ".png"));
                 }
@@ -141,42 +126,125 @@ namespace MarinePlotter.Tests
             }
         }
 
+        // I5: Tiles > Download tiles automatically fetches the tiles of each new view from the
+        // source's server until it is turned off. A source other than GoogleMaps (whose tiles come
+        // through the web browser, which cannot load a page here) is offered it while it is drawn
+        // as the NCI tiles: chosen in Tiles > NCI > Select tiles to view, in a group of its own.
         [Fact]
-        public void AutomaticAndWholeLevelDownloadsNeedTheInternet()
+        public void TilesAreDownloadedAutomaticallyWhileTheViewMoves()
+        {
+            FormNciTileCacheSelector selector = ClassForms.formNciTileCacheSelector;
+            using (var source = new TileSource(program, Color.FromArgb(255, 40, 160, 90)))
+            using (new RegistrySnapshot())
+            using (new View(program, 50, 1, 5))
+            {
+                try
+                {
+                    Assert.False(Ui(() => Reach.Get<ToolStripMenuItem>(program.Form, "menuTileDownloadAutomatically").Enabled));
+                    ClassRegistry.SetNciTileCacheFolder(source.Folder);
+                    Ui(() =>
+                    {
+                        Reach.Click(program.Form, "menuSelectTilesToView");
+                        Reach.Get<ToolStripComboBox>(selector, "comboBoxGroup").Text = "Automatic download";
+                        Reach.Get<ToolStripButton>(selector, "buttonGroupAdd").PerformClick();
+                    });
+                    PlotterReach.AnswerFile(Path.Combine(ClassFolders.GetAttributionFolder(), source.Name + ".attribution"));
+                    Ui(() => Reach.Get<Button>(selector, "buttonAddSource").PerformClick());
+                    // The folder column browses for the tile folder, starting at the NCI tile folder.
+                    RunningProgram.Answer(f => f.GetType().Name.Contains("FolderBrowser") || f.Text.Contains("Browse") ? "OK" : null);
+                    Ui(() =>
+                    {
+                        DataGridView grid = Reach.Get<DataGridView>(selector, "dataGridView");
+                        Reach.Call(selector, "DataGridView_CellClick", grid, new DataGridViewCellEventArgs(grid.Columns["ColumnFolder"].Index, 0));
+                        grid.ClearSelection();
+                        grid.CurrentCell = grid.Rows[0].Cells["ColumnSource"];
+                        selector.Close();
+                    });
+                    RunningProgram.ClearAnswers();
+                    CatalogueUi.Click(program, "menuTilesDisplayNCI");
+                    Reach.WaitIdle(program);
+
+                    CatalogueUi.Click(program, "menuTileDownloadAutomatically");
+                    Assert.True(ClassTiles.bAutomaticDownload);
+                    foreach (double lon in new[] { 1.0, 40.0 })
+                    {
+                        Ui(() => { program.Form.SetCenter(50, lon, true); program.Form.ShouldRedraw(); });
+                        ClassTilePosition centre = ClassTiles.WorldToTilePos(50, lon, 5);
+                        RunningProgram.WaitUntil(() => File.Exists(source.TilePath(5, (int)centre.X, (int)centre.Y)), 60);
+                    }
+
+                    Reach.WaitIdle(program);
+                    CatalogueUi.Click(program, "menuTileDownloadAutomatically");
+                    Assert.False(ClassTiles.bAutomaticDownload);
+                    Assert.False(Ui(() => ClassForms.formTileCacheManager.IsButtonMissingChecked()));
+                }
+                finally
+                {
+                    RunningProgram.ClearAnswers();
+                    Ui(() =>
+                    {
+                        if (ClassTiles.bAutomaticDownload) Reach.Click(program.Form, "menuTileDownloadAutomatically");
+                        if (program.Form.menuTilesDisplayNCI.Checked) program.Form.DisplayTilesNCI(false);
+                    });
+                    if (Ui(() => ClassNciGroup.Exists("Automatic download")))
+                    {
+                        RunningProgram.Answer(f => f.Text == "Verify: Delete NCI tile group" ? "Yes" : null);
+                        Ui(() =>
+                        {
+                            selector.Show();
+                            Reach.Get<ToolStripComboBox>(selector, "comboBoxGroup").SelectedItem = "Automatic download";
+                            Reach.Get<ToolStripButton>(selector, "buttonGroupDelete").PerformClick();
+                            selector.Close();
+                        });
+                    }
+                    Reach.WaitIdle(program);
+                }
+            }
+        }
+
+        // I9: the tile cache manager's whole-level download fetches every tile of the chosen levels.
+        [Fact]
+        public void WholeLevelsAreDownloadedFromTheSourcesServer()
         {
             using (var source = new TileSource(program, Color.FromArgb(255, 40, 160, 90)))
             {
-                string message = null;
-                RunningProgram.Answer(f => { message = Targets.Text(f); return "OK"; });
-                Ui(() => Reach.Call(program.Form, "PlotContext_DownloadTilesAutomatically", null, EventArgs.Empty));
-                RunningProgram.ClearAnswers();
-                Assert.Contains("Can not download tiles automatically.", message);
-                Assert.False(ClassTiles.bAutomaticDownload);
-                Assert.False(Ui(() => Reach.Get<ToolStripMenuItem>(program.Form, "menuTileDownloadAutomatically").Checked));
-
-                // Whole levels: the level picker first, then the same question.
-                message = null;
+                Web.WaitConnected();
+                bool asked = false;
                 RunningProgram.Answer(f =>
                 {
                     if (!(f is FormTileCacheDownloadBasicTiles)) return null;
                     Reach.Get<CheckedListBox>(f, "checkedListBoxLevels").SetItemChecked(1, true);
                     return "Okay";
                 });
-                RunningProgram.Answer(f => { message = Targets.Text(f); return "OK"; });
-                Ui(() =>
+                RunningProgram.Answer(f => f.Text == "Verify download of basic tile set" ? StartupTests.Said(ref asked, "Yes") : null);
+                try
                 {
-                    Reach.Click(program.Form, "tileBasicCacheManager");
-                    ClassForms.formTileCacheManager.SetButtonMissing(true);
-                    Reach.Get<Button>(ClassForms.formTileCacheManager, "buttonDownloadLevels").PerformClick();
-                });
-                RunningProgram.ClearAnswers();
-                Ui(() =>
+                    Ui(() =>
+                    {
+                        Reach.Click(program.Form, "tileBasicCacheManager");
+                        ClassForms.formTileCacheManager.SetButtonMissing(true);
+                        Reach.Get<Button>(ClassForms.formTileCacheManager, "buttonDownloadLevels").PerformClick();
+                    });
+                    Assert.True(asked);
+                    foreach (int x in new[] { 0, 1 })
+                    {
+                        foreach (int y in new[] { 0, 1 })
+                        {
+                            Assert.True(File.Exists(source.TilePath(1, x, y)), "tile 1/" + x + "/" + y);
+                        }
+                    }
+                    Assert.Equal(4, source.Requests.Count(r => r.StartsWith("/1/")));
+                    Assert.DoesNotContain(source.Requests, r => !r.StartsWith("/1/"));
+                }
+                finally
                 {
-                    ClassForms.formTileCacheManager.SetButtonNone(true);
-                    ClassForms.formTileCacheManager.Hide();
-                });
-                Assert.Contains("The Internet is not available.", message);
-                Assert.Empty(source.Requests);
+                    RunningProgram.ClearAnswers();
+                    Ui(() =>
+                    {
+                        ClassForms.formTileCacheManager.SetButtonNone(true);
+                        ClassForms.formTileCacheManager.Hide();
+                    });
+                }
             }
         }
 
@@ -378,12 +446,13 @@ namespace MarinePlotter.Tests
                     Assert.NotNull(link);
                     Assert.Equal(source.Name + ": " + source.Url, Ui(() => link.Text));
 
-                    // Following a link, or Google Maps at the plot centre, needs the Internet.
+                    // Following a link opens it in a browser, which cannot be opened here.
+                    Web.WaitConnected();
                     string message = null;
                     RunningProgram.Answer(f => { message = Targets.Text(f); return "OK"; });
                     Ui(() => Reach.Call(links, "Link_Clicked", link, new LinkLabelLinkClickedEventArgs(link.Links[0])));
                     RunningProgram.ClearAnswers();
-                    Assert.Contains("The Internet is not available.", message);
+                    Assert.StartsWith("Could not go to the web page\n" + source.Url, message);
 
                     RunningProgram.Answer(f => "OK");
                     Ui(() => Reach.Click(program.Form, "googleMapsToolStripMenuItem"));
