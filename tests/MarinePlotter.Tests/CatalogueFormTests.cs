@@ -71,7 +71,7 @@ namespace MarinePlotter.Tests
             => "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n<EncProductCatalogue>\r\n<title>ENC Product Catalogue</title>\r\n<date_valid>20240101</date_valid>\r\n" + string.Concat(cells) + "</EncProductCatalogue>\r\n";
 
         private static string EncCell(string name, string title, string status, string extra = "")
-            => "<cell><name>" + name + "</name><lname>" + title + "</lname><zipfile_location>http://127.0.0.1/" + name + ".zip</zipfile_location>"
+            => "<cell><name>" + name + "</name><lname>" + title + "</lname><zipfile_location>http://www.charts.noaa.gov/ENCs/" + name + ".zip</zipfile_location>"
                + "<status>" + status + "</status>" + extra
                + "<cov><panel><vertex><lat>50.1</lat><long>-1.1</long></vertex><vertex><lat>50.0</lat><long>-1.0</long></vertex></panel></cov></cell>\r\n";
 
@@ -282,13 +282,16 @@ namespace MarinePlotter.Tests
             }
         }
 
+        // D13: the ENC update gets the product catalogue from the web site (the stand-in), compares
+        // it with the cells, downloads the zip-file of each ticked cell and installs it.
         [Fact]
-        public void EncUpdatesByTheProductCatalogueAreComparedWithTheCellsAndInstalledFromZipFiles()
+        public void EncUpdatesByTheProductCatalogueAreComparedWithTheCellsDownloadedAndInstalled()
         {
             string root = Root("ENC", "FormUpdate");
             foreach (string name in new[] { "GB5UPD01", "GB5OKAY1", "GB5XTRA1" })
                 TestCharts.WriteEnc(Directory.CreateDirectory(Path.Combine(root, name)).FullName, name);
-            File.WriteAllText(Path.Combine(root, "ENCProdCat.xml"), EncProductCatalogue(
+            string catalogue = Web.File("http://www.charts.noaa.gov/ENCs/ENCProdCat.xml"), served = Web.File("http://www.charts.noaa.gov/ENCs/GB5UPD01.zip");
+            File.WriteAllText(catalogue, EncProductCatalogue(
                 UpdateCell("GB5UPD01", "Active", "2", "20240101"),
                 UpdateCell("GB5OKAY1", "Active", "0", "20240101"),
                 UpdateCell("GB5MISS1", "Active", "0", "20240101"),
@@ -296,18 +299,23 @@ namespace MarinePlotter.Tests
             string before = ClassRegistry.GetEncRootFolder();
             FormEncUpdateMethodXML form = ClassForms.formEncUpdateMethodXML;
             DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
-            string zips = null;
+            TextBox url = CatalogueUi.Field<TextBox>(form, "textBoxURL");
+            string zips = null, urlBefore = null;
             try
             {
+                Web.WaitConnected();
                 // The ENC root is chosen through the program's Folder root item, which hands it on.
                 CatalogueUi.SetRoot("ENC", root);
                 RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
                 CatalogueUi.Click(program, "menuEncFolderRoot");
                 CatalogueUi.Click(program, "updateChartsToolStripMenuItem");
                 zips = program.Ui(() => CatalogueUi.Field<Label>(form, "labelZipFolder").Text);
+                urlBefore = program.Ui(() => url.Text);
 
-                // Not connected here: the copy of the catalogue in the ENC root is loaded.
+                // The catalogue of the default URL is downloaded into the ENC root and loaded.
+                program.Ui(() => CatalogueUi.Field<Button>(form, "buttonDefaultURL").PerformClick());
                 program.Ui(() => CatalogueUi.Field<Button>(form, "buttonGetCatalogue").PerformClick());
+                Assert.Equal(File.ReadAllText(catalogue), File.ReadAllText(Path.Combine(root, "ENCProdCat.xml")));
                 Assert.Equal("Extra", program.Ui(() => Statuses(grid))["GB5XTRA1"]);
 
                 WithoutLoggedErrors(() => program.Ui(() => CatalogueUi.Field<Button>(form, "buttonCompare").PerformClick()));
@@ -318,10 +326,14 @@ namespace MarinePlotter.Tests
                 Assert.Equal("CANCELLED", statuses["GB5GONE1"]);
                 Assert.True(program.Ui(() => (bool)grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["ColumnChart"].Value == "GB5UPD01").Cells["ColumnX"].Value));
 
-                // A downloaded zip-file's cell files go into the cell's folder in the ENC root.
+                // The ticked cell's zip-file is downloaded into the zip folder; its cell files go
+                // into the cell's folder in the ENC root.
                 string update = TestCharts.WriteEncUpdate(zips, "GB5UPD01");
-                Zip(Path.Combine(zips, "GB5UPD01.zip"), "ENC_ROOT/GB5UPD01/GB5UPD01.001", update);
+                Zip(served, "ENC_ROOT/GB5UPD01/GB5UPD01.001", update);
                 File.Delete(update);
+                program.Ui(() => CatalogueUi.Field<Button>(form, "buttonDownload").PerformClick());
+                Assert.Equal("downloaded", program.Ui(() => Statuses(grid))["GB5UPD01"]);
+                Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(Path.Combine(zips, "GB5UPD01.zip")));
                 program.Ui(() => CatalogueUi.Field<Button>(form, "buttonInstall").PerformClick());
                 Assert.True(File.Exists(Path.Combine(root, "GB5UPD01", "GB5UPD01.001")), TestMcgCharts.ErrorLog());
                 Assert.Equal("installed", program.Ui(() => Statuses(grid))["GB5UPD01"]);
@@ -329,10 +341,12 @@ namespace MarinePlotter.Tests
             finally
             {
                 RunningProgram.ClearAnswers();
-                program.Ui(() => { grid.Rows.Clear(); form.Close(); form.SetEncRootFolder(before); });
+                program.Ui(() => { if (urlBefore != null) url.Text = urlBefore; grid.Rows.Clear(); form.Close(); form.SetEncRootFolder(before); });
                 CatalogueUi.SetRoot("ENC", before);
                 if (zips != null) File.Delete(Path.Combine(zips, "GB5UPD01.zip"));
                 Directory.Delete(root, true);
+                File.Delete(catalogue);
+                File.Delete(served);
             }
         }
 
@@ -340,7 +354,7 @@ namespace MarinePlotter.Tests
             => "<chart><number>" + number + "</number><title>Chart " + number + "</title><source_edition>1</source_edition>"
                + "<raster_edition_last_correction>1</raster_edition_last_correction><source_date>" + sourceDate + "</source_date>"
                + "<ntm_edition>1</ntm_edition><ntm_edition_last_correction>1</ntm_edition_last_correction><ntm_date>2024-01-01</ntm_date>"
-               + "<zipfile_datetime>20240301_000000</zipfile_datetime><zipfile_location>http://127.0.0.1/" + number + ".zip</zipfile_location></chart>\r\n";
+               + "<zipfile_datetime>20240301_000000</zipfile_datetime><zipfile_location>http://www.charts.noaa.gov/RNCs/" + number + ".zip</zipfile_location></chart>\r\n";
 
         [Fact]
         public void RncUpdatesByTheProductCatalogueAreComparedExtrasDeletedAndZipFilesInstalled()
@@ -403,6 +417,80 @@ namespace MarinePlotter.Tests
                 CatalogueUi.SetRoot("RNC", before);
                 if (zips != null) File.Delete(Path.Combine(zips, "11111.zip"));
                 Directory.Delete(root, true);
+            }
+        }
+
+        // D14: the RNC update gets the product catalogue from the web site (the stand-in),
+        // compares the charts by the time of their zip-files there (newer than the catalogue's zip
+        // date: UPDATE) and downloads the ticked ones into the zip folder.
+        [Fact]
+        public void RncUpdatesAreComparedByZipDateAndDownloaded()
+        {
+            string root = Root("RNC", "FormRncZipDate");
+            foreach (string number in new[] { "44444", "55555" })
+            {
+                string written = TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, number)).FullName, number + "_1");
+                File.Move(written, Path.ChangeExtension(written, ".KAP"));
+            }
+            string catalogue = Web.File("http://www.charts.noaa.gov/RNCs/RNCProdCat.xml");
+            File.WriteAllText(catalogue, "<?xml version=\"1.0\"?>\r\n<RncProductCatalog><Header><title>RNC Product Catalog</title></Header>\r\n"
+                + RncChart("44444", "2024-03-01") + RncChart("55555", "2024-03-01") + "</RncProductCatalog>\r\n");
+            // The catalogue's zip date is 2024-03-01: 44444's zip-file on the site is newer, 55555's older.
+            var served = new Dictionary<string, string>();
+            foreach (var made in new Dictionary<string, DateTime> { ["44444"] = new DateTime(2024, 6, 1), ["55555"] = new DateTime(2024, 1, 1) })
+            {
+                string kap = TestCharts.WriteKap(Temp.Folder(), made.Key + "_2");
+                served[made.Key] = Web.File("http://www.charts.noaa.gov/RNCs/" + made.Key + ".zip");
+                Zip(served[made.Key], "BSB_ROOT/" + made.Key + "/" + made.Key + "_2.KAP", kap);
+                File.SetLastWriteTimeUtc(served[made.Key], made.Value);
+            }
+            string before = ClassRegistry.GetRncRootFolder();
+            FormRncUpdateMethodXML form = ClassForms.formRncUpdateMethodXML;
+            DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+            TextBox url = CatalogueUi.Field<TextBox>(form, "textBoxURL");
+            string urlBefore = null, zips = null;
+            try
+            {
+                Web.WaitConnected();
+                CatalogueUi.SetRoot("RNC", root);
+                CatalogueUi.Click(program, "menuRncUpdateMethod");
+                RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+                CatalogueUi.Click(program, "menuRncFolder", form);
+                urlBefore = program.Ui(() => url.Text);
+                CatalogueUi.Click(program, "setDefaultURLToolStripMenuItem", form);
+                zips = program.Ui(() => CatalogueUi.Field<Label>(form, "labelZipFolder").Text);
+
+                CatalogueUi.Click(program, "menuGetCatalogue", form);
+                Assert.Equal(File.ReadAllText(catalogue), File.ReadAllText(Path.Combine(root, "RNCProdCat.xml")));
+                Assert.Equal(new[] { "44444", "55555" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
+
+                bool summarised = false;
+                RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summarised = true) ? "OK" : null);
+                CatalogueUi.Click(program, "byZipDateToolStripMenuItem", form);
+                RunningProgram.WaitUntil(() => summarised, 60);
+                var statuses = program.Ui(() => Statuses(grid));
+                Assert.Equal("UPDATE", statuses["44444"]);
+                Assert.Equal("okay", statuses["55555"]);
+
+                bool downloaded = false;
+                RunningProgram.Answer(f => f.Text == "Download of chart zip-files" ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text == "Verify: Download chart updates" ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text.StartsWith("The download completed") && (downloaded = true) ? "OK" : null);
+                CatalogueUi.Click(program, "menuDownload", form);
+                RunningProgram.WaitUntil(() => downloaded, 60);
+                Assert.Equal(File.ReadAllBytes(served["44444"]), File.ReadAllBytes(Path.Combine(zips, "44444.zip")));
+                Assert.False(File.Exists(Path.Combine(zips, "55555.zip")));
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                // The form's Reset item leaves it at the start of the procedure again.
+                program.Ui(() => { CatalogueUi.Field<ToolStripMenuItem>(form, "menuProcedure").HideDropDown(); if (urlBefore != null) url.Text = urlBefore; Reach.Call(form, "Menu_Reset", null, EventArgs.Empty); form.Close(); });
+                CatalogueUi.SetRoot("RNC", before);
+                if (zips != null) File.Delete(Path.Combine(zips, "44444.zip"));
+                Directory.Delete(root, true);
+                File.Delete(catalogue);
+                foreach (string zip in served.Values) File.Delete(zip);
             }
         }
         [Fact(Skip = "Passes alone and with the catalogue tests; after the whole suite the double-click on the rectangle does not open the RNC (the open is made with the program's terminate flag, likely left set by an earlier job; open, see the closing note)")]
