@@ -162,6 +162,7 @@ namespace MarinePlotter.Tests
                     });
                     RunningProgram.ClearAnswers();
                     CatalogueUi.Click(program, "menuTilesDisplayNCI");
+                    Web.WaitConnected();
                     Reach.WaitIdle(program);
 
                     CatalogueUi.Click(program, "menuTileDownloadAutomatically");
