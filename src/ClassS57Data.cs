@@ -37,7 +37,9 @@ namespace MarinePlotter
             {
                 ChartRectangle = newRectangle;
             }
-            else
+            // Until the points span an area (the first point, or points on one line) the rectangle
+            // is not valid yet; only a point out of range is reported.
+            else if (!(lat >= -90 && lat <= 90 && lon >= -180 && lon <= 180))
             {
                 ClassErrors.Write("Error2247", "ClassS75Data", string.Format(".UpdateChartRectangle: Invalid (lat,lon) ({0:F6}.{1:F6}).", lat, lon));
             }

@@ -64,6 +64,8 @@ namespace MarinePlotter.Tests
             Assert.Equal(new[] { "DEPARE", "LNDARE" }, chart.Areas.List.Select(a => a.item.acronym).OrderBy(a => a));
             Assert.Equal(3, chart.Points.List.Count(p => p.item.acronym == "SOUNDG"));
             Assert.Equal(20.1, chart.GetChartRectangle().North, 6);
+            // Its points are all valid, so none of them is logged as invalid.
+            Assert.DoesNotContain("Error2247", TestMcgCharts.ErrorLog());
         }
 
         [Fact]
