@@ -835,8 +835,8 @@ namespace MarinePlotter
                 return;
             }
 
-            // get time to go
-            double hours = distance / sog;
+            // get time to go: the distance is in km, the speed in knots
+            double hours = distance / 1.852 / sog;
             int days = (int)(hours / 24.0);
             double hrRemain = hours - 24 * days;
             int hr = (int)hrRemain;

@@ -257,6 +257,36 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void E4_FollowingARouteAtSpeedShowsItsTimeToGoAsNauticalMilesOverTheSpeed()
+        {
+            // Two route points 0.045 and 0.09 degrees north of a fix that makes 10 knots north.
+            string file = Path.Combine(folder, "ttg.route");
+            File.WriteAllText(file, "<gpx><rte><name>MarinePlotter</name><rtept lat=\"49.545\" lon=\"2.25\" /><rtept lat=\"49.59\" lon=\"2.25\" /></rte></gpx>");
+            Assert.True(Ui(() => f.RouteFileOpen(file)));
+            Ui(() => Plot.View(f, 49.545, 2.25, 12));
+            var nav = Ui(() => Plot.Get<ToolStrip>(f, "navBar"));
+            using (new GpsFeed(program, "GPRMC,101500.00,A,4930.0000,N,00215.0000,E,10.0,0.0,150325,2.0,W,A"))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 2, 20);
+                bool shown = Ui(() => nav.Visible);
+                if (!shown) Click("viewNavigationBar");
+                try
+                {
+                    Settled();
+                    Right(Ui(() => new Point((int)f.GetXfromLon(2.25), (int)f.GetYfromLat(49.545))));
+                    Click("routeStartStop");
+                    // 10.0 km is 5.40 nm: at 10 knots, 32.4 minutes.
+                    string expected = $"TTG {(int)(Km(49.5, 2.25, 49.59, 2.25) / 1.852 / 10 * 60)} minutes";
+                    RunningProgram.WaitUntil(() => Ui(() => Plot.Get<ToolStripItem>(f, "navBarRouteTTG").Text) == expected, 20);
+                }
+                finally
+                {
+                    if (!shown) Click("viewNavigationBar");
+                }
+            }
+        }
+
+        [Fact]
         public void E5_ThePlanListsEachLegWithItsDistanceBearingAndTime()
         {
             NewRoute(A, B, C);
