@@ -166,6 +166,15 @@ namespace MarinePlotter
                 return;
             }
             FormMarinePlotter mp = ClassForms.formMarinePlotter;
+            // A click handled by the events a paint pumps (a redraw does) is made once the program
+            // is idle: inside that paint the plot cannot paint the views the tiles are cut from.
+            if (mp.IsBusy())
+            {
+                EventHandler start = null;
+                start = (s, a) => { Application.Idle -= start; Button_Start(sender, e); };
+                Application.Idle += start;
+                return;
+            }
             DisableSelectTileLocations();
             bTerminate = false;
             buttonStart.Enabled = false;

@@ -93,9 +93,15 @@ namespace MarinePlotter.Tests
             Assert.All(selected, t => Assert.Equal(13, t.Z));
 
             RunningProgram.Answer(f => f.Text == "The NCI tile processing completed" ? "Yes" : null);
-            Ui(() => CachePart<Button>("buttonStart").PerformClick());
-
-            Assert.Equal("Completed.", Ui(() => CachePart<Label>("labelStatus").Text));
+            // Start is clicked as the plot begins to redraw, so the redraw's own events handle the
+            // click; the tiles are still cut from the views drawn for them.
+            Ui(() =>
+            {
+                form.BeginInvoke((Action)(() => CachePart<Button>("buttonStart").PerformClick()));
+                form.ShouldRedraw();
+                form.plot.Update();
+            });
+            RunningProgram.WaitUntil(() => Ui(() => CachePart<Label>("labelStatus").Text) == "Completed.", 60);
             Assert.Empty(ClassTiles.SelectedTileLocations);
             foreach (ClassTileLocation t in selected)
             {
