@@ -714,13 +714,12 @@ namespace MarinePlotter
                     return;
                 }
 
-                blockSetPlotLevel = true;
                 if (plotScaleComboBox == null || plotScaleComboBox.SelectedIndex < 0)
                 {
-                    // This return leaves blockSetPlotLevel true, as does any exception caught
-                    // below; only the normal path clears it at the end.
                     return;
                 }
+
+                blockSetPlotLevel = true;
 
                 string sValue;
 
@@ -738,12 +737,16 @@ namespace MarinePlotter
                 }
 
                 MP.SetScale(value);
-                // CheckTileScale may swap the item list, so the text for the selection is already
-                // fixed in sValue before it runs.
+                // CheckTileScale may swap the item list and then selects the scale itself; sValue,
+                // made for the list before, is selected only if the list holds it (under Mono an
+                // item not in the list clears the selection, which the return above then refuses).
                 CheckTileScale();
                 try
                 {
-                    plotScaleComboBox.SelectedItem = sValue;
+                    if (plotScaleComboBox.Items.Contains(sValue))
+                    {
+                        plotScaleComboBox.SelectedItem = sValue;
+                    }
                 }
                 catch (Exception ex)
                 {

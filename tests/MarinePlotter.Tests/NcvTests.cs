@@ -213,6 +213,7 @@ namespace MarinePlotter.Tests
                 ClassCoordinate c = ClassTiles.TileToWorldPos((int)p.X + dx, (int)p.Y + dy, 13);
                 return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F6} {1:F6}", c.lon, c.lat);
             };
+            float scale = Ui(() => form.MP.GetScale());
             string xyz = Path.Combine(PlotterReach.NewFolder("xyz"), "survey.xyz");
             File.WriteAllLines(xyz, new[] { at(0.3, 0.3) + " -3.5", at(0.6, 0.6) + " -12.5", at(0.4, 0.7) + " -130", at(0.7, 0.4) + " 2" });
             Ui(() =>
@@ -238,6 +239,12 @@ namespace MarinePlotter.Tests
             Assert.Contains("Soundings 2", listed);
             Assert.Contains(" 3.5 meters", listed);
             Assert.Contains(" 12.5 meters", listed);
+
+            // The job gives the view back, and the scale still follows a zoom step.
+            Assert.Equal(scale, Ui(() => form.MP.GetScale()));
+            Ui(() => PlotterReach.Field<ToolStripButton>(form, "plotButtonZI").PerformClick());
+            Assert.Equal(scale + 1, Ui(() => form.MP.GetScale()));
+            Ui(() => PlotterReach.Field<ToolStripButton>(form, "plotButtonZoomPop").PerformClick());
         }
         [Fact]
         public void AScriptMadeFromTheEncsIsSavedReadAgainAndMakesTheTiles()
