@@ -335,6 +335,7 @@ namespace MarinePlotter.Tests
             Ui(() => opened.ForEach(chart => form.FileClose(chart)));
             opened.Clear();
             Ui(() => form.DisplayLocation(50.065, -1.075, 13));
+            Plot.Idle(program);
             Point c = Ui(() => new Point(form.plot.Width / 2, form.plot.Height / 2));
             Bitmap before = PlotterReach.PlotImage(program);
 
