@@ -152,7 +152,9 @@ namespace MarinePlotter.Tests
 
             Answer("The MCG file has changed external to this program", "Yes");
             TestCharts.WriteMcg(Path.GetDirectoryName(mcg), title: "CHANGED MCG");
-            RunningProgram.WaitUntil(() => program.Ui(() => ClassMCG.McgList.Count == 1 && ClassMCG.McgList[0].title == "CHANGED MCG"), 30);
+            // The reload closes the chart, which stops the watcher, and opens it again, which restarts
+            // it; the file is deleted once the watcher runs again, not while the reload is pumping events.
+            RunningProgram.WaitUntil(() => program.Ui(() => ClassMCG.McgList.Count == 1 && ClassMCG.McgList[0].title == "CHANGED MCG" && program.Form.mcgFileSystemWatcher.EnableRaisingEvents), 30);
 
             File.Delete(mcg);
             RunningProgram.WaitUntil(() => program.Ui(() => ClassMCG.McgList.Count == 0), 30);
