@@ -210,6 +210,9 @@ namespace MarinePlotter.Tests
             using (var source = new TileSource(program, Color.FromArgb(255, 40, 160, 90)))
             {
                 Web.WaitConnected();
+                // A redraw still queued (the last test's view) would run when the dialog opens and
+                // end the Missing mode.
+                Reach.WaitIdle(program);
                 bool asked = false;
                 RunningProgram.Answer(f =>
                 {
