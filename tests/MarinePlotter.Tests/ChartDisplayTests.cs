@@ -728,7 +728,14 @@ namespace MarinePlotter.Tests
                     result = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
                     return "OK";
                 });
-                program.Ui(() => ((Button)FormField(form, "buttonStartStop")).PerformClick());
+                // Start is clicked while the plot redraws (the click is handled by the events the
+                // redraw pumps): the test starts once the redraw has ended.
+                program.Ui(() =>
+                {
+                    program.Form.BeginInvoke(new Action(() => ((Button)FormField(form, "buttonStartStop")).PerformClick()));
+                    program.Form.ShouldRedraw();
+                    ((PictureBox)Field("plot")).Refresh();
+                });
                 RunningProgram.WaitUntil(() => result != null && program.Ui(() => !program.Form.TestAllChartsBusy()), 120);
 
                 Assert.Equal("Test Completed", result);
