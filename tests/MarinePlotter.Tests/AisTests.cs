@@ -86,20 +86,13 @@ namespace MarinePlotter.Tests
         public void WhenTheAisReceiverGoesAwayThePortFailsAndTheProgramGoesOn()
         {
             string folder = Temp.Folder();
-            string link = Path.Combine(folder, "ais0");
-            string file = Path.Combine(folder, "ais.nmea");
-            File.WriteAllLines(file, Nmea.Sentences(Nmea.Position("244123457", 51.5, 1.25, 10.3, 45.6), 'A', 0));
+            string link = Path.Combine(folder, "ais");
             FormAIS form = ClassForms.formAIS;
-            using (Process feeder = Temp.Start(Path.Combine(Temp.Repository, "stubs", "serial", "feed-serial.sh"), link, file, "0.05"))
+            using (Process feeder = AlarmTests.Ais(folder, "0.05", Nmea.Sentences(Nmea.Position("244123457", 51.5, 1.25, 10.3, 45.6), 'A', 0)))
             {
-                RunningProgram.WaitUntil(() => File.Exists(link), 10);
                 try
                 {
-                    Ui(() =>
-                    {
-                        Reach.Get<ComboBox>(form, "comboBoxPort").Text = link;
-                        form.SerialPortEnabledCheckBox.Checked = true;
-                    });
+                    AlarmTests.OpenAis(program, folder);
                     RunningProgram.WaitUntil(() => Ui(() => ClassAIS.Exists("244123457")), 20);
                     feeder.Kill();
                     // The closed device ends in the port's failure path, and the program answers.

@@ -75,7 +75,7 @@ namespace MarinePlotter.Tests
 
         private void EndGoto() => program.Ui(() => { if (ClassWaypoints.NextWaypoint != null) Plot.Click(f, "menuWaypointGoto"); ClassWaypoints.SelectedWaypoint = null; });
 
-        private static Process Ais(string folder, string interval, params string[][] sentences)
+        internal static Process Ais(string folder, string interval, params string[][] sentences)
         {
             string link = Path.Combine(folder, "ais"), file = Path.Combine(folder, "ais.nmea");
             File.WriteAllLines(file, sentences.SelectMany(s => s));
@@ -84,14 +84,14 @@ namespace MarinePlotter.Tests
             return feeder;
         }
 
-        private void OpenAis(string folder)
+        internal static void OpenAis(RunningProgram program, string folder)
         {
             program.Ui(() =>
             {
                 Plot.Get<ComboBox>(ClassForms.formAIS, "comboBoxPort").Text = Path.Combine(folder, "ais");
                 ClassForms.formAIS.SerialPortEnabledCheckBox.Checked = true;
             });
-            Assert.True(Ui(() => ClassForms.formAIS.PortOpened()));
+            Assert.True(program.Ui(() => ClassForms.formAIS.PortOpened()));
         }
 
         /// <summary>Opens an alarm's window from its menu item and presses Test once the last announcement is over.</summary>
@@ -139,7 +139,7 @@ namespace MarinePlotter.Tests
                     {
                         program.Ui(() => { lost.Value = 10; Plot.Click(f, "alarmAIS"); });
                         Assert.True(Ui(() => ClassForms.formAlarmAIS.Visible && ClassForms.formAlarmAIS.IsEnabled()));
-                        OpenAis(folder);
+                        OpenAis(program, folder);
                         RunningProgram.WaitUntil(() => Popup() == "Lost the A I S signal", 20);
                         Assert.True(ClassAIS.bLostSignal);
                     }
@@ -487,7 +487,7 @@ namespace MarinePlotter.Tests
                             form.numericMinimumSOG.Value = 0;
                         });
                         Fixes(0);
-                        OpenAis(folder);
+                        OpenAis(program, folder);
                         RunningProgram.WaitUntil(() => Popup().StartsWith("Alarm: A I S Proximity"), 20);
                         Assert.Contains(Ui(() => Plot.Get<System.Collections.Generic.List<ClassAisVesselData>>(f, "proximityAisAlarmDataList")), d => d.mmsi == "235000601");
 
@@ -532,7 +532,7 @@ namespace MarinePlotter.Tests
                         program.Ui(() => { Plot.Click(f, "alarmCPA"); enabled.Checked = true; });
                         Assert.True(Ui(() => cpa.Visible && cpa.IsEnabled()));
                         Fixes(0);
-                        OpenAis(folder);
+                        OpenAis(program, folder);
                         RunningProgram.WaitUntil(() => ClassCPA.alarms.ContainsKey("235000701") && Popup().StartsWith("Closest Point of Approach"), 20);
                     }
                     finally

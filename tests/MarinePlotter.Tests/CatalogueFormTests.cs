@@ -137,8 +137,7 @@ namespace MarinePlotter.Tests
                 RunningProgram.ClearAnswers();
                 program.Ui(() => { program.Form.FileCloseAll(); form.Close(); });
                 CatalogueUi.SetRoot("ENC", before);
-                // The folder stays (emptied): Mono's file dialog keeps it as the folder it opens next.
-                foreach (string entry in Directory.GetFileSystemEntries(root)) { if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry); }
+                EmptyFolder(root);
             }
         }
         [Fact]
@@ -168,9 +167,16 @@ namespace MarinePlotter.Tests
                 RunningProgram.ClearAnswers();
                 program.Ui(() => { program.Form.FileCloseAll(); grid.Rows.Clear(); form.Close(); });
                 CatalogueUi.SetRoot("ENC", before);
-                // The folder stays (emptied): Mono's file dialog keeps it as the folder it opens next.
-                foreach (string entry in Directory.GetFileSystemEntries(root)) { if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry); }
+                EmptyFolder(root);
             }
+        }
+
+        /// <summary>
+        /// Empties the folder but keeps it: Mono's file dialog keeps it as the folder it opens next.
+        /// </summary>
+        private static void EmptyFolder(string root)
+        {
+            foreach (string entry in Directory.GetFileSystemEntries(root)) { if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry); }
         }
 
         /// <summary>Writes a zip-file holding the given file under the entry name.</summary>
