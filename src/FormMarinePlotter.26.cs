@@ -735,6 +735,19 @@ namespace MarinePlotter
                    || (paintMode != PaintMode.None);
         }
 
+        /// <summary>
+        /// Completes once the program is idle. A click that the events a paint pumps (a redraw does)
+        /// may handle awaits it: inside that paint the plot cannot paint, and a wait for the paint
+        /// to end never ends.
+        /// </summary>
+        public async System.Threading.Tasks.Task WhenIdle()
+        {
+            while (IsBusy())
+            {
+                await System.Threading.Tasks.Task.Delay(100);
+            }
+        }
+
         //-------------------------------------------------------------------------------------------------
         public void BuildErrorReset(ClassEncData chart)
         {

@@ -153,7 +153,7 @@ namespace MarinePlotter
         /// Makes the tiles of the selected locations at the form's level, then offers to restore
         /// the plot as it was.
         /// </summary>
-        private void Button_Start(object sender, EventArgs e)
+        private async void Button_Start(object sender, EventArgs e)
         {
             if (ClassTiles.SelectedTileLocations.Count == 0)
             {
@@ -166,15 +166,8 @@ namespace MarinePlotter
                 return;
             }
             FormMarinePlotter mp = ClassForms.formMarinePlotter;
-            // A click handled by the events a paint pumps (a redraw does) is made once the program
-            // is idle: inside that paint the plot cannot paint the views the tiles are cut from.
-            if (mp.IsBusy())
-            {
-                EventHandler start = null;
-                start = (s, a) => { Application.Idle -= start; Button_Start(sender, e); };
-                Application.Idle += start;
-                return;
-            }
+            // The tiles are cut from views the plot paints, so they are made once it is idle.
+            await mp.WhenIdle();
             DisableSelectTileLocations();
             bTerminate = false;
             buttonStart.Enabled = false;

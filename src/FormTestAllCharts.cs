@@ -431,12 +431,8 @@ namespace MarinePlotter
 
         private async Task StartTest(FormTestAllCharts.MODE mode)
         {
-            // A click handled by the events a paint pumps (a redraw does) is made once the plot is
-            // idle: inside that paint the test's waits for the paint to end never end.
-            while (ClassForms.formMarinePlotter.IsBusy())
-            {
-                await Task.Delay(100);
-            }
+            // The test waits for each chart's paint to end, so it starts once the program is idle.
+            await ClassForms.formMarinePlotter.WhenIdle();
             try
             {
                 // Repaints first so the form is current before a long test step begins.
