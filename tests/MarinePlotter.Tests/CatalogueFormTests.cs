@@ -509,7 +509,8 @@ namespace MarinePlotter.Tests
                 bool summarised = false;
                 RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summarised = true) ? "OK" : null);
                 CatalogueUi.Click(program, "byZipDateToolStripMenuItem", form);
-                RunningProgram.WaitUntil(() => summarised, 60);
+                // The summary is answered before its box returns; Download is enabled after it.
+                RunningProgram.WaitUntil(() => summarised && program.Ui(() => CatalogueUi.Field<ToolStripMenuItem>(form, "menuDownload").Enabled), 60);
                 var statuses = program.Ui(() => Statuses(grid));
                 Assert.Equal("UPDATE", statuses["44444"]);
                 Assert.Equal("okay", statuses["55555"]);
