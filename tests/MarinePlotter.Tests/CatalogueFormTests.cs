@@ -574,6 +574,8 @@ namespace MarinePlotter.Tests
                 Assert.False(program.Ui(() => ClassRNC.IsLoaded(kap)));
 
                 // B10: a right click lists the charts under the point; Apply opens the selected one.
+                // (The rectangles are listed again by the redraw the close made: the click waits for it.)
+                Reach.WaitIdle(program);
                 program.Ui(() =>
                 {
                     TestMcgCharts.Mouse(plot, "MouseDown", MouseButtons.Right, centre);
