@@ -4,8 +4,10 @@
 # it starts, on PATH; the serial-port shim; a sound device that writes to a file; the hosts file
 # stubs/hosts over /etc/hosts in a mount namespace of its own, which maps the names the program
 # pings and fetches from to 127.0.0.1; the local tile and web server on 127.0.0.1:8090 and :80,
-# which serves the files of ~/MarinePlotterWeb and ends with the program). Without a DISPLAY it runs
-# under Xvfb.
+# which serves the files of ~/MarinePlotterWeb). The program runs in a PID namespace of its own, which
+# is waited for until no process is left in it, so that the server (and Xvfb) end with the last
+# program of this start: a restart (Application.Restart) starts a new process and the first exits.
+# Without a DISPLAY it runs under Xvfb.
 #
 #   ./start.sh [chart files ...]
 #
@@ -44,4 +46,5 @@ exec unshare -n -m sh -c "ip link set lo up && mount --bind '$here/stubs/hosts' 
 mono '$here/stubs/TileServer/bin/Debug/net48/TileServer.exe' 8090 '$HOME/MarinePlotterWeb' >/dev/null 2>&1 &
 trap \"kill \$!\" EXIT
 trap 'exit 130' INT TERM HUP
-cd '$out' && $x mono MarinePlotter.exe \"\$@\"" start.sh "$@"
+cd '$out' && $x unshare -p -f --mount-proc sh -c 'mono MarinePlotter.exe \"\$@\"; s=\$?
+while set -- /proc/[0-9]*; [ \$# -gt 1 ]; do sleep 1; done; exit \$s' start.sh \"\$@\"" start.sh "$@"
