@@ -164,11 +164,12 @@ namespace MarinePlotter
             FormMarinePlotter f = ClassForms.formMarinePlotter;
             PictureBox p = f.plot;
 
-            // The pixel position comes from MP with the plot's client size, then is truncated to
-            // int. The bounds check below is inclusive, so a point exactly on the right or bottom
-            // edge is still drawn.
-            int x = (int)f.MP.GetXfromLon(lon, p.ClientRectangle.Width);
-            int y = (int)f.MP.GetYfromLat(lat, p.ClientRectangle.Height);
+            // The pixel position comes from the form (the picture's size, which is the square of
+            // the plot's diagonal in a rotated orientation), then is truncated to int. The bounds
+            // check below is inclusive, so a point exactly on the right or bottom edge is still
+            // drawn.
+            int x = (int)f.GetXfromLon(lon);
+            int y = (int)f.GetYfromLat(lat);
 
             if (x < 0 || x > p.ClientRectangle.Width || y < 0 || y > p.ClientRectangle.Height)
             {
@@ -206,8 +207,8 @@ namespace MarinePlotter
 
             // Same off-plot rejection as DrawHighlight. An error marker outside the plot is
             // silently skipped.
-            int x = (int)f.MP.GetXfromLon(lon, p.ClientRectangle.Width);
-            int y = (int)f.MP.GetYfromLat(lat, p.ClientRectangle.Height);
+            int x = (int)f.GetXfromLon(lon);
+            int y = (int)f.GetYfromLat(lat);
 
             if (x < 0 || x > p.ClientRectangle.Width || y < 0 || y > p.ClientRectangle.Height)
             {
@@ -2307,8 +2308,8 @@ namespace MarinePlotter
             FormMarinePlotter f = ClassForms.formMarinePlotter;
             PictureBox p = f.plot;
 
-            int x = (int)f.MP.GetXfromLon(lon, p.ClientRectangle.Width);
-            int y = (int)f.MP.GetYfromLat(lat, p.ClientRectangle.Height);
+            int x = (int)f.GetXfromLon(lon);
+            int y = (int)f.GetYfromLat(lat);
 
             if (x < 0 || x > p.ClientRectangle.Width || y < 0 || y > p.ClientRectangle.Height)
             {
@@ -2366,8 +2367,8 @@ namespace MarinePlotter
 
             // Positions are truncated to whole pixels before being stored as float. This matches
             // the integer positions the highlight methods use.
-            float X = (int)f.MP.GetXfromLon(lon, p.ClientRectangle.Width);
-            float Y = (int)f.MP.GetYfromLat(lat, p.ClientRectangle.Height);
+            float X = (int)f.GetXfromLon(lon);
+            float Y = (int)f.GetYfromLat(lat);
 
             if (X < 0 || X > p.ClientRectangle.Width || Y < 0 || Y > p.ClientRectangle.Height)
             {

@@ -600,6 +600,52 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void InHeadingUpTheSoundingsTurnWithTheChart()
+        {
+            Open(new List<string> { TestCharts.WriteEnc(folder) });
+            FormMarinePlotter f = program.Form;
+            // With the course 180 the 8.5 m sounding (50.06 N, 1.02 W) is drawn where its mirror
+            // through the middle of the picture lies north-up: its black figure is there.
+            Func<bool> drawn = () => program.Ui(() =>
+            {
+                using (var plot = new System.Drawing.Bitmap(Plot.Get<PictureBox>(f, "plot").Image))
+                {
+                    int x = plot.Width / 2 * 2 - (int)f.GetXfromLon(-1.02), y = plot.Height / 2 * 2 - (int)f.GetYfromLat(50.06);
+                    return Enumerable.Range(-10, 21).Any(dx => Enumerable.Range(-10, 21).Any(dy => plot.GetPixel(x + dx, y + dy).GetBrightness() < 0.2));
+                }
+            });
+            var course = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericCourse");
+            var speed = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed");
+            decimal priorCourse = course.Value, priorSpeed = speed.Value;
+            bool drawSoundings = ClassDisplay.bDrawSoundings;
+            try
+            {
+                program.Ui(() =>
+                {
+                    ClassObjects.SetVisible("SOUNDG", true);
+                    Plot.View(f, 50.05, -1.05, 13);
+                    Plot.Simulate(f, Plot.Get<int>(f, "W") / 2, Plot.Get<int>(f, "H") / 2);
+                    course.Value = 180;
+                    speed.Value = 0;
+                    Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
+                    Plot.Click(f, "headingUpToolStripMenuItem");
+                });
+                RunningProgram.WaitUntil(drawn, 30);
+            }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    Plot.Call(f, "Plot_Orientation_North_Up", null, null);
+                    Plot.StopSimulating(f);
+                    course.Value = priorCourse;
+                    speed.Value = priorSpeed;
+                    ClassObjects.SetVisible("SOUNDG", drawSoundings);
+                });
+            }
+        }
+
+        [Fact]
         public void XyzTrimWritesACopyWithTheDepthsFromTheSurfaceTo120Metres()
         {
             string xyz = Path.Combine(folder, "survey.xyz");
