@@ -185,6 +185,7 @@ namespace MarinePlotter
                             ClassForms.formNamedLocation.Remark(g, plotNorth, plotWest, plotSouth, plotEast);
                         }
                         ClassForms.formNamedLocation.PlotAll(g);
+                        ClassForms.formNamedLocation.DrawFoundLocation(g);
                         if (NcoMode == NCOMODE.AddLine) NCO.LineCoordinatesDraw(g);
                         if (viewWorldRectangle.Checked)
                         {

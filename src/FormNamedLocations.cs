@@ -2332,27 +2332,8 @@ namespace MarinePlotter
 					try { lat = Double.Parse(s, CultureInfo.InvariantCulture); } catch (Exception) { continue; }
 					s = (string)row.Cells["ColumnLon"].Value;
 					try { lon = Double.Parse(s, CultureInfo.InvariantCulture); } catch (Exception) { continue; }
+					foundRow = row; foundLat = lat; foundLon = lon;
 					ClassForms.formMarinePlotter.DisplayLocation(lat, lon, scale);
-					Bitmap bitmap = ClassBitmaps.GetOverlayClone();
-					using (Graphics g = ClassDisplay.GetGraphics(bitmap))
-						{
-						float x, y;
-						x = ClassForms.formMarinePlotter.GetXfromLon(lon);
-						y = ClassForms.formMarinePlotter.GetYfromLat(lat);
-						g.DrawRectangle(Pens.Red, x, y, 2, 2);
-						g.DrawEllipse(Pens.Red, x - 7, y - 7, 14, 14);
-						g.DrawEllipse(Pens.Red, x - 8, y - 8, 16, 16);
-						g.DrawEllipse(Pens.Red, x - 9, y - 9, 18, 18);
-						string type = (string)row.Cells["ColumnType"].Value;
-						string name = (string)row.Cells["ColumnLocation"].Value;
-						using (Font f = new Font(FontFamily.GenericSerif, 14.0f, FontStyle.Bold))
-							{
-							SizeF size = g.MeasureString(name, f);
-							g.FillRectangle(Brushes.LightGray, x + 8, y + 8, size.Width + 2, size.Height + 1);
-							g.DrawString(name, f, Brushes.Black, x + 10, y + 10);
-							}
-						}
-					ClassForms.formMarinePlotter.SetImage(bitmap, false);
 					return;
 					}
 				catch (Exception ex)
@@ -2712,28 +2693,8 @@ namespace MarinePlotter
 									continue;
 									}
 
+								foundRow = row; foundLat = lat; foundLon = lon;
 								ClassForms.formMarinePlotter.DisplayLocation(lat, lon, scale);
-
-								Bitmap bitmap = ClassBitmaps.GetOverlayClone();
-								using (Graphics g = ClassDisplay.GetGraphics(bitmap))
-									{
-									float x, y;
-									x = ClassForms.formMarinePlotter.GetXfromLon(lon);
-									y = ClassForms.formMarinePlotter.GetYfromLat(lat);
-									g.DrawRectangle(Pens.Red, x, y, 2, 2);
-									g.DrawEllipse(Pens.Red, x - 7, y - 7, 14, 14);
-									g.DrawEllipse(Pens.Red, x - 8, y - 8, 16, 16);
-									g.DrawEllipse(Pens.Red, x - 9, y - 9, 18, 18);
-									string type = (string)row.Cells["ColumnType"].Value;
-									name = (string)row.Cells["ColumnLocation"].Value;
-									using (Font f = new Font(FontFamily.GenericSerif, 14.0f, FontStyle.Bold))
-										{
-										SizeF size = g.MeasureString(text, f);
-										g.FillRectangle(Brushes.LightGray, x + 8, y + 8, size.Width + 2, size.Height + 1);
-										g.DrawString(name, f, Brushes.Black, x + 10, y + 10);
-										}
-									ClassForms.formMarinePlotter.SetImage(bitmap, false);
-									}
 								busySelectionChanged = true;
 								row.Selected = true;
 								busySelectionChanged = false;
@@ -2758,6 +2719,29 @@ namespace MarinePlotter
 			// plot (the vessel's, each second) keeps them.
 			buttonPlotAll.Checked = !buttonPlotAll.Checked;
 			ClassForms.formMarinePlotter.ShouldDrawNewOverlay();
+			}
+		// The location Find or Go to went to last; the overlay redraw rings it and shows its name
+		// while its row is listed, so a redraw keeps them.
+		DataGridViewRow foundRow;
+		double foundLat, foundLon;
+		public void DrawFoundLocation(Graphics g)
+			{
+			if (foundRow == null || !dataGridView.Rows.Contains(foundRow))
+				return;
+			float x, y;
+			x = ClassForms.formMarinePlotter.GetXfromLon(foundLon);
+			y = ClassForms.formMarinePlotter.GetYfromLat(foundLat);
+			g.DrawRectangle(Pens.Red, x, y, 2, 2);
+			g.DrawEllipse(Pens.Red, x - 7, y - 7, 14, 14);
+			g.DrawEllipse(Pens.Red, x - 8, y - 8, 16, 16);
+			g.DrawEllipse(Pens.Red, x - 9, y - 9, 18, 18);
+			string name = (string)foundRow.Cells["ColumnLocation"].Value;
+			using (Font f = new Font(FontFamily.GenericSerif, 14.0f, FontStyle.Bold))
+				{
+				SizeF size = g.MeasureString(name, f);
+				g.FillRectangle(Brushes.LightGray, x + 8, y + 8, size.Width + 2, size.Height + 1);
+				g.DrawString(name, f, Brushes.Black, x + 10, y + 10);
+				}
 			}
 		// Draws the names of the listed locations in the view, from the overlay redraw.
 		public void PlotAll(Graphics g)

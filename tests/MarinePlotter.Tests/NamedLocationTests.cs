@@ -290,6 +290,25 @@ namespace MarinePlotter.Tests
             Assert.False(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Checked));
         }
 
+        [Fact]
+        public void FindRingsTheLocationAndTheRedrawKeepsTheRing()
+        {
+            Open(Locations("rocks", "type=\"RK\" location=\"Tern Rock\" country=\"FR\" scale=\"12\" display=\"12\" lat=\"43.450000\" lon=\"7.150000\""));
+            program.Ui(() => Field<ToolStripTextBox>(Form, "textBoxFind").Text = "Tern");
+            program.Ui(() => Field<ToolStripButton>(Form, "buttonFind").PerformClick());
+            // The redraw the new view asked for is done.
+            RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
+            Point rock = Px(43.45, 7.15);
+            Bitmap shown = program.Ui(() => (Bitmap)Field<PictureBox>(program.Form, "plot").Image.Clone());
+            // The ring, 7 to 9 pixels out, is red on each side of the rock.
+            bool Red(int dx, int dy) => Enumerable.Range(6, 5).Any(r =>
+            {
+                Color c = shown.GetPixel(rock.X + dx * r, rock.Y + dy * r);
+                return c.R > 200 && c.G < 80 && c.B < 80;
+            });
+            Assert.True(Red(1, 0) && Red(-1, 0) && Red(0, 1) && Red(0, -1), "Tern Rock is ringed");
+        }
+
         private Point Px(double lat, double lon) => program.Ui(() => new Point((int)Math.Round(program.Form.GetXfromLon(lon)), (int)Math.Round(program.Form.GetYfromLat(lat))));
 
         private void LeftClick(Point p) => program.Ui(() =>
