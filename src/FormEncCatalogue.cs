@@ -409,7 +409,7 @@ namespace MarinePlotter
       foreach (DataGridViewRow row in dataGridView.SelectedRows)
       {
         ClassRectangleLatLon rect = GetRectangle(row);
-        if (ClassRectangles.IsValidRectangle(rect, "ChkPnt41"))
+        if (rect != null && ClassRectangles.IsValidRectangle(rect, "ChkPnt41"))
         {
           rects.Add(rect);
         }

@@ -623,7 +623,7 @@ namespace MarinePlotter
             foreach (DataGridViewRow row in dataGridView.SelectedRows)
             {
                 ClassRectangleLatLon rect = GetRectangle(row);
-                if (ClassRectangles.IsValidRectangle(rect, "ChkPnt51"))
+                if (rect != null && ClassRectangles.IsValidRectangle(rect, "ChkPnt51"))
                 {
                     rects.Add(rect);
                 }
@@ -652,8 +652,8 @@ namespace MarinePlotter
         /// </summary>
         private ClassRectangleLatLon GetRectangle(DataGridViewRow row)
         {
-            // Returns null for a null row or the new-row placeholder; callers pass the result to
-            // IsValidRectangle.
+            // Returns null for a null row or the new-row placeholder; the click handler passes the
+            // result to IsValidRectangle, the selection handler passes a null over.
             // Mono adds a row, and selects it, before it sets the row's values.
             if (row == null || row.IsNewRow || row.Cells["ColumnLatN"].Value == null)
             {

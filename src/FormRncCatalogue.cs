@@ -556,7 +556,7 @@ namespace MarinePlotter
             foreach (DataGridViewRow row in dataGridView.SelectedRows)
             {
                 ClassRectangleLatLon rectangle = (GetRectangle(row));
-                if (ClassRectangles.IsValidRectangle(rectangle, "ChkPnt59"))
+                if (rectangle != null && ClassRectangles.IsValidRectangle(rectangle, "ChkPnt59"))
                 {
                     rectangles.Add(rectangle);
                 }

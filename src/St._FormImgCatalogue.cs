@@ -282,7 +282,7 @@ namespace MarinePlotter
             foreach (DataGridViewRow row in dataGridView.SelectedRows)
             {
                 ClassRectangleLatLon rect = GetRectangle(row);
-                if (ClassRectangles.IsValidRectangle(rect, "ChkPnt44 IMG"))
+                if (rect != null && ClassRectangles.IsValidRectangle(rect, "ChkPnt44 IMG"))
                     newRects.Add(rect);
             }
             labelSelected.Text = $"selected {newRects.Count}";

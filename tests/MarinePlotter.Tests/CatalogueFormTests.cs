@@ -392,6 +392,40 @@ namespace MarinePlotter.Tests
             }
         }
 
+        // Under Mono a catalogue row is added and selected before its values are set: the
+        // selection of that row is no error (any logged error made every update compare "errors").
+        [Fact]
+        public void FillingTheEncAndRncCataloguesLogsNoNullRectangle()
+        {
+            string enc = Directory.CreateDirectory(Root("ENC", "FormFill")).FullName, rnc = Directory.CreateDirectory(Root("RNC", "FormFill")).FullName;
+            CatalogueUi.WriteCatalogue(Path.Combine(enc, "ENC.catalogue"), ChartType.ENC, CatalogueUi.Record(22000, 50.1, -1.1, 50.0, -1.0, "FILL CELL", Path.Combine(enc, "GB5FILL1.000")));
+            CatalogueUi.WriteCatalogue(Path.Combine(rnc, "RNC.catalogue"), ChartType.RNC, CatalogueUi.Record(22000, 50.1, -1.1, 50.0, -1.0, "FILL CHART", Path.Combine(rnc, "fill01.kap")));
+            string encBefore = ClassRegistry.GetEncRootFolder(), rncBefore = ClassRegistry.GetRncRootFolder();
+            try
+            {
+                WithoutLoggedErrors(() =>
+                {
+                    CatalogueUi.SetRoot("ENC", enc);
+                    CatalogueUi.Click(program, "menuEncCatalogue");
+                    SelectRootFolder(ClassForms.formEncCatalogue);
+                    CatalogueUi.SetRoot("RNC", rnc);
+                    CatalogueUi.Click(program, "menuRncCatalogue");
+                    SelectRootFolder(ClassForms.formRncCatalogue);
+                    Assert.Equal(new[] { "FILL CHART" }, program.Ui(() => Column(CatalogueUi.Field<DataGridView>(ClassForms.formRncCatalogue, "dataGridView"), "ColumnTitle")));
+                    Assert.DoesNotContain("Error0605", TestMcgCharts.ErrorLog());
+                });
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => { ClassForms.formEncCatalogue.Close(); ClassForms.formRncCatalogue.Close(); });
+                CatalogueUi.SetRoot("ENC", encBefore);
+                CatalogueUi.SetRoot("RNC", rncBefore);
+                Directory.Delete(enc, true);
+                Directory.Delete(rnc, true);
+            }
+        }
+
         private static string RncChart(string number, string sourceDate)
             => "<chart><number>" + number + "</number><title>Chart " + number + "</title><source_edition>1</source_edition>"
                + "<raster_edition_last_correction>1</raster_edition_last_correction><source_date>" + sourceDate + "</source_date>"
