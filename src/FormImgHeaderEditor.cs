@@ -1618,9 +1618,10 @@ namespace MarinePlotter
                     if (FileOpen(path, false))
                     {
                         // Set before the chart is opened: the open pumps events, and a [Next]
-                        // clicked meanwhile ends this file's wait.
-                        bNext = true;
-                        ClassForms.formMarinePlotter.FileOpenIMG(data.pathname, true);
+                        // clicked meanwhile ends this file's wait. The header's open pumps them
+                        // too: a [Next] clicked then has closed the header, and the file is passed.
+                        bNext = data != null;
+                        if (bNext) ClassForms.formMarinePlotter.FileOpenIMG(data.pathname, true);
                         nUpdates++;
                         // Same pumping loop as in the create process: it waits for Next, Skip or
                         // Quit. Without Thread.Sleep the loop would spin a full CPU core while the

@@ -218,6 +218,50 @@ namespace MarinePlotter.Tests
             }
         }
 
+        [Fact]
+        public void UpdateAllFilesPassesAFileWhoseNextIsClickedWhileItsHeaderLoads()
+        {
+            string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "UpdateNext");
+            foreach (string name in new[] { "Inlet", "Quay" }) CatalogueUi.MakeImg(folder, name, 41, 9, 40.5, 9.5, 20000);
+            FormImgHeaderEditor editor = ClassForms.formImgHeaderEditor;
+            TextBox title = CatalogueUi.Field<TextBox>(editor, "textBoxTitle");
+            string before = ClassRegistry.GetImgRootFolder();
+            string finished = null;
+            var clicked = new List<string>();
+            // The title is shown while the header loads, before the load pumps events: [Next] is
+            // clicked then, once for each file.
+            EventHandler loading = (s, e) =>
+            {
+                if (title.Text == "" || clicked.Contains(title.Text)) return;
+                clicked.Add(title.Text);
+                CatalogueUi.Call(editor, "Timer_References", null, EventArgs.Empty);
+                title.BeginInvoke((Action)(() => CatalogueUi.Field<Button>(editor, "buttonNext").PerformClick()));
+            };
+            try
+            {
+                CatalogueUi.SetRoot("IMG", folder);
+                CatalogueUi.Click(program, "menuImgEdit");
+                CatalogueUi.OnUi(program, () => { CatalogueUi.Field<FolderBrowserDialog>(editor, "folderBrowserDialog").SelectedPath = ""; title.TextChanged += loading; });
+                RunningProgram.Answer(f => f.Text == "Verify you want to update the hdr-files" ? "Yes" : null);
+                RunningProgram.Answer(f => !CatalogueUi.IsMessageBox(f) && CatalogueUi.HasButton(f, "OK") ? "OK" : null);
+                RunningProgram.Answer(f => f.Text == "Ready to update the IMG hdr-files" ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text == "The hdr-file update finished." ? (finished = CatalogueUi.MessageText(f)) != null ? "OK" : null : null);
+                // The update waits for [Next] on each header, so the menu click is not waited for.
+                program.Form.MainMenuStrip.BeginInvoke((Action)(() => CatalogueUi.Menu(editor, "fileUpdateCmd").PerformClick()));
+                RunningProgram.WaitUntil(() => finished != null, 60);
+
+                Assert.Equal(new[] { "INLET", "QUAY" }, clicked.OrderBy(t => t));
+                Assert.Contains("Updated 2", finished);
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                CatalogueUi.SetRoot("IMG", before);
+                CatalogueUi.OnUi(program, () => { title.TextChanged -= loading; typeof(FormImgHeaderEditor).GetField("bUpdate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(editor, false); ClassForms.formImgCoordinates.Hide(); editor.Hide(); program.Form.FileCloseAll(); });
+                Directory.Delete(folder, true);
+            }
+        }
+
         /// <summary>Opens an IMG chart through IMG > Open... and waits for it to load.</summary>
         private void OpenImg(string image)
         {
