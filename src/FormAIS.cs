@@ -270,15 +270,18 @@ namespace MarinePlotter
         private void ReadPort(object state)
         {
             SerialPort port = (SerialPort)state;
+            int empty = 0;
             while (this.reading)
             {
                 string line;
                 try
                 {
                     line = port.ReadLine();
-                    // Every NMEA line ends in CR LF, so an empty one is Mono's answer, at once and
-                    // again and again, once the device has closed: the end of the stream.
-                    if (line.Length == 0)
+                    // A blank line the receiver sends (LF alone) is empty and dropped; a closed
+                    // device is Mono's empty answer at once, again and again: a hundred empty lines
+                    // in a row are the end of the stream.
+                    empty = line.Length == 0 ? empty + 1 : 0;
+                    if (empty == 100)
                     {
                         throw new System.IO.EndOfStreamException("the device has closed");
                     }

@@ -15,8 +15,8 @@ if [ "${1:-}" = "--write" ]; then
     while :; do
         while IFS= read -r line || [ -n "$line" ]; do
             line=${line%$'\r'}
-            [ -n "$line" ] || continue
-            printf '%s\r\n' "$line"
+            # An empty line of FILE is sent as LF alone, the blank line some receivers send.
+            if [ -n "$line" ]; then printf '%s\r\n' "$line"; else printf '\n'; fi
             sleep "$interval"
         done < "$file"
     done

@@ -31,7 +31,7 @@ namespace MarinePlotter.Tests
             folder = Path.Combine(Path.GetTempPath(), "gps-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, "gps.nmea");
-            File.WriteAllLines(file, bodies.Select(b => b.StartsWith("!") ? "$" + b.Substring(1) : Sentence(b)));
+            File.WriteAllLines(file, bodies.Select(b => b.Length == 0 ? b : b.StartsWith("!") ? "$" + b.Substring(1) : Sentence(b)));
             string link = Path.Combine(folder, "tty");
             string script = Path.Combine(Stubs(), "serial", "feed-serial.sh");
             feeder = Process.Start(new ProcessStartInfo("/bin/bash", $"\"{script}\" \"{link}\" \"{file}\" 0.05") { UseShellExecute = false });
@@ -140,6 +140,17 @@ namespace MarinePlotter.Tests
                 RunningProgram.WaitUntil(() => Ui(() => ClassGPS.currentStatus) == "GPS port failed: the device has closed", 20);
                 Assert.False(Ui(() => ClassForms.formGPS.PortOpened()));
                 Assert.False(ClassGPS.BEnabled);
+            }
+        }
+
+        [Fact]
+        public void ABlankLineNowAndThenIsDroppedAndThePortStaysOpen()
+        {
+            // The receiver's sentences with a blank line (LF alone) after every five.
+            using (new GpsFeed(program, Receiver.Take(5).Concat(new[] { "" }).ToArray()))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount() > 10 || !ClassForms.formGPS.PortOpened()), 30);
+                Assert.True(Ui(() => ClassForms.formGPS.PortOpened()));
             }
         }
 
