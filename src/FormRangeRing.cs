@@ -149,7 +149,7 @@ namespace MarinePlotter
 				// Upgrade copies settings saved by an earlier build of the application; only the
 				// host saves the result.
 				formSettings.Upgrade();
-				formSettings.Save();     // save upgraded version setting
+				ClassForms.SaveSettings(formSettings);     // save upgraded version setting
 			}
 
 			// Reload happens on every host and client, so clients show what the host saved.
@@ -282,7 +282,7 @@ namespace MarinePlotter
 			formSettings.VesselRingWidth = vesselRingWidth.Value;
 			formSettings.VesselRingText  = vesselRingText.Checked;
 
-			formSettings.Save();
+			ClassForms.SaveSettings(formSettings);
 		}
 
 		private void Form_Load(object sender, EventArgs e)

@@ -116,7 +116,7 @@ namespace MarinePlotter
             if (ClassForms.formMarinePlotter.ThisIsHost())
             {
                 formSettings.Upgrade();
-                formSettings.Save();
+                ClassForms.SaveSettings(formSettings);
             }
             LoadFormSettings();
         }
@@ -223,7 +223,7 @@ namespace MarinePlotter
             if (ClassForms.formMarinePlotter.ThisIsClient()) return;
             WindowState = FormWindowState.Normal;
             formSettings.FormLocation = Location;
-            formSettings.Save();
+            ClassForms.SaveSettings(formSettings);
         }
 
         private void Form_Close(object sender, EventArgs e)

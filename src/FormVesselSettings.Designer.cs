@@ -87,7 +87,7 @@ namespace MarinePlotter
 			if (ClassForms.formMarinePlotter.ThisIsHost())
 			{
 				formSettings.Upgrade();
-				formSettings.Save();
+				ClassForms.SaveSettings(formSettings);
 			}
 
 			LoadFormSettings();
@@ -799,7 +799,7 @@ namespace MarinePlotter
 			formSettings.TrackColor = colorDialog.Color;
 
 			formSettings.FormLocation = Location;
-			formSettings.Save();
+			ClassForms.SaveSettings(formSettings);
 		} // SaveFormSettings
 
 		private void Form_Load(object sender, EventArgs e)

@@ -253,6 +253,18 @@ namespace MarinePlotter.Tests
             }
         }
 
+        // R4: a colour the user did not change, the own-ship vector's Orange, is kept in
+        // user.config when the program closes and read back when it starts.
+        [Fact]
+        public void AnUnchangedColourIsKeptAcrossARestart()
+        {
+            FormVesselSettings form = ClassForms.formVesselSettings;
+            program.Ui(() => form.Handle);
+            program.Ui(() => form.FormFinalClose());
+            program.Ui(() => form.FormSettingsUpgrade());
+            Assert.Equal(Color.Orange, program.Ui(() => form.GetVectorColor()));
+        }
+
         // R5: the coastline selector's Folder item asks for the coastline data folder.
         [Fact]
         public void TheCoastlineFolderIsChosenFromItsSelector()
