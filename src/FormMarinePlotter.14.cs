@@ -510,6 +510,7 @@ namespace MarinePlotter
 
                 // Change the course of the vessel
                 ClassForms.formGpsSimulator.ChangeCourse(DesiredCourse);
+                ClassForms.formVMG.SetCTS(DesiredCourse);
 
                 // Magnetic is used only when it is both selected and valid; otherwise the true
                 // course is announced.

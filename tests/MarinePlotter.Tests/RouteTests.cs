@@ -287,6 +287,29 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void E4_OnTheNextLegTheVmgIsTheSpeedTowardsItsRoutePoint()
+        {
+            // A fix that makes 10 knots north; the first route point a quarter of the arrival
+            // radius east of it, the second 0.045 degrees north: the first leg runs east, the next north.
+            double east = Ui(() => ClassForms.formAlarmWaypoint.GetArrivalAlarmRadius()) / 4 / 111195.0 / Math.Cos(49.5 * Math.PI / 180);
+            string file = Path.Combine(folder, "legs.route");
+            File.WriteAllText(file, string.Format(CultureInfo.InvariantCulture,
+                "<gpx><rte><name>MarinePlotter</name><rtept lat=\"49.5\" lon=\"{0}\" /><rtept lat=\"49.545\" lon=\"2.25\" /></rte></gpx>", 2.25 + east));
+            Assert.True(Ui(() => f.RouteFileOpen(file)));
+            Ui(() => Plot.View(f, 49.5, 2.25, 12));
+            using (new GpsFeed(program, "GPRMC,101500.00,A,4930.0000,N,00215.0000,E,10.0,0.0,150325,2.0,W,A"))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => ClassForms.formGPS.GetFixCount()) > 2, 20);
+                Settled();
+                Right(Ui(() => new Point((int)f.GetXfromLon(2.25 + east), (int)f.GetYfromLat(49.5))));
+                Click("routeStartStop");
+                // The first point is reached at once; the vessel heads straight for the next one.
+                RunningProgram.WaitUntil(() => Ui(() => ClassWaypoints.NextWaypoint?.name) == "RP1", 20);
+                Assert.InRange(Ui(() => ClassForms.formVMG.GetVMG()), 9.9f, 10.1f);
+            }
+        }
+
+        [Fact]
         public void E5_ThePlanListsEachLegWithItsDistanceBearingAndTime()
         {
             NewRoute(A, B, C);
