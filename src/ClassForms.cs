@@ -671,17 +671,6 @@ namespace MarinePlotter
          return false;
       }
       /// <summary>
-      /// Saves a window's settings. Mono saves a setting that was never assigned as an empty value,
-      /// which a colour reads back as Color.Empty: each setting is first given its own value, so the
-      /// one in use (the default, for a colour the user did not change) is saved.
-      /// </summary>
-      public static void SaveSettings(ApplicationSettingsBase settings)
-      {
-         foreach (SettingsPropertyValue value in settings.PropertyValues)
-            value.PropertyValue = value.PropertyValue;
-         settings.Save();
-      }
-      /// <summary>
       /// Returns the per-user roaming and local config path. When the file cannot be parsed, it
       /// shows a message, logs the error and falls back to the file name carried by the exception.
       /// </summary>

@@ -848,7 +848,7 @@ namespace MarinePlotter
         /// <summary>
         /// User settings, for external use.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue(@"-1, -1")]

@@ -1175,7 +1175,7 @@ namespace MarinePlotter
             this.PerformLayout();
         }
 
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             /// <summary>
             /// The "-1, -1" default location is passed through GetValidFormLocation when the

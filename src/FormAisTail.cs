@@ -290,7 +290,7 @@ namespace MarinePlotter
         /// <summary>
         /// User settings, for external use.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue(@"-1, -1")]

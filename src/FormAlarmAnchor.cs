@@ -22,7 +22,7 @@ public class FormAlarmAnchor : Form
 	private readonly Brush brushTransparentRed = new SolidBrush( Color.FromArgb(80, 255,0,0) );
 	private readonly Brush brushTransparentGreen = new SolidBrush( Color.FromArgb(80, 0,255,0) );
 
-	protected sealed class Settings : ApplicationSettingsBase
+	protected sealed class Settings : ClassSettings
 	{
 		[UserScopedSettingAttribute()]
 		[DefaultSettingValueAttribute("False")]

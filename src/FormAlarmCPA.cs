@@ -122,7 +122,7 @@ namespace MarinePlotter
 		/// User-scoped settings; property names double as the keys in the settings store, so
 		/// renaming one loses the saved value.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[UserScopedSettingAttribute()]
 			[DefaultSettingValue( "False" )]

@@ -11,7 +11,7 @@ namespace MarinePlotter
     {
         private delegate void TestEnabledDelegate(bool enabled);
 
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("True")]

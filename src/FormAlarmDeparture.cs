@@ -22,7 +22,7 @@ namespace MarinePlotter
       /// <summary>
       /// Form settings
       /// </summary>
-      protected sealed class Settings : ApplicationSettingsBase
+      protected sealed class Settings : ClassSettings
       {
          [UserScopedSetting]
          [DefaultSettingValue("True")]

@@ -11,7 +11,7 @@ namespace MarinePlotter
 {
     public class FormAlarmDepth : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("10")]

@@ -13,7 +13,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormAlarmGPS : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("True")]

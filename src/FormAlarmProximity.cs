@@ -16,7 +16,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormAlarmProximity : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("False")]

@@ -12,7 +12,7 @@ namespace MarinePlotter
 {
   public class FormAlarmWaypoint : Form
   {
-    protected sealed class Settings : ApplicationSettingsBase
+    protected sealed class Settings : ClassSettings
     {     
         [UserScopedSetting()]
         [DefaultSettingValue( "True" )]

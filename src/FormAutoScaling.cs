@@ -1140,7 +1140,7 @@ namespace MarinePlotter
         // --------------------------- Application Settings
 
         // Saved preferred plot scales
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             /// <summary>
             /// Every setting is stored as a string, not an int, so that LoadFormSettings can assign

@@ -628,7 +628,7 @@ namespace MarinePlotter
 		/// Only the window position is stored per user. It is read in LoadFormSettings and written
 		/// in SaveFormSettings.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[UserScopedSetting()]
 			[DefaultSettingValue("-1, -1")]

@@ -1011,7 +1011,7 @@ namespace MarinePlotter
         ///     Intercept the default app settings to implement saving the form's size, location,
         ///     folders and conversion choices.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("-1, -1")]

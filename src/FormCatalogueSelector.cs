@@ -376,7 +376,7 @@ namespace MarinePlotter
         }
 
 
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [System.Configuration.UserScopedSetting()]
             [System.Configuration.DefaultSettingValue("-1, -1")]

@@ -11,7 +11,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormChartCloseSelector : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting, DefaultSettingValue("-1, -1")]
             public Point FormLocation

@@ -19,7 +19,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormChartControlScript : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting, DefaultSettingValue("False")]
             public bool BEnabled

@@ -20,7 +20,7 @@ namespace MarinePlotter {
 			LoadFormSettings();
 		}
 
-		protected sealed class Settings : ApplicationSettingsBase {
+		protected sealed class Settings : ClassSettings {
 			/// <summary>
 			/// "-1, -1" marks a location never saved, which GetValidFormLocation is given to place
 			/// the form.

@@ -254,7 +254,7 @@ public class FormChartDisplaySequence: Form
 		SaveFormSettings();
 	}
 
-	protected sealed class Settings : ApplicationSettingsBase
+	protected sealed class Settings : ClassSettings
 	{
 		[UserScopedSetting, DefaultSettingValue("-1, -1")]
 		public Point FormLocation

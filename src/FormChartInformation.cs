@@ -29,7 +29,7 @@ namespace MarinePlotter
         /// This class provides persistent storage for the form settings.
         /// Form settings should be accessible via the standard dialog box.
         /// </summary>
-        sealed protected class Settings: ApplicationSettingsBase
+        sealed protected class Settings: ClassSettings
         {
             /// <summary>
             /// Each setting's key string must match its property name, as ApplicationSettingsBase

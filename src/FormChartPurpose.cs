@@ -12,7 +12,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormChartPurpose : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             public Settings(string settingsKey) : base(settingsKey) { }
 

@@ -16,7 +16,7 @@ namespace MarinePlotter
     /// </summary>
     public abstract class FormChartValues : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             public Settings(string settingsKey) : base(settingsKey) { }
 

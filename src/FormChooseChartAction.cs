@@ -17,7 +17,7 @@ namespace MarinePlotter
 		/// -1, -1 is passed to GetValidFormLocation when the form loads.
 		/// </summary>
 		protected sealed class Settings :
-			ApplicationSettingsBase
+			ClassSettings
 		{
 			//================================================================================
 			[UserScopedSetting(), DefaultSettingValue("-1, -1")]

@@ -26,7 +26,7 @@ namespace MarinePlotter
         private readonly Pen penLine = new Pen(ClassColors.Colors.GetColor("CHBLK"), 1.0F);
         private readonly Pen penChart = new Pen(ClassColors.Colors.GetColor("CHRED"), 1.0F);
         private readonly ChartType chartType = ChartType.Unknown;
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("4 default")]

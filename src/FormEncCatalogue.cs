@@ -28,7 +28,7 @@ namespace MarinePlotter
     /// User-scoped settings for this form. FormLocation defaults to -1, -1 and is passed through
     /// ClassForms.GetValidFormLocation before use, which may also adjust FormSize.
     /// </summary>
-    protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+    protected sealed class Settings : ClassSettings
     {
       [System.Configuration.UserScopedSetting()]
       [System.Configuration.DefaultSettingValue("")]

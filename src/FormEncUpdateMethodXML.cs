@@ -784,7 +784,7 @@ namespace MarinePlotter
       /// Intercept the default app settings to implement saving the form's size, location,
       /// catalogue URL, zip folder and install choice.
       /// </summary>
-      protected sealed class Settings : ApplicationSettingsBase
+      protected sealed class Settings : ClassSettings
       {
          [UserScopedSetting]
          [DefaultSettingValue("-1, -1")]

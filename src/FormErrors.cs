@@ -189,7 +189,7 @@ namespace MarinePlotter
             Close();
         }
 
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("-1, -1")]

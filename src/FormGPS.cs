@@ -16,7 +16,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormGPS : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("")]

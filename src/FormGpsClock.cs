@@ -1149,7 +1149,7 @@ namespace MarinePlotter {
 			internal static extern uint GetLastError();
 		}
 
-		protected sealed class Settings : ApplicationSettingsBase {
+		protected sealed class Settings : ClassSettings {
 			[UserScopedSetting]
 			[DefaultSettingValue("False")]
 			public bool BEnableClockSetting {

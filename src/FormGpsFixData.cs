@@ -14,7 +14,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormGpsFixData : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("True")]

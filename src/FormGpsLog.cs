@@ -13,7 +13,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormGpsLog : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("False")]

@@ -12,7 +12,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormGpsSignalData : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("-1, -1")]

@@ -1221,7 +1221,7 @@ namespace MarinePlotter {
 		// ********************
 		#region  Form Settings
 
-		protected sealed class Settings : ApplicationSettingsBase {
+		protected sealed class Settings : ClassSettings {
 			[UserScopedSetting]
 			[DefaultSettingValue("-1, -1")]
 			public Point FormLocation {

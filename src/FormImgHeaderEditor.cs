@@ -34,7 +34,7 @@ namespace MarinePlotter
         /// bounds.
         /// </summary>
         protected FormImgHeaderEditor.Settings formSettings = new FormImgHeaderEditor.Settings();
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [System.Configuration.UserScopedSetting()]
             [System.Configuration.DefaultSettingValueAttribute("meters")]

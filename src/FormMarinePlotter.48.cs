@@ -46,7 +46,7 @@ namespace MarinePlotter
 		/// setting is stored under the property name, and Mono looks the key up case-sensitively).
 		/// Values persist only when Save is called on the instance.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[UserScopedSetting]
 			[DefaultSettingValue("false")]

@@ -2515,7 +2515,7 @@ namespace MarinePlotter
         /// <summary>
         /// This class's persistent user settings.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("")]

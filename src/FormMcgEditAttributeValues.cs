@@ -242,7 +242,7 @@ namespace MarinePlotter {
         /// User-scoped window placement. The default size, 345×350, equals the form's MinimumSize.
         /// The default location is (-1, -1).
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase {
+        protected sealed class Settings : ClassSettings {
             [UserScopedSetting()]
             [DefaultSettingValue("-1, -1")]
             public Point FormLocation {

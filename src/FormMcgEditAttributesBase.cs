@@ -367,7 +367,7 @@ namespace MarinePlotter
         /// <summary>
         /// User-scoped window placement, shared by every attribute picker.
         /// </summary>
-        private sealed class Settings : ApplicationSettingsBase
+        private sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("-1, -1")]

@@ -683,7 +683,7 @@ namespace MarinePlotter
         /// <summary>
         /// Local class for saving settings to the local directory
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             /// <summary>
             /// Splitter distance between controls

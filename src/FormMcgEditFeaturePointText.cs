@@ -407,7 +407,7 @@ namespace MarinePlotter
         /// <summary>
         /// For storing form size and location between uses.
         /// </summary>
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             /// <summary>
             /// The location of the upper left corner of the form.

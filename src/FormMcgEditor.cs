@@ -23,7 +23,7 @@ namespace MarinePlotter
     /// User-scoped settings kept through ApplicationSettingsBase. Each indexer key must match its
     /// property name.
     /// </summary>
-    protected sealed class Settings : ApplicationSettingsBase
+    protected sealed class Settings : ClassSettings
     {
       [UserScopedSetting]
       [DefaultSettingValue("0")]

@@ -505,7 +505,7 @@ namespace MarinePlotter
         /// Per-user window size and location, stored by the settings provider; Reload in
         /// LoadFormSettings discards any unsaved values.
         /// </summary>
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [System.Configuration.UserScopedSettingAttribute()]
             [System.Configuration.DefaultSettingValueAttribute("-1, -1")]

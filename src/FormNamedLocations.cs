@@ -46,7 +46,7 @@ namespace MarinePlotter
 					}
 				}
 			}
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 			{
 			[UserScopedSetting]
 			[DefaultSettingValue("False")]

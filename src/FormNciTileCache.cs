@@ -543,7 +543,7 @@ namespace MarinePlotter
             PerformLayout();
         }
 
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("-1, -1")]

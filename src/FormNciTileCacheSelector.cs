@@ -1542,7 +1542,7 @@ namespace MarinePlotter
         }
 
         /// <summary>Property settings.</summary>
-        sealed protected class Settings : ApplicationSettingsBase
+        sealed protected class Settings : ClassSettings
         {
             [UserScopedSettingAttribute()]
             [DefaultSettingValueAttribute("")]

@@ -344,7 +344,7 @@ namespace MarinePlotter
             ResumeLayout(false);
         }
 
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("-1, -1")]

@@ -536,7 +536,7 @@ namespace MarinePlotter
             PerformLayout();
         }
 
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("0")]

@@ -9,7 +9,7 @@ namespace MarinePlotter
         /// User-scoped settings for this form. The string keys given to this[...] are the stored
         /// names, so renaming them loses values that were saved before.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("")]

@@ -69,7 +69,7 @@ namespace MarinePlotter
         private System.Windows.Forms.ToolStripMenuItem menuMakeTilesFromXyzSoundings;
         private System.Windows.Forms.FolderBrowserDialog xyzSoundingsFolderBrowserDialog;
 
-        sealed protected class Settings : System.Configuration.ApplicationSettingsBase
+        sealed protected class Settings : ClassSettings
         {
             [System.Configuration.UserScopedSetting]
             [System.Configuration.DefaultSettingValue("")]

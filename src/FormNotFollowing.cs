@@ -12,7 +12,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormNotFollowing : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting, DefaultSettingValue("True")]
             public bool BShowNotice

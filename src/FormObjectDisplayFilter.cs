@@ -15,7 +15,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormObjectDisplayFilter : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting, DefaultSettingValue("STANDARD")]
             public string Category

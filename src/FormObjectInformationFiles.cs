@@ -16,7 +16,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormObjectInformationFiles : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting, DefaultSettingValue("-1, -1")]
             public Point FormLocation

@@ -354,7 +354,7 @@ namespace MarinePlotter
 		/// <summary>
 		/// Persistent user settings of the form.
 		/// </summary>
-		protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			/// <summary>
 			/// Each property reads and writes through the string key in the indexer. The key must

@@ -257,7 +257,7 @@ namespace MarinePlotter
         /// User-scoped settings are stored per user. The string keys in the indexers must match the
         /// property names exactly, case included, or the indexer throws at runtime.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             /// <summary>
             /// These defaults of false replace the designer's checked state once settings are

@@ -14,7 +14,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormObjects : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting, DefaultSettingValue("-1, -1")]
             public Point FormLocation

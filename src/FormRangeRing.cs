@@ -23,7 +23,7 @@ namespace MarinePlotter
 		/// Per-user settings. The getters cast the stored object directly, so each default string
 		/// must convert to the property's type.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[global::System.Configuration.UserScopedSetting()]
 			[global::System.Configuration.DefaultSettingValueAttribute("")]
@@ -149,7 +149,7 @@ namespace MarinePlotter
 				// Upgrade copies settings saved by an earlier build of the application; only the
 				// host saves the result.
 				formSettings.Upgrade();
-				ClassForms.SaveSettings(formSettings);     // save upgraded version setting
+				formSettings.Save();     // save upgraded version setting
 			}
 
 			// Reload happens on every host and client, so clients show what the host saved.
@@ -282,7 +282,7 @@ namespace MarinePlotter
 			formSettings.VesselRingWidth = vesselRingWidth.Value;
 			formSettings.VesselRingText  = vesselRingText.Checked;
 
-			ClassForms.SaveSettings(formSettings);
+			formSettings.Save();
 		}
 
 		private void Form_Load(object sender, EventArgs e)

@@ -770,7 +770,7 @@ namespace MarinePlotter
 
 		#region Settings
 
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[UserScopedSetting]
 			[DefaultSettingValue("-1, -1")]

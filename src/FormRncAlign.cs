@@ -582,7 +582,7 @@ namespace MarinePlotter
 		/// <summary>
 		///     Intercept the default app settings to implement saving the form's size and location.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			/// <summary>
 			/// The default of -1, -1 is passed to GetValidFormLocation on first run.

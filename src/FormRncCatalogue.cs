@@ -44,7 +44,7 @@ namespace MarinePlotter
             }
             LoadFormSettings();
         }
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [System.Configuration.UserScopedSetting()]
             [System.Configuration.DefaultSettingValueAttribute("")]

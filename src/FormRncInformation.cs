@@ -14,7 +14,7 @@ namespace MarinePlotter
         //================================================================================
         // Form settings
 
-        protected sealed class Settings : global::System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [global::System.Configuration.UserScopedSetting()]
             [global::System.Configuration.DefaultSettingValue("")]

@@ -774,7 +774,7 @@ namespace MarinePlotter
 		/// Per-user window bounds for this dialog. The default location of -1,-1 is passed
 		/// unchanged to GetValidFormLocation.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase 
+		protected sealed class Settings : ClassSettings 
 		{
 			[UserScopedSetting()]
 			[DefaultSettingValue("-1, -1")]

@@ -3660,7 +3660,7 @@ namespace MarinePlotter
 
       #region SETTING CLASSES
 
-      protected sealed class Settings : ApplicationSettingsBase
+      protected sealed class Settings : ClassSettings
       {
 
          [UserScopedSetting]

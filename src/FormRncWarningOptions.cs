@@ -205,7 +205,7 @@ namespace MarinePlotter
 		/// <summary>
 		///     Intercept the default app settings to implement saving the form's location and choices.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[UserScopedSetting]
 			[DefaultSettingValue("-1, -1")]

@@ -190,7 +190,7 @@ public class FormRouteAlternateLink: Form
 		Close();
 	}
 
-	protected sealed class Settings : ApplicationSettingsBase
+	protected sealed class Settings : ClassSettings
 	{
 		[UserScopedSetting, DefaultSettingValue("-1, -1")]
 		public Point FormLocation

@@ -14,7 +14,7 @@ namespace MarinePlotter
     /// </summary>
     public class FormRouteLineStyle : Form
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting, DefaultSettingValue("LimeGreen")]
             public Color LineColor
@@ -116,7 +116,7 @@ namespace MarinePlotter
             if (ClassForms.formMarinePlotter.ThisIsHost())
             {
                 formSettings.Upgrade();
-                ClassForms.SaveSettings(formSettings);
+                formSettings.Save();
             }
             LoadFormSettings();
         }
@@ -223,7 +223,7 @@ namespace MarinePlotter
             if (ClassForms.formMarinePlotter.ThisIsClient()) return;
             WindowState = FormWindowState.Normal;
             formSettings.FormLocation = Location;
-            ClassForms.SaveSettings(formSettings);
+            formSettings.Save();
         }
 
         private void Form_Close(object sender, EventArgs e)

@@ -1238,7 +1238,7 @@ namespace MarinePlotter
 		/// <summary>
 		/// Form settings helper class.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[UserScopedSetting()]
 			[DefaultSettingValue("False")]

@@ -789,7 +789,7 @@ namespace MarinePlotter {
         /// key loses the saved value. FormLocation defaults to −1, −1, which is left for
         /// GetValidFormLocation to resolve.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase {
+        protected sealed class Settings : ClassSettings {
             [UserScopedSetting()]
             [DefaultSettingValue("True")]
             public bool BSYM {

@@ -1161,7 +1161,7 @@ namespace MarinePlotter
         /// Per-user options and window placement kept between sessions. Defaults apply when no
         /// saved value exists.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("False")]

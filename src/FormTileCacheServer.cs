@@ -12,7 +12,7 @@ namespace MarinePlotter
 		/// Only window position and size are saved; the format and server text boxes are public and
 		/// filled by other code.
 		/// </summary>
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			/// <summary>
 			/// "-1, -1" means no saved position yet; GetValidFormLocation chooses where the window

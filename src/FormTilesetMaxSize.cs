@@ -239,7 +239,7 @@ namespace MarinePlotter
         }
 
 
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [System.Configuration.UserScopedSetting()]
             [System.Configuration.DefaultSettingValue("0")]

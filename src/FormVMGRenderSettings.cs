@@ -6,7 +6,7 @@ namespace MarinePlotter
 {
     public partial class FormVMG
     {
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting]
             [DefaultSettingValue("40")]

@@ -87,7 +87,7 @@ namespace MarinePlotter
 			if (ClassForms.formMarinePlotter.ThisIsHost())
 			{
 				formSettings.Upgrade();
-				ClassForms.SaveSettings(formSettings);
+				formSettings.Save();
 			}
 
 			LoadFormSettings();
@@ -799,7 +799,7 @@ namespace MarinePlotter
 			formSettings.TrackColor = colorDialog.Color;
 
 			formSettings.FormLocation = Location;
-			ClassForms.SaveSettings(formSettings);
+			formSettings.Save();
 		} // SaveFormSettings
 
 		private void Form_Load(object sender, EventArgs e)
@@ -843,7 +843,7 @@ namespace MarinePlotter
 		} // Form_VisibleChanged
 
 		//MARK: FormSettings
-		protected sealed class Settings : ApplicationSettingsBase
+		protected sealed class Settings : ClassSettings
 		{
 			[UserScopedSettingAttribute]
 			[DefaultSettingValue("True")]

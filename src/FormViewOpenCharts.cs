@@ -44,7 +44,7 @@ namespace MarinePlotter
         /// <summary>
         /// Per-user window placement. The default size matches the form's minimum size.
         /// </summary>
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("-1, -1")]

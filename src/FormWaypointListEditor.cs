@@ -1334,7 +1334,7 @@ namespace MarinePlotter
         #region Local classes
 
         // Get form size and position from these settings
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             /// <summary>
             /// Defaults apply until a location or size has been saved for the user.

@@ -1496,7 +1496,7 @@ namespace MarinePlotter
         //      SETTINGS
         // ==============================
 
-        protected sealed class Settings : System.Configuration.ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting()]
             [DefaultSettingValue("-1, -1")]

@@ -858,7 +858,7 @@ namespace MarinePlotter
 
         protected FormImgCatalogue.Settings formSettings = new FormImgCatalogue.Settings();
 
-        protected sealed class Settings : ApplicationSettingsBase
+        protected sealed class Settings : ClassSettings
         {
             [UserScopedSetting(), DefaultSettingValue("")]
             public string ChartFolder
