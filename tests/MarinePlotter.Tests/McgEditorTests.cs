@@ -228,6 +228,9 @@ namespace MarinePlotter.Tests
             program.Ui(() => Menu(Main, "MCG", "Edit...").PerformClick());
             program.Ui(() => Call(Editor, "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { v3 }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)));
             Assert.Equal(v3, Mcg?.pathname);
+            // The open started the editor's file watch (no MCG was loaded); its next tick opens the
+            // loaded MCG again and refills the fields, so the title is typed after it.
+            RunningProgram.WaitUntil(() => !program.Ui(() => Field<Timer>(Editor, "timerFileWatch").Enabled), 5);
 
             TypeIn("textBoxTitle", "Version 4");
             Func<string> proposed = AnswerFileDialogAsProposed();
