@@ -528,7 +528,10 @@ namespace MarinePlotter
 
                                     #region Download map tile image
 
-                                    using (Graphics g = ClassDisplay.GetGraphics(ClassBitmaps.GetOverlayClone()))
+                                    // Mono's Graphics holds no reference to its image, so the copy is held here
+                                    // until the drawing on it is done.
+                                    using (Bitmap overlay = ClassBitmaps.GetOverlayClone())
+                                    using (Graphics g = ClassDisplay.GetGraphics(overlay))
                                     {
                                         if (!Tracing() || !ResumeFromTracePause()) return;
 
