@@ -358,7 +358,8 @@ namespace MarinePlotter
                 // If the existing file already matches the new pixels, nothing is rewritten.
                 if (File.Exists(dstFile))
                 {
-                    using (var bmp = (Bitmap) Image.FromFile(dstFile))
+                    // GDI+ opens the file itself, so the path is given with the system's separator.
+                    using (var bmp = (Bitmap) Image.FromFile(dstFile.Replace('\\', Path.DirectorySeparatorChar)))
                     {
                         var b = ClassBitmaps.CompareBitmaps(bmp32, bmp);
                         if (b)

@@ -122,6 +122,47 @@ namespace MarinePlotter.Tests
             Assert.Equal(sea, TilePixel(50.09, -1.02));
             Assert.Equal(13, Ui(() => (int)form.MP.GetScale()));
         }
+        // I29: Replace makes the chart's tiles again over the tiles already there; two tiles that
+        // no longer match the view (plain red) are rewritten from it.
+        [Fact]
+        public void ReplaceRewritesTheTilesThatNoLongerMatchTheView()
+        {
+            OpenEnc();
+            Ui(() =>
+            {
+                ClassRegistry.SetNciTileCacheFolder(tiles);
+                Menu("menuNciTileCache").PerformClick();
+                ClassForms.formNciTileCache.numericLevel.Value = 13;
+                ClassForms.formNciTileCache.buttonReplace.Checked = true;
+                CachePart<Button>("buttonSelectCharts").PerformClick();
+            });
+            string[] old = Ui(() => ClassTiles.SelectedTileLocations.Values.Take(2).Select(t => Path.Combine(tiles, "13", t.X.ToString(), t.Y + ".png")).ToArray());
+            Assert.Equal(2, old.Length);
+            foreach (string png in old)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(png));
+                using (Bitmap red = new Bitmap(256, 256))
+                {
+                    using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
+                    red.Save(png, ImageFormat.Png);
+                }
+            }
+
+            RunningProgram.Answer(f => f.Text == "The NCI tile processing completed" ? "Yes" : null);
+            Ui(() => CachePart<Button>("buttonStart").PerformClick());
+            RunningProgram.WaitUntil(() => ClassTiles.SelectedTileLocations.Count == 0 && Ui(() => CachePart<Label>("labelStatus").Text) == "Completed.", 60);
+            // The next job's wait looks for this status.
+            Ui(() => ClassForms.formNciTileCache.SetStatus(""));
+            foreach (string png in old)
+            {
+                using (Bitmap tile = new Bitmap(png))
+                {
+                    Assert.Equal(PixelFormat.Format8bppIndexed, tile.PixelFormat);
+                    Assert.NotEqual(Color.Red.ToArgb(), tile.GetPixel(128, 128).ToArgb());
+                }
+            }
+        }
+
         private T SelectorPart<T>(string name) => PlotterReach.Field<T>(ClassForms.formNciTileCacheSelector, name);
 
         private string[] SelectorSources(DataGridView grid) => Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["ColumnSource"].Value).Where(v => v != null).ToArray());
