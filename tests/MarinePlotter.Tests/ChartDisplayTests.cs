@@ -614,34 +614,15 @@ namespace MarinePlotter.Tests
                     return Enumerable.Range(-10, 21).Any(dx => Enumerable.Range(-10, 21).Any(dy => plot.GetPixel(x + dx, y + dy).GetBrightness() < 0.2));
                 }
             });
-            var course = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericCourse");
-            var speed = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed");
-            decimal priorCourse = course.Value, priorSpeed = speed.Value;
             bool drawSoundings = ClassDisplay.bDrawSoundings;
             try
             {
-                program.Ui(() =>
-                {
-                    ClassObjects.SetVisible("SOUNDG", true);
-                    Plot.View(f, 50.05, -1.05, 13);
-                    Plot.Simulate(f, Plot.Get<int>(f, "W") / 2, Plot.Get<int>(f, "H") / 2);
-                    course.Value = 180;
-                    speed.Value = 0;
-                    Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
-                    Plot.Click(f, "headingUpToolStripMenuItem");
-                });
-                RunningProgram.WaitUntil(drawn, 30);
+                program.Ui(() => ClassObjects.SetVisible("SOUNDG", true));
+                Plot.InHeadingUpAt180(program, 50.05, -1.05, 13, drawn);
             }
             finally
             {
-                program.Ui(() =>
-                {
-                    Plot.Call(f, "Plot_Orientation_North_Up", null, null);
-                    Plot.StopSimulating(f);
-                    course.Value = priorCourse;
-                    speed.Value = priorSpeed;
-                    ClassObjects.SetVisible("SOUNDG", drawSoundings);
-                });
+                program.Ui(() => ClassObjects.SetVisible("SOUNDG", drawSoundings));
             }
         }
 

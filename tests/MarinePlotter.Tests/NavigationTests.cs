@@ -80,6 +80,41 @@ namespace MarinePlotter.Tests
             f.SetCenter(lat, lon, true);
             f.SetPlotScale(scale, true);
         }
+
+        /// <summary>
+        /// Views lat, lon at the scale with the simulated vessel in the middle at course 180 and
+        /// Heading-Up, and waits until drawn holds; North-Up and the simulator are restored after.
+        /// </summary>
+        public static void InHeadingUpAt180(RunningProgram program, double lat, double lon, float scale, Func<bool> drawn)
+        {
+            FormMarinePlotter f = program.Form;
+            var course = Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericCourse");
+            var speed = Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed");
+            decimal priorCourse = course.Value, priorSpeed = speed.Value;
+            try
+            {
+                program.Ui(() =>
+                {
+                    View(f, lat, lon, scale);
+                    Simulate(f, Get<int>(f, "W") / 2, Get<int>(f, "H") / 2);
+                    course.Value = 180;
+                    speed.Value = 0;
+                    Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
+                    Click(f, "headingUpToolStripMenuItem");
+                });
+                RunningProgram.WaitUntil(drawn, 30);
+            }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    Call(f, "Plot_Orientation_North_Up", null, null);
+                    StopSimulating(f);
+                    course.Value = priorCourse;
+                    speed.Value = priorSpeed;
+                });
+            }
+        }
     }
 
     [Collection("Program")]
@@ -487,31 +522,14 @@ namespace MarinePlotter.Tests
                 using (var plot = new System.Drawing.Bitmap(Plot.Get<PictureBox>(f, "plot").Image))
                     return probes.All(p => plot.GetPixel(plot.Width / 2 * 2 - (int)f.GetXfromLon(p.Item2), plot.Height / 2 * 2 - (int)f.GetYfromLat(p.Item1)) == p.Item3);
             });
-            var course = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericCourse");
-            var speed = Plot.Get<NumericUpDown>(ClassForms.formGpsSimulator, "numericSpeed");
-            decimal priorCourse = course.Value, priorSpeed = speed.Value;
             try
             {
-                program.Ui(() =>
-                {
-                    Plot.View(f, 50.05, -1.05, 12);
-                    Plot.Simulate(f, Plot.Get<int>(f, "W") / 2, Plot.Get<int>(f, "H") / 2);
-                    course.Value = 180;
-                    speed.Value = 0;
-                    Plot.Get<Button>(ClassForms.formGpsSimulator, "buttonStart").PerformClick();
-                    Plot.Click(f, "headingUpToolStripMenuItem");
-                });
-
-                RunningProgram.WaitUntil(turned, 30);
+                Plot.InHeadingUpAt180(program, 50.05, -1.05, 12, turned);
             }
             finally
             {
                 program.Ui(() =>
                 {
-                    Plot.Call(f, "Plot_Orientation_North_Up", null, null);
-                    Plot.StopSimulating(f);
-                    course.Value = priorCourse;
-                    speed.Value = priorSpeed;
                     f.FileCloseAll();
                     var recent = Plot.Get<DataGridView>(ClassForms.formRecentCharts, "dataGridView");
                     foreach (DataGridViewRow r in recent.Rows.Cast<DataGridViewRow>().Where(r => ((string)r.Cells["ColumnPath"].Value).Contains(folder)).ToList())

@@ -188,7 +188,10 @@ namespace MarinePlotter.Tests
 
                 foreach (string title in new[] { "ANCHORAGE", "BREAKWATER" })
                 {
-                    RunningProgram.WaitUntil(() => CatalogueUi.OnUi(program, () => CatalogueUi.Field<TextBox>(editor, "textBoxTitle").Text) == title && CatalogueUi.OnUi(program, () => CatalogueUi.Field<Button>(editor, "buttonNext").Enabled), 30);
+                    // The batch's wait loop shows this status once the image is handed to the
+                    // coordinates window; [Next] is enabled by the editor's timer (it may still be
+                    // enabled from an earlier batch).
+                    RunningProgram.WaitUntil(() => CatalogueUi.OnUi(program, () => CatalogueUi.Field<TextBox>(editor, "textBoxTitle").Text == title && CatalogueUi.Field<Label>(editor, "labelStatus").Text == "Geo-reference, [Redraw], offset, [Next]." && CatalogueUi.Field<Button>(editor, "buttonNext").Enabled), 30);
                     CatalogueUi.OnUi(program, () =>
                     {
                         CatalogueUi.Field<ComboBox>(editor, "comboBoxAttributions").SelectedItem = "NOAA";
