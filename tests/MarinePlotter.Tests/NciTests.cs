@@ -138,15 +138,7 @@ namespace MarinePlotter.Tests
             });
             string[] old = Ui(() => ClassTiles.SelectedTileLocations.Values.Take(2).Select(t => Path.Combine(tiles, "13", t.X.ToString(), t.Y + ".png")).ToArray());
             Assert.Equal(2, old.Length);
-            foreach (string png in old)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(png));
-                using (Bitmap red = new Bitmap(256, 256))
-                {
-                    using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
-                    red.Save(png, ImageFormat.Png);
-                }
-            }
+            foreach (string png in old) WriteRedTile(png);
 
             RunningProgram.Answer(f => f.Text == "The NCI tile processing completed" ? "Yes" : null);
             Ui(() => CachePart<Button>("buttonStart").PerformClick());
@@ -246,15 +238,20 @@ namespace MarinePlotter.Tests
         private void RedTileSource()
         {
             ClassTileLocation tile = new ClassTileLocation(ClassTiles.WorldToTilePos(50.05, -1.05, 13), 13);
-            string png = Path.Combine(tiles, "13", tile.X.ToString(), tile.Y + ".png");
+            WriteRedTile(Path.Combine(tiles, "13", tile.X.ToString(), tile.Y + ".png"));
+            SelectTestSource();
+            Ui(() => form.DisplayLocation(50.05, -1.05, 13));
+        }
+
+        /// <summary>Writes a solid red 256 x 256 tile at png, making its folders.</summary>
+        private static void WriteRedTile(string png)
+        {
             Directory.CreateDirectory(Path.GetDirectoryName(png));
             using (Bitmap red = new Bitmap(256, 256))
             {
                 using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
                 red.Save(png, ImageFormat.Png);
             }
-            SelectTestSource();
-            Ui(() => form.DisplayLocation(50.05, -1.05, 13));
         }
 
         [Fact]
