@@ -2332,7 +2332,7 @@ namespace MarinePlotter
 					try { lat = Double.Parse(s, CultureInfo.InvariantCulture); } catch (Exception) { continue; }
 					s = (string)row.Cells["ColumnLon"].Value;
 					try { lon = Double.Parse(s, CultureInfo.InvariantCulture); } catch (Exception) { continue; }
-					foundRow = row; foundLat = lat; foundLon = lon;
+					foundRow = row;
 					ClassForms.formMarinePlotter.DisplayLocation(lat, lon, scale);
 					return;
 					}
@@ -2623,9 +2623,10 @@ namespace MarinePlotter
 			}
 		private void Button_SelectMarks(object sender, EventArgs e)
 			{
+			bool selectMarks = !buttonSelectMarks.Checked;
+			ClassForms.formMarinePlotter.SetNameLocationsMenu(selectMarks);
 			buttonAdd.Checked = false;
-			buttonSelectMarks.Checked = !buttonSelectMarks.Checked;
-			ClassForms.formMarinePlotter.SetNameLocationsMenu(buttonSelectMarks.Checked);
+			buttonSelectMarks.Checked = selectMarks;
 			}
 		private void Button_CountryCodes(object sender, EventArgs e)
 			{
@@ -2693,7 +2694,7 @@ namespace MarinePlotter
 									continue;
 									}
 
-								foundRow = row; foundLat = lat; foundLon = lon;
+								foundRow = row;
 								ClassForms.formMarinePlotter.DisplayLocation(lat, lon, scale);
 								busySelectionChanged = true;
 								row.Selected = true;
@@ -2720,17 +2721,19 @@ namespace MarinePlotter
 			buttonPlotAll.Checked = !buttonPlotAll.Checked;
 			ClassForms.formMarinePlotter.ShouldDrawNewOverlay();
 			}
-		// The location Find or Go to went to last; the overlay redraw rings it and shows its name
-		// while its row is listed, so a redraw keeps them.
+		// The row Find or Go to went to last; the overlay redraw rings it at the row's lat/lon and
+		// shows its name while its row is listed, so a redraw keeps them (and follows Reset/Move).
 		DataGridViewRow foundRow;
-		double foundLat, foundLon;
 		public void DrawFoundLocation(Graphics g)
 			{
 			if (foundRow == null || !dataGridView.Rows.Contains(foundRow))
 				return;
+			double lat, lon;
+			try { lat = Double.Parse((string)foundRow.Cells["ColumnLat"].Value, CultureInfo.InvariantCulture); } catch (Exception) { return; }
+			try { lon = Double.Parse((string)foundRow.Cells["ColumnLon"].Value, CultureInfo.InvariantCulture); } catch (Exception) { return; }
 			float x, y;
-			x = ClassForms.formMarinePlotter.GetXfromLon(foundLon);
-			y = ClassForms.formMarinePlotter.GetYfromLat(foundLat);
+			x = ClassForms.formMarinePlotter.GetXfromLon(lon);
+			y = ClassForms.formMarinePlotter.GetYfromLat(lat);
 			g.DrawRectangle(Pens.Red, x, y, 2, 2);
 			g.DrawEllipse(Pens.Red, x - 7, y - 7, 14, 14);
 			g.DrawEllipse(Pens.Red, x - 8, y - 8, 16, 16);

@@ -291,13 +291,14 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
-        public void FindRingsTheLocationAndTheRedrawKeepsTheRing()
+        public void FindRingsTheLocationAndTheRedrawKeepsTheRingOnItsRow()
         {
             Open(Locations("rocks", "type=\"RK\" location=\"Tern Rock\" country=\"FR\" scale=\"12\" display=\"12\" lat=\"43.450000\" lon=\"7.150000\""));
             program.Ui(() => Field<ToolStripTextBox>(Form, "textBoxFind").Text = "Tern");
             program.Ui(() => Field<ToolStripButton>(Form, "buttonFind").PerformClick());
             // The redraw the new view asked for is done.
-            RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
+            void Redrawn() => RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
+            Redrawn();
             Point rock = Px(43.45, 7.15);
             Bitmap shown = program.Ui(() => (Bitmap)Field<PictureBox>(program.Form, "plot").Image.Clone());
             // The ring, 7 to 9 pixels out, is red on each side of the rock.
@@ -307,6 +308,19 @@ namespace MarinePlotter.Tests
                 return c.R > 200 && c.G < 80 && c.B < 80;
             });
             Assert.True(Red(1, 0) && Red(-1, 0) && Red(0, 1) && Red(0, -1), "Tern Rock is ringed");
+
+            // Reset moves the rock to the centre of the view; the next redraw rings it there only.
+            program.Ui(() => program.Form.SetCenter(program.Form.GetLatFromY(rock.Y - 60), program.Form.GetLonFromX(rock.X - 60)));
+            AnswerMessage("Reset the select row", "Yes");
+            program.Ui(() => Field<ToolStripMenuItem>(Form, "buttonResetLocation").PerformClick());
+            program.Ui(() => program.Form.ShouldDrawNewOverlay());
+            Redrawn();
+            Point old = Px(43.45, 7.15);
+            rock = Px(double.Parse(Rows[0][6], CultureInfo.InvariantCulture), double.Parse(Rows[0][7], CultureInfo.InvariantCulture));
+            shown = program.Ui(() => (Bitmap)Field<PictureBox>(program.Form, "plot").Image.Clone());
+            Assert.True(Red(1, 0) && Red(-1, 0) && Red(0, 1) && Red(0, -1), "Tern Rock is ringed where Reset put it");
+            rock = old;
+            Assert.False(Red(1, 0) || Red(-1, 0) || Red(0, 1) || Red(0, -1), "Tern Rock's old place is not ringed");
         }
 
         private Point Px(double lat, double lon) => program.Ui(() => new Point((int)Math.Round(program.Form.GetXfromLon(lon)), (int)Math.Round(program.Form.GetYfromLat(lat))));
@@ -355,6 +369,25 @@ namespace MarinePlotter.Tests
             program.Ui(() => Field<ToolStripMenuItem>(Form, "buttonDeleteType").PerformClick());
             Assert.DoesNotContain("Cape Test", Names);
             Assert.Equal(2, Rows.Length);
+        }
+
+        // Select marks stays the mode that is on: a drag over a location asks to delete it.
+        [Fact]
+        public void SelectMarksDeletesTheLocationsDraggedOver()
+        {
+            Open(Locations("select", Harbour, Bay));
+            program.Ui(() => program.Form.DisplayLocation(43.45, 7.15, 10));
+            program.Ui(() => Form.buttonSelectMarks.PerformClick());
+            AnswerMessage("delete the [1] selected Named Locations?", "Yes");
+            Point from = Px(43.51, 7.09), to = Px(43.49, 7.11);
+            program.Ui(() =>
+            {
+                Control plot = Field<Control>(program.Form, "plot");
+                Mouse(plot, "MouseDown", MouseButtons.Left, from);
+                Mouse(plot, "MouseMove", MouseButtons.Left, to);
+                Mouse(plot, "MouseUp", MouseButtons.Left, to);
+            });
+            Assert.Equal(new[] { "Quiet Bay" }, Names);
         }
 
         // Entry > Add, a click on the new row's Type cell (the types dialog, then the cell in edit),
