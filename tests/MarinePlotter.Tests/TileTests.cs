@@ -126,6 +126,47 @@ namespace MarinePlotter.Tests
             }
         }
 
+        // I34: a missing GoogleMaps tile is asked for at the address its shipped command builds
+        // (a server of the list in {0}, the version in {4}) instead of failing with Error0141. The
+        // web browser cannot load the page here, so the download is stopped with [Stop].
+        [Fact]
+        public void MissingGoogleMapsTilesAreAskedForAtTheCommandsAddress()
+        {
+            using (new View(program, 50, 1, 5))
+            {
+                string basic = Ui(() => (string)program.Form.tilesBasicList.SelectedItem);
+                bool displayed = Ui(() => program.Form.menuTilesDisplayBasic.Checked);
+                Label wait = Reach.Get<Label>(program.Form, "labelWait");
+                try
+                {
+                    Web.WaitConnected();
+                    Ui(() =>
+                    {
+                        program.Form.tilesBasicList.SelectedItem = "GoogleMaps";
+                        if (!program.Form.menuTilesDisplayBasic.Checked) program.Form.menuTilesDisplayBasic.PerformClick();
+                    });
+                    Reach.WaitIdle(program);
+                    Ui(() => program.Form.BeginInvoke((Action)(() => Reach.Click(program.Form, "menuTileDownloadNew"))));
+                    string address = @"^Downloading http://127\.0\.0\.1(:8090)?/kh\?v=" + FormMarinePlotter.GoogleMapsTileVersion + @"&&x=\d+&y=\d+&z=5$";
+                    RunningProgram.WaitUntil(() => System.Text.RegularExpressions.Regex.IsMatch(Ui(() => wait.Text).Replace("&&", "&"), address), 30);
+                    Ui(() => Reach.Get<Button>(program.Form, "buttonStopActivity").PerformClick());
+                    Reach.WaitIdle(program);
+                    Assert.DoesNotContain("Error0141", TestMcgCharts.ErrorLog());
+                }
+                finally
+                {
+                    Ui(() =>
+                    {
+                        ClassForms.formWebBrowser.Hide();
+                        ClassForms.formTileCacheManager.SetButtonNone(true);
+                        program.Form.ShouldTerminate(false);
+                        program.Form.tilesBasicList.SelectedItem = basic;
+                        if (program.Form.menuTilesDisplayBasic.Checked != displayed) program.Form.menuTilesDisplayBasic.PerformClick();
+                    });
+                }
+            }
+        }
+
         // I5: Tiles > Download tiles automatically fetches the tiles of each new view from the
         // source's server until it is turned off. A source other than GoogleMaps (whose tiles come
         // through the web browser, which cannot load a page here) is offered it while it is drawn
