@@ -281,7 +281,7 @@ namespace MarinePlotter
                        FormMarinePlotter.GoogleMapsTileVersion);
                     else
                     {
-                        int iii = rand.Next(0, attribution.servers.Length - 1);
+                        int iii = rand.Next(0, attribution.servers.Length);
                         if (iii < 0 || iii > attribution.servers.Length - 1) iii = 0;
 
                         String server = attribution.servers[iii];
