@@ -28,6 +28,7 @@ namespace MarinePlotter
                 return;
 
             string sErrors = "";
+            uint nErrors = 0;
             UseWaitCursor = true;
 
             // The catalogues are rebuilt in a fixed order: ENC, MCG, RNC, then IMG. Each one runs
@@ -36,10 +37,10 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the ENC master chart catalogue . . . please wait.", false, false);
             try
             {
-                // Each RebuildMasterCatalogue call returns its own error text. Appending it to
-                // sErrors means any non-blank result turns the final summary into the "completed
-                // with errors" message.
-                sErrors += MasterEncChartCatalogue.RebuildMasterCatalogue();
+                // Each RebuildMasterCatalogue call returns its count of failed folders. The counts
+                // are added up, and any failure turns the final summary into the "completed with
+                // errors" message.
+                nErrors += MasterEncChartCatalogue.RebuildMasterCatalogue();
                 Activate();
             }
             catch (Exception ee)
@@ -64,7 +65,7 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the MCG master catalogue . . . please wait.", false, false);
             try
             {
-                sErrors += MasterMcgChartCatalogue.RebuildMasterCatalogue();
+                nErrors += MasterMcgChartCatalogue.RebuildMasterCatalogue();
                 Activate();
             }
             catch (Exception ee)
@@ -85,7 +86,7 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the RNC master catalogue . . . please wait.", false, false);
             try
             {
-                sErrors += MasterRncChartCatalogue.RebuildMasterCatalogue();
+                nErrors += MasterRncChartCatalogue.RebuildMasterCatalogue();
                 Activate();
             }
             catch (Exception ee)
@@ -104,7 +105,7 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the IMG master catalogue . . . please wait.", false, false);
             try
             {
-                sErrors += MasterImgChartCatalogue.RebuildMasterCatalogue();
+                nErrors += MasterImgChartCatalogue.RebuildMasterCatalogue();
                 Activate();
             }
             catch (Exception ee)
@@ -131,6 +132,7 @@ namespace MarinePlotter
             sNumbers += $"Selected MCGs: {MasterMcgChartCatalogue.Count()}\r\n";
             sNumbers += $"Selected RNCs: {MasterRncChartCatalogue.Count()}\r\n";
             sNumbers += $"Selected IMGs: {MasterImgChartCatalogue.Count()}\r\n\r\n";
+            if (nErrors > 0) sErrors += nErrors;
             if (String.IsNullOrWhiteSpace(sErrors))
                 MessageBox.Show(this, sNumbers + $"No errors encountered.",
                         "The master chart catalogue rebuild completed");
@@ -160,7 +162,8 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the ENC master catalogue . . . please wait.", false, false);
             try
             {
-                sErrors += MasterEncChartCatalogue.RebuildMasterCatalogue();
+                uint nErrors = MasterEncChartCatalogue.RebuildMasterCatalogue();
+                if (nErrors > 0) sErrors += nErrors;
             }
             catch (Exception ee)
             {
@@ -208,9 +211,8 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the MCG master catalogue . . . please wait.", false, false);
             try
             {
-                // The return value of this call is not appended to sErrors. On this path, sErrors
-                // can only be filled from the catch block.
-                MasterMcgChartCatalogue.RebuildMasterCatalogue();
+                uint nErrors = MasterMcgChartCatalogue.RebuildMasterCatalogue();
+                if (nErrors > 0) sErrors += nErrors;
             }
             catch (Exception ee)
             {
@@ -255,7 +257,8 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the RNC master catalogue . . . please wait.", false, false);
             try
             {
-                MasterRncChartCatalogue.RebuildMasterCatalogue();
+                uint nErrors = MasterRncChartCatalogue.RebuildMasterCatalogue();
+                if (nErrors > 0) sErrors += nErrors;
             }
             catch (Exception ee)
             {
@@ -301,7 +304,8 @@ namespace MarinePlotter
             ShowWait(true, "Rebuilding the IMG master chart catalogue . . . please wait.", false, false);
             try
             {
-                MasterImgChartCatalogue.RebuildMasterCatalogue();
+                uint nErrors = MasterImgChartCatalogue.RebuildMasterCatalogue();
+                if (nErrors > 0) sErrors += nErrors;
             }
             catch (Exception ee)
             {
@@ -315,8 +319,6 @@ namespace MarinePlotter
             Activate();
             ShowWait(false, "", true, true);
 
-            // sErrors is never added to on this path, so only the no-errors message can appear
-            // here.
             if (String.IsNullOrWhiteSpace(sErrors))
                 MessageBox.Show(this, $"Selected IMGs: {MasterImgChartCatalogue.Count()}\r\n" +
                         "No errors encountered.", "The IMG master catalogue rebuild completed");

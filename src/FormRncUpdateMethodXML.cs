@@ -574,8 +574,7 @@ namespace MarinePlotter
          }
          else
          {
-            string[] kaps = Directory.GetFiles(labelRncFolder.Text,"*.000", SearchOption.AllDirectories);
-            nExistingFiles = kaps.Length;
+            string[] kaps = Directory.GetFiles(labelRncFolder.Text,"*.KAP", SearchOption.AllDirectories);
             // The time warning only appears when both the catalogue and the local set exceed 100
             // entries.
             if (dataGridView.Rows.Count > 100 && kaps.Length > 100)
@@ -595,6 +594,8 @@ namespace MarinePlotter
                if (res == DialogResult.No) return;
             }
             ThreadCompareStart();
+            // Set after ThreadCompareStart, whose counter reset clears it.
+            nExistingFiles = kaps.Length;
             timerCompare.Start();
          }
       }

@@ -464,10 +464,12 @@ namespace MarinePlotter.Tests
                 Assert.Equal(new[] { "11111", "22222", "33333" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
 
                 // By chart edition date: the catalogue's source date is newer than the chart's.
-                bool summarised = false;
-                RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summarised = true) ? "OK" : null);
+                // The summary counts the KAP files of the RNC folder.
+                string summary = null;
+                RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summary = CatalogueUi.MessageText(f)) != null ? "OK" : null);
                 CatalogueUi.Click(program, "menuCompareCED", form);
-                RunningProgram.WaitUntil(() => summarised, 20);
+                RunningProgram.WaitUntil(() => summary != null, 20);
+                Assert.Contains("Total existing charts: 2\r\n", summary);
                 var statuses = program.Ui(() => Statuses(grid));
                 Assert.Equal("UPDATE", statuses["11111"]);
                 Assert.Equal("missing", statuses["22222"]);

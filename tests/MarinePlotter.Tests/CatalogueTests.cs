@@ -163,6 +163,52 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void RebuildAllSaysNoErrorsWhenEveryFolderLoadedAndCountsAFolderWithoutACatalogue()
+        {
+            string root = Path.Combine(RunningProgram.ChartsFolder, "ENC_ROOT");
+            string cells = Path.Combine(root, "AllCells"), bare = Path.Combine(root, "AllBare");
+            Directory.CreateDirectory(cells);
+            File.WriteAllText(Path.Combine(cells, "GB4Y0000.000"), "");
+            CatalogueUi.WriteCatalogue(Path.Combine(cells, "ENC.catalogue"), ChartType.ENC,
+                CatalogueUi.Record(22000, 50.2, -1.5, 50.0, -1.0, "SOLENT", Path.Combine(cells, "GB4Y0000.000")));
+            string master = Path.Combine(Catalogues, "ENC.catalogues");
+            string[] types = { "ENC", "MCG" };
+            bool[] wasOn = types.Select(t => CatalogueUi.OnUi(program, () => CatalogueUi.Menu(program.Form, "fileEnableCatalogue" + t).Checked)).ToArray();
+            string RebuildAll()
+            {
+                string summary = null;
+                RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("rebuild the master chart catalogues now") ? "Yes" : null);
+                RunningProgram.Answer(f => f.Text.Contains("ENC Chart Catalogue Selector") ? "Okay" : null);
+                RunningProgram.Answer(f => f.Text == "The master chart catalogue rebuild completed" && (summary = CatalogueUi.MessageText(f)) != null ? "OK" : null);
+                CatalogueUi.Click(program, "fileRebuildAllMasterCatalogues");
+                return summary;
+            }
+            try
+            {
+                // "Rebuild all" is offered while two types' catalogues are enabled.
+                for (int i = 0; i < types.Length; i++)
+                    if (!wasOn[i]) CatalogueUi.Click(program, "fileEnableCatalogue" + types[i]);
+
+                Assert.EndsWith("No errors encountered.", RebuildAll());
+
+                // A folder with a chart but no catalogue file fails to load.
+                Directory.CreateDirectory(bare);
+                File.WriteAllText(Path.Combine(bare, "GB5Y0000.000"), "");
+                Assert.Contains("The rebuild completed with 1 errors", RebuildAll());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                for (int i = 0; i < types.Length; i++)
+                    if (!wasOn[i]) CatalogueUi.Click(program, "fileEnableCatalogue" + types[i]);
+                CatalogueUi.OnUi(program, () => program.Form.MasterEncChartCatalogue.FileClose());
+                File.Delete(master);
+                Directory.Delete(cells, true);
+                if (Directory.Exists(bare)) Directory.Delete(bare, true);
+            }
+        }
+
+        [Fact]
         public void RemakeDeletesTheOldFolderCataloguesAndMakesThemFromTheCharts()
         {
             string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Remade");
