@@ -710,6 +710,11 @@ namespace MarinePlotter
         private void Menu_GpsSimulationSetVesselPosition(object sender, EventArgs e)
         {
             // Start point: Use the rite mouse down value to determine the simulation start location to start
+            // plotMouseBU holds the mouse position from the right-click that opened the context
+            // menu; it is read before closing the port hides the nav bar and widens the plot, so
+            // the vessel starts where the user clicked.
+            double lat = GetLatFromY(plotMouseBU.Y);
+            double lon = GetLonFromX(plotMouseBU.X);
             ClassTrack.Clear(all: true);
             ClearProximityAlarms();
             if (ClassForms.formGPS.PortOpened())
@@ -723,10 +728,6 @@ namespace MarinePlotter
             ClassForms.formGPS.DisableGPS();
             // The max value makes the first distance check count as a change.
             priorDistance = double.MaxValue;
-            // plotMouseBU holds the mouse position from the right-click that opened the context
-            // menu, so the vessel starts where the user clicked.
-            double lat = GetLatFromY(plotMouseBU.Y);
-            double lon = GetLonFromX(plotMouseBU.X);
             ClassGPS.latFix = lat;
             ClassGPS.lonFix = lon;
             ClassWaypoint priorWaypoint = ClassWaypoints.PriorWaypoint;

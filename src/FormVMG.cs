@@ -22,6 +22,7 @@ namespace MarinePlotter
         /// Starts at -1 so the first true-bearing COG always differs and triggers a computation.
         /// </summary>
         private double priorCOG = -1;
+        private double priorSOG = -1;
 
         private delegate void SetCTSdelegate(double bearing);
 
@@ -137,8 +138,9 @@ namespace MarinePlotter
             }
 
             // A changed speed triggers a new VMG; a failed parse keeps the previous SOG.
-            if (SOG != priorCOG)
+            if (SOG != priorSOG)
                 ComputeVMG();
+            priorSOG = SOG;
         }
 
         public float GetVMG()

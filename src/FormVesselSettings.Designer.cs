@@ -796,7 +796,6 @@ namespace MarinePlotter
 			formSettings.TrackMaxSegments = trackMaxSegments.Value;
 			formSettings.TrackMaxPoints = trackMaxPoints.Value;
 			formSettings.TrackWidth = trackWidth.Value;
-			formSettings.TrackColor = colorDialog.Color;
 
 			formSettings.FormLocation = Location;
 			formSettings.Save();

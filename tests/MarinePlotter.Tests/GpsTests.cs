@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -452,6 +453,96 @@ namespace MarinePlotter.Tests
             finally
             {
                 program.Ui(() => { Plot.StopSimulating(f); cts.Value = 0; });
+            }
+        }
+
+        [Fact]
+        public void WithTheNavigationBarShowingTheSimulationStartsAtTheRightClick()
+        {
+            var plot = Ui(() => Plot.Get<PictureBox>(f, "plot"));
+            using (new GpsFeed(program, Receiver))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => Plot.Get<ToolStrip>(f, "navBar").Visible && plot.Image?.Size == plot.ClientSize), 30);
+                Plot.Idle(program);
+                double lat = 0, lon = 0;
+                RunningProgram.Answer(d => d.Text == "The GPS is connect to an open serial port" ? "Yes" : null);
+                program.Ui(() =>
+                {
+                    lat = f.GetLatFromY(120);
+                    lon = f.GetLonFromX(140);
+                    Plot.Simulate(f, 140, 120);
+                });
+                try
+                {
+                    Assert.False(Ui(() => ClassForms.formGPS.PortOpened()));
+                    Assert.Equal(lat, ClassGPS.latFix, 9);
+                    Assert.Equal(lon, ClassGPS.lonFix, 9);
+                }
+                finally
+                {
+                    program.Ui(() => Plot.StopSimulating(f));
+                }
+            }
+        }
+
+        [Fact]
+        public void AVectorColourChosenAfterTheTrackColourLeavesTheTrackColourSaved()
+        {
+            var vessel = ClassForms.formVesselSettings;
+            var settings = Ui(() => Plot.Get<System.Configuration.ApplicationSettingsBase>(vessel, "formSettings"));
+            var (track, vector) = Ui(() => (settings["TrackColor"], settings["VectorColor"]));
+            try
+            {
+                program.Ui(() => Plot.Click(f, "menuDisplayVesselSettings"));
+                Choose(Color.Blue, "buttonTrackColor");
+                Choose(Color.FromArgb(255, 128, 0), "buttonVectorColor");
+                // Files > Exit saves the window's settings; the next start reads them.
+                program.Ui(() => { vessel.FormFinalClose(); Plot.Call(vessel, "LoadFormSettings"); });
+                Assert.Equal(Color.Blue.ToArgb(), Ui(() => ((Color)settings["TrackColor"]).ToArgb()));
+            }
+            finally
+            {
+                program.Ui(() =>
+                {
+                    settings["TrackColor"] = track;
+                    settings["VectorColor"] = vector;
+                    settings.Save();
+                    Plot.Call(vessel, "LoadFormSettings");
+                    vessel.Close();
+                });
+            }
+        }
+
+        /// <summary>
+        /// Clicks the vessel settings' colour button, then in Mono's colour dialog the swatch of
+        /// the colour (its click handler, as a mouse click raises it) and OK.
+        /// </summary>
+        private void Choose(Color color, string button)
+        {
+            RunningProgram.Answer(d =>
+            {
+                if (d.Text != "Color") return null;
+                Control swatch = All(d).First(c => (c.GetType().GetProperty("InternalColor", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                    ?.GetValue(c) as Color?)?.ToArgb() == color.ToArgb());
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(swatch, new object[] { EventArgs.Empty });
+                return "OK";
+            });
+            program.Ui(() => Plot.Get<Button>(ClassForms.formVesselSettings, button).PerformClick());
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
+            c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+        [Fact]
+        public void TheVmgFollowsASpeedThatFallsToTheCourse()
+        {
+            // 60 knots at 045, then at rest with course 000 (the course to steer is north).
+            using (new GpsFeed(program, "GPRMC,101500.00,A,4930.5000,N,00215.5000,E,60.0,45.0,150325,2.0,W,A"))
+                RunningProgram.WaitUntil(() => Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG").Text) == "SOG 60.0 knots", 30);
+            using (new GpsFeed(program, "GPRMC,101600.00,A,4931.0000,N,00216.0000,E,0.0,0.0,150325,2.0,W,A"))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG").Text) == "SOG 0.0 knots", 30);
+                Assert.Equal("VMG\r\n0.0\r\nkts", Ui(() => Plot.Get<Label>(ClassForms.formVMG, "labelVMG").Text));
             }
         }
     }
