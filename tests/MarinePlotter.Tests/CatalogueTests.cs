@@ -178,7 +178,17 @@ namespace MarinePlotter.Tests
             {
                 string summary = null;
                 RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("rebuild the master chart catalogues now") ? "Yes" : null);
-                RunningProgram.Answer(f => f.Text.Contains("ENC Chart Catalogue Selector") ? "Okay" : null);
+                // The ENC selector rebuilds from this test's folders alone; other types' selectors
+                // (whatever folders other tests left) are cancelled, which leaves their catalogues.
+                RunningProgram.Answer(f =>
+                {
+                    if (!f.Text.Contains("ENC Chart Catalogue Selector")) return null;
+                    foreach (DataGridViewRow row in CatalogueUi.Field<DataGridView>(f, "dataGridView").Rows)
+                        row.Cells["ColumnX"].Value = ((string)row.Cells["ColumnCatalogues"].Value).EndsWith("AllCells") || ((string)row.Cells["ColumnCatalogues"].Value).EndsWith("AllBare");
+                    return "Okay";
+                });
+                foreach (string other in new[] { "MCG", "RNC", "IMG" })
+                    RunningProgram.Answer(f => f.Text.Contains(other + " Chart Catalogue Selector") ? "Cancel" : null);
                 RunningProgram.Answer(f => f.Text == "The master chart catalogue rebuild completed" && (summary = CatalogueUi.MessageText(f)) != null ? "OK" : null);
                 CatalogueUi.Click(program, "fileRebuildAllMasterCatalogues");
                 return summary;
