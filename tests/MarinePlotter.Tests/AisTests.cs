@@ -814,7 +814,7 @@ namespace MarinePlotter.Tests
             return button;
         }
 
-        private static IEnumerable<Control> All(Control c)
+        public static IEnumerable<Control> All(Control c)
         {
             foreach (Control child in c.Controls)
             {

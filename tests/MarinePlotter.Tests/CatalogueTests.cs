@@ -184,7 +184,10 @@ namespace MarinePlotter.Tests
                 {
                     if (!f.Text.Contains("ENC Chart Catalogue Selector")) return null;
                     foreach (DataGridViewRow row in CatalogueUi.Field<DataGridView>(f, "dataGridView").Rows)
-                        row.Cells["ColumnX"].Value = ((string)row.Cells["ColumnCatalogues"].Value).EndsWith("AllCells") || ((string)row.Cells["ColumnCatalogues"].Value).EndsWith("AllBare");
+                    {
+                        string folder = (string)row.Cells["ColumnCatalogues"].Value;
+                        row.Cells["ColumnX"].Value = folder.EndsWith("AllCells") || folder.EndsWith("AllBare");
+                    }
                     return "Okay";
                 });
                 foreach (string other in new[] { "MCG", "RNC", "IMG" })

@@ -522,16 +522,13 @@ namespace MarinePlotter.Tests
             RunningProgram.Answer(d =>
             {
                 if (d.Text != "Color") return null;
-                Control swatch = All(d).First(c => (c.GetType().GetProperty("InternalColor", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                Control swatch = Dialogs.All(d).First(c => (c.GetType().GetProperty("InternalColor", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
                     ?.GetValue(c) as Color?)?.ToArgb() == color.ToArgb());
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(swatch, new object[] { EventArgs.Empty });
                 return "OK";
             });
             program.Ui(() => Plot.Get<Button>(ClassForms.formVesselSettings, button).PerformClick());
         }
-
-        private static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
-            c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
         [Fact]
         public void TheVmgFollowsASpeedThatFallsToTheCourse()

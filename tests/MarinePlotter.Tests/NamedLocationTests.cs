@@ -255,7 +255,7 @@ namespace MarinePlotter.Tests
             program.Ui(() => Form.buttonMark.PerformClick());
             Assert.True(program.Ui(() => Form.buttonMark.Checked));
             // The redraw the marks asked for is done before Plot-All is pressed.
-            RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
+            Redrawn();
             program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").PerformClick());
             Assert.True(program.Ui(() => Field<ToolStripButton>(Form, "buttonPlotAll").Checked));
             Point harbour = program.Ui(() => new Point((int)program.Form.GetXfromLon(7.1), (int)program.Form.GetYfromLat(43.5)));
@@ -297,7 +297,6 @@ namespace MarinePlotter.Tests
             program.Ui(() => Field<ToolStripTextBox>(Form, "textBoxFind").Text = "Tern");
             program.Ui(() => Field<ToolStripButton>(Form, "buttonFind").PerformClick());
             // The redraw the new view asked for is done.
-            void Redrawn() => RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
             Redrawn();
             Point rock = Px(43.45, 7.15);
             Bitmap shown = program.Ui(() => (Bitmap)Field<PictureBox>(program.Form, "plot").Image.Clone());
@@ -322,6 +321,9 @@ namespace MarinePlotter.Tests
             rock = old;
             Assert.False(Red(1, 0) || Red(-1, 0) || Red(0, 1) || Red(0, -1), "Tern Rock's old place is not ringed");
         }
+
+        /// <summary>Waits until the redraw asked for is done.</summary>
+        private void Redrawn() => RunningProgram.WaitUntil(() => program.Ui(() => !Field<bool>(program.Form, "paintBusy") && Field<System.Collections.IList>(program.Form, "paintQueue").Count == 0), 30);
 
         private Point Px(double lat, double lon) => program.Ui(() => new Point((int)Math.Round(program.Form.GetXfromLon(lon)), (int)Math.Round(program.Form.GetYfromLat(lat))));
 
