@@ -1567,6 +1567,15 @@ namespace MarinePlotter
             return "";
         }
         /// <summary>
+        /// Directory.GetFiles with the pattern matched without case, as on Windows: under Mono
+        /// "*.kap" would miss "A.KAP".
+        /// </summary>
+        public static string[] GetFilesAnyCase(string folder, string pattern, SearchOption option)
+        {
+            Regex regex = new Regex("^" + Regex.Escape(pattern).Replace(@"\*", ".*").Replace(@"\?", ".") + "$", RegexOptions.IgnoreCase);
+            return Array.FindAll(Directory.GetFiles(folder, "*", option), f => regex.IsMatch(Path.GetFileName(f)));
+        }
+        /// <summary>
         /// Joins the registry root folder, the folder made to start with a backslash, and the chart
         /// name. The comparison in the overload ignores case.
         /// </summary>
