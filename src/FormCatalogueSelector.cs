@@ -163,7 +163,7 @@ namespace MarinePlotter
                     else
                     {
                         // Lock the folder's row unchecked if it does not have a chart of the required type.
-                        if (Directory.GetFiles(d, pattern, SearchOption.AllDirectories).Length == 0)
+                        if (ClassRNC.GetFilesAnyCase(d, pattern, SearchOption.AllDirectories).Length == 0)
                         {
                             // In chart mode subfolders are searched too, and the locked row
                             // carries an error mark.

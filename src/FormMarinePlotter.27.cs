@@ -644,7 +644,7 @@ namespace MarinePlotter
                 }
                 else if (type == "RNC")
                 {
-                    scanFiles = Directory.GetFiles(folder, "*.kap", SearchOption.AllDirectories);
+                    scanFiles = ClassRNC.GetFilesAnyCase(folder, "*.kap", SearchOption.AllDirectories);
                 }
                 else
                 {

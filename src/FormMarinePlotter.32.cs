@@ -953,7 +953,7 @@ namespace MarinePlotter
             }
 
             //  scan for files
-            string[] files = Directory.GetFiles(rootFolder, "*.kap", SearchOption.AllDirectories);
+            string[] files = ClassRNC.GetFilesAnyCase(rootFolder, "*.kap", SearchOption.AllDirectories);
             DialogResult dr = MessageBox.Show(this, "Do you want to continue?", string.Format("Found {0} kap-files", files.Length), MessageBoxButtons.YesNo);
             if (dr == DialogResult.No) {
                 return;

@@ -1079,7 +1079,7 @@ namespace MarinePlotter
                 {
                     // Each pattern in the type list is searched separately across the whole tree.
                     // A failure to access the folder stops all remaining patterns.
-                    chartFiles = Directory.GetFiles(chartFolder, type, SearchOption.AllDirectories);
+                    chartFiles = ClassRNC.GetFilesAnyCase(chartFolder, type, SearchOption.AllDirectories);
                 }
                 catch (Exception ex)
                 {
@@ -1169,11 +1169,11 @@ namespace MarinePlotter
                                         // folder tree, so files with the same name in different
                                         // subfolders are merged.
                                         string baseFilename = chartName + "_*.kap";
-                                        string[] allFilenames = Directory.GetFiles(chartFolder, baseFilename, SearchOption.AllDirectories);
+                                        string[] allFilenames = ClassRNC.GetFilesAnyCase(chartFolder, baseFilename, SearchOption.AllDirectories);
                                         if (allFilenames.Length == 0)
                                         {
                                             baseFilename = chartName + ".kap";
-                                            allFilenames = Directory.GetFiles(chartFolder, baseFilename, SearchOption.AllDirectories);
+                                            allFilenames = ClassRNC.GetFilesAnyCase(chartFolder, baseFilename, SearchOption.AllDirectories);
                                         }
                                         if (allFilenames.Length > 0)
                                         {

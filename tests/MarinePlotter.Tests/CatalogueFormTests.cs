@@ -288,6 +288,34 @@ namespace MarinePlotter.Tests
                 Directory.Delete(zips, true);
             }
         }
+
+        [Fact]
+        public void TheRncCatalogueListsKapFilesWhateverTheCaseOfTheirNames()
+        {
+            string root = Directory.CreateDirectory(Root("RNC", "FormRncCase")).FullName;
+            string upper = Path.ChangeExtension(TestCharts.WriteKap(root, "X_1"), ".KAP");
+            File.Move(Path.ChangeExtension(upper, ".kap"), upper);
+            string lower = TestCharts.WriteKap(root, "y", west: -1.0);
+            string before = ClassRegistry.GetRncRootFolder();
+            FormRncCatalogue form = ClassForms.formRncCatalogue;
+            try
+            {
+                CatalogueUi.SetRoot("RNC", root);
+                CatalogueUi.Click(program, "menuRncCatalogue");
+                SelectRootFolder(form);
+                RunningProgram.Answer(f => f.Text == "The RNC catalogue data has changed" ? "No" : null);
+                CatalogueUi.Click(program, "menuCatalogueCreate", form);
+                Assert.Equal(new[] { upper, lower }, program.Ui(() => Column(CatalogueUi.Field<DataGridView>(form, "dataGridView"), "ColumnPath")).OrderBy(p => p).ToArray());
+            }
+            finally
+            {
+                RunningProgram.ClearAnswers();
+                program.Ui(() => form.Close());
+                CatalogueUi.SetRoot("RNC", before);
+                Directory.Delete(root, true);
+            }
+        }
+
         private static string UpdateCell(string name, string status, string updn, string uadt)
             => EncCell(name, name + " harbour", status, "<edtn>1</edtn><updn>" + updn + "</updn><uadt>" + uadt + "</uadt><isdt>" + uadt + "</isdt>");
 
