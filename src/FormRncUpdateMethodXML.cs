@@ -574,7 +574,7 @@ namespace MarinePlotter
          }
          else
          {
-            string[] kaps = Directory.GetFiles(labelRncFolder.Text,"*.KAP", SearchOption.AllDirectories);
+            string[] kaps = ClassRNC.GetFilesAnyCase(labelRncFolder.Text,"*.KAP", SearchOption.AllDirectories);
             // The time warning only appears when both the catalogue and the local set exceed 100
             // entries.
             if (dataGridView.Rows.Count > 100 && kaps.Length > 100)
@@ -1153,7 +1153,7 @@ namespace MarinePlotter
          {
             labelStatus.Text = "Checking for missing catalogue entries . . .";
             labelStatus.BackColor = Color.Yellow;
-            string[] names = Directory.GetFiles(labelRncFolder.Text, "*.KAP", SearchOption.AllDirectories);
+            string[] names = ClassRNC.GetFilesAnyCase(labelRncFolder.Text, "*.KAP", SearchOption.AllDirectories);
             foreach (string file in names)
             {
                ClassForms.formMarinePlotter.DoPendingEvents();
@@ -1504,7 +1504,7 @@ namespace MarinePlotter
          {
             labelStatus.Text = "Checking for missing catalogue entries . . .";
             labelStatus.BackColor = Color.Yellow;
-            string[] names = Directory.GetFiles(labelRncFolder.Text, "*.kap", SearchOption.AllDirectories);
+            string[] names = ClassRNC.GetFilesAnyCase(labelRncFolder.Text, "*.kap", SearchOption.AllDirectories);
             foreach (string file in names)
             {
                ClassForms.formMarinePlotter.DoPendingEvents();
@@ -1819,16 +1819,16 @@ namespace MarinePlotter
             SortedDictionary<string, string> dictionary = new SortedDictionary<string, string>();
             {
                string[] kaps = 
-               Directory.GetFiles(labelRncFolder.Text, "*.KAP", SearchOption.AllDirectories);
+               ClassRNC.GetFilesAnyCase(labelRncFolder.Text, "*.KAP", SearchOption.AllDirectories);
                foreach (string kap in kaps)
                {
                   int i = kap.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                   if (i < 0) continue;
                   ClassForms.formMarinePlotter.DoPendingEvents();
                   string file = kap.Substring(i + 1);
-                  // The key is the file name without ".KAP" and without any "_suffix". Several KAP
-                  // files of one chart collapse to one key, and the first path found wins.
-                  file = file.Replace(".KAP","");
+                  // The key is the file name without its extension, of any case, and any "_suffix".
+                  // Several KAP files of one chart collapse to one key, and the first path found wins.
+                  file = file.Substring(0, file.LastIndexOf('.'));
                   if ((i = file.LastIndexOf('_')) > -1)
                   {
                      file = file.Substring(0, i);

@@ -442,8 +442,10 @@ namespace MarinePlotter.Tests
                 string written = TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, number)).FullName, number + "_1");
                 File.Move(written, Path.ChangeExtension(written, ".KAP"));
             }
+            // A chart named in lower case is an existing chart too.
+            TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, "44444")).FullName, "44444");
             File.WriteAllText(Path.Combine(root, "RNCProdCat.xml"), "<?xml version=\"1.0\"?>\r\n<RncProductCatalog><Header><title>RNC Product Catalog</title></Header>\r\n"
-                + RncChart("11111", "2024-03-01") + RncChart("22222", "2024-03-01") + "</RncProductCatalog>\r\n");
+                + RncChart("11111", "2024-03-01") + RncChart("22222", "2024-03-01") + RncChart("44444", "2023-03-01") + "</RncProductCatalog>\r\n");
             string before = ClassRegistry.GetRncRootFolder();
             FormRncUpdateMethodXML form = ClassForms.formRncUpdateMethodXML;
             DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
@@ -461,7 +463,7 @@ namespace MarinePlotter.Tests
                 // The catalogue downloaded before is used.
                 RunningProgram.Answer(f => f.Text == "A previously downloaded RNC Product Catalogue exists" ? "No" : null);
                 CatalogueUi.Click(program, "menuGetCatalogue", form);
-                Assert.Equal(new[] { "11111", "22222", "33333" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
+                Assert.Equal(new[] { "11111", "22222", "33333", "44444" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
 
                 // By chart edition date: the catalogue's source date is newer than the chart's.
                 // The summary counts the KAP files of the RNC folder.
@@ -469,11 +471,12 @@ namespace MarinePlotter.Tests
                 RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summary = CatalogueUi.MessageText(f)) != null ? "OK" : null);
                 CatalogueUi.Click(program, "menuCompareCED", form);
                 RunningProgram.WaitUntil(() => summary != null, 20);
-                Assert.Contains("Total existing charts: 2\r\n", summary);
+                Assert.Contains("Total existing charts: 3\r\n", summary);
                 var statuses = program.Ui(() => Statuses(grid));
                 Assert.Equal("UPDATE", statuses["11111"]);
                 Assert.Equal("missing", statuses["22222"]);
                 Assert.Equal("Extra", statuses["33333"]);
+                Assert.Equal("okay", statuses["44444"]);
 
                 // Local charts the catalogue does not list are deleted from the RNC root.
                 RunningProgram.Answer(f => f.Text == "Delete extra chart files" ? "Yes" : null);
