@@ -66,6 +66,7 @@ namespace MarinePlotter
             else
             {
                 navBarCOG.Text = string.Format("COG {0:000}º T", cogDegrees);
+                navBarCOG.Enabled = true;
             }
         }
 

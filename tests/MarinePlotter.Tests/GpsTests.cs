@@ -429,6 +429,21 @@ namespace MarinePlotter.Tests
         }
 
         [Fact]
+        public void AfterAFixWithoutCourseTheNextCourseInTrueBearingsIsNotGreyed()
+        {
+            var cog = Ui(() => Plot.Get<ToolStripItem>(f, "navBarCOG"));
+            // A position before any course, as at start-up before the first RMC, greys the label;
+            // the RMC's position differs, or it would be dropped as unchanged.
+            using (new GpsFeed(program, "GPGGA,101400.00,4929.0000,N,00214.0000,E,1,05,0.9,15.2,M,48.0,M,,"))
+                RunningProgram.WaitUntil(() => !Ui(() => cog.Enabled), 30);
+            using (new GpsFeed(program, Receiver[0]))
+            {
+                RunningProgram.WaitUntil(() => Ui(() => cog.Text) == "COG 045º T", 30);
+                Assert.True(Ui(() => cog.Enabled));
+            }
+        }
+
+        [Fact]
         public void TheVmgWindowShowsTheSpeedMadeGoodAlongTheCourseToSteer()
         {
             var cts = Ui(() => Plot.Get<NumericUpDown>(ClassForms.formVMG, "numericCTS"));
