@@ -1508,7 +1508,7 @@ namespace MarinePlotter
             foreach (string file in names)
             {
                ClassForms.formMarinePlotter.DoPendingEvents();
-               int v = file.LastIndexOf("\\");
+               int v = file.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                if (v<0) continue;
                string chart = file.Substring(v + 1);
                v = chart.LastIndexOf('.');

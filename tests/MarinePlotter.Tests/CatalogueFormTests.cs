@@ -477,20 +477,11 @@ namespace MarinePlotter.Tests
             string before = ClassRegistry.GetRncRootFolder();
             FormRncUpdateMethodXML form = ClassForms.formRncUpdateMethodXML;
             DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
-            TextBox url = CatalogueUi.Field<TextBox>(form, "textBoxURL");
             string urlBefore = null, zips = null;
             try
             {
-                CatalogueUi.SetRoot("RNC", root);
-                CatalogueUi.Click(program, "menuRncUpdateMethod");
-                RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
-                CatalogueUi.Click(program, "menuRncFolder", form);
-                program.Ui(() => { urlBefore = url.Text; url.Text = "http://127.0.0.1/RNCProdCat.xml"; });
+                urlBefore = LoadRncCatalogue(form, root, "RNCProdCat.xml");
                 zips = program.Ui(() => CatalogueUi.Field<Label>(form, "labelZipFolder").Text);
-
-                // The catalogue downloaded before is used.
-                RunningProgram.Answer(f => f.Text == "A previously downloaded RNC Product Catalogue exists" ? "No" : null);
-                CatalogueUi.Click(program, "menuGetCatalogue", form);
                 Assert.Equal(new[] { "11111", "22222", "33333", "44444" }, program.Ui(() => Statuses(grid).Keys.OrderBy(k => k).ToArray()));
 
                 // By chart edition date: the catalogue's source date is newer than the chart's.
@@ -520,11 +511,60 @@ namespace MarinePlotter.Tests
             }
             finally
             {
-                RunningProgram.ClearAnswers();
-                // The form opens its Procedure menu to lead the user on; it is closed with the form.
-                program.Ui(() => { CatalogueUi.Field<ToolStripMenuItem>(form, "menuProcedure").HideDropDown(); if (urlBefore != null) url.Text = urlBefore; grid.Rows.Clear(); form.Close(); });
-                CatalogueUi.SetRoot("RNC", before);
+                CloseRncUpdate(form, urlBefore, before);
                 if (zips != null) File.Delete(Path.Combine(zips, "11111.zip"));
+                Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>
+        /// Opens the RNC update window on the root and loads the catalogue there named as the URL's
+        /// file (the one downloaded before is used); returns the URL the window had.
+        /// </summary>
+        private string LoadRncCatalogue(FormRncUpdateMethodXML form, string root, string name)
+        {
+            TextBox url = CatalogueUi.Field<TextBox>(form, "textBoxURL");
+            CatalogueUi.SetRoot("RNC", root);
+            CatalogueUi.Click(program, "menuRncUpdateMethod");
+            RunningProgram.Answer(f => FolderBrowserDialogForm(f) ? "OK" : null);
+            CatalogueUi.Click(program, "menuRncFolder", form);
+            string urlBefore = program.Ui(() => { string u = url.Text; url.Text = "http://127.0.0.1/" + name; return u; });
+            RunningProgram.Answer(f => f.Text == "A previously downloaded RNC Product Catalogue exists" ? "No" : null);
+            CatalogueUi.Click(program, "menuGetCatalogue", form);
+            return urlBefore;
+        }
+
+        private void CloseRncUpdate(FormRncUpdateMethodXML form, string urlBefore, string rootBefore)
+        {
+            RunningProgram.ClearAnswers();
+            // The form opens its Procedure menu to lead the user on; it is closed with the form,
+            // which is reset to the start of the procedure.
+            program.Ui(() => { CatalogueUi.Field<ToolStripMenuItem>(form, "menuProcedure").HideDropDown(); if (urlBefore != null) CatalogueUi.Field<TextBox>(form, "textBoxURL").Text = urlBefore; Reach.Call(form, "Menu_Reset", null, EventArgs.Empty); form.Close(); });
+            CatalogueUi.SetRoot("RNC", rootBefore);
+        }
+
+        // A catalogue named "...19115..." is read in that layout (the loader steps past the node
+        // after each value it reads, so each value is wrapped); the local chart it lacks is Extra.
+        [Fact]
+        public void TheRncUpdate19115CatalogueListsTheLocalChartItLacksAsExtra()
+        {
+            string root = Root("RNC", "FormRnc19115");
+            foreach (string number in new[] { "11111", "33333" })
+                TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, number)).FullName, number + "_1");
+            File.WriteAllText(Path.Combine(root, "RNCProdCat_19115.xml"), "<?xml version=\"1.0\"?>\r\n<DS_Series xmlns:gco=\"http://www.isotc211.org/2005/gco\"><composedOf><DS_DataSet><has><MD_Metadata><MD_DataIdentification>"
+                + "<c><title>11111</title></c><a><alternateTitle>Chart 11111</alternateTitle></a><e><edition>source edition: 1; raster edition: 1; ntm edition: 1</edition></e>"
+                + "<d><gco:Date>2024-03-01</gco:Date></d><t><CI_DateTypeCode>publication</CI_DateTypeCode></t><d><gco:Date>2024-03-01</gco:Date></d><t><CI_DateTypeCode>revision</CI_DateTypeCode></t></MD_DataIdentification>"
+                + "<CI_OnlineResource><l><URL>http://www.charts.noaa.gov/RNCs/11111.zip</URL></l><s><description>zip: 2024-03-01T00:00:00Z</description></s></CI_OnlineResource></MD_Metadata></has></DS_DataSet></composedOf></DS_Series>\r\n");
+            string before = ClassRegistry.GetRncRootFolder(), urlBefore = null;
+            FormRncUpdateMethodXML form = ClassForms.formRncUpdateMethodXML;
+            try
+            {
+                urlBefore = LoadRncCatalogue(form, root, "RNCProdCat_19115.xml");
+                Assert.Equal(new[] { "11111=", "33333=Extra" }, program.Ui(() => Statuses(CatalogueUi.Field<DataGridView>(form, "dataGridView")).Select(s => s.Key + "=" + s.Value).OrderBy(s => s).ToArray()));
+            }
+            finally
+            {
+                CloseRncUpdate(form, urlBefore, before);
                 Directory.Delete(root, true);
             }
         }
