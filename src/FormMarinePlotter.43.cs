@@ -616,8 +616,9 @@ namespace MarinePlotter
 
                     if (ClassConfiguration.bGPS)
                     {
-                        // The saved track is loaded only when both tracking and GPS are enabled.
-                        if(ClassTrack.BEnabled && ClassGPS.BEnabled)
+                        // The saved track is loaded only when both tracking and the GPS port are enabled;
+                        // the port itself opens later, when timerStartGpsAis ticks.
+                        if(ClassTrack.BEnabled && ClassForms.formGPS.SerialPortEnabledCheckBox.Checked)
                         {
                             ClassTrack.Load();
                         }

@@ -1,10 +1,13 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -378,6 +381,68 @@ namespace MarinePlotter.Tests
                     vessel.Close();
                 });
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void AStartWithTheTrackAndTheGpsPortEnabledLoadsTheSavedTrackAndExitKeepsIt()
+        {
+            var gps = Ui(() => Plot.Get<ApplicationSettingsBase>(ClassForms.formGPS, "formSettings"));
+            var vessel = Ui(() => Plot.Get<ApplicationSettingsBase>(ClassForms.formVesselSettings, "formSettings"));
+            var (enabled, recording) = Ui(() => ((bool)gps["BSerialPortEnabled"], (bool)vessel["BTrackEnabled"]));
+            string file = Path.Combine(RunningProgram.DataFolder, "Vessel.track");
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            using (new RegistrySnapshot())
+            {
+                try
+                {
+                    program.Ui(() => { gps["BSerialPortEnabled"] = true; gps.Save(); vessel["BTrackEnabled"] = true; vessel.Save(); });
+                    // The program's exe, started on this home, reads these settings: Mono keeps its user.config
+                    // under its company's name, in a folder named after the SHA-1 of its URL.
+                    string url = new Uri(Path.Combine(folder, "MarinePlotter.exe")).AbsoluteUri;
+                    string config = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Harbourlight Labs",
+                        "MarinePlotter.exe_Url_" + string.Concat(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(url)).Select(b => b.ToString("x2"))));
+                    Directory.CreateDirectory(config);
+                    File.Copy(Parts.UserConfig(program), Path.Combine(config, "user.config"), true);
+                    File.WriteAllText(file, "<VesselTrack><segment><point lat=\"49.5\" lon=\"2.25\" /><point lat=\"49.6\" lon=\"2.3\" /></segment></VesselTrack>");
+
+                    // No receiver is plugged in, so the port fails to open. Files > Exit by its keys, again
+                    // until the start has enabled the menus and the program has ended.
+                    string[] before = Windows();
+                    using (var start = Process.Start(new ProcessStartInfo("mono", "MarinePlotter.exe") { WorkingDirectory = folder, UseShellExecute = false }))
+                    {
+                        try
+                        {
+                            RunningProgram.WaitUntil(() =>
+                            {
+                                foreach (string w in Windows().Except(before)) RunningProgram.Xdotool($"windowfocus {w} key Escape alt+f x");
+                                return start.WaitForExit(2000);
+                            }, 180);
+                        }
+                        finally
+                        {
+                            if (!start.HasExited) start.Kill();
+                        }
+                    }
+
+                    Assert.Equal(2, File.ReadAllText(file).Split(new[] { "<point " }, StringSplitOptions.None).Length - 1);
+                }
+                finally
+                {
+                    program.Ui(() => { gps["BSerialPortEnabled"] = enabled; gps.Save(); vessel["BTrackEnabled"] = recording; vessel.Save(); });
+                    File.Delete(file);
+                }
+            }
+        }
+
+        /// <summary>The visible main windows of the program, of this and of any other process.</summary>
+        private static string[] Windows()
+        {
+            using (var p = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"^MarinePlotter [0-9]\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string ids = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return ids.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             }
         }
 
