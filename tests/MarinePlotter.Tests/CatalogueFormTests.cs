@@ -251,6 +251,9 @@ namespace MarinePlotter.Tests
             string root = Root("RNC", "FormRnc");
             string zips = Root("RNC", "FormRncZips");
             string kap = TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, "11111")).FullName, "11111_1");
+            // A chart named in upper case is found too.
+            string upper = Path.ChangeExtension(TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, "33333")).FullName, "33333_1", west: -1.0), ".KAP");
+            File.Move(Path.ChangeExtension(upper, ".kap"), upper);
             Directory.CreateDirectory(zips);
             Zip(Path.Combine(zips, "22222.zip"), "BSB_ROOT/22222/22222_1.KAP", TestCharts.WriteKap(zips, "22222_1"));
             string before = ClassRegistry.GetRncRootFolder();
@@ -267,11 +270,11 @@ namespace MarinePlotter.Tests
                 CatalogueUi.Click(program, "menuCatalogueCreate", form);
                 var saved = new ClassCatalogues(ChartType.RNC);
                 Assert.True(saved.FileOpen(catalogue), TestMcgCharts.ErrorLog());
-                ClassCatalogueData chart = Assert.Single(saved.Items.Values);
+                Assert.Equal(new[] { kap, upper }, saved.Items.Values.Select(c => c.ChartPath).OrderBy(p => p).ToArray());
+                ClassCatalogueData chart = saved.Items.Values.Single(c => c.ChartPath == kap);
                 Assert.Equal(22000u, chart.Scale);
-                Assert.Equal(kap, chart.ChartPath);
-                // The 0.1 by 0.1 degree chart at 50 N is about 3.85 by 6 nautical miles.
-                Assert.Equal(new[] { "24" }, program.Ui(() => Column(grid, "ColumnArea")));
+                // The 0.1 by 0.1 degree charts at 50 N are about 3.85 by 6 nautical miles.
+                Assert.Equal(new[] { "24", "24" }, program.Ui(() => Column(grid, "ColumnArea")));
 
                 program.Ui(() => { SelectRow(grid, "ColumnPath", kap); Press(form, "buttonOpen"); });
                 WaitForOpened(() => ClassRNC.IsLoaded(kap));
@@ -286,33 +289,6 @@ namespace MarinePlotter.Tests
                 CatalogueUi.SetRoot("RNC", before);
                 Directory.Delete(root, true);
                 Directory.Delete(zips, true);
-            }
-        }
-
-        [Fact]
-        public void TheRncCatalogueListsKapFilesWhateverTheCaseOfTheirNames()
-        {
-            string root = Directory.CreateDirectory(Root("RNC", "FormRncCase")).FullName;
-            string upper = Path.ChangeExtension(TestCharts.WriteKap(root, "X_1"), ".KAP");
-            File.Move(Path.ChangeExtension(upper, ".kap"), upper);
-            string lower = TestCharts.WriteKap(root, "y", west: -1.0);
-            string before = ClassRegistry.GetRncRootFolder();
-            FormRncCatalogue form = ClassForms.formRncCatalogue;
-            try
-            {
-                CatalogueUi.SetRoot("RNC", root);
-                CatalogueUi.Click(program, "menuRncCatalogue");
-                SelectRootFolder(form);
-                RunningProgram.Answer(f => f.Text == "The RNC catalogue data has changed" ? "No" : null);
-                CatalogueUi.Click(program, "menuCatalogueCreate", form);
-                Assert.Equal(new[] { upper, lower }, program.Ui(() => Column(CatalogueUi.Field<DataGridView>(form, "dataGridView"), "ColumnPath")).OrderBy(p => p).ToArray());
-            }
-            finally
-            {
-                RunningProgram.ClearAnswers();
-                program.Ui(() => form.Close());
-                CatalogueUi.SetRoot("RNC", before);
-                Directory.Delete(root, true);
             }
         }
 

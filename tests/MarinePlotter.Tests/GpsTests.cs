@@ -437,14 +437,7 @@ namespace MarinePlotter.Tests
 
         /// <summary>The visible main windows of the program, of this and of any other process.</summary>
         private static string[] Windows()
-        {
-            using (var p = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"^MarinePlotter [0-9]\"") { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                string ids = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return ids.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            }
-        }
+            => RunningProgram.Xdotool("search --onlyvisible --name \"^MarinePlotter [0-9]\"").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
         [Fact]
         public void TheNavigationBarShowsCourseAndSpeedTrueOrMagneticUntilHidden()

@@ -127,12 +127,17 @@ namespace MarinePlotter.Tests
 
         /// <summary>
         /// Moves or clicks the pointer through the X server, as a user's mouse does (xdotool), so
-        /// the program gets the events through its own windowing code.
+        /// the program gets the events through its own windowing code. Returns what it writes (the
+        /// windows a search finds).
         /// </summary>
-        public static void Xdotool(string args)
+        public static string Xdotool(string args)
         {
-            using (var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
+            using (var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
+                return output;
+            }
         }
 
         /// <summary>
