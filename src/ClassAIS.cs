@@ -932,7 +932,7 @@ namespace MarinePlotter
                         }
 
                         //symbol width is width of vessel in meters; compute scale joined meters to graphic width
-                        symbol.DrawOriented(g, dataLon, dataLat, aisVesselScaleY, aisVesselScaleY, data.cog);
+                        symbol.DrawOriented(g, dataLon, dataLat, aisVesselScaleX, aisVesselScaleY, data.cog);
                     }
 
                     g.FillRectangle(System.Drawing.Brushes.Orange, dataLon - 1, dataLat - 1, 3, 3);
