@@ -1656,7 +1656,7 @@ namespace MarinePlotter
             // Get the min limit
             int index;
             // Byte limits are "min,max". Only a one-character first field passes the length check.
-            if ((index = line.IndexOf('|')) > -1)
+            if ((index = line.IndexOf(',')) > -1)
             {
                 if (index > 1)
                 {
@@ -1685,7 +1685,7 @@ namespace MarinePlotter
                 byte max = 0;
                 try
                 {
-                    max = Convert.ToByte(line.Substring(0, index));
+                    max = Convert.ToByte(line.TrimEnd('|'));
                 }
                 catch (Exception e)
                 {
@@ -1717,7 +1717,7 @@ namespace MarinePlotter
             int index;
 
             // Get the min limit
-            if ((index = line.IndexOf('|')) > -1)
+            if ((index = line.IndexOf(',')) > -1)
             {
                 long min = 0;
                 try
@@ -1737,7 +1737,7 @@ namespace MarinePlotter
                 long max = 0;
                 try
                 {
-                    max = Convert.ToUInt32(line);
+                    max = Convert.ToUInt32(line.TrimEnd('|'));
                 }
                 catch (Exception e)
                 {
@@ -1769,7 +1769,8 @@ namespace MarinePlotter
             int index;
 
             // Get the min limit
-            if ((index = line.IndexOf('|')) > -1)
+            line = line.TrimEnd('|');
+            if ((index = line.IndexOf(',')) > -1)
             {
                 // Get the min
                 float min = 0;
@@ -1820,7 +1821,8 @@ namespace MarinePlotter
             int index;
 
             // Get the min limit
-            if ((index = line.IndexOf('|')) > -1)
+            line = line.TrimEnd('|');
+            if ((index = line.IndexOf(',')) > -1)
             {
                 // Get the min
                 float min = 0;
@@ -1888,7 +1890,7 @@ namespace MarinePlotter
             int index;
 
             // Get the min limit
-            if ((index = line.IndexOf('|')) > -1)
+            if ((index = line.IndexOf(',')) > -1)
             {
                 // Get the min int limit
                 uint min;
@@ -1907,7 +1909,7 @@ namespace MarinePlotter
                 uint max;
                 try
                 {
-                    max = Convert.ToUInt32(line.Substring(0, index));
+                    max = Convert.ToUInt32(line.TrimEnd('|'));
                 }
                 catch (Exception e)
                 {
@@ -2274,14 +2276,15 @@ namespace MarinePlotter
                     {
                         var type_max = a.max;
                         float d = 0;
+                        byte[] fbytes = new byte[4];
                         for (int j = 0; j < 4 && i < fo.attributes_block.Length; j++)
                         {
                             ClassForms.formMarinePlotter.DoPendingEvents();
-                            // The four bytes are summed, not assembled into a number. Example:
-                            // bytes 10,20,0,0 give 30.
-                            d += fo.attributes_block[i];
+                            // The four bytes are read as a little-endian single.
+                            fbytes[j] = fo.attributes_block[i];
                             i++;
                         }
+                        d = BitConverter.ToSingle(fbytes, 0);
                         if (aname == "ORIENT")
                         {
                             float d1 = d;
@@ -3290,7 +3293,7 @@ namespace MarinePlotter
             foreach (Geometry_descriptor gd in CIB.geometry_descriptors)
             {
                 ClassForms.formMarinePlotter.DoPendingEvents();
-                if (gd == null) continue;
+                if (gd == null || gd.p_points == null) continue;
                 var p = gd.p_points;
                 foreach (Cm93Point c in p)
                 {
@@ -3353,7 +3356,7 @@ namespace MarinePlotter
                 uint cid = 0;
                 ClassMcgChain chain;
                 // A record with fewer than two points cannot form a chain.
-                if (vregd.p_points.Length < 2) chain = null;
+                if (vregd.p_points == null || vregd.p_points.Length < 2) chain = null;
                 else
                 {
                     cid = mcgdata.Chains.GetIdentifier();
@@ -3363,7 +3366,7 @@ namespace MarinePlotter
                 // triggers one.
                 if (cid % 10 == 0) ClassForms.formCM93toMCG.SetStatusWriting(string.Format(" <= Chain '{0}'", cid));
 
-                Cm93Point[] points = vregd.p_points;
+                Cm93Point[] points = chain != null ? vregd.p_points : new Cm93Point[0];
                 foreach (Cm93Point c in points)
                 {
                     ClassForms.formMarinePlotter.DoPendingEvents();
@@ -3776,7 +3779,7 @@ namespace MarinePlotter
                                     ObjectAttributeChanged("point", "FLASTK", "LNDMRK", "CATLMK", "6");
                                     NameKey = (ushort)ClassAttributes.GetCode("CATLMK");
                                     key = (ushort)ClassAttributes.GetCode("CATOBS");
-                                    if (!point.attributes.ContainsKey(NameKey)) point.attributes.Add(key, new ClassAttribute("CATLMK", "6"));
+                                    if (!point.attributes.ContainsKey(NameKey)) point.attributes.Add(NameKey, new ClassAttribute("CATLMK", "6"));
                                     point.acronym = acronym = "LNDMRK";
                                     break;
                                 case "FLGSTF":
@@ -4070,7 +4073,7 @@ namespace MarinePlotter
                                             ObjectAttributeChanged("line", "SLIPWY", "SLCONS", "CATSLC", "13");
                                             key = (ushort)ClassAttributes.GetCode("CATSLC");
                                             NameKey = (ushort)ClassAttributes.GetCode("SLCONS");
-                                            if (!arc.attributes.ContainsKey(key)) arc.attributes.Add(NameKey, new ClassAttribute("CATSLC", "13"));
+                                            if (!arc.attributes.ContainsKey(key)) arc.attributes.Add(key, new ClassAttribute("CATSLC", "13"));
                                             arc.acronym = acronym = "SLCONS";
                                             break;
                                         case "WIRLNE":
@@ -4305,7 +4308,7 @@ namespace MarinePlotter
                                         ObjectAttributeChanged("area", "FLASTK", "LNDMRK", "CATLMK", "6");
                                         NameKey = (ushort)ClassAttributes.GetCode("CATLMK");
                                         key = (ushort)ClassAttributes.GetCode("CATOBS");
-                                        if (!area.attributes.ContainsKey(NameKey)) area.attributes.Add(key, new ClassAttribute("CATLMK", "6"));
+                                        if (!area.attributes.ContainsKey(NameKey)) area.attributes.Add(NameKey, new ClassAttribute("CATLMK", "6"));
                                         area.acronym = acronym = "LNDMRK";
                                         break;
                                     case "FSHHAV":
@@ -4372,7 +4375,7 @@ namespace MarinePlotter
                                         ObjectAttributeChanged("line", "RMPARE", "SLCONS", "CATSLC", "12");
                                         NameKey = (ushort)ClassAttributes.GetCode("CATSLC");
                                         key = (ushort)ClassAttributes.GetCode("SLCONS");
-                                        if (!area.attributes.ContainsKey(NameKey)) area.attributes.Add(key, new ClassAttribute("CATSLC", "12"));
+                                        if (!area.attributes.ContainsKey(NameKey)) area.attributes.Add(NameKey, new ClassAttribute("CATSLC", "12"));
                                         area.acronym = acronym = "SLCONS";
                                         break;
                                     case "ROADPT":
@@ -4383,7 +4386,7 @@ namespace MarinePlotter
                                         ObjectAttributeChanged("area", "RODCRS", "ROADWY", "CATROD", "7");
                                         NameKey = (ushort)ClassAttributes.GetCode("CATROD");
                                         key = (ushort)ClassAttributes.GetCode("CATSLO");
-                                        if (!area.attributes.ContainsKey(NameKey)) area.attributes.Add(key, new ClassAttribute("CATROD", "7"));
+                                        if (!area.attributes.ContainsKey(NameKey)) area.attributes.Add(NameKey, new ClassAttribute("CATROD", "7"));
                                         area.acronym = acronym = "ROADWY";
                                         break;
                                     case "SILBUI":
@@ -4477,10 +4480,10 @@ namespace MarinePlotter
                                     LineNodes.Add(LineNodes[0]);
                                 }
                                 // The final closing node is added only when needed. An area with
-                                // no points would fail at the repeated check below.
+                                // no points gets no closing node.
                                 if (LineNodes.Count > 0 && LineNodes[0] != LineNodes[LineNodes.Count - 1])
                                     LineNodes.Add(LineNodes[0]);
-                                if (LineNodes[0] != LineNodes[LineNodes.Count - 1])
+                                if (LineNodes.Count > 0 && LineNodes[0] != LineNodes[LineNodes.Count - 1])
                                     LineNodes.Add(LineNodes[0]);
 
                                 List<ClassMcgLineItem> lineItems = BuildLineItems(mcgdata, LineNodes);
