@@ -284,6 +284,7 @@ namespace MarinePlotter
         double targetSOG = target.sog;
         double targetCOG = target.cog;
         double alarmTime = ClassForms.formAlarmCPA.GetAlarmTime();
+        bool limitsChecked = false;
 
         // if both vessels are stationary, can't produce a cpa alarm
         if ((mySOG != 0.0) || (targetSOG != 0.0))
@@ -356,7 +357,7 @@ namespace MarinePlotter
             {
               // CROT estimate target rotation and estimate how COG will change in CPA time steps (initial guess)
               // 120 degrees per minute = 2 degrees per second = 2 degrees per 0.5 seconds
-              rotationDegreesPerTimerTickMy = (float)Math.Sqrt((double)Math.Abs(target.rot));
+              rotationDegreesPerTimerTickMy = Math.Sign(ClassGPS.rot) * (float)Math.Sqrt((double)Math.Abs(ClassGPS.rot));
               rotationDegreesPerTimerTickMy /= 2.0 * Math.PI;
               rotationDegreesPerTimerTickMy *= (double)timeSlice;  // for time slice
             }
@@ -452,6 +453,7 @@ namespace MarinePlotter
 
                 // check if the alarm is within limits
                 CheckCpaLimits(target, distanceM, timeMin, lat0, lon0, lat1, lon1, lat2, lon2);
+                limitsChecked = true;
                 break;
               }
 
@@ -478,6 +480,10 @@ namespace MarinePlotter
               lon2first = lon2;
             }
           }
+        }
+        if (!limitsChecked)
+        {
+          alarms.Remove(target.mmsi);
         }
       }
 
