@@ -328,7 +328,7 @@ namespace MarinePlotter
             ClassDataTypes list = new ClassDataTypes();
             for (i = 0; i < data.Count; i++)
             {
-                ClassDataType dt = new ClassDataType(data[i], type[i]);
+                ClassDataType dt = new ClassDataType(data[i], i < type.Count ? type[i] : "");
 
                 if (bConsole)
                     Console.WriteLine("types> {0} {1}", dt.name, dt.type);
