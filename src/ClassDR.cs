@@ -498,8 +498,8 @@ namespace MarinePlotter
                     var currentPosition = position;
                     Console.WriteLine("Data {0} {1} {2} [{3}]", name, type, text, currentPosition);
                 }
-                s57Data.CATDlist.Add(classCATD);
             }
+            s57Data.CATDlist.Add(classCATD);
             return true;
         }
 
@@ -959,9 +959,9 @@ namespace MarinePlotter
                 ClassErrors.Write("Error1282", "ClassDR", ".ProcessClassFFPT ... missing parent FRID");
                 return false;
             }
-            var classFFPT = new ClassFFPT();
             do
             {
+                var classFFPT = new ClassFFPT();
                 foreach (ClassDataType list in dataTypes.List)
                 {
                     var text = GetValue(keyName, list, ref position, length);
@@ -1233,7 +1233,8 @@ namespace MarinePlotter
 
         /// <summary>
         /// Collects every repeated group into one NATF object, so later groups overwrite earlier
-        /// values. That one object is added once, after the loop ends near the end of the record.
+        /// values. That one object is added once, after the loop ends at the field terminator or
+        /// near the end of the record.
         /// </summary>
         private bool ProcessClassNATF(ClassS57Data s57Data, string keyName, int position, int length)
         {
@@ -1266,7 +1267,7 @@ namespace MarinePlotter
                     }
                 }
             }
-            while (position + 1 < recordLength);
+            while (position + 1 < recordLength && record[position] != 30);
             FRID.NATFlist.Add(classNATF);
             if (bConsole)
             {
