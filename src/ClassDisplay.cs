@@ -284,6 +284,13 @@ namespace MarinePlotter
             }
 
             // Other period lengths are compared against the full yyyyMMdd string.
+            // A period whose start comes after its end runs across the year end.
+            if (bUsePeriod && today.StartsWith("--") && !string.IsNullOrWhiteSpace(a_perend)
+                && a_persta.CompareTo(a_perend) > 0)
+            {
+                return today.CompareTo(a_persta) >= 0 || today.CompareTo(a_perend) <= 0;
+            }
+
             if (bUsePeriod && !string.IsNullOrWhiteSpace(a_persta))
                 if (today.CompareTo(a_persta) < 0)
                 {
