@@ -28,12 +28,12 @@ namespace MarinePlotter {
                             (llat == areaData.areaVector.List[k].lat))
                             return areaData;
 
-                        foreach (ClassVector vectorHole in vector.holeVectors) {
+                        foreach (ClassVector vectorHole in areaData.areaVector.holeVectors) {
                             for (int j = 0; j < vectorHole.List.Count; j++) {
-                                // Hole points are read at index k, so a hole with fewer than k+1
-                                // points throws.
-                                if ((llon == vectorHole.List[k].lon) &&
-                                    (llat == vectorHole.List[k].lat))
+                                // Every point of each stored hole is compared against the
+                                // vector's point at index k.
+                                if ((llon == vectorHole.List[j].lon) &&
+                                    (llat == vectorHole.List[j].lat))
                                     return areaData;
                             }
                         }
