@@ -625,21 +625,12 @@ namespace MarinePlotter
                   }
                }
 
-               // File exists, delete it so it can be replaced by the backup
+               // File exists, overwrite it with the backup so it is only replaced when the copy succeeds
                if (System.IO.File.Exists(fileName))
                {
-                  try  
-                  {
-                     System.IO.File.Delete(fileName);
-                  }
-                  catch (Exception)
-                  {
-                     throw ;
-                  }
-
                   try 
                   { 
-                     System.IO.File.Copy(backupFileName, fileName);
+                     System.IO.File.Copy(backupFileName, fileName, true);
                   }
                   catch (Exception)
                   {
