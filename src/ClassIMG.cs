@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -65,7 +66,7 @@ namespace MarinePlotter
         }
 
         // Every ".hdr" in the path is removed, including one that appears inside a folder name.
-        string filepathname = hdrpathname.Replace(".hdr", "");
+        string filepathname = Regex.Replace(hdrpathname, @"\.hdr", "", RegexOptions.IgnoreCase);
         if (!File.Exists(filepathname))
         {
           ClassErrors.Write("Error1434", "ClassIMG", string.Format(".Open ... file not found: {0}\r\nThe hdr-file exists but the image file is missing.", filepathname));
@@ -711,7 +712,7 @@ namespace MarinePlotter
       value = value.Substring(++iStart);
       try
       {
-        x = Convert.ToInt32(strX);
+        x = Convert.ToInt32(double.Parse(strX, CultureInfo.InvariantCulture));
       }
       catch (Exception ex)
       {
@@ -725,7 +726,7 @@ namespace MarinePlotter
       value = value.Substring(++iStart);
       try
       {
-        y = Convert.ToInt32(strY);
+        y = Convert.ToInt32(double.Parse(strY, CultureInfo.InvariantCulture));
       }
       catch (Exception ex)
       {
@@ -745,8 +746,9 @@ namespace MarinePlotter
       {
         throw new Exception(string.Format("ClassIMG.GetRefLatLon ... lat: {0}", ex.Message));
       }
-      // The longitude is the trimmed rest of the line, so a trailing comma makes it fail to parse.
-      strLon = value.Trim();
+      // The longitude is the trimmed text up to the next comma or to the end of the line.
+      iStart = value.IndexOf(',');
+      strLon = (iStart < 0 ? value : value.Substring(0, iStart)).Trim();
       try
       {
         lon = double.Parse(strLon, CultureInfo.InvariantCulture);
