@@ -62,9 +62,10 @@ namespace MarinePlotter
                     }
                     catch (Exception) { }
                 }
+                else IsConnected = false;
                 Thread.Sleep(1000);
             }
         }
-        private static void P_PingCompleted(object a, PingCompletedEventArgs e) => IsConnected = e.Error == null;
+        private static void P_PingCompleted(object a, PingCompletedEventArgs e) => IsConnected = e.Error == null && e.Reply != null && e.Reply.Status == IPStatus.Success;
     }
 }
