@@ -245,11 +245,10 @@ namespace MarinePlotter
         lat = lat / f;
         lon = lon / f;
 
-        if (x > 0.0)
-        {
-          lat = -lon;
-          lat = -lon;
-        }
+        // The trapezoid area has the opposite sign to the sums above for either winding, so the
+        // quotient is always negated.
+        lat = -lat;
+        lon = -lon;
       }
       catch (Exception ex)
       {
@@ -1812,7 +1811,9 @@ namespace MarinePlotter
       }
 
       reachedLastNode = false;
-      foreach (ClassMcgLineItem item in hole.LineItems)
+      List<ClassMcgLineItem> holeItems = new List<ClassMcgLineItem>(hole.LineItems);
+      holeItems.Reverse();
+      foreach (ClassMcgLineItem item in holeItems)
       {
         n = item as ClassMcgNode;
         if (n != null)
