@@ -185,10 +185,9 @@ namespace MarinePlotter
          {
             if (Nodes[ii] == afterNode)
             {
-               // ii is advanced to the insert index. The insert is refused when that index is the
-               // last slot or past it, so nothing is placed just before the final node or after
-               // it, and null is returned.
-               if ((ii = ii + 1) < Nodes.Count - 1)
+               // ii is advanced to the insert index. The insert is refused when that index is past
+               // the last slot, so nothing is placed after the final node, and null is returned.
+               if ((ii = ii + 1) < Nodes.Count)
                {
                   PushData();
                   Nodes.Insert(ii, node);
@@ -294,7 +293,7 @@ namespace MarinePlotter
          {
             if (Nodes[ii] == afterNode)
             {
-               // Here, unlike Add, inserting just before the final node is allowed; only a match
+               // Here, as in Add, inserting just before the final node is allowed; only a match
                // on the last node falls through and appends.
                if ((ii = ii + 1) < Nodes.Count)
                {
