@@ -137,11 +137,10 @@ namespace MarinePlotter
                 w.WriteStartElement("administration");
                 try { w.WriteElementString("edition", edition.ToString()); } catch (Exception ex) { ClassErrors.Write("Error2154", "ClassMcgData", "Write " + ex.Message); }
                 try { w.WriteElementString("revision", revision.ToString()); } catch (Exception ex) { ClassErrors.Write("Error2155", "ClassMcgData", "Write " + ex.Message); }
-                // The dates are written in the current culture's default format. FileOpen parses
-                // them back with the invariant culture, so a file saved under a non-US culture may
-                // fail to reopen.
-                try { w.WriteElementString("created", dateCreated.ToString()); } catch (Exception ex) { ClassErrors.Write("Error2156", "ClassMcgData", "Write " + ex.Message); }
-                try { w.WriteElementString("revised", dateRevised.ToString()); } catch (Exception ex) { ClassErrors.Write("Error2157", "ClassMcgData", "Write " + ex.Message); }
+                // The dates are written in the invariant culture's default format, which FileOpen
+                // parses back with the invariant culture.
+                try { w.WriteElementString("created", dateCreated.ToString(CultureInfo.InvariantCulture)); } catch (Exception ex) { ClassErrors.Write("Error2156", "ClassMcgData", "Write " + ex.Message); }
+                try { w.WriteElementString("revised", dateRevised.ToString(CultureInfo.InvariantCulture)); } catch (Exception ex) { ClassErrors.Write("Error2157", "ClassMcgData", "Write " + ex.Message); }
                 if (!string.IsNullOrWhiteSpace(title)) try { w.WriteElementString("title", title); } catch (Exception ex) { ClassErrors.Write("Error2160", "ClassMcgData", "Write " + ex.Message); }
                 if (!string.IsNullOrWhiteSpace(description)) try { w.WriteElementString("description", description); } catch (Exception ex) { ClassErrors.Write("Error2158", "ClassMcgData", "Write " + ex.Message); }
                 if (!string.IsNullOrWhiteSpace(location)) w.WriteElementString("location", location);
@@ -260,10 +259,9 @@ namespace MarinePlotter
                             try
                             {
                                 w.WriteStartElement("s" + sounding.fid.ToString());
-                                // The depth is rounded to one decimal in the current culture.
-                                // Under a comma-decimal culture this writes "4,5", which the XML
-                                // reader cannot parse back.
-                                w.WriteAttributeString("m", string.Format("{0:F1}", sounding.depth));
+                                // The depth is rounded to one decimal in the invariant culture,
+                                // so the decimal separator is always a period.
+                                w.WriteAttributeString("m", string.Format(CultureInfo.InvariantCulture, "{0:F1}", sounding.depth));
                                 try { WriteAttributes(w, sounding.attributes); } catch (Exception ex) { ClassErrors.Write("Error2148", "ClassMcgData", "Write " + ex.Message); }
                                 w.WriteEndElement();
                                 ClassForms.formMcgEditor.ProgressBarIncrement();
@@ -570,15 +568,14 @@ namespace MarinePlotter
         }
         /// <summary>
         /// Binary form: a ushort count, then for each attribute its ushort code followed by the
-        /// length-prefixed string value. An empty dictionary writes nothing at all, not even a zero
-        /// count, so a reader cannot tell the next field apart.
+        /// length-prefixed string value. An empty dictionary writes a zero count.
         /// </summary>
         private bool WriteAttributes(BinaryWriter w, SortedDictionary<ushort, ClassAttribute> attributes)
         {
             if (attributes == null) return true;
+            w.Write((ushort)attributes.Count);
             if (attributes.Count > 0)
             {
-                w.Write((ushort)attributes.Count);
                 foreach (ushort c in attributes.Keys)
                 {
                     ClassAttribute a = attributes[c];
@@ -1053,12 +1050,12 @@ namespace MarinePlotter
                 string acr = "";
                 bool validated = false;
                 if (!ReadAttributes(r, ref nid, ref acr, ref validated)) return false;
-                // A disallowed object returns true, so loading continues. g_point keeps the
-                // previous point, which means the attributes that follow attach to that earlier
-                // point.
+                // A disallowed object returns true, so loading continues. g_point is cleared, so
+                // the attributes that follow are dropped.
                 if (!ClassObjects.IsAllowed(acr))
                 {
                     ClassErrors.Log("Error1582", "ClassMcgData", string.Format(".Read_FP skipped disallowed object '{0}'.", acr));
+                    g_point = null;
                     return true;
                 }
                 g_point = new ClassMcgPoint(this, fid, nid, acr, validated);
@@ -1078,8 +1075,8 @@ namespace MarinePlotter
             catch (Exception ex) { ClassErrors.Write("Error2129", "ClassMcgData", string.Format(".Read_FP LN {0} NT {1} {2}\r\n{3}", line, Key, ex.Message, ex.StackTrace)); return false; }
         }
         /// <summary>
-        /// Reads &lt;lNNN nm=&gt;. The line is added to the list before its acronym is checked, so
-        /// a disallowed line stays in the list without an acronym.
+        /// Reads &lt;lNNN nm=&gt;. The line is added to the list before its acronym is checked, and
+        /// a disallowed line is taken out of the list again.
         /// </summary>
         private bool Read_FL(XmlReader r, int line, string Key)
         {
@@ -1110,11 +1107,13 @@ namespace MarinePlotter
                 bool validated = false;
 
                 if (!ReadAttributes(r, ref acr, ref validated)) return false;
-                // A disallowed line returns true and g_line keeps the previous line, so the
-                // references and attributes that follow attach to that earlier line.
+                // A disallowed line returns true; it is taken out of the list but kept as g_line,
+                // so the references and attributes that follow are dropped with it.
                 if (!ClassObjects.IsAllowed(acr))
                 {
                     ClassErrors.Log("Error1586", "ClassMcgData", string.Format(".Read_FL skipped disallowed object '{0}'.", acr));
+                    Lines.list.Remove(mline);
+                    g_line = mline;
                     return true;
                 }
 
@@ -1167,7 +1166,10 @@ namespace MarinePlotter
                 if (!ClassObjects.IsAllowed(acr))
                 {
                     // M_SSOR is skipped without logging; any other disallowed acronym is logged.
-                    // In both cases the area stays listed and g_area keeps the previous area.
+                    // In both cases the area is taken out of the list but kept as g_area, so what
+                    // follows is dropped with it.
+                    Areas.list.Remove(marea);
+                    g_area = marea;
                     if (acr == "M_SSOR") return true;
                     ClassErrors.Log("Error1590", "ClassMcgData", string.Format(".Read_FA skipped disallowed object '{0}'.", acr));
                     return true;
@@ -2113,12 +2115,12 @@ namespace MarinePlotter
             ClassSymbol sinform = ClassSymbols.GetSymbol("INFORM01", "SYM");
             foreach (ClassMcgPoint p in Points.list)
             {
+                if (p.node == null) continue;
                 foreach (ushort some in p.attributes.Keys)
                 {
                     if (ClassAttributes.GetAcronym(some) == "INFORM")
                     {
-                        // p.node is dereferenced without a check, so a nodeless point with INFORM
-                        // throws here.
+                        // Points without a node were skipped above.
                         float X = ClassForms.formMarinePlotter.GetXfromLon(p.node.lon);
                         float Y = ClassForms.formMarinePlotter.GetYfromLat(p.node.lat);
                         if (X >= 0 && Y >= 0 && X <= ClassForms.formMarinePlotter.ClientSize.Width && Y <= ClassForms.formMarinePlotter.ClientSize.Height)
@@ -2697,13 +2699,12 @@ namespace MarinePlotter
                         bw.Write((int)(1e6 * West));
                         bw.Write((int)(1e6 * South));
                         bw.Write((int)(1e6 * East));
-                        // The counts written are the full list sizes, even though M_COVR areas and
-                        // any skipped features are not written, so the count can be larger than
-                        // the number of records that follow.
-                        bw.Write("Areas"); bw.Write((UInt32)Areas.list.Count);
+                        // The counts written leave out M_COVR areas and the features skipped
+                        // below, so each count matches the number of records that follow.
+                        bw.Write("Areas"); bw.Write((UInt32)Areas.list.Count(ar => ar.acronym != "M_COVR" && ClassObjects.FindObject(ar.acronym) != null));
                         foreach (ClassMcgArea a in Areas.list)
                         {
-                            if (a.acronym == "M_COVR") continue;
+                            if (a.acronym == "M_COVR" || ClassObjects.FindObject(a.acronym) == null) continue;
                             if (a.item == null)
                             {
                                 a.item = ClassSymbolTables.AreaTableLookup(a.acronym, a.attributes);
@@ -2739,8 +2740,8 @@ namespace MarinePlotter
                                     // written, so it points at the object code, not at the ID. It
                                     // is cast to int, so the file must stay under 2 GB.
                                     indexWriter.Write((int)bw.Seek(0, SeekOrigin.Current));
-                                    // FindObject must find the acronym here. An unknown acronym
-                                    // returns null and throws, which aborts the whole export.
+                                    // FindObject finds the acronym here, because features with an
+                                    // unknown acronym were left out above.
                                     bw.Write((ushort)ClassObjects.FindObject(a.acronym).code);
                                     WriteAttributes(bw, a.attributes);
                                     WriteCoordinates(bw, a.GetNodeList());
@@ -2748,9 +2749,10 @@ namespace MarinePlotter
                             }
                         }
 
-                        bw.Write("Lines"); bw.Write((UInt32)Lines.list.Count);
+                        bw.Write("Lines"); bw.Write((UInt32)Lines.list.Count(ln => ClassObjects.FindObject(ln.acronym) != null));
                         foreach (ClassMcgLine l in Lines.list)
                         {
+                            if (ClassObjects.FindObject(l.acronym) == null) continue;
                             if (l.item == null)
                             {
                                 l.item = ClassSymbolTables.LineTableLookup(l.acronym, l.attributes);
@@ -2787,9 +2789,10 @@ namespace MarinePlotter
                             }
                         }
 
-                        bw.Write("Points"); bw.Write((UInt32)Points.list.Count);
+                        bw.Write("Points"); bw.Write((UInt32)Points.list.Count(pt => pt.node != null && ClassObjects.FindObject(pt.acronym) != null));
                         foreach (ClassMcgPoint p in Points.list)
                         {
+                            if (p.node == null || ClassObjects.FindObject(p.acronym) == null) continue;
                             if (p.item == null)
                             {
                                 p.item = ClassSymbolTables.PointTableLookup(p.acronym, p.attributes);
@@ -2824,7 +2827,7 @@ namespace MarinePlotter
                                     indexWriter.Write((int)bw.Seek(0, SeekOrigin.Current));
                                     bw.Write((ushort)ClassObjects.FindObject(p.acronym).code);
                                     WriteAttributes(bw, p.attributes);
-                                    // A point without a node throws here and aborts the export.
+                                    // Points without a node were left out above.
                                     bw.Write((int)(1e6 * p.node.lat));
                                     bw.Write((int)(1e6 * p.node.lon));
                                 }
