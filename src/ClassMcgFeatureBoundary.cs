@@ -119,11 +119,12 @@ namespace MarinePlotter
         /// <returns></returns>
         public ClassMcgNode Add(double lat, double lon)
         {
-            // An existing node at the position is returned without being appended to the boundary
-            // and without an undo snapshot.
+            // An existing node at the position is appended to the boundary without an undo
+            // snapshot.
             ClassMcgNode node = mcg.Nodes.GetNode(lat, lon);//If there is a node already there
             if (node != null)//Use it
             {
+                Nodes.Add(node);
                 return node;
             }
             // Unlike Add(uint), this path records no undo state.
@@ -414,7 +415,7 @@ namespace MarinePlotter
                 foreach (ClassMcgNode line in Nodes)
                 {
                     // index stays at the position of beforeNode so the new node goes in front of
-                    // it; if beforeNode is not found index stays -1 and Insert throws.
+                    // it; if beforeNode is not found index stays -1 and null is returned.
                     if (line is ClassMcgNode curnode && curnode == beforeNode)
                     {
                         index = c;
@@ -424,7 +425,7 @@ namespace MarinePlotter
                 }
                 // Inserting before the first node would change the start that closure relies on,
                 // so it is refused; the node may already have been added to mcg.Nodes.
-                if (index == 0)//Can't insert before *start* of boundary
+                if (index <= 0)//Can't insert before *start* of boundary
                 {
                     return null;
                 }
