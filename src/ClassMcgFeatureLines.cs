@@ -58,7 +58,7 @@ namespace MarinePlotter
             }
         }
         /// <summary>
-        /// Marks the chart modified, which Delete does not do for lines.
+        /// Marks the chart modified, as Delete also does for lines.
         /// </summary>
         public void Add(ClassMcgLine line)
         {
@@ -171,6 +171,7 @@ namespace MarinePlotter
                     if((n != null) && !mcg.InUse(n))
                         mcg.Nodes.Remove(n);
                 }
+                mcg.SetModified(true);
                 return true;
             }
             return false;
