@@ -83,9 +83,9 @@ namespace MarinePlotter
             orient %= 360;
 
             // The stored ORIENT is mirrored to positive, then turned by 270 degrees, and 90 is
-            // taken off again. For example ORIENT 30 gives 30 + 270 = 300, and 300 - 90 = 210,
+            // taken off again, wrapping within 0..359. For example ORIENT 30 gives 30 + 270 = 300, and 300 - 90 = 210,
             // which is the reverse bearing. The result is truncated to whole degrees for matching.
-            int lineBearing = (int)(orient - 90);
+            int lineBearing = (int)((orient + 270) % 360);
 
             if (highlight)
                 lineWidth = 2;
@@ -134,11 +134,12 @@ namespace MarinePlotter
 
                     // The window is wrapped into 0..359. When it crosses north, for example b =
                     // 350 giving 330 and 10, the bounds are swapped to 10 and 330. The swapped
-                    // test then checks the opposite arc, and both ends are exclusive.
+                    // test then checks the arc outside them, and both ends are exclusive.
                     int min = (int)(b - 20) % 360;
                     int max = (int)(b + 20) % 360;
                     if (min < 0)
                         min += 360;
+                    bool wrapped = min > max;
                     if (min > max)
                     {
                         int x = min;
@@ -146,7 +147,7 @@ namespace MarinePlotter
                         max = x;
                     }
 
-                    if (min < lineBearing && lineBearing < max)
+                    if (wrapped ? (lineBearing < min || max < lineBearing) : (min < lineBearing && lineBearing < max))
                     {
                         b += 180d;
                         b %= 360;
@@ -255,8 +256,8 @@ namespace MarinePlotter
                     }
                     else
                         count++;
-                // Only position 0 is refused here. When node is not found, index stays at -1.
-                if (index == 0)
+                // Position 0 is refused here, as is a node that is not found (index stays at -1).
+                if (index <= 0)
                     return null;
 
                 PushData();
@@ -370,7 +371,7 @@ namespace MarinePlotter
                     else
                         count++;
 
-                if (index == 0)
+                if (index <= 0)
                     return null;
 
                 PushData();
@@ -657,8 +658,8 @@ namespace MarinePlotter
                         ClassErrors.Write("Error1659", "ClassMcgLine", string.Format(".BuildNodeList ... GetChainIndexes failed for chain reference {0} entry={1} exit={2}, s={3} e={4}", new object[]
             {
           reference.chain.cid,
-          reference.enter.nid,
-          reference.exit.nid,
+          reference.enter?.nid,
+          reference.exit?.nid,
           s,
           e
             }));
@@ -666,9 +667,9 @@ namespace MarinePlotter
                         if (s < 0 || e < 0)
                         {
                             if (s < 0)
-                                ClassErrors.Write("Error1660", "ClassMcgLine", string.Format(".GetNodeList: Entry node {0} does not exist in chain {1}", reference.enter.nid, reference.chain.cid));
+                                ClassErrors.Write("Error1660", "ClassMcgLine", string.Format(".GetNodeList: Entry node {0} does not exist in chain {1}", reference.enter?.nid, reference.chain.cid));
                             if (e < 0)
-                                ClassErrors.Write("Error1661", "ClassMcgLine", string.Format(".GetNodeList: Exit node {0} does not exist in chain {1}", reference.exit.nid, reference.chain.cid));
+                                ClassErrors.Write("Error1661", "ClassMcgLine", string.Format(".GetNodeList: Exit node {0} does not exist in chain {1}", reference.exit?.nid, reference.chain.cid));
                         }
 
                         nodeList.Clear();
@@ -800,9 +801,9 @@ namespace MarinePlotter
             if (index < 0)
                 return colorToken;
 
-            // index was advanced past the opening bracket in the full instruction, but it is now
-            // used as a start offset into the shorter substring s.
-            if ((index = s.IndexOf(")", index)) < 0)
+            // s already starts past the opening bracket, so the closing bracket is searched for
+            // from the start of s.
+            if ((index = s.IndexOf(")")) < 0)
                 return colorToken;
 
             colorToken = s.Substring(0, index);
