@@ -496,9 +496,9 @@ namespace MarinePlotter
                 {
                     // Without sector limits, a light with either of these category codes is drawn
                     // oriented, or as a question mark if it has no ORIENT.
-                    atSectr1 = (ushort)ClassAttributes.GetCode("CATLIT16");
-                    atSectr2 = (ushort)ClassAttributes.GetCode("CATLIT1");
-                    if(attributes.ContainsKey(atSectr1) || attributes.ContainsKey(atSectr2))
+                    atSectr1 = (ushort)ClassAttributes.GetCode("CATLIT");
+                    string[] catlit = (attributes.ContainsKey(atSectr1) && (attributes[atSectr1].value != null)) ? attributes[atSectr1].value.Split(',').Select(v => v.Trim()).ToArray() : new string[0];
+                    if(catlit.Contains("16") || catlit.Contains("1"))
                     {
                         ushort att = (ushort)ClassAttributes.GetCode("ORIENT");
                         if(attributes.ContainsKey(att))
@@ -607,9 +607,9 @@ namespace MarinePlotter
                     float ry = ClassForms.formMarinePlotter.GetYfromLat(node.lat + offset);
                     float rx2 = x - rx;
                     float ry2 = y - ry;
-                    // Offsetting both latitude and longitude and taking the diagonal gives a pixel
-                    // radius that only matches the true distance when both axes scale alike.
-                    float pixelRadius = (float)Math.Sqrt((rx2 * rx2) + (ry2 * ry2));
+                    // The latitude offset alone gives the pixel radius, since a minute of latitude
+                    // is one nautical mile.
+                    float pixelRadius = Math.Abs(ry2);
                     float pixelDiameter = 2.0f * pixelRadius;
 
                     Color c = ClassColors.Colors.GetColor("UINFO");
