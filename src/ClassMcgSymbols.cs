@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace MarinePlotter
 {
@@ -231,11 +232,11 @@ namespace MarinePlotter
 					// A VALSOU present but blank is treated like a shallow rock.
 					if (string.IsNullOrWhiteSpace(point.attributes[code].value)) return ClassSymbols.GetSymbol("UWTROC03", "SYM");
 					float v;
-					// float.Parse uses the current culture, so a value such as "2.5" can fail
-					// under a comma-decimal locale; the failure is logged and the rock drawn with
+					// float.Parse uses the invariant culture, so a value such as "2.5" reads the
+					// same under any locale; a failure is logged and the rock drawn with
 					// UWTROC04 rather than dropped.
 					try {
-						v = float.Parse(point.attributes[code].value);
+						v = float.Parse(point.attributes[code].value, NumberStyles.Float, CultureInfo.InvariantCulture);
 					} catch(Exception exception) {
 						ClassErrors.Write("Error1699", "ClassMcgSymbols", String.Format(".GetSymbol point {0} 'UWTROC' 'VALSOU' value {1}: {2}", point.fid, point.attributes[code].value, exception.Message));
 						return ClassSymbols.GetSymbol("UWTROC04", "SYM");
