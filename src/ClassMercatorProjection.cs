@@ -109,9 +109,9 @@ namespace MarinePlotter
         /// </summary>
         public static bool PointToSegmentIntercept(double px, double py, double p1x, double p1y, double p2x, double p2y, ref double qx, ref double qy)
         {
-            // When P is on an endpoint, or the segment has zero length, the answer is P1; this
+            // When P is on P1, or the segment has zero length, the answer is P1; this
             // also keeps c2 from being zero in the division below.
-            if ((px == p1x) && (py == p1y) || (px == p2x) && (py == p2y) || (p1x == p2x) && (p1y == p2y))
+            if ((px == p1x) && (py == p1y) || (p1x == p2x) && (p1y == p2y))
             {
                 qx = p1x; qy = p1y;
                 return true;
@@ -352,8 +352,8 @@ namespace MarinePlotter
             // Repeated addition of 0.01 in floating point can give 100 or 101 points.
             var segments = 0.01;
             var dist = GreatCircleDistance( lat1, lon1, lat2, lon2);
-            var nauticalMilesDistance = dist / 1.852;
-            var c = Math.Sin(nauticalMilesDistance / equatorialEarthRadius);
+            var angularDistance = dist / equatorialEarthRadius;
+            var c = Math.Sin(angularDistance);
             var d = lat1 * d2r;
             var e = lat2 * d2r;
             var f = lon1 * d2r;
@@ -366,8 +366,8 @@ namespace MarinePlotter
                 return vectors;
             for (var i = 0.0; i < 1; i += segments)
             {
-                var h = Math.Sin((1.0 - i)) / c;
-                var j = Math.Sin((i)) / c;
+                var h = c == 0.0 ? 1.0 - i : Math.Sin((1.0 - i) * angularDistance) / c;
+                var j = c == 0.0 ? i : Math.Sin((i) * angularDistance) / c;
                 var k = h * cosd * Math.Cos(f) + j * cose * Math.Cos(g);
                 var l = h * cosd * Math.Sin(f) + j * cose * Math.Sin(g);
                 var lat = Math.Atan2(h * Math.Sin(d) + j * Math.Sin(e), Math.Sqrt(k * k + l * l));
