@@ -166,6 +166,10 @@ namespace MarinePlotter
                     throw;
                 }
             }
+            else
+            {
+                File.Delete(string.Format("{0}\\NCO.coverages", folder));
+            }
 
             // Every sounding must have a non-negative min and max. A single negative value throws,
             // and the soundings file is not written.
@@ -213,6 +217,10 @@ namespace MarinePlotter
                     throw;
                 }
             }
+            else
+            {
+                File.Delete(string.Format("{0}\\NCO.soundings", folder));
+            }
 
             // This applies the same non-negative min/max rule for points before NCO.points is
             // written.
@@ -252,6 +260,10 @@ namespace MarinePlotter
                 {
                     throw;
                 }
+            }
+            else
+            {
+                File.Delete(string.Format("{0}\\NCO.points", folder));
             }
 
             // This applies the same non-negative min/max rule for lines before NCO.lines is
@@ -293,6 +305,10 @@ namespace MarinePlotter
                     throw;
                 }
             }
+            else
+            {
+                File.Delete(string.Format("{0}\\NCO.lines", folder));
+            }
 
             // This applies the same non-negative min/max rule for areas before NCO.areas is
             // written.
@@ -332,6 +348,10 @@ namespace MarinePlotter
                 {
                     throw;
                 }
+            }
+            else
+            {
+                File.Delete(string.Format("{0}\\NCO.areas", folder));
             }
 
             // A successful save clears DataSkipped, because the filtered data now matches the
@@ -790,7 +810,9 @@ namespace MarinePlotter
             Points.Clear();
             Soundings.Clear();
             Coverages.Clear();
+            Areas.Clear();
             LineCoordinatesClear();
+            AreaCoordinatesClear();
             NcoMode = NCOMODE.None;
             Modified = false;
         }
