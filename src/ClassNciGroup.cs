@@ -267,6 +267,7 @@ namespace MarinePlotter
 								{
 									source = "";
 									folderPath = "";
+									attribution = "";
 									while (r.MoveToNextAttribute())
 									{
 										string t = r.Name.ToUpper();
