@@ -57,6 +57,7 @@ namespace MarinePlotter{using System;using System.Collections.Generic;
 			if (string.IsNullOrWhiteSpace(oldSource)) return false;
 			if (string.IsNullOrWhiteSpace(newSource)) return false;
 			if (!groupItems.ContainsKey(oldSource)) return false;
+			if (newSource != oldSource && groupItems.ContainsKey(newSource)) return false;
 
 			ClassNciGroupItem i = groupItems[oldSource];
 			groupItems.Remove(oldSource);
