@@ -550,8 +550,9 @@ namespace MarinePlotter
             bool changed = false;
             found = false;
             changed = false;
-            // Only attributes whose acronym is not yet in the record are added; a changed value
-            // for an existing acronym is not copied over.
+            // The record is rebuilt from the attribute list, so edited values and removed
+            // attributes show on the next draw.
+            l.Clear();
             foreach (ClassAttribute a in Attributes)
             {
                 found = false;
