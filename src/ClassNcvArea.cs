@@ -261,8 +261,8 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Fills the area in its acronym colour, or in UINFO when highlighted, after first drawing
-        /// its text label.
+        /// Fills the area in its acronym colour, or in UINFO when highlighted, then draws its text
+        /// label.
         /// </summary>
         public void Draw(Graphics g, int x, int y, int W, int H, bool highlight = false)
         {
@@ -282,30 +282,31 @@ namespace MarinePlotter
             else
                 color = ClassColors.Colors.GetColor(colorToken);
 
-            // The label is drawn before the fill, so the fill paints over it.
-            DrawText(g, x, y);
-
             if (filled)
             {
                 // DRGARE is never filled in either mode, and RESARE is only skipped when filled;
                 // their labels are still drawn.
-                if (acronym == "DRGARE") return;
-                if (acronym == "RESARE") return;
-
-                using (Brush brush = new SolidBrush(color))
+                if (acronym != "DRGARE" && acronym != "RESARE")
                 {
-                    g.FillRectangle(brush, x, y, 256, 256);
+                    using (Brush brush = new SolidBrush(color))
+                    {
+                        g.FillRectangle(brush, x, y, 256, 256);
+                    }
                 }
             }
             else
             { 
-                if (acronym == "DRGARE") return;
-
-                using (Pen pen = new Pen(color))
+                if (acronym != "DRGARE")
                 {
-                    NcvDrawAreaFillVectors(g, x, y, W, H, pen);
+                    using (Pen pen = new Pen(color))
+                    {
+                        NcvDrawAreaFillVectors(g, x, y, W, H, pen);
+                    }
                 }
             }
+
+            // The label is drawn after the fill, so it stays on top.
+            DrawText(g, x, y);
         }
         /// <summary>
         /// Draws the area's TX or TE label from the area symbol table, using the value of the
