@@ -46,11 +46,11 @@ namespace MarinePlotter
             ClassSoundings.DrawText(g, (float)tx, (float)ty, depth);
         }
         /// <summary>
-        /// This overload and the next one use node without checking it for null.
+        /// This overload and the next one return without drawing when node is null.
         /// </summary>
         public void Draw(Graphics g, int x, int y, int w, int h, string colorToken)
         {
-            if ((x + 256 < 0) || (x > w) || (y + 256 < 0) || (y > h)) { return; }
+            if ((node == null) || (x + 256 < 0) || (x > w) || (y + 256 < 0) || (y > h)) { return; }
             int tx = x + node.x;
             int ty = y + node.y;
             using (Pen p = new Pen(ClassColors.Colors.GetColor(colorToken), 2.0F))
@@ -61,7 +61,7 @@ namespace MarinePlotter
         }
         public void Draw(Graphics g, int tx, int ty, int w, int h)
         {
-            if ((tx + 256 < 0) || (tx > w) || (ty + 256 < 0) || (ty > h)) { return; }
+            if ((node == null) || (tx + 256 < 0) || (tx > w) || (ty + 256 < 0) || (ty > h)) { return; }
             if (ClassDisplay.terminate) { return; }
             if (!ClassObjects.IsVisible("SOUNDG")) { return; }
             // Turns tile pixels into latitude and longitude, wraps the longitude, then projects
