@@ -571,9 +571,9 @@ namespace MarinePlotter
 						{
 							// CONVIS1 (conspicuous) picks the variant symbol throughout this
 							// method.
-							return ClassSymbols.GetSymbol("BUILREL13", "SYM");
+							return ClassSymbols.GetSymbol("BUIREL13", "SYM");
 						}
-						return ClassSymbols.GetSymbol("BUILREL01", "SYM");
+						return ClassSymbols.GetSymbol("BUIREL01", "SYM");
 					}
 					if (attributeItems.Contains("CONVIS1"))
 					{
