@@ -156,10 +156,19 @@ namespace MarinePlotter
 				}
 			}
 
+			//	Make certain east is actually right of (larger than) west.
+
+			if (east < west)
+			{
+				double temp = east;
+				east = west;
+				west = temp;
+			}
+
 			dY = ClassCoordinate.SetPrecision(north);
 			dX = ClassCoordinate.SetPrecision(west);
 
-			// The absolute difference keeps Width positive even if east is given west of west.
+			// West and east are in order here, so Width is positive.
 			double	x = Math.Abs(east - west);
 
 			x = ClassCoordinate.SetPrecision(x);
