@@ -3,12 +3,12 @@ namespace MarinePlotter
     public static class ClassRectangles
     {
         /// <summary>
-        /// Sorts larger areas first. A null r1 sorts before everything, but a null r2 with a
-        /// non-null r1 throws.
+        /// Sorts larger areas first. A null rectangle sorts before everything.
         /// </summary>
         public static int CompareRectanglesBySize(ClassRectangleLatLon r1, ClassRectangleLatLon r2)
         {
             if (r1 == null) return r2 == null ? 0 : -1;
+            if (r2 == null) return 1;
             double x1 = r1.Width * r1.Height;
             double x2 = r2.Width * r2.Height;
             if (x1 < x2) return 1;
