@@ -1183,7 +1183,7 @@ namespace MarinePlotter
                 {
                     if (rp.link != null)
                     {
-                        if (rp.link.enabled)
+                        if (rp.link.enabled && rp.link.points.Count > 0)
                         {
                             ClassRoutePoint rp2 = rp.link.points[0];
                             wp = new ClassWaypoint(rp2.lat, rp2.lon);
@@ -1206,11 +1206,11 @@ namespace MarinePlotter
                     }
                     else // last point in the list, check the reverse option
                     {
-                        if (AutoReverse)
+                        if (AutoReverse && points.Count > 1)
                         {
                             // Reversal puts wp first, and the recursive call then returns the
-                            // point after it. A route of fewer than two points is not reversed,
-                            // which can make the recursion repeat.
+                            // point after it. A route of fewer than two points is not reversed
+                            // and ends here.
                             Reverse(); // Ah done, do it again
                             return GetNextRoutePoint(wp); // still haven't found the wp match
                         }
@@ -1226,15 +1226,15 @@ namespace MarinePlotter
                 {
                     if (rp.link.enabled)
                     {
-                        // Passes rp, not wp, so the lookup matches the alternate point that has
-                        // rp's position.
-                        return GetNextAlternateRoutePoint(rp);
+                        // Passes wp's position with rp's alternate, so the lookup matches the
+                        // reached alternate point.
+                        return GetNextAlternateRoutePoint(new ClassRoutePoint(wp.lat, wp.lon) { link = rp.link });
                     }
                 }
             }
 
             // ran out, check the reverse option
-            if (AutoReverse)
+            if (AutoReverse && points.Exists(p => p.lat == wp.lat && p.lon == wp.lon))
             {
                 Reverse(); // Ah done, do it again
                 return GetNextRoutePoint(wp); // still haven't found the wp match
@@ -1277,7 +1277,7 @@ namespace MarinePlotter
                 {
                     if (rp2.link.enabled)
                     {
-                        return GetNextAlternateRoutePoint(rp2);
+                        return GetNextAlternateRoutePoint(new ClassRoutePoint(rp.lat, rp.lon) { link = rp2.link });
                     }
                 }
             }
