@@ -289,12 +289,13 @@ namespace MarinePlotter
           else
           {
             // Each vector entry gets a temporary pen in the given colour; after disposal the
-            // entry's pen is set to null, so its own pen is no longer referenced.
+            // entry's own pen is put back.
+            Pen ownPen = data.pen;
             using(data.pen = new Pen(color, pen.Width)) 
             {
               data.DrawVector(g);
             }
-            data.pen = null;
+            data.pen = ownPen;
           }
       }
       g.Transform = transform;
@@ -856,14 +857,18 @@ namespace MarinePlotter
       return true;
     }
     /// <summary>
-    /// Returns the text before the next ';'. With no ';' it returns empty and leaves cmd as it was,
-    /// and the caller's loop does not end.
+    /// Returns the text before the next ';'. With no ';' it returns the rest of cmd and empties
+    /// cmd.
     /// </summary>
     string GetCommandField(ref string cmd)
     {
       int j = cmd.IndexOf(';');
       if (j < 0)
-        return "";
+      {
+        string rest = cmd;
+        cmd = "";
+        return rest;
+      }
       string fld = cmd.Substring(0, j);
       cmd = cmd.Substring(j + 1);
       return fld;
@@ -916,12 +921,12 @@ namespace MarinePlotter
         return Point.Empty;
       if (!GetIntValue(ref value, ref x))
         return Point.Empty;
-      if (!string.IsNullOrWhiteSpace(value) && value[0] != ',')
+      if (string.IsNullOrWhiteSpace(value) || value[0] != ',')
       {
         ClassErrors.Write("Error0642", "ClassSymbols", string.Format(".GetPoint ... X,Y pair is missing the comma"));
         return Point.Empty;
       }
-      // Skips one character on the assumption it is the comma; an empty string here would throw.
+      // Skips the comma checked above.
       value = value.Substring(1);
       if (!GetIntValue(ref value, ref y))
         return Point.Empty;
