@@ -103,6 +103,7 @@ namespace MarinePlotter
         //=====================================================================================
 
         private readonly string[] field = new string[12];
+        private string parserText = "";
 
         //=====================================================================================
         // Symbol Table Item private variables
@@ -952,11 +953,12 @@ namespace MarinePlotter
             att = att.Replace("'", "");
             att = att.Replace("‟", "");
 
+            text = parserText;
             // changed from attl to atvl for simplicity
             if (att == "ORIENT")
             {
-                // text is a member field. It keeps its value between commands until ResetParser or
-                // a matching attribute overwrites it.
+                // text is a member field. Each command starts from the text given to
+                // InitializeParser until a matching attribute overwrites it.
                 text = ClassAttributes.a_orient; 
             }
 
@@ -1125,6 +1127,7 @@ namespace MarinePlotter
             // the following should have been done in ClassS57Reader
             att = att.Replace("'", "");
             att = att.Replace("‟", "");  // fout01p
+            text = parserText;
 
             foreach (ClassATTF attf in frid.ATTFlist)
             {
@@ -1879,9 +1882,9 @@ namespace MarinePlotter
 
             try
             {
-                // A known shape always picks the symbol, replacing any cardinal BOYCAR symbol set
-                // above. When the shape is blank, the cardinal symbol, or BOYDEF03, is used.
-                if (!string.IsNullOrWhiteSpace(orientation))
+                // A known shape picks the symbol unless a cardinal BOYCAR symbol was set above.
+                // Otherwise the cardinal symbol, or BOYDEF03, is used.
+                if (!string.IsNullOrWhiteSpace(orientation) && !symbol.StartsWith("BOYCAR"))
                 {
                     switch (orientation)
                     {
@@ -3602,6 +3605,7 @@ namespace MarinePlotter
             dataType = type;
             this.frid = frid;
             this.text = text;
+            parserText = text;
             this.x = x;
             this.y = y;
         }
@@ -3731,6 +3735,7 @@ namespace MarinePlotter
             dataType = "";
             frid = null;
             text = "";
+            parserText = "";
             x = 0;
             y = 0;
         }
