@@ -566,8 +566,10 @@ namespace MarinePlotter
             // Parsing stops at the last unquoted field, when no comma is left, or after 12 fields.
             while (count < 12)
             {
-                // The command must not be empty here, and after a quoted field it must not be
-                // empty either, since command[0] is read without a length check.
+                // An empty command, whether at the start or after a quoted last field, ends the
+                // parse.
+                if (command.Length == 0)
+                    break;
                 if (command[0] == '\'')
                 {
                     if ((index = command.IndexOf("'", 1)) > -1)
@@ -576,7 +578,7 @@ namespace MarinePlotter
                         command = command.Substring(index + 1);
                     }
 
-                    if (command[0] == ',')
+                    if (command.Length > 0 && command[0] == ',')
                         command = command.Substring(1);
                 }
                 else
