@@ -63,14 +63,13 @@ namespace MarinePlotter
 			return segment.points.Count;
 		}
 
-		/// <summary>
-		/// Reads the segments without taking the lock.
-		/// </summary>
 		public static int GetTotalPointCount()
 		{
 			int count = 0;
+			lock (currentTrack) {
 			foreach (var segment in currentTrack.segments) {
 				count += segment.points.Count;
+			}
 			}
 			return count;
 		}
@@ -126,8 +125,8 @@ namespace MarinePlotter
 			if (segment == null) {
 				return;
 			}
-			// Locks the segment, while Append and DrawSegments lock currentTrack.
-			lock (segment) {
+			// Locks currentTrack, as Append and DrawSegments do.
+			lock (currentTrack) {
 				if (segment.points.Count < 2) {
 					return; // don't draw a line to a single point
 				}
@@ -470,6 +469,7 @@ namespace MarinePlotter
 			double maxLon = double.MinValue;
 			double minLon = double.MaxValue;
 			ClassRectangleLatLon r;
+			lock (currentTrack) {
 			foreach (var th in currentTrack.segments) {
 				foreach (ClassCoordinate coord in th.points) {
 					if (maxLat < coord.lat) {
@@ -485,6 +485,7 @@ namespace MarinePlotter
 						maxLon = coord.lon;
 					}
 				}
+			}
 			}
 			// A single point or a straight north-south or east-west track would give a zero-size
 			// rectangle. The edges are widened by 0.00001 degree on each side.
