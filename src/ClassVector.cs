@@ -273,14 +273,10 @@ namespace MarinePlotter
                 cx /= (float)factor;
                 cy /= (float)factor;
 
-                // The sign depends on winding and on the trapezoid form of GetPolygonArea.
-                // Flipping the sign here is meant to keep the result positive for either vertex
-                // order.
-                if (area < 0)
-                {
-                    cx = -cx;    // Use negative values for CCW vertices
-                    cy = -cy;    // CW vertices produce positive values.
-                }
+                // The trapezoid form of GetPolygonArea has the opposite sign to the sums above
+                // for either vertex order, so the quotient is always negated.
+                cx = -cx;
+                cy = -cy;
             }
             catch (Exception e)
             {
@@ -352,8 +348,8 @@ namespace MarinePlotter
 
 
         /// <summary>
-        /// Lazily triggers the bounds computation. The zero seeds are only passed through when no
-        /// rectangle is cached yet.
+        /// Lazily triggers the bounds computation. The inverted seeds are only passed through when
+        /// no rectangle is cached yet.
         /// </summary>
         public ClassRectangleLatLon Rectangle
         {
@@ -361,10 +357,10 @@ namespace MarinePlotter
             {
                 if (this.rectangle == null)
                 {
-                    double west = 0;
-                    double north = 0;
-                    double east = 0;
-                    double south = 0;
+                    double west = 180;
+                    double north = -90;
+                    double east = -180;
+                    double south = 90;
 
                     GetDataLimits(ref north, ref west, ref south, ref east);
 
@@ -1430,12 +1426,15 @@ namespace MarinePlotter
 
                 if (differenceLon > 0)
                 {
-                    area = a;
+                    area += a;
                 }
                 else if (differenceLon < 0)
                 {
                     area -= a;
                 }
+
+                l1 = lon2;
+                d1 = lat2;
             }
             return Math.Abs(area);
         }
