@@ -84,6 +84,7 @@ namespace MarinePlotter
             // Both sides go through GetTypeName so that a long label and its short form compare
             // equal, e.g. "Wing in ground (WIG)" and "WIG" both become "wing".
             string type = (string)this.GetTypeName(vd.type);
+            bool matched = false;
 
             foreach (DataGridViewRow row in this.dataGridView.Rows)
             {
@@ -91,6 +92,7 @@ namespace MarinePlotter
                 typeName = this.GetTypeName(typeName);
                 if (type == typeName)
                 {
+                    matched = true;
                     // The following is needed because "System.Convert.ToUint" does not work on the selected row, which has been cast to object.
                     // The DataGridView row may have been loaded using the .Add function, which doesn't create a string object. 
                     // Or the string may be loaded from the file by cast too, again without conversion to string object. 
@@ -132,8 +134,11 @@ namespace MarinePlotter
             const uint message = 666;
             // An unknown type is appended as a new checked row with the default distance, so the
             // next call for the same type finds it instead of adding again. A type whose
-            // conversion failed is also appended, which can duplicate a row.
-            dataGridView.Rows.Add(new object[] { true, message.ToString(), type });
+            // conversion failed already has a row and is not appended again.
+            if (!matched)
+            {
+                dataGridView.Rows.Add(new object[] { true, message.ToString(), type });
+            }
 
             return message;
         }
@@ -679,7 +684,11 @@ namespace MarinePlotter
         private void Form_Closing(object sender, FormClosingEventArgs e)
         {
             ClassHelp.Close(this, "");
-            // Closing only hides the form so its grid and settings live on; the real close goes
+            if (this.finalClose || (e.CloseReason != CloseReason.UserClosing))
+            {
+                return;
+            }
+            // A user close only hides the form so its grid and settings live on; the real close goes
             // through FormFinalClose.
             e.Cancel = true;
             this.Hide();
@@ -697,8 +706,9 @@ namespace MarinePlotter
         #region Shutdown
         public void FormFinalClose()
         {
-            // Settings are saved first, because Form_Closing cancels the close that follows.
+            // Settings are saved first, then the flag lets Form_Closing allow the close that follows.
             this.SaveFormSettings();
+            this.finalClose = true;
             Close();
         }
 
@@ -831,6 +841,7 @@ namespace MarinePlotter
         private bool bChecked = true;
 
         private bool modified;
+        private bool finalClose;
         protected FormAisFilterType.Settings formSettings = new FormAisFilterType.Settings();
 
         private IContainer components;
