@@ -583,6 +583,7 @@ namespace MarinePlotter
         {
             ClassAisSimulator.ShouldSave();
             this.SaveFormSettings();
+            this.FormClosing -= this.Form_Closing;
             this.Close();
         }
 
@@ -623,7 +624,7 @@ namespace MarinePlotter
             {
                 foreach (DataGridViewCell cell in this.dataGridView.SelectedCells)
                 {
-                    var mmsi = (string)cell.Value;
+                    var mmsi = (string)this.dataGridView.Rows[cell.RowIndex].Cells["ColumnMMSI"].Value;
                     if (ClassAIS.Exists(mmsi))
                         ClassAIS.Remove(mmsi);
                     if (ClassAisSimulator.Items.ContainsKey(mmsi))
@@ -643,7 +644,7 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Only the first selected cell whose value names a known AIS target is edited. The method
+        /// Only the first selected cell whose row names a known AIS target is edited. The method
         /// returns after that one.
         /// </summary>
         private void AIS_Edit(object sender, EventArgs e)
@@ -653,7 +654,7 @@ namespace MarinePlotter
             {
                 foreach (object cell in this.dataGridView.SelectedCells)
                 {
-                    var mmsi = (string)((DataGridViewCell)cell).Value;
+                    var mmsi = (string)this.dataGridView.Rows[((DataGridViewCell)cell).RowIndex].Cells["ColumnMMSI"].Value;
                     if (ClassAIS.Exists(mmsi))
                     {
                         this.formAisSimulatorEditor.data = ClassAIS.GetVesselData(mmsi);
@@ -694,7 +695,7 @@ namespace MarinePlotter
             {
                 foreach (object cell in this.dataGridView.SelectedCells)
                 {
-                    var mmsi = (string)((DataGridViewCell)cell).Value;
+                    var mmsi = (string)this.dataGridView.Rows[((DataGridViewCell)cell).RowIndex].Cells["ColumnMMSI"].Value;
                     if (ClassAIS.Exists(mmsi))
                     {
                         var item = ClassAisSimulator.Items[mmsi];
