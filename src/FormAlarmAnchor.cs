@@ -16,6 +16,7 @@ public class FormAlarmAnchor : Form
 	protected Settings formSettings = new Settings();
 	private Thread thread = null;
 	private bool busyEnable = false;
+	private bool finalClose = false;
 	private bool blink = false;
 	public double lat;
 	public double lon;
@@ -423,8 +424,10 @@ public class FormAlarmAnchor : Form
 	private void Form_Closing(object sender, FormClosingEventArgs e)
 	{
 		ClassHelp.Close( this, "" );
-		// Closing only hides the dialog so it can be shown again with its state intact;
+		// A user close only hides the dialog so it can be shown again with its state intact;
 		// FormFinalClose saves the settings before its Close call.
+		if ( finalClose || e.CloseReason != CloseReason.UserClosing )
+			return;
 		e.Cancel = true;
 		this.Hide();
 		if ( Owner != null )
@@ -442,6 +445,7 @@ public class FormAlarmAnchor : Form
 	public void FormFinalClose()
 	{
 		SaveFormSettings();
+		finalClose = true;
 		Close();
 	}
 
