@@ -30,6 +30,7 @@ namespace MarinePlotter
 
 		private readonly SoundPlayer player;					// The alarm sound player
 		private Thread thread;									// The alarm announcement thread
+		private bool finalClose;								// Set by FormFinalClose, so the close goes through
 		private System.ComponentModel.IContainer components;	// Required by Visual Studio designer
 		private CheckBox checkBoxEnabled;
 		private ToolTip toolTip;
@@ -1099,7 +1100,7 @@ namespace MarinePlotter
 
 			try
 			{
-				decimal minRadius = scanRadius.Value;
+				decimal minRadius = Math.Min( formSettings.AlarmRadius, scanRadius.Value );
 				
 				// Does user's alarm setting exceed the scan radius
 				if ( minRadius > alarmDistance.Maximum )
@@ -1198,6 +1199,8 @@ namespace MarinePlotter
 		void Form_Closing( object sender, FormClosingEventArgs e )
 		{
 			ClassHelp.Close( this, "" );
+			if ( finalClose || e.CloseReason != CloseReason.UserClosing )
+				return;
 			// Disable closing by the user
 			e.Cancel = true;
 
@@ -1220,6 +1223,7 @@ namespace MarinePlotter
 		{
 			// Save the current form settings
 			SaveFormSettings();
+			finalClose = true;
 			Close();
 		}
 		
