@@ -107,6 +107,7 @@ namespace MarinePlotter
 
         private readonly SoundPlayer player;
         private Thread thread = null;
+        private bool finalClose = false;
         private IContainer components;
         private ToolTip toolTip;
         private CheckBox checkBoxSound;
@@ -417,6 +418,10 @@ namespace MarinePlotter
         private void Form_Closing(Object sender, FormClosingEventArgs e)
         {
             ClassHelp.Close(this, "");
+            if (finalClose)
+            {
+                return;
+            }
             // Closing only hides the form, so the instance and its alarm state live on;
             // FormFinalClose is the real shutdown.
             e.Cancel = true;
@@ -441,9 +446,9 @@ namespace MarinePlotter
         /// </summary>
         public void FormFinalClose()
         {
-            // Settings are saved before Close, because Form_Closing cancels the close and only
-            // hides the form.
+            // Settings are saved before Close, and the flag lets Form_Closing allow this close.
             SaveFormSettings();
+            finalClose = true;
             Close();
         }
 
