@@ -20,6 +20,11 @@ namespace MarinePlotter
       Thread thread;
 
       /// <summary>
+      /// Set when the form is being closed for good
+      /// </summary>
+      bool finalClose;
+
+      /// <summary>
       /// Form settings
       /// </summary>
       protected sealed class Settings : ClassSettings
@@ -320,6 +325,7 @@ namespace MarinePlotter
       void Form_Closing(object sender, FormClosingEventArgs e)
       {
          ClassHelp.Close(this, "");
+         if (finalClose || e.CloseReason != CloseReason.UserClosing) { return; }
          // Cancelling the close keeps the form alive so it can be shown again; without it the
          // first X click would dispose the dialog and later calls to its controls would fail.
          e.Cancel = true;
@@ -347,9 +353,10 @@ namespace MarinePlotter
       /// </summary>
       public void FormFinalClose()
       {
-         // Settings are saved before Close because Close is cancelled by Form_Closing and does not
-         // dispose the form here.
+         // Settings are saved before Close, which is not cancelled by Form_Closing here and closes
+         // the form.
          SaveFormSettings();
+         finalClose = true;
          Close();
       }
 
