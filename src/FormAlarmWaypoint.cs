@@ -552,12 +552,12 @@ namespace MarinePlotter
 
       TestEnabled( true );
       // Clearing the field lets the next waypoint arrival start a new thread.
-      thread = null;
+      if ( thread == Thread.CurrentThread ) thread = null;
     }
 
 
     /// <summary>
-    /// Only the Test button calls this in the shown code, so it runs on the UI thread and blocks it
+    /// Only the Test button calls this in the shown code, on its background thread, which it holds
     /// for the sound, the speech and the 2 second sleep.
     /// </summary>
     private void ThreadAnnounceChangeCourse()
@@ -596,7 +596,7 @@ namespace MarinePlotter
       Thread.Sleep( 2000 );
 
       TestEnabled( true );
-      thread = null;
+      if ( thread == Thread.CurrentThread ) thread = null;
     }
 
 
@@ -638,7 +638,7 @@ namespace MarinePlotter
       Thread.Sleep( 2000 );
 
       TestEnabled( true );
-      thread = null;
+      if ( thread == Thread.CurrentThread ) thread = null;
     }
     #endregion THREADS
 
@@ -658,15 +658,21 @@ namespace MarinePlotter
 
 
     /// <summary>
-    /// The three announce methods run in turn on the UI thread, so the form is unresponsive for the
-    /// whole test: at least 9 seconds of sleep plus sound and speech. TestEnabled sets the button
-    /// directly here because no invoke is needed.
+    /// The three announce methods run in turn on one background thread, so the form stays
+    /// responsive during the test. The test is skipped while another announcement thread is alive.
     /// </summary>
     private void Button_Test( object sender, EventArgs e )
     {
-      ThreadAnnounceArrivalAlarm();
-      ThreadAnnounceChangeCourse();
-      ThreadAnnounceDestination();
+      if ((thread == null) || (!thread.IsAlive))
+      {
+        thread = new Thread( () =>
+        {
+          ThreadAnnounceArrivalAlarm();
+          ThreadAnnounceChangeCourse();
+          ThreadAnnounceDestination();
+        });
+        thread.Start();
+      }
     }
 
 
@@ -826,12 +832,14 @@ namespace MarinePlotter
 
 
     /// <summary>
-    /// Closing is always cancelled and the form is only hidden, so it keeps its state and can be
-    /// shown again. FormFinalClose still ends up here, so the form is never disposed through Close.
+    /// A user close is cancelled and the form is only hidden, so it keeps its state and can be
+    /// shown again. FormFinalClose and an application exit let the close go through.
     /// </summary>
     private void Form_Closing( object sender, FormClosingEventArgs e )
     {
       ClassHelp.Close( this, "" );
+      if ( finalClose || e.CloseReason != CloseReason.UserClosing )
+        return;
       e.Cancel = true;
       Hide();
 
@@ -855,6 +863,7 @@ namespace MarinePlotter
     public void FormFinalClose()
     {
       SaveFormSettings();
+      finalClose = true;
       Close();
     }
 
@@ -1410,6 +1419,7 @@ namespace MarinePlotter
 
     private readonly SoundPlayer player;
     private Thread thread;
+    private bool finalClose;
     private RadioButton buttonOcean;
     private RadioButton buttonCoastal;
     private RadioButton buttonApproach;
