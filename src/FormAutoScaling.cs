@@ -67,6 +67,9 @@ namespace MarinePlotter
         /// </summary>
         protected Settings formSettings = new Settings();
 
+        // Set by FormFinalClose so that the form is really closed rather than hidden
+        private bool finalClose;
+
         public FormAutoScaling()
         {
             // InitializeComponent must run first. LoadFormSettings writes to the comboboxes, and
@@ -569,13 +572,15 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Closing only hides the form, so the same instance, with its loaded settings, is reused
+        /// A user close only hides the form, so the same instance, with its loaded settings, is reused
         /// the next time it is shown.
         /// </summary>
         private void Form_Closing(object sender, FormClosingEventArgs e)
         {
             // Any help shown for this form is closed together with it.
             ClassHelp.Close(this, "");
+            if (finalClose || e.CloseReason != CloseReason.UserClosing)
+                return;
             // Do not destroy form, just hide from view for future fast showing
             e.Cancel = true;
             Hide();
@@ -612,6 +617,7 @@ namespace MarinePlotter
             // Settings are saved before Close so that the host's values are written to disk while
             // the form still holds them.
             SaveFormSettings();
+            finalClose = true;
             Close();
         }
 
