@@ -10,6 +10,7 @@ namespace MarinePlotter
 	{
 		//Thie Select CM93 Cell groups Form.
 		private bool toggling = false;
+		private bool finalClose = false;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Button buttonClose;
 		private System.Windows.Forms.ToolTip toolTip;
@@ -359,8 +360,9 @@ namespace MarinePlotter
 			System.Windows.Forms.FormClosingEventArgs e)
 		{
 			ClassHelp.Close(this, "");
+			if (finalClose || e.CloseReason != CloseReason.UserClosing) return;
 			// The close is cancelled and the form hidden, so the single instance and its checkbox
-			// state live on for reuse. Only FormFinalClose is meant to end it.
+			// state live on for reuse. Only FormFinalClose or the owner closing is meant to end it.
 			e.Cancel = true;   //We will cancel the closing of the form because we may want to come back.
 			Hide();
 			if (Owner != null) Owner.Activate();  //Force MarinePlotter to get focus
@@ -369,12 +371,13 @@ namespace MarinePlotter
 		}
 
 		/// <summary>
-		/// This calls Close, which goes through Form_Closing, sets Cancel and hides again. Settings
-		/// are saved before that point, so the location is kept either way.
+		/// This calls Close, which goes through Form_Closing without being cancelled. Settings
+		/// are saved before that point, so the location is kept.
 		/// </summary>
 		public void FormFinalClose()
 		{  //Called when the program is about to close.  Do not cancel the close event.
 			SaveFormSettings();
+			finalClose = true;
 			Close();
 		}
 
