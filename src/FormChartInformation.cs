@@ -14,6 +14,7 @@ namespace MarinePlotter
         private Button buttonClose;
         private ToolTip toolTip;
         private Process helpViewerProcess;
+        private bool finalClosing;
 
         private TextBox textBox;
         private ComboBox comboBoxChart;
@@ -378,12 +379,15 @@ namespace MarinePlotter
             ClassHelp.Close(this,"");
 
             // Cancelling here means a user close never disposes the form.
-            e.Cancel = true;
-            Hide();
-            // Closing is cancelled and the form only hidden, so the same instance and its
-            // selections survive to be shown again; the owner is re-activated so focus goes back
-            // to the main window instead of another application.
-            if (Owner != null) { Owner.Activate(); } else { Console.WriteLine(Name + ".Form_Closing: Owner == null, cannot activate!"); }
+            if (e.CloseReason == CloseReason.UserClosing && !finalClosing)
+            {
+                e.Cancel = true;
+                Hide();
+                // Closing is cancelled and the form only hidden, so the same instance and its
+                // selections survive to be shown again; the owner is re-activated so focus goes back
+                // to the main window instead of another application.
+                if (Owner != null) { Owner.Activate(); } else { Console.WriteLine(Name + ".Form_Closing: Owner == null, cannot activate!"); }
+            }
         }
 
         /// <summary>
@@ -393,6 +397,7 @@ namespace MarinePlotter
         {
             // Settings are saved before Close so the current selections and bounds are written.
             SaveFormSettings();
+            finalClosing = true;
             Close();
         }
 
