@@ -95,13 +95,17 @@ namespace MarinePlotter
 
 
         /// <summary>
-        /// Closing is cancelled and the form is hidden instead, so the same instance survives for
+        /// Closing by the user is cancelled and the form is hidden instead, so the same instance survives for
         /// reuse; FormFinalClose is the path that still runs this handler.
         /// </summary>
         private void Form_Closing(object sender, FormClosingEventArgs e)
         {
             ClassHelp.Close(this);
             SaveFormSettings();
+            if (finalClose || e.CloseReason != CloseReason.UserClosing)
+            {
+                return;
+            }
             e.Cancel = true;
             Hide();
             if (Owner != null)
@@ -115,6 +119,7 @@ namespace MarinePlotter
 
         public void FormFinalClose()
         {
+            finalClose = true;
             SaveFormSettings();
             Close();
         }
@@ -226,6 +231,7 @@ namespace MarinePlotter
         }
 
         protected Settings formSettings = new();
+        private bool finalClose;
         private System.ComponentModel.IContainer components;
         private Button buttonClose;
         private ToolTip toolTip;
