@@ -688,6 +688,10 @@ namespace MarinePlotter
 		{
 			ClassHelp.Close(this, "");
 			SaveFormSettings();
+			if (bFinalClose || (e.CloseReason != CloseReason.UserClosing))
+			{
+				return;
+			}
 			// Cancelling the close and hiding instead keeps this instance alive, so the owner can
 			// show it again with its grid intact.
 			e.Cancel = true;
@@ -713,12 +717,14 @@ namespace MarinePlotter
 		//================================================================================
 		public void FormFinalClose()
 		{
+			bFinalClose = true;
 			SaveFormSettings();
 			Close();
 		}
 
 		//================================================================================
 		bool bTerminate = false;
+		bool bFinalClose = false;
 
 		//================================================================================
 		protected override void Dispose(bool disposing)
