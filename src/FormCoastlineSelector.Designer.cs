@@ -854,6 +854,12 @@ namespace MarinePlotter
         private void LoadCoastAreaData()
         {
             // Use the coastline caf data 
+            if (toolStrip.InvokeRequired)
+            {
+                try { Invoke(new MethodInvoker(LoadCoastAreaData)); }
+                catch (Exception ex) { Console.WriteLine("LoadCoastAreaData ... {0}", ex); }
+                return;
+            }
             string folder = ClassRegistry.GetCoastlineFolder() + "\\Areas";
             if(string.IsNullOrWhiteSpace(folder) || !System.IO.Directory.Exists(folder))
             {
@@ -903,6 +909,12 @@ namespace MarinePlotter
         {
             // This method creates the area data from selected shape files
             // and stores the data in a caf (Coast Areas File)
+            if (toolStrip.InvokeRequired)
+            {
+                try { Invoke(new MethodInvoker(MakeCoastAreaData)); }
+                catch (Exception ex) { Console.WriteLine("MakeCoastAreaData ... {0}", ex); }
+                return;
+            }
             UseWaitCursor = true;
             ToolStripEnabled(false);
             bCoastlineLoaded = false;
@@ -1198,24 +1210,24 @@ namespace MarinePlotter
                 {
                     if ((area.MaxLat < south) || (area.MinLat > north) || (area.MaxLon < west) || (area.MinLon > east))
                         continue;
-                    plist.Clear();
                     foreach (ClassCoastAreaPolygon polygon in area.Polygons)
                     {
+                        plist.Clear();
                         foreach (ClassCoordinate p in polygon.Coordinates)
                         {
                             float x = MP.GetXfromLon(p.lon, W);
                             float y = MP.GetYfromLat(p.lat, H);
                             plist.Add(new PointF(x, y));
                         }
-                    }
-                    if (plist.Count > 0)
-                    {
-                        PointF[] pointArray = new PointF[plist.Count];
-                        for (int i = 0; i < plist.Count; i++)
-                            pointArray[i] = plist[i];
-                        using (Brush brush = ClassColors.Colors.GetSolidBrush(area.ColorToken))
-                            g.FillPolygon(brush, pointArray);
-                        g.DrawPolygon(penBorder, pointArray);
+                        if (plist.Count > 0)
+                        {
+                            PointF[] pointArray = new PointF[plist.Count];
+                            for (int i = 0; i < plist.Count; i++)
+                                pointArray[i] = plist[i];
+                            using (Brush brush = ClassColors.Colors.GetSolidBrush(area.ColorToken))
+                                g.FillPolygon(brush, pointArray);
+                            g.DrawPolygon(penBorder, pointArray);
+                        }
                     }
                 }
             }
