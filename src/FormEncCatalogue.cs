@@ -183,7 +183,7 @@ namespace MarinePlotter
 
       // A span over 180 degrees is taken as a box that crosses the antimeridian, and the edges are
       // swapped. With lonW -180 and lonE 170 the result is lonW 170, lonE 180. With lonW -170 and
-      // lonE 175 the result is lonW 175, lonE -185.
+      // lonE 175 the result is lonW 175, lonE 190.
       if (lonE - lonW > 180.0)
       {
         if (lonW == -180.0)
@@ -193,8 +193,9 @@ namespace MarinePlotter
         }
         else
         {
+          double lonWest = lonW;
           lonW = lonE;
-          lonE = lonE - 360;
+          lonE = lonWest + 360;
         }       
       }
       // Only the catalogue rectangle uses the adjusted longitudes. The grid row below still gets
@@ -541,6 +542,7 @@ namespace MarinePlotter
 
           // ParseCatalogueXML returns true whenever the file could be opened, even if the header
           // checks failed. The save prompt below can therefore appear after a format message.
+          catalogue = new ClassCatalogues(ChartType.ENC);
           bUpdate = ParseCatalogueXML(chartFolder, dialog.FileName);
         }
       }
@@ -614,6 +616,8 @@ namespace MarinePlotter
           // Display wait message and percentage pictorial.
           ClassForms.formMarinePlotter.ShowWait(true, "Loading the ENC Catalogue ... please wait");
 
+          bTerminate = false;
+          catalogue = new ClassCatalogues(ChartType.ENC);
           bUpdate = ParseCatalogue031(dialog.FileName);
         }
       }
@@ -1920,6 +1924,7 @@ namespace MarinePlotter
       int chartCount = 0;
       if (files.Length != 0)
       {
+        catalogue = new ClassCatalogues(ChartType.ENC);
         foreach (string file in files)
         {
           Application.DoEvents();
@@ -1935,10 +1940,9 @@ namespace MarinePlotter
             ClassForms.formMarinePlotter.ProgressBarIncrement();
             ClassForms.formMarinePlotter.ShowWait(true, $"Remaking ENC-1 catalogue from {++chartCount} of {files.Length}: {message}");
 
-            // The fresh catalogue is filled by LoadCatalogueCallback during the parse, and the
+            // The catalogue is filled by LoadCatalogueCallback during each parse, and the
             // save below depends on that.
-            catalogue = new ClassCatalogues(ChartType.ENC);
-            if (ParseCatalogueXML(chartFolder, file))
+            if (ParseCatalogueXML(chartFolder, file) && catalogue.Items.Count > 0)
             {
               catalogue.FileSave(chartFolder + "\\ENC.catalogue");
             }
