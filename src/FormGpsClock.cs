@@ -11,6 +11,7 @@ using System.Configuration;
 namespace MarinePlotter {
     public partial class FormGpsClock : Form {
         protected Settings formSettings = new Settings();
+        private bool finalClose;
 
 		readonly string ClockLogVersion = "MarinePlotterClockLogVersion1";
 		SYSTEMTIME sysTime;
@@ -159,8 +160,8 @@ namespace MarinePlotter {
 			// and minutes) is skipped once unless the reset menu is enabled, so a sentence that
 			// just rolled over is not used.
 			if(fixTime != priorFixTime) {
-				string hourStr = fixTime.Substring(0, 4);
-				string priorHourStr = priorFixTime.Substring(0, 4);
+				string hourStr = fixTime.Length >= 4 ? fixTime.Substring(0, 4) : fixTime;
+				string priorHourStr = priorFixTime.Length >= 4 ? priorFixTime.Substring(0, 4) : priorFixTime;
 				if((hourStr != priorHourStr) && !menuGpsTime.Enabled) {
 					labelGpsTime.BackColor = Color.Yellow;
 					priorFixTime = fixTime;
@@ -233,13 +234,15 @@ namespace MarinePlotter {
 				return;
 			}
 
-			// Digits after the point are read as an integer number of ms, so ".5" gives 5 and
-			// ".500" gives 500.
+			// Digits after the point are read as a fraction of a second, so ".5", ".50" and
+			// ".500" all give 500 ms.
 			int n = fixTime.IndexOf('.');
 			if(n > 0 && n + 1 < fixTime.Length)
 				try {
-					// More than 65535 overflows UInt16 and the sentence is skipped.
-					gpsTime.wMilliseconds = Convert.ToUInt16(fixTime.Substring(n + 1));
+					// Text that is not a number fails the conversion and the sentence is skipped.
+					string frac = fixTime.Substring(n + 1);
+					frac = (frac.Length > 3 ? frac.Substring(0, 3) : frac).PadRight(3, '0');
+					gpsTime.wMilliseconds = Convert.ToUInt16(frac);
 				}
 				catch(Exception ex) {
 					Console.WriteLine("SetSystemDateTime milliseconds [{0}] {1}", fixTime, ex.Message);
@@ -1080,11 +1083,13 @@ namespace MarinePlotter {
 		}
 
 		/// <summary>
-		/// Closing is cancelled and the form hidden, so one instance is reused for the app's
-		/// lifetime.
+		/// A user close is cancelled and the form hidden, so one instance is reused for the app's
+		/// lifetime; FormFinalClose and an application exit let the close go through.
 		/// </summary>
 		private void Form_Closing(object sender, FormClosingEventArgs e) {
 			ClassHelp.Close(this, "");
+			if (finalClose || e.CloseReason != CloseReason.UserClosing)
+				return;
 			e.Cancel = true;
 			this.Hide();
 			if (Owner != null) {
@@ -1096,6 +1101,7 @@ namespace MarinePlotter {
 
 		public void FormFinalClose() {
 			SaveFormSettings();
+			finalClose = true;
 			Close();
 		}
 
