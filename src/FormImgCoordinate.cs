@@ -31,7 +31,7 @@ namespace MarinePlotter
       {
         value = -90;
       }
-      textBoxLatitude.Text = value.ToString();
+      textBoxLatitude.Text = value.ToString(CultureInfo.InvariantCulture);
       pixelY.Maximum = bmH - 1;
       if (y < bmH)
       {
@@ -61,7 +61,7 @@ namespace MarinePlotter
       {
         value = -180;
       }
-      textBoxLongitude.Text = value.ToString();
+      textBoxLongitude.Text = value.ToString(CultureInfo.InvariantCulture);
       pixelX.Maximum = bmW - 1;
       if (x < bmW)
       {
@@ -337,9 +337,9 @@ namespace MarinePlotter
           {
             dd = -dd;
           }
-          // Formats with the current culture, unlike the "F6" InvariantCulture formatting used by
+          // Formats with the invariant culture, like the "F6" InvariantCulture formatting used by
           // the step buttons.
-          return dd.ToString();
+          return dd.ToString(CultureInfo.InvariantCulture);
         }
         // Degrees Minutes
         if (!string.IsNullOrWhiteSpace(text))
@@ -358,7 +358,7 @@ namespace MarinePlotter
         {
           dd = -dd;
         }
-        return dd.ToString();
+        return dd.ToString(CultureInfo.InvariantCulture);
       }
       // Degrees Minutes
       if ((i = text.IndexOf(' ')) > 0)
@@ -398,7 +398,7 @@ namespace MarinePlotter
             return "";
           }
         }
-        return dd.ToString();
+        return dd.ToString(CultureInfo.InvariantCulture);
       }
       // return decimal degree format or empty string
       return text;
@@ -868,7 +868,7 @@ namespace MarinePlotter
     /// <summary>
     /// Mirror of Latitude_TextChanged for longitude. A pasted "lat, lon" pair keeps only the text
     /// after the first comma, trimmed, so the same clipboard text can be pasted into both boxes. A
-    /// degree sign sends the text through GetDegreesLon, where only a W after the seconds mark
+    /// degree sign sends the text through GetDegreesLon, where a W after the last mark found
     /// makes the value negative.
     /// </summary>
     private void Longitude_TextChanged(object sender, EventArgs e)
@@ -924,8 +924,8 @@ namespace MarinePlotter
     private string GetDegreesLat(string text)
     {
       // Reads text shaped like 12°34'56"S. The minutes and seconds are read only when their marks
-      // are present. The hemisphere letter is looked for only after the seconds mark, so a
-      // degrees-only or degrees-minutes value is never made negative. Example: 12°30'0"S gives 12
+      // are present. The hemisphere letter is looked for after the last mark found, so a
+      // degrees-only or degrees-minutes value is also made negative. Example: 12°30'0"S gives 12
       // + 30/60 = -12.5.
       int index;
       if ((index = text.IndexOf('°')) < 0)        // test and save index
@@ -951,11 +951,11 @@ namespace MarinePlotter
           // by default, so spaces around the seconds value still parse.
           ss = text.Substring(0, index);
           text = text.Substring(index + 1);
-          if (text.IndexOf('S') > -1)
-          {
-            negated = true;
-          }
         }
+      }
+      if (text.IndexOf('S') > -1)
+      {
+        negated = true;
       }
       double dddddd;
       try
@@ -986,9 +986,9 @@ namespace MarinePlotter
         Console.WriteLine("GetDegreesLat: {0}", e.Message);
         dddddd = double.NaN;          // oops, not valid
       }
-      // Uses the current culture, while every parser in this form uses InvariantCulture. Under a
-      // comma-decimal culture the result may not parse back.
-      return dddddd.ToString();
+      // Uses InvariantCulture, like every parser in this form, so the result parses back under any
+      // culture.
+      return dddddd.ToString(CultureInfo.InvariantCulture);
     }
 
     // Set longitude as degrees
@@ -1017,11 +1017,11 @@ namespace MarinePlotter
         {
           ss = text.Substring(0, index);
           text = text.Substring(index + 1);
-          if (text.IndexOf('W') > -1)
-          {
-            negated = true;
-          }
         }
+      }
+      if (text.IndexOf('W') > -1)
+      {
+        negated = true;
       }
       double dddddd;
       try
@@ -1052,7 +1052,7 @@ namespace MarinePlotter
         Console.WriteLine("GetDegreesLon: {0}", e.Message);
         dddddd = double.NaN;          // oops, not valid
       }
-      return dddddd.ToString();
+      return dddddd.ToString(CultureInfo.InvariantCulture);
     }
 
     private void Help_Requested(object sender, HelpEventArgs hlpevent)      // F1 key
