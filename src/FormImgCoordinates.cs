@@ -12,7 +12,7 @@ namespace MarinePlotter {
 
 		private double rlat1, rlon1, rlat2, rlon2;
 		private double lat1, lon1, lat2, lon2;
-		private readonly int bmW, bmH;
+		private int bmW, bmH;
 		private int mouseX, mouseY;
 		private int rx1, ry1, rx2, ry2;  //mouse C1, C2
 		private bool bC1, bC2;
@@ -557,6 +557,8 @@ namespace MarinePlotter {
 			}
 
 			labelPathname.Text = data.pathname;
+			bmW = data.bitmap.Width;
+			bmH = data.bitmap.Height;
 			bModified = false;
 
 			// The sentinels start at the opposite extremes, so the loop keeps the smallest X and
@@ -977,13 +979,16 @@ namespace MarinePlotter {
 		private void Menu_ViewLowerRight(object sender, EventArgs e)
 		{
 			// This places the view at the far end of the padded range.
-			hScrollBar.Value = hScrollBar.Maximum - pictureBox.Width;
-			vScrollBar.Value = vScrollBar.Maximum - pictureBox.Height;
+			hScrollBar.Value = Math.Max(hScrollBar.Minimum, hScrollBar.Maximum - pictureBox.Width);
+			vScrollBar.Value = Math.Max(vScrollBar.Minimum, vScrollBar.Maximum - pictureBox.Height);
 			Refresh();
 		}
 
 		private void Menu_AddC1(object sender, EventArgs e)
 		{
+			if (data == null || data.bitmap == null) {
+				return;
+			}
 			using var form = new FormImgCoordinate() {
 				Text = " Enter the C1 coordinate:"
 			};
@@ -1018,6 +1023,9 @@ namespace MarinePlotter {
 
 		private void Menu_AddC2(object sender, EventArgs e)
 		{
+			if (data == null || data.bitmap == null) {
+				return;
+			}
 			using var form = new FormImgCoordinate() {
 				Text = " Enter the C2 coordinate:"
 			};
@@ -1300,7 +1308,7 @@ namespace MarinePlotter {
 			if (ValidCoordinates()) {
 
 				// References [0] and [1] are overwritten with the checked corners. A list with no
-				// entries gets both added.
+				// entries gets both added, and a list with one entry gets C2 added.
 				var calcC1 = new ClassPixelLatLonRef(rx1, ry1, rlat1, rlon1);
 				var calcC2 = new ClassPixelLatLonRef(rx2, ry2, rlat2, rlon2);
 				if (data.references.Count == 0) {
@@ -1308,7 +1316,11 @@ namespace MarinePlotter {
 					data.references.Add(calcC2);
 				} else {
 					data.references[0] = calcC1;
-					data.references[1] = calcC2;
+					if (data.references.Count > 1) {
+						data.references[1] = calcC2;
+					} else {
+						data.references.Add(calcC2);
+					}
 				}
 
 				DialogResult = DialogResult.OK;
