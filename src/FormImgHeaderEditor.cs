@@ -379,6 +379,7 @@ namespace MarinePlotter
         private void FileOpen()
         {
             FileClose();
+            if (bSaveFailed) return;
 
             string extDefault = openFileDialog.DefaultExt;
             string filter = openFileDialog.Filter;
@@ -1614,6 +1615,12 @@ namespace MarinePlotter
                     // stops the loop before the next file is opened.
                     if (bUpdate == false) break;
                     SetStatus("Loading next hrd-file . . .");
+                    FileClose();
+                    if (bSaveFailed)
+                    {
+                        bUpdate = false;
+                        break;
+                    }
                     ClassForms.formMarinePlotter.FileCloseAll();
                     if (FileOpen(path, false))
                     {
