@@ -158,11 +158,11 @@ namespace MarinePlotter
           var path = new GraphicsPath();
           path.AddPolygon(pts);
           path.FillMode = FillMode.Winding;
-          // After an include region, the coverage polygon replaces the clip and the include region
-          // is lost. Without one, the coverage polygon is intersected with the current clip.
+          // After an include region, the coverage polygon is intersected with it and its exclude
+          // cut-outs. Without one, the coverage polygon is intersected with the current clip.
           if (loadedIncludes)
           {
-            g.SetClip(path);
+            g.SetClip(path, CombineMode.Intersect);
           }
           else
           {
@@ -326,7 +326,8 @@ namespace MarinePlotter
 
           if (menuImgDrawRegion.Checked || menuRncDrawRegion.Checked)
           {
-            if (ClassForms.formTestAllCharts.checkBoxClippingEnabled.Checked && ppts != null)
+            if (ClassForms.formTestAllCharts != null &&
+                ClassForms.formTestAllCharts.checkBoxClippingEnabled.Checked && ppts != null)
             {
               g.DrawPolygon(Pens.Orange, ppts);
             }
