@@ -447,6 +447,7 @@ namespace MarinePlotter
             }
             else
             {
+                image?.Dispose();
                 return;
             }
         }
@@ -683,11 +684,13 @@ namespace MarinePlotter
                 // out of view and does not appear as a line on the edge.
                 if (R.X < -2)
                 {
+                    R.Width += R.X + 2;
                     R.X = -2;
                 }
 
                 if (R.Y < -2)
                 {
+                    R.Height += R.Y + 2;
                     R.Y = -2;
                 }
 
