@@ -1019,7 +1019,7 @@ namespace MarinePlotter
                 {
                     ClassCoordinate c0 = cList[k0];
 
-                    for (int k1 = k0; k1 < cList.Count; k1++)
+                    for (int k1 = k0 + 1; k1 < cList.Count; k1++)
                     {
                         ClassCoordinate c1 = cList[k1];
 
@@ -1053,8 +1053,8 @@ namespace MarinePlotter
 
                 foreach (ClassCoordinate c0 in cList)
                 {
-                    double sep0 = ClassMercatorProjection.GetDistance(ClassGPS.latFix, ClassGPS.lonFix, c0.lat, c0.lon);
-                    if (proximityLineCoordinates.ContainsKey(c0))
+                    double sep0 = 1000 * ClassMercatorProjection.GetDistance(ClassGPS.latFix, ClassGPS.lonFix, c0.lat, c0.lon);
+                    if (!proximityLineCoordinates.ContainsKey(c0))
                         continue;
 
                     ClassAisVesselData AisData = proximityLineCoordinates[c0];
