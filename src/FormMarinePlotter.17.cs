@@ -706,11 +706,22 @@ namespace MarinePlotter
                             var south = R.South;
                             var west = R.West;
                             var east = R.East;
-                            // Bounds that cross east of 180 are shifted west by 360 and the west
-                            // side is then clamped. For example, west 170 and east 190 become -190
-                            // and -170, then west is clamped to -180, giving -180..-170.
+                            // For bounds that cross east of 180, the part from west to 180 is
+                            // selected first. The bounds are then shifted west by 360 and the west
+                            // side is clamped. For example, west 170 and east 190 select 170..180,
+                            // then become -190 and -170, and west is clamped to -180, giving
+                            // -180..-170.
                             if (east > 180)
                             {
+                                if (west < 180)
+                                {
+                                    ClassTiles.tileRangeZ = level;
+                                    ClassTiles.tileRangePosition1 =
+                                        ClassTiles.WorldToTilePos(north, west, level, false);
+                                    ClassTiles.tileRangePosition2 =
+                                        ClassTiles.WorldToTilePos(south, 180, level, false);
+                                    ClassTiles.SelectTileRange();
+                                }
                                 east -= 360;
                                 west -= 360;
                             }
@@ -753,6 +764,15 @@ namespace MarinePlotter
                             var east = R.East;
                             if (east > 180)
                             {
+                                if (west < 180)
+                                {
+                                    ClassTiles.tileRangeZ = level;
+                                    ClassTiles.tileRangePosition1 =
+                                        ClassTiles.WorldToTilePos(north, west, level, false);
+                                    ClassTiles.tileRangePosition2 =
+                                        ClassTiles.WorldToTilePos(south, 180, level, false);
+                                    ClassTiles.SelectTileRange();
+                                }
                                 east -= 360;
                                 west -= 360;
                             }
@@ -791,6 +811,15 @@ namespace MarinePlotter
                             var east = R.East;
                             if (east > 180)
                             {
+                                if (west < 180)
+                                {
+                                    ClassTiles.tileRangeZ = level;
+                                    ClassTiles.tileRangePosition1 =
+                                        ClassTiles.WorldToTilePos(north, west, level, false);
+                                    ClassTiles.tileRangePosition2 =
+                                        ClassTiles.WorldToTilePos(south, 180, level, false);
+                                    ClassTiles.SelectTileRange();
+                                }
                                 east -= 360;
                                 west -= 360;
                             }
@@ -829,6 +858,15 @@ namespace MarinePlotter
                             var east = R.East;
                             if (east > 180)
                             {
+                                if (west < 180)
+                                {
+                                    ClassTiles.tileRangeZ = level;
+                                    ClassTiles.tileRangePosition1 =
+                                        ClassTiles.WorldToTilePos(north, west, level, false);
+                                    ClassTiles.tileRangePosition2 =
+                                        ClassTiles.WorldToTilePos(south, 180, level, false);
+                                    ClassTiles.SelectTileRange();
+                                }
                                 east -= 360;
                                 west -= 360;
                             }
