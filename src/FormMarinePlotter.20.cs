@@ -438,6 +438,9 @@ namespace MarinePlotter
                 SaveTiles();
             }
 
+            if (bTerminate)
+                goto exitNOW;
+
             if (plotBmp != null)
                 plotBmp.Dispose();
 
@@ -740,9 +743,8 @@ namespace MarinePlotter
                             bool bChanged;
 
                             // If the point lies left of or above the tile origin, the search steps
-                            // to the tile to the west or north and tries again. A tile index of 0
-                            // stops decreasing, so the loop relies on the offset becoming
-                            // non-negative there.
+                            // to the tile to the west or north and tries again. At a tile index of 0
+                            // the offset is clamped to 0 instead.
                             while (true)
                             {
                                 lat = pt.node.lat;
@@ -756,20 +758,30 @@ namespace MarinePlotter
                                 bChanged = false;
                                 if (NX < 0)
                                 {
-                                    bChanged = true;
                                     if (nthTileX > 0)
+                                    {
+                                        bChanged = true;
                                         nthTileX--;
+                                    }
+                                    else
+                                        NX = 0;
                                 }
 
                                 if (NY < 0)
                                 {
-                                    bChanged = true;
                                     if (nthTileY > 0)
+                                    {
+                                        bChanged = true;
                                         nthTileY--;
+                                    }
+                                    else
+                                        NY = 0;
                                 }
 
                                 if (!bChanged)
                                     break;
+
+                                NT = "";
 
                                 nt = ClassNcvTiles.GetTile(nthTileX, nthTileY, level);
                                 if (nt == null)
@@ -1027,7 +1039,8 @@ namespace MarinePlotter
                             int NY;
 
                             // Steps west or north while the sounding's pixel lies before the tile
-                            // origin, re-centring on each new tile.
+                            // origin, re-centring on each new tile. At a tile index of 0 the offset
+                            // is clamped to 0 instead.
                             while (true)
                             {
                                 double lat = sounding.node.lat;
@@ -1041,20 +1054,29 @@ namespace MarinePlotter
                                 bool bChanged = false;
                                 if (NX < 0)
                                 {
-                                    bChanged = true;
                                     if (nthTileX > 0)
+                                    {
+                                        bChanged = true;
                                         nthTileX--;
+                                    }
+                                    else
+                                        NX = 0;
                                 }
 
                                 if (NY < 0)
                                 {
-                                    bChanged = true;
                                     if (nthTileY > 0)
+                                    {
+                                        bChanged = true;
                                         nthTileY--;
+                                    }
+                                    else
+                                        NY = 0;
                                 }
 
                                 if (bChanged)
                                 {
+                                    NT = "";
                                     nt = ClassNcvTiles.GetTile(nthTileX, nthTileY, level);
                                     if (nt == null)
                                     {
@@ -1108,6 +1130,7 @@ namespace MarinePlotter
                             if (ClassMemory.PercentPhysicalMemoryUsed() > 90 || ClassNcvTiles.NcvTiles.Count > 9999)
                             {
                                 SaveTiles();
+                                NT = "";
                             }
                         }
                     }
