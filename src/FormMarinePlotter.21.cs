@@ -51,6 +51,7 @@ namespace MarinePlotter {
 			SetPlotScale(level, true);
 
 			ClassNcvTiles.Clear();
+			int levelStart = level;
 			int fileCount = 0;
 			foreach (string file in fileList) {
 				fileCount++;
@@ -71,9 +72,10 @@ namespace MarinePlotter {
 					return false;
 				}
 
-				// level is not reset per file, so once the first file reaches levelMax the later
-				// files run no levels at all.
-				for (; level <= levelMax; level++) {
+				// level restarts from the starting level for each file, so every file runs
+				// all levels.
+				for (level = levelStart; level <= levelMax; level++) {
+					SetPlotScale(level, true);
 
 					List<ClassMcgSounding> MS = GetXyzSoundingList(file, level);
 					if (MS == null || MS.Count == 0) {
@@ -196,21 +198,26 @@ namespace MarinePlotter {
 
 									bool bGotY = false;
 									if (x1 < 0) {
-										bGotY = true;
 										if (xTile > 0) {
+											bGotY = true;
 											xTile--;
+										} else {
+											x1 = 0;
 										}
 									}
 									if (y1 < 0) {
-										bGotY = true;
 										if (yTile > 0) {
+											bGotY = true;
 											yTile--;
+										} else {
+											y1 = 0;
 										}
 									}
 									if (!bGotY) {
 										break;
 									}
 
+									keyPrev = string.Format("{0},{1}", xTile, yTile);
 									Tile = ClassNcvTiles.GetTile(xTile, yTile, level);
 									if (Tile == null) {
 										Tile = new ClassNcvTile(xTile, yTile, level);
@@ -259,6 +266,7 @@ namespace MarinePlotter {
 								if ((ClassMemory.PercentPhysicalMemoryUsed() > 90) || ClassNcvTiles.NcvTiles.Count>9999) {
 									// getting low on memory
 									SaveTiles();
+									keyPrev = "";
 								}
 							}
 						}
