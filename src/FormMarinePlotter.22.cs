@@ -81,6 +81,7 @@ namespace MarinePlotter
                     if (ClassMemory.PercentPhysicalMemoryUsed() > 90 || ClassNcvTiles.NcvTiles.Count > 9999)
                     {
                         SaveTiles();
+                        tileXprev = -1;
                     }
 
                     nodeList = area.GetNodeList();
@@ -129,7 +130,7 @@ namespace MarinePlotter
                             // single-node polygon therefore produces nothing.
                             if (iNode >= nodeList.Count)
                             {
-                                stopArea = true;
+                                nextPolygon = true;
                                 break;
                             }
 
@@ -216,6 +217,13 @@ namespace MarinePlotter
                                 if (ClassMemory.PercentPhysicalMemoryUsed() > 90 || ClassNcvTiles.NcvTiles.Count > 9999)
                                 {
                                     SaveTiles();
+                                    xTile = new ClassNcvTile(tileX, tileY, level);
+                                    string path = ClassNcvTiles.GetNcvTilePath(tileX, tileY, level);
+                                    if (File.Exists(path))
+                                    {
+                                        if (!xTile.FileOpen(path)) return false;
+                                    }
+                                    ClassNcvTiles.Add(xTile);
                                 }
 
                                 try
