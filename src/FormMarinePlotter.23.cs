@@ -69,6 +69,7 @@ namespace MarinePlotter
                     if (ClassMemory.PercentPhysicalMemoryUsed() > 90 || ClassNcvTiles.NcvTiles.Count > 9999)
                     {
                         SaveTiles();
+                        t00x = -1;
                     }
                     nodes = _line.GetNodeList();
                     if (nodes.Count == 0)
@@ -176,6 +177,7 @@ namespace MarinePlotter
                     if (ClassMemory.PercentPhysicalMemoryUsed() > 90 || ClassNcvTiles.NcvTiles.Count > 9999)
                     {
                         SaveTiles();
+                        ClassNcvTiles.Add(tile);
                     }
 
                     try
@@ -221,7 +223,7 @@ namespace MarinePlotter
                         if (tile.AddToNodeLists(nodeList, dx, dy) == null)
                         {
                             ClassNcvLog.Write(string.Format("ClassNcvTile.AddToNodeList[1] ... invalid node ({0},{1}) file {2} {3} line {4}, node {5}", dx, dy, ifile, acronym, il, i1));
-                            break;
+                            continue;
                         }
                     }
 
