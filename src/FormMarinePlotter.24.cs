@@ -78,7 +78,7 @@ namespace MarinePlotter
               }
             }
             nodeLists.Add(nodeList);
-            i1 = i2 + 1;
+            i1 = i2;
             break;
           }
         }
@@ -676,10 +676,10 @@ namespace MarinePlotter
           }
           this.ShowWait(true, "Getting the ENC bin-file . . . please wait", true, true);
           // Level -1 is passed through to IsObjectSelected for every object kind.
-          List<ClassMcgArea> objectAcronymAreaList = this.GetObjectAcronymAreaList(file, -1);
-          List<ClassMcgLine> objectAcronymLineList = this.GetObjectAcronymLineList(file, -1);
-          List<ClassMcgPoint> acronymPointList = this.GetObjectAcronymPointList(file, -1);
-          List<ClassMcgSounding> objectAcronymSoundingList = this.GetObjectAcronymSoundingList(file, -1);
+          List<ClassMcgArea> objectAcronymAreaList = this.GetObjectAcronymAreaList(file, -1) ?? new List<ClassMcgArea>();
+          List<ClassMcgLine> objectAcronymLineList = this.GetObjectAcronymLineList(file, -1) ?? new List<ClassMcgLine>();
+          List<ClassMcgPoint> acronymPointList = this.GetObjectAcronymPointList(file, -1) ?? new List<ClassMcgPoint>();
+          List<ClassMcgSounding> objectAcronymSoundingList = this.GetObjectAcronymSoundingList(file, -1) ?? new List<ClassMcgSounding>();
           this.ShowWait(true, string.Format("Drawing the ENC {0} bin-file {1} of {2} . . . please wait", (object) str, (object) ++num1, (object) files.Length), true, true);
           Bitmap overlayClone = ClassBitmaps.GetOverlayClone();
           using (Graphics graphics = ClassDisplay.GetGraphics(overlayClone))
@@ -750,10 +750,10 @@ namespace MarinePlotter
             continue;
           }
           this.ShowWait(true, "Getting the MCG bin-file . . . please wait", true, true);
-          List<ClassMcgArea> objectAcronymAreaList = this.GetObjectAcronymAreaList(file, -1);
-          List<ClassMcgLine> objectAcronymLineList = this.GetObjectAcronymLineList(file, -1);
-          List<ClassMcgPoint> acronymPointList = this.GetObjectAcronymPointList(file, -1);
-          List<ClassMcgSounding> objectAcronymSoundingList = this.GetObjectAcronymSoundingList(file, -1);
+          List<ClassMcgArea> objectAcronymAreaList = this.GetObjectAcronymAreaList(file, -1) ?? new List<ClassMcgArea>();
+          List<ClassMcgLine> objectAcronymLineList = this.GetObjectAcronymLineList(file, -1) ?? new List<ClassMcgLine>();
+          List<ClassMcgPoint> acronymPointList = this.GetObjectAcronymPointList(file, -1) ?? new List<ClassMcgPoint>();
+          List<ClassMcgSounding> objectAcronymSoundingList = this.GetObjectAcronymSoundingList(file, -1) ?? new List<ClassMcgSounding>();
           this.ShowWait(true, string.Format("Drawing the MCG {0} bin-file {1} of {2} . . . please wait", (object) str, (object) ++num1, (object) files.Length), true, true);
           Bitmap overlayClone = ClassBitmaps.GetOverlayClone();
           using (Graphics graphics = ClassDisplay.GetGraphics(overlayClone))
