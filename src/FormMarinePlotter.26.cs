@@ -19,6 +19,7 @@ namespace MarinePlotter
             double lat1 = 0;
             double lon1 = 0;
             string s = "";
+            float featureDepth = depth;
 
             foreach (ClassEncData chart in ClassENC.EncList)
             {
@@ -42,7 +43,7 @@ namespace MarinePlotter
                         if (string.IsNullOrWhiteSpace(ds = area.item.GetDepthValue(1).Trim())) continue;
                         try
                         {
-                            depth = float.Parse(ds, CultureInfo.InvariantCulture);
+                            featureDepth = float.Parse(ds, CultureInfo.InvariantCulture);
                         }
                         catch (Exception)
                         {
@@ -50,7 +51,7 @@ namespace MarinePlotter
                         }
                         // Only features strictly shallower than safeDepth are candidates. A depth
                         // equal to safeDepth is treated as safe.
-                        if (depth >= safeDepth) continue;
+                        if (featureDepth >= safeDepth) continue;
                         foreach (ClassCoordinate point in area.areaVector.List)
                         {
                             if (bTerminate)
@@ -71,9 +72,10 @@ namespace MarinePlotter
 
                             // A strict less-than keeps the first of two equal distances.
                             if (!(dist < distance)) continue;
-                            Console.WriteLine(@"Line {0}, depth {1}, distance {2}", area.item.acronym, depth, dist);
+                            Console.WriteLine(@"Line {0}, depth {1}, distance {2}", area.item.acronym, featureDepth, dist);
                             s = area.item.acronym;
                             distance = dist;
+                            depth = featureDepth;
                             lat1 = point.lat;
                             lon1 = point.lon;
                         }
@@ -91,13 +93,13 @@ namespace MarinePlotter
                     if (string.IsNullOrWhiteSpace(ds = line.item.GetDepthValue(1).Trim())) continue;
                     try
                     {
-                        depth = float.Parse(ds, CultureInfo.InvariantCulture);
+                        featureDepth = float.Parse(ds, CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
                     {
                         continue;
                     }
-                    if (depth >= safeDepth) continue;
+                    if (featureDepth >= safeDepth) continue;
                     foreach (ClassCoordinate point in line.lineVector.List)
                     {
                         if (bTerminate)
@@ -112,9 +114,10 @@ namespace MarinePlotter
                             break;
                         }
                         if (!(dist < distance)) continue;
-                        Console.WriteLine(@"Line {0}, depth {1}, distance {2}", line.item.acronym, depth, dist);
+                        Console.WriteLine(@"Line {0}, depth {1}, distance {2}", line.item.acronym, featureDepth, dist);
                         s = line.item.acronym;
                         distance = dist;
+                        depth = featureDepth;
                         lat1 = point.lat;
                         lon1 = point.lon;
                     }
@@ -135,13 +138,13 @@ namespace MarinePlotter
                     if (string.IsNullOrWhiteSpace(ds = point.item.GetDepthValue(1).Trim())) continue;
                     try
                     {
-                        depth = float.Parse(ds, CultureInfo.InvariantCulture);
+                        featureDepth = float.Parse(ds, CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
                     {
                         continue;
                     }
-                    if (depth >= safeDepth) continue;
+                    if (featureDepth >= safeDepth) continue;
                     try
                     {
                         dist = Math.Abs(1000.0 * ClassMercatorProjection.GetDistance(point.lat, point.lon, gpsLat, gpsLon));
@@ -153,10 +156,11 @@ namespace MarinePlotter
                         // just one feature.
                         break;
                     }
-                    Console.WriteLine(@"Point {0}, depth {1}, distance {2}", point.item.acronym, depth, dist);
+                    Console.WriteLine(@"Point {0}, depth {1}, distance {2}", point.item.acronym, featureDepth, dist);
                     if (!(dist < distance)) continue;
                     s = point.item.acronym;
                     distance = dist;
+                    depth = featureDepth;
                     lat1 = point.lat;
                     lon1 = point.lon;
                 }
@@ -673,9 +677,10 @@ namespace MarinePlotter
                     DoPendingEvents();
                     if (img.bClipModified)
                         ShouldSaveIMG(img);
-                    // The bitmap is disposed without a null check, unlike the RNC and close-all
+                    // The bitmap is disposed only when loaded, as in the RNC and close-all
                     // paths.
-                    img.bitmap.Dispose();
+                    if (img.bitmap != null)
+                        img.bitmap.Dispose();
                     ClassIMG.ImgList.Remove(img);
                     var chartName = img.GetChartName();
                     if ((ClassForms.formImgCatalogue != null) && ClassForms.formImgCatalogue.Visible)
