@@ -363,8 +363,8 @@ namespace MarinePlotter
             int dxi;
             int dyi;
 
-            // One ClassCoordinate instance is reused for every Add, so all entries added by this
-            // call refer to the same object and end up with the last centre written.
+            // Each centre is written into tp and a copy of it is added, so every entry keeps its
+            // own centre.
             ClassCoordinate tp = new ClassCoordinate();
             if (x1 == x2)
             {
@@ -407,7 +407,7 @@ namespace MarinePlotter
                     g.DrawRectangle(penRed, R);
                     tp.lon = GetLonFromX(R.X + R.Width / 2);
                     tp.lat = GetLatFromY(R.Y + R.Height / 2);
-                    tracePointList.Add(tp);
+                    tracePointList.Add(new ClassCoordinate(tp.lat, tp.lon));
                 }
                 return;
             }
@@ -448,7 +448,7 @@ namespace MarinePlotter
                     g.DrawRectangle(penRed, R);
                     tp.lon = GetLonFromX(R.X + R.Width / 2);
                     tp.lat = GetLatFromY(R.Y + R.Height / 2);
-                    tracePointList.Add(tp);
+                    tracePointList.Add(new ClassCoordinate(tp.lat, tp.lon));
                 }
                 return;
             }
@@ -460,8 +460,7 @@ namespace MarinePlotter
             y = y1;
 
             // Diagonal case: unit direction scaled by half the box size. The loop continues only
-            // while both x and y are below their end values, so it stops when either end is passed
-            // and draws nothing if x2 < x1 or y2 < y1.
+            // while neither x nor y has reached its end value, so it stops when either end is passed.
             double d = Math.Sqrt(dxi * dxi + dyi * dyi);
             double dx = dxi / d;
             double dy = dyi / d;
@@ -471,7 +470,7 @@ namespace MarinePlotter
             dxi = (int)(dx * Ri1);
             dyi = (int)(dy * Ri2);
 
-            while (x < x2 && y < y2)
+            while ((x2 - x) * dx > 0 && (y2 - y) * dy > 0)
             {
                 int rx = (int)x - Ri1;
                 int ry = (int)y - Ri2;
@@ -480,7 +479,7 @@ namespace MarinePlotter
                 g.DrawRectangle(penRed, R);
                 tp.lon = GetLonFromX(R.X + R.Width / 2);
                 tp.lat = GetLatFromY(R.Y + R.Height / 2);
-                tracePointList.Add(tp);
+                tracePointList.Add(new ClassCoordinate(tp.lat, tp.lon));
                 x += dxi;
                 y += dyi;
             }
@@ -690,7 +689,7 @@ namespace MarinePlotter
             ClassForms.formAIS.EnableAIS(false);
             ClassForms.formGPS.ClearGPS();
             bApplyUpdates = true;
-            if (scanFiles.Length == 0)
+            if (scanFiles == null || scanFiles.Length == 0)
             {
                 MessageBox.Show(this, "The file scan list is empty.\r\n\r\nTry the \"Reset\" button in the \"Test All Charts\" form; then, restart the test.",
                     "Could not start the chart test.");
