@@ -1000,12 +1000,12 @@ namespace MarinePlotter
 
         /// <summary>
         /// The two-point form widens the window by 4 pixels horizontally on each side. The vertical
-        /// terms are +4 at p1.Y and -4 at p2.Y.
+        /// terms are -4 at p1.Y and +4 at p2.Y.
         /// </summary>
         public bool GetPickWindow(Point p1, Point p2, ref double north, ref double west, ref double south, ref double east)
         {
-            north = GetLatFromY(p1.Y + 4);
-            south = GetLatFromY(p2.Y - 4);
+            north = GetLatFromY(p1.Y - 4);
+            south = GetLatFromY(p2.Y + 4);
             west = GetLonFromX(p1.X - 4);
             east = GetLonFromX(p2.X + 4);
 
