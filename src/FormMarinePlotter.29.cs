@@ -365,9 +365,9 @@ namespace MarinePlotter
 
 				// On screen a tile is 256 pixels halved for each level deeper than the current
 				// one. Example: tile level 14 at scale 12 gives 64 pixels. A tile at a coarser
-				// level makes the shift count negative, and C# masks the shift count, so no
-				// enlargement happens.
-				cpixels >>= (int)TL.Z - scale;
+				// level is doubled for each level coarser than the current one instead.
+				int dz = (int)TL.Z - scale;
+				cpixels = (dz >= 0) ? (cpixels >> dz) : (cpixels << -dz);
 
 				// Keep at least 1 pixel so very deep tiles still show as points.
 				if (cpixels < 1)
@@ -1387,7 +1387,7 @@ namespace MarinePlotter
 				return;
 			}
 
-			FitAisTargets(lat1, lon1, AisData.lat, AisData.lon);
+			FitAisTargets(Math.Max(lat1, AisData.lat), Math.Min(lon1, AisData.lon), Math.Min(lat1, AisData.lat), Math.Max(lon1, AisData.lon));
 
 			// Zooming out one level after the fit leaves a margin around the vessel and the
 			// target.
