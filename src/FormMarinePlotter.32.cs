@@ -386,7 +386,7 @@ namespace MarinePlotter
                                             // inside the rectangle vertically leaves the view
                                             // unchanged. The same holds for left and right when it
                                             // is inside horizontally.
-                                            return;
+                                            goto resumeTimer;
                                         }
                                     } else if ((22.5 <= heading) && (heading < 67.5)) {
                                         // up-right ==> right and up
@@ -404,7 +404,7 @@ namespace MarinePlotter
                                         } else if (vy < boundaryMiddleY) {
                                             vy = vy - (halfHeight - 1);
                                         } else {
-                                            return;
+                                            goto resumeTimer;
                                         }
                                     } else if ((67.5 <= heading) && (heading < 112.5)) {
                                         // right
@@ -413,7 +413,7 @@ namespace MarinePlotter
                                         } else if (vx < boundary.Left) {
                                             vx = vx + (halfWidth - (1 + boundary.Left - vx));
                                         } else {
-                                            return;
+                                            goto resumeTimer;
                                         }
                                     } else if ((112.5 <= heading) && (heading < 157.5)) {
                                         // down-right ==> right and down
@@ -436,7 +436,7 @@ namespace MarinePlotter
                                         } else if (vy < boundary.Top) {
                                             vy = vy + (halfHeight - (1 + boundary.Top - vy));
                                         } else {
-                                            return;
+                                            goto resumeTimer;
                                         }
                                     } else if ((202.5 <= heading) && (heading < 247.5)) {
                                         // down-left ==> left and down
@@ -452,7 +452,7 @@ namespace MarinePlotter
                                         } else if (vy < boundaryMiddleY) {
                                             vy = vy + (halfHeight - 1);
                                         } else {
-                                            return;
+                                            goto resumeTimer;
                                         }
                                     } else if ((247.5 <= heading) && (heading < 292.5)) {
                                         // left
@@ -461,7 +461,7 @@ namespace MarinePlotter
                                         } else if (vx < boundary.Left) {
                                             vx = vx - (halfWidth - (1 + boundary.Left - vx));
                                         } else {
-                                            return;
+                                            goto resumeTimer;
                                         }
                                     } else if ((292.5 <= heading) && (heading < 337.5)) {
                                         // up-left ==> left and up
@@ -517,6 +517,7 @@ namespace MarinePlotter
             }
 
             // redraw to show a new position of the vessels
+            resumeTimer:
             SetPaintMode(PaintMode.DrawVessel);
 
             // resume the countdown
