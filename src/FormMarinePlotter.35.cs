@@ -48,6 +48,8 @@ namespace MarinePlotter
             }
 
             bMouseMoveBusy = true;
+            try
+            {
 
             if (plotButtonIP.Checked)
             {
@@ -2069,7 +2071,7 @@ namespace MarinePlotter
 
                                                         ShowInformationPickerMarks(graphics, mouseCoordinate);
 
-                                                        if ((lat[0] < latSouth) || (lat[0] > latNorth) || (lon[0] < lonWest) || (lon[0] > lonEast))
+                                                        if ((mouseCoordinate.lat < latSouth) || (mouseCoordinate.lat > latNorth) || (mouseCoordinate.lon < lonWest) || (mouseCoordinate.lon > lonEast))
                                                             continue;
 
                                                         string information = String.Format("Reference ({0:F6},{1:F6})\r\nOffset to... ({2:F6},{3:F6})",
@@ -2590,7 +2592,11 @@ namespace MarinePlotter
             }
 
         end:;
-            bMouseMoveBusy = false;
+            }
+            finally
+            {
+                bMouseMoveBusy = false;
+            }
         }
     }
 }
