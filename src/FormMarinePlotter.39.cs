@@ -484,7 +484,7 @@ namespace MarinePlotter
                 {
                     if (mcg.Visible)
                     {
-                        if (mcg.Contains(latitude, longitude) || !mcg.Boundary.PointInPolygon(latitude, longitude))
+                        if (mcg.Contains(latitude, longitude) || mcg.Boundary.PointInPolygon(latitude, longitude))
                         {
                             string chartName = mcg.GetChartName();
                             string e = string.Format("MCG: {0}\r\n",chartName);
