@@ -139,6 +139,8 @@ namespace MarinePlotter
             bool GPS = false;
             bool FOLLOWING = false;
 
+            try
+            {
             while (reader.Read())
             {
                 if ((reader.Name == "MarinePlotter_COPY_Placement") && reader.HasAttributes)
@@ -209,6 +211,14 @@ namespace MarinePlotter
                     // continues past it.
                     reader.MoveToElement();
                 }
+            }
+            }
+            catch (Exception exception)
+            {
+                reader.Close();
+                MessageBox.Show(this, $"MarinePlotter COPY placment file:\r\n\r\n{settingsFile}\r\n\r\n{exception.Message}",
+                    "Could not read the MarinePlotter COPY settings");
+                return false;
             }
             reader.Close();
 
