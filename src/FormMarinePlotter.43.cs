@@ -1059,6 +1059,8 @@ namespace MarinePlotter
             catch (Exception ex)
             {
                 ClassErrors.Write("Error0427", "FormMarinePlotter", ".Form_Load " + ex.Message);
+                ExitMarinePlotter();
+                return;
             }
             
             // These steps run even after the handled failures above. The mouse pointer is placed
