@@ -527,8 +527,8 @@ namespace MarinePlotter
                 if (ClassIMG.IsLoaded(fileName))
                 {
                     MessageBox.Show(this, fileName, "The chart is already opened.");
-                    // This return skips the ShowWait(false) at the end. If an earlier file raised
-                    // the wait display, it stays up.
+                    // The wait display raised by an earlier file is hidden before returning.
+                    ShowWait(false, "", true, true);
                     return;
                 }
                 // Takes the file name without folder or extension for the wait message. For
