@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Speech.Synthesis;
@@ -24,7 +25,7 @@ namespace MarinePlotter
       {
          ClassCoordinate location = ClassCoordinateDisplay.GetCoordinate();
          Clipboard.Clear();
-         Clipboard.SetText(string.Format("{0:F6},{1:F6}", location.lat, location.lon));
+         Clipboard.SetText(string.Format(CultureInfo.InvariantCulture, "{0:F6},{1:F6}", location.lat, location.lon));
          ClassIMG.pReference = location;
       }
 
