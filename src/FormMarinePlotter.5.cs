@@ -868,6 +868,12 @@ namespace MarinePlotter
                         catch (Exception exc)
                         {
                             ClassErrors.Write("Error0047", "FormMarinePlotter", string.Format(".FileOpenENC ... Build failed: {0}", exc.Message));
+                            ClassENC.EncList.Remove(EncChart);
+                            chartState = ChartState.None;
+                            if (bWait)
+                            {
+                                ShowWait(false, "", true, true);
+                            }
                             EnableTools(bWasEnableTools);
                             EncChart = null;
                             return false;
@@ -1011,9 +1017,9 @@ namespace MarinePlotter
         private void UpdateChart(ClassEncData chart, string pathname, ref bool bTerminate, bool showProgress)
         {
             List<string> list = GetChartUpdates(pathname);
-            // The stop flag is cleared after the update list is built, so a stop that arrived
-            // during the base load does not skip the updates.
-            ShouldTerminate(false);
+            // A stop request that arrived before the updates ends the call without applying
+            // them, and the stop flag is kept.
+            if (bTerminate) return;
             if (list != null)
             {
                 foreach (string v in list)
