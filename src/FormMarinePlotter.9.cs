@@ -817,7 +817,7 @@ namespace MarinePlotter
 
                 try
                 {
-                    wImageRes = System.Drawing.Image.FromStream(s1);
+                    using (Image img = System.Drawing.Image.FromStream(s1)) { wImageRes = new Bitmap(img); }
                     WebResponseClose(wRes);
                 }
                 catch (Exception ex)
