@@ -342,8 +342,9 @@ namespace MarinePlotter
         {
             Refresh();
             ClearMouseModal();
-            // The current file is closed first, without a save prompt, so the file being deleted
+            // The current file is closed first, after a save prompt, so the file being deleted
             // may be the open one.
+            ShouldSaveCoastlineSegmentsFile();
             ClassCoastline.Close();
             if (openCoastlineSegementsFileDialog.ShowDialog(this) == DialogResult.OK)
             {
@@ -412,12 +413,12 @@ namespace MarinePlotter
         {
             if (ClassCoastline.Modified)
             {
-                // Modified is cleared before the prompt, so choosing No drops the changes and the
+                // Modified is cleared when No is chosen, so the changes are dropped and the
                 // prompt does not come back.
-                ClassCoastline.Modified = false;
                 if(MessageBox.Show(this, "Do you want to save the changes?", "The coastline segments file data has changed",
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                 {
+                    ClassCoastline.Modified = false;
                     return;
                 }
                 // With no path set, the save goes through the Save As dialog.
