@@ -473,6 +473,15 @@ namespace MarinePlotter
 		{
 			ClassMcgFeatureSoundings soundings = ClassForms.formMcgEditor.GetSoundings();
 			mcgSoundingCreate.Enabled = true;
+			if (soundings == null)
+			{
+				mcgSoundingModify.Enabled = false;
+				mcgSoundingDelete.Enabled = false;
+				mcgSoundingUndo.Enabled = false;
+				mcgSoundingCopy.Enabled = false;
+				mcgSoundingPaste.Enabled = false;
+				return;
+			}
 			// The undo item shows the pending count, for example "Undo 2", or plain "Undo" when
 			// there is none.
 			if (soundings.UndoCount() > 0)
@@ -734,9 +743,9 @@ namespace MarinePlotter
 			mcgSelectedPointCopy = null;
 			mcgLineCreate.Enabled = true;
 			// The line selection comes from the stored field, not from the cursor position. Select
-			// is offered only when no line is selected.
+			// or Un-select is always offered.
 			ClassMcgFeature line = mcgSelectedLine;
-			mcgLineSelect.Enabled = (line == null);
+			mcgLineSelect.Enabled = true;
 			mcgLineGoToChain.Enabled = (mcgChainReference != null);
 			if (line == null)
 			{
@@ -916,7 +925,7 @@ namespace MarinePlotter
 			if (node == null)
 				return;
 			mcgSelectedNode = node;
-			mcgLineAppendChainNode.Checked = !mcgLineAppendChainNode.Checked;
+			mcgLineInsertChainNode.Checked = !mcgLineInsertChainNode.Checked;
 		}
 
 
