@@ -266,8 +266,8 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Checks mcgAreaAppendChainNode, not the insert item, so this handler arms the same mode
-        /// as append-from-chain.
+        /// Arms insert-from-chain mode anchored at the node of the selected area under the
+        /// mouse-down point.
         /// </summary>
         void MCG_AreaInsertChainNode(object sender, EventArgs e)
         {
@@ -287,7 +287,7 @@ namespace MarinePlotter
                 return;
             }
 
-            mcgAreaAppendChainNode.Checked = true;
+            mcgAreaInsertChainNode.Checked = true;
             mcgSelectedNode = mcgNode;
         }
 
@@ -591,12 +591,14 @@ namespace MarinePlotter
                     if (!fullPathAndName.ToLower().Contains(".kap"))
                     {
                         MessageBox.Show(this, string.Format("ClassRNC.Open failed\r\n\r\n{0}\r\n\r\nThe file extension is not KAP.", fullPathAndName), "Could not open the RNC file");
+                        ShowWait(false, "", true, true);
                         return;
                     }
 
                     if (ClassRNC.IsLoaded(fullPathAndName))
                     {
                         MessageBox.Show(this, fullPathAndName, "The chart is already opened.");
+                        ShowWait(false, "", true, true);
                         return;
                     }
 
@@ -635,6 +637,7 @@ namespace MarinePlotter
                             ClassErrors.Write("Error0451", "FormMarinePlotter", string.Format(".GetImageFileHeader ... Could not find the image file header:\r\n{0}", fullPathAndName));
                         }
 
+                        ShowWait(false, "", true, true);
                         return;
                     }
 
@@ -647,8 +650,7 @@ namespace MarinePlotter
                     FitToView(rectangle);
                 }
 
-                // Sorting and hiding the wait message run only when every file in the batch
-                // loaded.
+                // Sorting runs only when every file in the batch loaded.
                 ClassRNC.Sort();
 
                 ShowWait(false, "", true, true);
