@@ -19,9 +19,8 @@ namespace MarinePlotter
                     // termination is requested.
                     if (this.bTerminate) return;
 
-                    // When a selection exists (SelectedFridRcid > 0), the first point that passes
-                    // the visibility checks is drawn highlighted and the whole method returns, so
-                    // no later point in the list is drawn on this pass.
+                    // When a selection exists (SelectedFridRcid > 0), every point that passes
+                    // the visibility checks is drawn through DrawHighlight on this pass.
                     if (point.visible && ((point.IsViewable(W, H) && ClassDisplay.ValidScale(point.scamin))))
                     {
                         if (point.item == null)
@@ -42,9 +41,9 @@ namespace MarinePlotter
                                 {
                                     ClassErrors.Write("Error0165", "FormMarinePlotter", string.Format(".DrawPoints point.DrawHighlight: {0}\r\n{1}", error.Message, error.StackTrace));
                                 }
-                                // This return leaves the foreach, not just the branch, so at most
-                                // one point is drawn per call while something is selected.
-                                return;
+                                // Moves on to the next point, so every point is drawn per call
+                                // while something is selected.
+                                continue;
                             }
                             else
                             {
