@@ -297,14 +297,15 @@ namespace MarinePlotter
             ClassAisVesselData alarmData;
             double ownLat = ClassGPS.latFix;
             double ownLon = ClassGPS.lonFix;
-            // This is declared outside the loop, so a depth set for one point carries into the key
-            // built for the next new point.
+            // This is declared outside the loop and reset for each point, so a new key starts with
+            // an unknown depth.
             float depth = float.MaxValue;  // depth initialized to max until a depth is known
             try
             {
                 foreach (var point in mcg.Points.list)
                 {
                     if (this.bTerminate) { return; }
+                    depth = float.MaxValue;  // depth unknown until set for this point
                     bool isAboveWater = this.IsAboveWater(point.acronym);
                     bool isBelowWater = this.IsBelowWater(point.acronym);
                     // Features that are neither above nor below water, by acronym, are not hazards
