@@ -235,13 +235,20 @@ namespace MarinePlotter
                             // it is kept.
                             if (IsBlankTile(file))
                             {
-                                // No try block here, so an I/O error while deleting a blank tile
-                                // propagates out of this method.
-                                File.Delete(file);
-                                deleteList.Add(key);
-                                ClassTiles.CountDeleted++;
-                                TileCacheSelectionRectangle = null;
-                                ShowWait(true, $@"Deleted {ClassTiles.CountDeleted} of {ClassTiles.ScannedTileLocationList.Count} blank tiles.", true, false);
+                                // A failed delete is counted and shown in the manager form, so one
+                                // locked file does not stop the batch.
+                                try
+                                {
+                                    File.Delete(file);
+                                    deleteList.Add(key);
+                                    ClassTiles.CountDeleted++;
+                                    TileCacheSelectionRectangle = null;
+                                    ShowWait(true, $@"Deleted {ClassTiles.CountDeleted} of {ClassTiles.ScannedTileLocationList.Count} blank tiles.", true, false);
+                                }
+                                catch (Exception)
+                                {
+                                    ClassForms.formTileCacheManager.SetErrorXXX(++ClassTiles.CountXXX);
+                                }
                             }
 
                             ProgressBarIncrement();
@@ -441,9 +448,8 @@ namespace MarinePlotter
                                 {
                                     // For flipped sources the Y index counts from the opposite
                                     // edge, so it is mirrored. For example, at level 3 (8 rows),
-                                    // Y=2 becomes 6. The result is levelCount - y rather than
-                                    // levelCount - 1 - y.
-                                    tileY = levelCount - tileY; // therefore Flip the Y
+                                    // Y=2 becomes 5. The result is levelCount - 1 - y.
+                                    tileY = levelCount - 1 - tileY; // therefore Flip the Y
                                 }
 
                                 // create a location
@@ -615,7 +621,7 @@ namespace MarinePlotter
 
         /// <summary>
         /// Returns true when every 4-byte pixel has alpha 0. The step of 4 and the B, G, R, A byte
-        /// order assume a 32-bit ARGB pixel format. Other formats are read with this same layout.
+        /// order match the 32-bit ARGB format the bits are locked in. Other formats are converted to it.
         /// </summary>
         public bool IsBlankTile(Bitmap bmp)
         {
@@ -624,7 +630,7 @@ namespace MarinePlotter
 
             // Lock the bitmap's bits.
             var rect = new Rectangle(0, 0, bmp.Width, bmp.Height);
-            var bmpData = bmp.LockBits(rect, ImageLockMode.ReadOnly, bmp.PixelFormat);
+            var bmpData = bmp.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
             // Get the address of the first line.
             var ptr = bmpData.Scan0;
@@ -939,12 +945,12 @@ namespace MarinePlotter
                                     var tileDownloadParameters = new ClassTileDownloadParameters("", newPath,
                                         source,
                                         0f, 0f, tilePosition, level);
-                                    // When a download thread cannot be created, the method returns
-                                    // at once. This skips SHOWTARGA, so the saved settings are not
-                                    // restored and tools stay disabled.
+                                    // When a download thread cannot be created, the run goes to
+                                    // SHOWTARGA at once, so the saved settings are restored and
+                                    // tools are enabled again.
                                     if (!CreateTileDownloadThread(tileDownloadParameters))
                                     {
-                                        return;
+                                        goto SHOWTARGA;
                                     }
                                 }
                             }
