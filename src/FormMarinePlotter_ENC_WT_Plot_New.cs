@@ -1052,7 +1052,7 @@ ClassNcvTile GetNcvTile(ClassTileDownloadParameters data) {
 									catch (Exception e) {
 										ClassErrors.Write("Error0159", "FormMarinePlotter", string.Format(".DrawAreas area.DrawHighlight: {0}\r\n{1}", e.Message, e.StackTrace));
 									}
-									return;
+									continue;
 								}
 
 								try {
@@ -1096,7 +1096,7 @@ ClassNcvTile GetNcvTile(ClassTileDownloadParameters data) {
 							catch (Exception e) {
 								ClassErrors.Write("Error0162", "FormMarinePlotter", string.Format(".DrawLines line.DraHighlight: {0}\r\n{1}", e.Message, e.StackTrace));
 							}
-							return;
+							continue;
 						}
 
 						try {
