@@ -436,12 +436,12 @@ namespace MarinePlotter
             (e.Column.Index == ColumnName.Index) ||
             (e.Column.Index == ColumnTitle.Index))
             {
-                // Group, name and title are compared with string.CompareTo, which is
+                // Group, name and title are compared with string.Compare, which is
                 // culture-sensitive and places null before any text.
                 var val1 = (string)e.CellValue1;
                 var val2 = (string)e.CellValue2;
 
-                e.SortResult = val1.CompareTo(val2);
+                e.SortResult = string.Compare(val1, val2);
 
                 e.Handled = true;
                 return;
@@ -561,7 +561,7 @@ namespace MarinePlotter
                 dataGridView.Cursor = Cursors.Default;
                 this.UseWaitCursor = false;
             }
-            else
+            else if (row.IsNewRow)
             {
                 MessageBox.Show(this, "No selected charts available.",
                     "Could not open the charts");
@@ -1890,9 +1890,9 @@ namespace MarinePlotter
         {         
             try
             {
-                // The catalogue is saved only when the scan found files and ran to the end or was
-                // stopped; it is written to MCG.catalogue in the given folder.
-                if (this.LoadMcgCatalogue(chartFolder))   
+                // The catalogue is saved only when the scan found files and ran to the end; it is
+                // written to MCG.catalogue in the given folder.
+                if (this.LoadMcgCatalogue(chartFolder) && !this.bTerminate)   
                 {
                     this.catalogue.FileSave(chartFolder + "\\MCG.catalogue");
                 }
