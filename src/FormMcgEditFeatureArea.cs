@@ -17,7 +17,7 @@ namespace MarinePlotter
         public FormMcgEditFeatureArea(ClassMcgArea area)
         {
             // The Okay handler is attached before the null check so it is wired even when no area
-            // is given; with a null area it would then throw on area.acronym.
+            // is given; with a null area it simply closes the form.
             buttonOkay.Click += Button_Okay;
             if (area == null)
                 return;
@@ -93,7 +93,7 @@ namespace MarinePlotter
 
             // A type that is already set must be reset first; the buttons are corrected here in
             // case they were out of step with the area.
-            if (!string.IsNullOrWhiteSpace(area.acronym))
+            if (!string.IsNullOrWhiteSpace(area.acronym) && area.acronym != "NEWOBJ")
             {
                 MessageBox.Show(this, $"The object type is already defined as \"{area.acronym}\"",
                     "Could not set the object type");
@@ -176,7 +176,7 @@ namespace MarinePlotter
         {
             // Okay is refused while the area has no acronym, leaving Cancel as the only way out
             // without a type.
-            if (string.IsNullOrWhiteSpace(area.acronym))
+            if (area != null && string.IsNullOrWhiteSpace(area.acronym))
             {
                 MessageBox.Show(this, "Click the \"Set\" button to assign the select object type acronym or \"Cancel\" the form.", "Could not close the form");
                 return;
