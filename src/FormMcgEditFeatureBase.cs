@@ -74,6 +74,9 @@ namespace MarinePlotter
                 return;
             }
 
+            if (e.RowIndex < 0)
+                return;
+
             var row = dataGridViewObjects.Rows[e.RowIndex];
             GetRowData(row);
         }
