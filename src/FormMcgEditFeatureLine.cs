@@ -87,7 +87,7 @@ namespace MarinePlotter
 
             // A type already set must be reset first; the buttons are brought back in line with
             // the line's state.
-            if (!string.IsNullOrWhiteSpace(line.acronym))
+            if (!string.IsNullOrWhiteSpace(line.acronym) && line.acronym != "NEWOBJ")
             {
                 MessageBox.Show(this, $"The object type is already defined as \"{line.acronym}\"",
                     "Could not set the object type");
