@@ -165,7 +165,7 @@ namespace MarinePlotter
             if (point == null) return;
             // A point that already has a category is not overwritten; the buttons are switched to
             // the defined state instead.
-            if (!string.IsNullOrWhiteSpace(point.acronym))
+            if (!string.IsNullOrWhiteSpace(point.acronym) && point.acronym != "NEWOBJ")
             {
                 MessageBox.Show(
                     this,
