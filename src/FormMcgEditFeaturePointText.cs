@@ -76,7 +76,7 @@ namespace MarinePlotter
             }
             // A new Font is built on every change, so the old one is disposed here before it is
             // replaced.
-            labelSample.Font?.Dispose();
+            if (labelSample.Font != Font) labelSample.Font?.Dispose();
             labelSample.ForeColor = GetColor();
             labelSample.Font = font;
             labelSample.Text = text;
@@ -258,7 +258,7 @@ namespace MarinePlotter
             // buttonOK
             //
             buttonOK.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
-            buttonOK.DialogResult = DialogResult.OK;
+            buttonOK.DialogResult = DialogResult.None;
             buttonOK.Location = new Point(284, 13);
             buttonOK.Name = "buttonOK";
             buttonOK.Size = new Size(51, 23);
@@ -326,7 +326,7 @@ namespace MarinePlotter
             textBox.Name = "textBox";
             textBox.Size = new Size(232, 20);
             textBox.TabIndex = 2;
-            textBox.VisibleChanged += Sample_Update;
+            textBox.TextChanged += Sample_Update;
             //
             // labelSize
             //
