@@ -155,7 +155,7 @@ namespace MarinePlotter
 
             // An existing type is never overwritten. The buttons are switched to the defined state
             // instead.
-            if (!string.IsNullOrWhiteSpace(sounding.acronym))
+            if (!string.IsNullOrWhiteSpace(sounding.acronym) && sounding.acronym != "NEWOBJ")
             {
                 _ = MessageBox.Show(this, $"The object type is already defined as \"{sounding.acronym}\"", "Could not set the object type");
                 buttonReset.Enabled = true;
