@@ -3056,7 +3056,7 @@ namespace MarinePlotter
 
               string folderTo = lastPathname.Substring(0, i);
 
-              string[] versions = System.IO.Directory.GetFiles(folderTo, "v-*.mcg");
+              string[] versions = System.IO.Directory.Exists(folderTo) ? System.IO.Directory.GetFiles(folderTo, "v-*.mcg") : new string[0];
 
               // If an MCG is already open, send it back true.
               // Otherwise, it will close below.
