@@ -653,6 +653,7 @@ namespace MarinePlotter
 			}
 		private void FileImportCountryNames()
 			{
+			ShouldSave();
 			if (String.IsNullOrWhiteSpace(openCsvFileDialog.InitialDirectory))
 				{
 				string path = ClassRegistry.GetNamedLocationsCsvFolder();
@@ -680,6 +681,7 @@ namespace MarinePlotter
 			}
 		private void FileImportCSV(bool merge = false)
 			{
+			ShouldSave();
 			SetTitle("");
 			this.formSettings.Pathname = "";
 
@@ -808,8 +810,11 @@ namespace MarinePlotter
 				return false;
 
 			busySelectionChanged = true;
-			comboBoxTypes.Items.Clear();
-			comboBoxTypes.Items.Add("All");
+			if (!merge)
+				{
+				comboBoxTypes.Items.Clear();
+				comboBoxTypes.Items.Add("All");
+				}
 
 			bTerminate = false;
 			this.UseWaitCursor = true;
@@ -957,6 +962,7 @@ namespace MarinePlotter
 				busySelectionChanged = false;
 				WindowState = FormWindowState.Normal;
 				labelItemCount.Text = dataGridView.Rows.Count.ToString();
+				dataGridView.Show();
 
 				this.progressBar.Style = ProgressBarStyle.Continuous;
 				this.progressBar.Value = 0;
@@ -1757,6 +1763,9 @@ namespace MarinePlotter
 							}
 						if (bTerminate)
 							break;
+						for (int k = 0; k < strarr.Length; k++)
+							if (strarr[k] == null)
+								strarr[k] = "";
 						if (String.IsNullOrWhiteSpace(strarr[0]))
 							continue;
 						string classification = strarr[9].Trim();   // classification C = coastal; N = non-coastal; P = populated; T = terrestrial; U = underground; Z = data for this place not currently available
@@ -1928,7 +1937,7 @@ namespace MarinePlotter
 			if (String.IsNullOrWhiteSpace(strarr[0]))
 				return;
 
-			string type = strarr[2].Trim();
+			string type = (strarr[2] ?? "").Trim();
 
 			if (String.IsNullOrWhiteSpace(type))
 				return;
@@ -2007,7 +2016,7 @@ namespace MarinePlotter
 			if (String.IsNullOrWhiteSpace(strarr[0]))
 				return;
 
-			string type = strarr[2].Trim();
+			string type = (strarr[2] ?? "").Trim();
 
 			if (String.IsNullOrWhiteSpace(type))
 				return;
