@@ -102,9 +102,8 @@ namespace MarinePlotter {
 			DataGridViewCell cell = dataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex];
 			cell.ErrorText = ""; // default to no error
 
-			// A blank value includes the space and tab separators, so those cells also fail
-			// validation when edited.
-			if (string.IsNullOrWhiteSpace((string)cell.Value)) {
+			// Only an empty value fails here; the space and tab separators are valid values.
+			if (string.IsNullOrEmpty((string)cell.Value)) {
 				cell.ErrorText = "error";
 				e.Cancel = true;
 				return;
@@ -147,7 +146,7 @@ namespace MarinePlotter {
 		}
 
 		void Button_Add(object sender, EventArgs e) {
-			foreach (DataGridViewCell cell in dataGridView.Columns) {
+			foreach (DataGridViewCell cell in dataGridView.Rows[dataGridView.Rows.Count - 1].Cells) {
 				cell.ErrorText = "";
 				if (string.IsNullOrWhiteSpace((string)cell.Value)) {
 					cell.ErrorText = "error";
@@ -208,7 +207,6 @@ namespace MarinePlotter {
 			// buttonOkay
 			// 
 			buttonOkay.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-			buttonOkay.DialogResult = DialogResult.OK;
 			buttonOkay.Location = new System.Drawing.Point(187, 51);
 			buttonOkay.Name = "buttonOkay";
 			buttonOkay.Size = new System.Drawing.Size(75, 23);
