@@ -2540,6 +2540,9 @@ namespace MarinePlotter
 				MessageBox.Show(this, "Nothing is selected.", "Could not delete the location type.");
 				return;
 				}
+			// A picked suggestion reads "CODE description"; the rows hold the code only.
+			if (dlg.textBoxType.AutoCompleteCustomSource.Contains(type))
+				type = type.Split(' ')[0];
 			labelMark.Show();
 			this.UseWaitCursor = true;
 			busySelectionChanged = true;

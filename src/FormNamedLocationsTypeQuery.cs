@@ -428,6 +428,7 @@ namespace MarinePlotter
                     ", cylindrical, metal tanks in which oil or liquid petrochemicals are stored ", "OILW oil well a well from which oil may be" +
                     " pumped ", "OPRA opera house A theater designed chiefly for the performance of operas."});
             this.textBoxType.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.Suggest;
+            this.textBoxType.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.CustomSource;
             this.textBoxType.Location = new System.Drawing.Point(52, 14);
             this.textBoxType.Name = "textBoxType";
             this.textBoxType.Size = new System.Drawing.Size(87, 20);
