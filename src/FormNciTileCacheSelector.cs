@@ -562,7 +562,7 @@ namespace MarinePlotter
             if (!renameSource) { return; }
             DataGridViewCell cell = dataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex];
             // An emptied cell or an unchanged name leaves the renameSource flag set.
-            string source = ((string)cell.Value).Trim();
+            string source = ((string)cell.Value ?? "").Trim();
             if (string.IsNullOrWhiteSpace(source)) { return; }
             if (source == oldSource) { return; }
 
@@ -583,6 +583,13 @@ namespace MarinePlotter
                 cell.Value = oldSource;
                 MessageBox.Show(this, string.Format("Could not find the group '{0}' source '{1}' data.", group, oldSource), 
                     "Could not rename the source");
+                return;
+            }
+            if (groupData.groupItems.ContainsKey(source))
+            {
+                renameSource = false;
+                cell.Value = oldSource;
+                MessageBox.Show(this, string.Format("The group '{0}' already has a source '{1}'.", group, source), "Could not rename the source");
                 return;
             }
             ClassNciGroupItem groupItem = groupData.groupItems[oldSource];
