@@ -161,6 +161,8 @@ namespace MarinePlotter
         {
             SortedDictionary<string, SortedDictionary<uint, uint>> objectScales = new SortedDictionary<string, SortedDictionary<uint, uint>>();
 
+            ShouldSave();
+
             // A generated table belongs to no file yet, so the next save asks for a name.
             formSettings.Pathname = "";
 
@@ -955,6 +957,8 @@ namespace MarinePlotter
         /// </summary>
         private bool FileOpen()
         {
+            ShouldSave();
+
             // The grid is emptied before the dialog opens, so cancelling still leaves an empty
             // table.
             dataGridView.Rows.Clear();
@@ -1763,6 +1767,7 @@ namespace MarinePlotter
                                           MessageBoxIcon.Question)
                                           == DialogResult.No)
                 {
+                    e.Cancel = true;
                     return;
                 }
 
