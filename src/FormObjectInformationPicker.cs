@@ -801,8 +801,10 @@ namespace MarinePlotter
             // Remember settings for next time.
             SaveFormSettings();
 
-            // The close is cancelled and the form is hidden. The one instance, with its control
-            // state, is kept for the next Show, and its handles stay alive.
+            // Unless the owner is closing, the close is cancelled and the form is hidden. The one
+            // instance, with its control state, is kept for the next Show, and its handles stay alive.
+            if (e.CloseReason == CloseReason.FormOwnerClosing)
+                return;
             e.Cancel = true;
             Hide();
 
