@@ -131,6 +131,8 @@ namespace MarinePlotter
 		/// </summary>
 		protected FormRangeRing.Settings formSettings = new FormRangeRing.Settings();
 
+		private bool finalClose = false;
+
 		public FormRangeRing()
         {
             InitializeComponent();
@@ -291,8 +293,10 @@ namespace MarinePlotter
 
 		private void Form_Closing(object sender, FormClosingEventArgs e)
 		{
-			// never allow form to really close; just hide
+			// a user close only hides the form; final, owner or application closes go through
 			ClassHelp.Close(this, "");
+			if (finalClose || e.CloseReason != CloseReason.UserClosing)
+				return;
 			// Cancel and hide so the dialog and its settings stay alive for the next time it is
 			// shown.
 			e.Cancel = true;
@@ -312,9 +316,9 @@ namespace MarinePlotter
 
 		public void FormFinalClose() // force close
 		{
-			// Save first: Form_Closing cancels every close, so this dialog stays open in memory
-			// after this call.
+			// Save first, then close for real.
 			SaveFormSettings();
+			finalClose = true;
 			Close();
 		}
 
