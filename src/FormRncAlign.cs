@@ -15,6 +15,7 @@ namespace MarinePlotter
 		public bool modified = false;
 
 		private string selectedChart = "";
+		private bool finalClose = false;
 		protected Settings formSettings = new Settings();
 		private System.ComponentModel.IContainer components;
 		private Button buttonClose;
@@ -156,7 +157,7 @@ namespace MarinePlotter
 			buttonReset.Enabled = false;
 			buttonSave.Enabled = false;
 			Invalidate(); // allow parent to handle the disable refresh
-			string selectedChart = (string)comboBoxChart.SelectedItem;
+			string selectedChart = sender == null ? this.selectedChart : (string)comboBoxChart.SelectedItem;
 			if (string.IsNullOrWhiteSpace(selectedChart))
 			{
 				return;
@@ -250,9 +251,9 @@ namespace MarinePlotter
 		private void Timer_ChartCheck(object sender, EventArgs e)
 		{
 			string selectedChart = (string)comboBoxChart.SelectedItem;
-			// Fills the list only when it is empty, so charts loaded after the list was filled do
-			// not appear until RncList becomes empty again.
-			if (ClassRNC.RncList.Count > 0 && comboBoxChart.Items.Count == 0)
+			// Refills the list whenever its count differs from RncList, so charts loaded or
+			// unloaded elsewhere are picked up.
+			if (ClassRNC.RncList.Count > 0 && comboBoxChart.Items.Count != ClassRNC.RncList.Count)
 			{
 				UpdateComboBox();
 			}
@@ -347,8 +348,12 @@ namespace MarinePlotter
 			checkBoxCreateOffset.Checked = false;
 			ClassHelp.Close(this, "");
 			// Cancelling the close and hiding keeps the form instance reusable; only
-			// FormFinalClose saves settings before its Close, and this handler cancels that close
-			// as well.
+			// FormFinalClose saves settings before its Close, and that close, like an owner or
+			// application shutdown, is let through.
+			if (finalClose || e.CloseReason != CloseReason.UserClosing)
+			{
+				return;
+			}
 			e.Cancel = true;
 			Hide();
 			if (Owner != null)
@@ -364,6 +369,7 @@ namespace MarinePlotter
 		public void FormFinalClose()
 		{
 			SaveFormSettings();
+			finalClose = true;
 			Close();
 		}
 
