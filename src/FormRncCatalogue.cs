@@ -1631,14 +1631,15 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Saving happens only when the folder could be read. Returns false only when an exception
-        /// escapes the load or the save. The wait display is closed on both paths.
+        /// Saving happens only when the folder could be read and the load was not stopped. Returns
+        /// false only when an exception escapes the load or the save. The wait display is closed on
+        /// both paths.
         /// </summary>
         public bool RemakeChartCatalogues(string chartFolder)
         {
             try
             {
-                if (LoadRncCatalogue(chartFolder))
+                if (LoadRncCatalogue(chartFolder) && !bTerminate)
                 {
                     catalogue.FileSave(chartFolder + @"\RNC.catalogue");
                 }
