@@ -109,6 +109,7 @@ namespace MarinePlotter
         private ComboBox comboBoxChart;
         private Label labelChart;
         private Button buttonUpdate;
+        private bool finalClose;
 
         public FormRncInformation()
         {
@@ -241,6 +242,10 @@ namespace MarinePlotter
             // Help is closed first so that the owner, not the help window, ends up in front when
             // it is activated.
             ClassHelp.Close(this, ""); // This must be done before Owner.Activate is called, otherwise the form is behind (if docked).
+            if (finalClose || e.CloseReason != CloseReason.UserClosing)
+            {   // Program exit or owner closing: let the form close
+                return;
+            }
             // Cancelling keeps the form alive so it can be shown again with its state; only
             // FormFinalClose saves the settings.
             e.Cancel = true;    // This prevents it from actually closing, but allows us to cleanup
@@ -260,9 +265,10 @@ namespace MarinePlotter
         /// </summary>
         public void FormFinalClose()
         {
-            // Settings are saved before Close because Form_Closing cancels the close, and this is
+            // Settings are saved before Close because Form_Closing cancels a user close, and this is
             // the only place the chosen chart, location and size are written.
             SaveFormSettings();
+            finalClose = true;
             Close();
         }
 
