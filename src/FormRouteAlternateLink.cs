@@ -25,6 +25,7 @@ public class FormRouteAlternateLink: Form
 	private Label label1;
         private Button buttonRemove;
         private Button buttonAttach;
+	private bool finalClose;
 
 	public FormRouteAlternateLink()
 	{
@@ -106,6 +107,7 @@ public class FormRouteAlternateLink: Form
 		if(alt == null) { return; }
 
 		ClassRoute.DeleteAlternate(alt);
+		ClassRoute.IsModified = true;
         UpdateListBox();
 	}
 	private void Button_Attach(object sender, EventArgs e)
@@ -173,6 +175,7 @@ public class FormRouteAlternateLink: Form
         if(Modal) { return; }
         // Closing is cancelled and the form only hidden, so the same instance can be shown again;
         // only FormFinalClose is meant to end it, and it still goes through this handler.
+        if(finalClose || e.CloseReason != CloseReason.UserClosing) { return; }
         e.Cancel = true;  // Cancel closing.
 		this.Hide();
 		if(Owner != null) { Owner.Activate(); }
@@ -187,6 +190,7 @@ public class FormRouteAlternateLink: Form
 		// Settings are saved here rather than in Form_Closing, because that handler runs on every
 		// hide.
 		SaveFormSettings();
+		finalClose = true;
 		Close();
 	}
 
