@@ -8,6 +8,7 @@ using System.Windows.Forms;
 namespace MarinePlotter {
     public class FormSymbols : Form {
         private bool changed;
+        private bool finalClose;
         private System.ComponentModel.IContainer components;
         private Button buttonClose;
         private ToolTip toolTip;
@@ -387,14 +388,14 @@ namespace MarinePlotter {
         }
 
         /// <summary>
-        /// Closing is always cancelled and the window is only hidden, so the same instance and its
-        /// companion preview form survive to be shown again. A real close happens only through
-        /// FormFinalClose, which saves settings first. Because this handler cancels every close,
-        /// that call also ends up hiding rather than disposing.
+        /// A close by the user is cancelled and the window is only hidden, so the same instance and its
+        /// companion preview form survive to be shown again. A real close happens through
+        /// FormFinalClose, which saves settings first, or when the owner or application shuts down.
         /// </summary>
         private void Form_Closing(object sender, FormClosingEventArgs e) {
             ClassHelp.Close(this, "");
             formSymbol.Hide();
+            if (finalClose || e.CloseReason != CloseReason.UserClosing) { return; }
             // Without this cancel the form would be disposed and later Show calls from the main
             // form would throw on a disposed object.
             e.Cancel = true;
@@ -418,6 +419,7 @@ namespace MarinePlotter {
 
         public void FormFinalClose() {
             SaveFormSettings();
+            finalClose = true;
             Close();
         }
 
