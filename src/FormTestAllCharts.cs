@@ -91,6 +91,8 @@ namespace MarinePlotter
 
         private string ChartType = "";
 
+        private bool finalClose;
+
         protected FormTestAllCharts.Settings formSettings = new FormTestAllCharts.Settings();
 
         public FormTestAllCharts()
@@ -732,8 +734,9 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Closing while a test runs is refused; otherwise the form is only hidden and kept for
-        /// reuse, and the owner gets the focus back.
+        /// Closing while a test runs is refused; otherwise, unless this is the final close or the
+        /// owner or program closes, the form is only hidden and kept for reuse, and the owner gets
+        /// the focus back.
         /// </summary>
         private void Form_Closing(object sender, FormClosingEventArgs e)
         {
@@ -745,6 +748,10 @@ namespace MarinePlotter
                 return;
             }
             ClassHelp.Close(this, "");
+            if (this.finalClose || e.CloseReason != CloseReason.UserClosing)
+            {
+                return;
+            }
             e.Cancel = true;
             this.Hide();
             if (base.Owner != null)
@@ -761,6 +768,7 @@ namespace MarinePlotter
         public void FormFinalClose()
         {
             this.SaveFormSettings();
+            this.finalClose = true;
             base.Close();
         }
 
