@@ -9,11 +9,15 @@ namespace MarinePlotter
         {
         }
 
+        private bool finalClose;
+
         private void Form_Closing(object sender, FormClosingEventArgs e)
         {
             ClassHelp.Close(this, string.Empty);
 
             SaveFormSettings();
+            if (finalClose || e.CloseReason != CloseReason.UserClosing)
+                return;
             // Cancelling the close hides the window instead, so it keeps its state and can be
             // shown again.
             e.Cancel = true;
@@ -23,11 +27,12 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Saves the settings, then calls Close; the closing handler still runs and cancels it.
+        /// Saves the settings, then calls Close; the closing handler lets this close go through.
         /// </summary>
         public void FormFinalClose()
         {
             SaveFormSettings();
+            finalClose = true;
             Close();
         }
     }
