@@ -277,13 +277,13 @@ namespace MarinePlotter
 
 			if (pathname.ToUpper().Contains("-W.ICO"))
 			{
-				string file = pathname.Replace(@"-W.ico", "");
+				string file = pathname.Substring(0, pathname.ToUpper().LastIndexOf("-W.ICO"));
 				iconA = file + "-W.ico";
 				iconB = file + "-B.ico";
 			}
 			else if (pathname.ToUpper().Contains("-B.ICO"))
 			{
-				string file = pathname.Replace(@"-B.ico", "");
+				string file = pathname.Substring(0, pathname.ToUpper().LastIndexOf("-B.ICO"));
 				iconA = file + "-W.ico";
 				iconB = file + "-B.ico";
 			}
@@ -502,7 +502,7 @@ namespace MarinePlotter
 				if (!CheckValue(textBoxLength)) return;
 				if (!CheckValue(textBoxBeam)) return;
 				if (!CheckValue(textBoxDraft)) return;
-				if (!CheckValue(textBoxGPS)) return;
+				if (!CheckValues(textBoxGPS)) return;
 			}
 
 			ClassForms.formMarinePlotter.SetGpsVesselSymbol();
