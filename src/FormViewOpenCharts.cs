@@ -41,6 +41,8 @@ namespace MarinePlotter
 
         private readonly object busyButton = new object();
 
+        private bool finalClose = false;
+
         /// <summary>
         /// Per-user window placement. The default size matches the form's minimum size.
         /// </summary>
@@ -328,6 +330,7 @@ namespace MarinePlotter
                     {
                         return;
                     }
+                    mcg = ClassMCG.GetMcgData(file);
                 }
             }
 
@@ -586,12 +589,16 @@ namespace MarinePlotter
         private void Form_Close(object sender, EventArgs e) => this.Close();
 
         /// <summary>
-        /// Closing is always cancelled and the form is only hidden, so the single instance keeps
+        /// A user close is cancelled and the form is only hidden, so the single instance keeps
         /// its rows and ticks and can be shown again.
         /// </summary>
         private void Form_Closing(object sender, FormClosingEventArgs e)
         {
             ClassHelp.Close(this, "");
+            if (finalClose || e.CloseReason != CloseReason.UserClosing)
+            {
+                return;
+            }
             e.Cancel = true;
             this.Hide();
             //Activate the Owner form, so the user doesn't go stupid . . .
@@ -612,6 +619,7 @@ namespace MarinePlotter
         public void FormFinalClose()
         {
             SaveFormSettings();
+            finalClose = true;
             Close();
         }
 
