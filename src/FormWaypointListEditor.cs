@@ -16,6 +16,7 @@ namespace MarinePlotter
 #pragma warning disable 1591
 
         protected Settings formSettings = new Settings();
+        private bool finalClose = false;
         private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.DataGridView dataGridView;
 		private System.Windows.Forms.MenuStrip menuStripWaypoints;
@@ -532,6 +533,8 @@ namespace MarinePlotter
 			// The XML declaration node is skipped, and the loop stops at the first gpx node. Any
 			// other leading node rejects the file, so a file must start with an optional
 			// declaration followed by gpx.
+			try
+			{
 			while (xml.Read())
 			{
 				if (xml.Name.ToUpper() == "XML") continue;
@@ -664,6 +667,15 @@ namespace MarinePlotter
 				}
 			}
 
+			}
+			catch (XmlException err)
+			{
+				xml.Close();
+				labelWait.Hide();
+				MessageBox.Show(this, err.Message, "Could not load the waypoints");
+				return false;
+			}
+
 			xml.Close();
 			UpdateDataGridViewWaypoints();
 			// Set after loading, so a clean file opens unmodified and a file with skipped entries
@@ -693,11 +705,11 @@ namespace MarinePlotter
 					MessageBox.Show(this, "Waypoint [" + name + "] already exists.", "Could not add the waypoint data");
 					return;
 				}
-				// Taken out under its old position, so the Add below files it under the new one.
-				ClassWaypoints.Remove(wp);
+				double lat = wp.lat;
+				double lon = wp.lon;
 				try
 				{
-					wp.lat = Double.Parse(waypointEditor.textBoxLatitude.Text, CultureInfo.InvariantCulture);
+					lat = Double.Parse(waypointEditor.textBoxLatitude.Text, CultureInfo.InvariantCulture);
 				}
 				catch(Exception err)
 				{
@@ -705,12 +717,22 @@ namespace MarinePlotter
 				}
 				try
 				{
-					wp.lon = Double.Parse(waypointEditor.textBoxLongitude.Text, CultureInfo.InvariantCulture);
+					lon = Double.Parse(waypointEditor.textBoxLongitude.Text, CultureInfo.InvariantCulture);
 				}
 				catch (Exception err)
 				{
 					MessageBox.Show(this, err.Message, "Waypoint [" + name + "] Could not set the longitude value");
 				}
+				ClassWaypoint other = ClassWaypoints.Find(lat, lon);
+				if (other != null && other != wp)
+				{
+					MessageBox.Show(this, "The waypoint already exists at the selected (lat,lon) coordinate.", "Could not edit the waypoint");
+					return;
+				}
+				// Taken out under its old position, so the Add below files it under the new one.
+				ClassWaypoints.Remove(wp);
+				wp.lat = lat;
+				wp.lon = lon;
 				// These comparisons must run before the assignments below, because they compare
 				// the old values with the dialog's values.
 				ClassWaypoints.Modified |= wp.name != waypointEditor.textBoxName.Text;
@@ -773,7 +795,7 @@ namespace MarinePlotter
 		{
 			foreach (DataGridViewRow row in dataGridView.Rows)
 			{
-				if (row.Cells["ColumnWpName"].Value.ToString() == name)
+				if ((string)row.Cells["ColumnWpName"].Value == name)
 				{
 					dataGridView.FirstDisplayedScrollingRowIndex = row.Index;
 					row.Selected = true;
@@ -828,12 +850,12 @@ namespace MarinePlotter
 		{
 			if (ClassWaypoints.Modified)
 			{
-				// Saving writes to the remembered pathname. Answering No clears the flag, so the
-				// same changes are not prompted for again.
+				// Saving writes to the remembered pathname, or asks for one when there is none.
+				// Answering No clears the flag, so the same changes are not prompted for again.
 				if (MessageBox.Show(this, "Do you want to save the changes?", "The waypoint data has changed", MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
 					Refresh();
-					SaveWaypoints(ClassRegistry.GetWaypointsPathName());
+					Waypoint_FileSave(null, null);
 					return;
 				}
 				ClassWaypoints.Modified = false;
@@ -914,8 +936,10 @@ namespace MarinePlotter
 		{
 			ClassHelp.Close(this, "");
 
-			// Closing is cancelled and the form only hides, so the same instance and its grid are
-			// kept for the next time it is shown.
+			if (finalClose || e.CloseReason != CloseReason.UserClosing) return;
+
+			// Closing by the user is cancelled and the form only hides, so the same instance and its
+			// grid are kept for the next time it is shown.
 			e.Cancel = true;
 			Hide();
 			if (Owner != null)
@@ -932,6 +956,7 @@ namespace MarinePlotter
 		public void FormFinalClose()
 		{
 			SaveFormSettings();
+			finalClose = true;
 			Close();
 		}
 		#endregion		
