@@ -77,6 +77,7 @@ namespace MarinePlotter
         public bool SetAddress(String pathname, bool checkVersion, bool reportNoChange)
         {
             this.bTerminate = false; // If True, then terminate in-process tasks
+            this.bNavigationCompleted = false;
 
             if (!this.toolStripComboBox.Items.Contains(pathname))
                 this.toolStripComboBox.Items.Add(pathname);
@@ -103,7 +104,7 @@ namespace MarinePlotter
             this.labelStatus.Text = "Going to web-page";
 
             // bNavigationCompleted is set only at the end of DocumentCompleted, so this waits for
-            // the first page to finish. The flag is never cleared in this class.
+            // the page to finish. The flag is cleared at the start of each SetAddress call.
             while (!this.bTerminate && !this.bNavigationCompleted)
             {
                 System.Windows.Forms.Application.DoEvents();
@@ -275,10 +276,11 @@ namespace MarinePlotter
                     // A single-server command has no server slot, so its arguments start at X. The
                     // X, Y, level and version then fill slots {0}..{3}. A multi-server command
                     // puts the server in {0}, so the same values move up to {1}..{4}. The command
-                    // text must match whichever layout is used here.
+                    // text must match whichever layout is used here. The single-server call also
+                    // passes the version for {4}, the slot inserted above.
                     if (attribution.servers.Length <= 1)
                         url = string.Format(attribution.cmd, (int)data.tp.X, (int)data.tp.Y, data.level,
-                       FormMarinePlotter.GoogleMapsTileVersion);
+                       FormMarinePlotter.GoogleMapsTileVersion, FormMarinePlotter.GoogleMapsTileVersion);
                     else
                     {
                         int iii = rand.Next(0, attribution.servers.Length);
