@@ -274,6 +274,8 @@ namespace MarinePlotter
             ClassMcgNode node = mcg.Nodes.GetNode(lat, lon);
             if (node == null)
                 node = mcg.Nodes.AddNode(lat, lon);
+            else if (Contains(node))
+                return false;
 
             Add(node.nid, depthCopy);
 
@@ -554,18 +556,18 @@ namespace MarinePlotter
                 return false;
             if ((lat == this.lat) && (lon == this.lon))
                 return true;
-            double dx = this.lon - lon;
-            double dy = this.lat - lat;
+            double dx = lon - this.lon;
+            double dy = lat - this.lat;
             double dz = Math.Sqrt(dx * dx + dy * dy);
             if (dx < 0)
-                this.lon -= dz;
+                lon = this.lon - dz;
             else
-                this.lon += dz;
+                lon = this.lon + dz;
             if (dy < 0)
-                this.lat -= dz;
+                lat = this.lat - dz;
             else
-                this.lat += dz;
-            mcg.Nodes.Move(nid, this.lat, this.lon);
+                lat = this.lat + dz;
+            mcg.Nodes.Move(nid, lat, lon);
             mcg.SetModified(true);
             return true;
         }
@@ -735,8 +737,7 @@ namespace MarinePlotter
             if (mcg.Nodes.CanUndo())
             {
                 POINTD p = mcg.Nodes.Pop();
-                mcg.Nodes.NodesByID[nid].lat = p.lat;
-                mcg.Nodes.NodesByID[nid].lon = p.lon;
+                mcg.Nodes.Move(nid, p.lat, p.lon);
                 return true;
             }
             return false;
@@ -881,6 +882,13 @@ namespace MarinePlotter
             return string.Format("{0:F6},{1:F6}", lat, lon);
         }
 
+        private void RemoveNodeKey(ClassMcgNode node)
+        {
+            string key = GetNodeKey(node.lat, node.lon);
+            if (NodesByLatLon.ContainsKey(key) && NodesByLatLon[key] == node)
+                NodesByLatLon.Remove(key);
+        }
+
         public void NodesClear()
         {
             // Clear the nodeTable
@@ -973,8 +981,10 @@ namespace MarinePlotter
         {
             if (NodesByID.ContainsKey(nid))
             {
+                RemoveNodeKey(NodesByID[nid]);
                 NodesByID[nid].lat = ClassCoordinate.SetPrecision(lat);
                 NodesByID[nid].lon = ClassCoordinate.SetPrecision(lon);
+                AddNode(NodesByID[nid]);
             }
         }
 
@@ -995,8 +1005,8 @@ namespace MarinePlotter
                     // closed, so the rest of the XML stays well formed.
                     try
                     {
-                        w.WriteAttributeString("y", string.Format("{0:F6}", node.lat));
-                        w.WriteAttributeString("x", string.Format("{0:F6}", node.lon));
+                        w.WriteAttributeString("y", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F6}", node.lat));
+                        w.WriteAttributeString("x", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F6}", node.lon));
                     }
                     catch (Exception e)
                     {
@@ -1020,6 +1030,7 @@ namespace MarinePlotter
             ClassMcgNode node = GetNode(nid);
             if (node != null)
             {
+                RemoveNodeKey(node);
                 return NodesByID.Remove(node.nid);
             }
             return false;
@@ -1032,6 +1043,7 @@ namespace MarinePlotter
             if (NodesByID.ContainsKey(node.nid))
             {
                 UInt32 nid = node.nid;
+                RemoveNodeKey(node);
                 return NodesByID.Remove(nid);
             }
             return false;
