@@ -27,9 +27,9 @@ namespace MarinePlotter
 				foreach (ClassCoordinate coordinate in lineData.lineVector.List) {
 					double lon = coordinate.lon;
 					double lat = coordinate.lat;
-					// Latitude is compared against west and east, and longitude against north and
+					// Longitude is compared against west and east, and latitude against north and
 					// south. The first line with any vertex in range is returned.
-					if (lat < west || lat > east || lon < south || lon > north)
+					if (lon < west || lon > east || lat < south || lat > north)
 						continue;
 					overlaps = true;
 					break;
