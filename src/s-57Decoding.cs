@@ -268,11 +268,12 @@ namespace MarinePlotter
 						// A parse failure leaves depth, sD and sd unchanged and is logged by the
 						// catch below.
 						depth = float.Parse (value, CultureInfo.InvariantCulture) / ClassSG3D.somf;
-						int iDepth = (int)depth;
+						int iTenths = (int)(0.5 + 10f * Math.Abs (depth));
+						int iDepth = depth < 0 ? -(iTenths / 10) : iTenths / 10;
 						sD = iDepth.ToString ();
-						// Tenths digit from the fractional part, rounded: depth 3.46 gives sD "3"
-						// and sd "5"; 3.96 rounds to sd "10", which is kept as is.
-						sd = ((int)(0.5 + 10f * Math.Abs (depth - iDepth))).ToString ();
+						// Depth rounded to tenths: depth 3.46 gives sD "3" and sd "5"; 3.96 gives
+						// sD "4" and no tenths.
+						sd = (iTenths % 10).ToString ();
 						if (sd == "0")
 							sd = "";
 						// Casting -0.4 to int gives 0, which would lose the sign, so the integer
@@ -563,9 +564,10 @@ namespace MarinePlotter
 
 				using (Brush brush = new SolidBrush (color)) {
 
-					int iDepth = (int)depth;
+					int iTenths = (int)(0.5 + 10f * depth);
+					int iDepth = iTenths / 10;
 					string sD = iDepth.ToString ();
-					string sd = ((int)(0.5 + 10f * Math.Abs (depth - iDepth))).ToString ();
+					string sd = (iTenths % 10).ToString ();
 					if (sd == "0") sd = "";
 
 					// The text is centred on (x,y) using the size of the integer part only.
