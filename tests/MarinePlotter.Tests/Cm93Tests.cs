@@ -55,13 +55,14 @@ namespace MarinePlotter.Tests
         /// The object and attribute dictionaries (ACRONYM|code|...) and one cell of level A,
         /// written as the chart maker's files are: every byte through the program's own encode
         /// table (Table0 XOR 8, as ClassCM93.Initialize builds it). The cell holds a land area (one
-        /// closed vector record), a sounding of 5.7 m and a landmark named "Test rock".
+        /// closed vector record), a sounding of 5.7 m and a chimney landmark named "Test rock" with
+        /// orientation 90.
         /// </summary>
         private string WriteCell(string name, bool truncated = false, double south = South, double west = West)
         {
             double north = south + 0.5, east = west + 0.5;
             File.WriteAllLines(Path.Combine(cm93, "CM93OBJ.DIC"), new[] { "LNDARE|71|A||Land area|", "LNDMRK|74|P||Landmark|OBJNAM|", "SOUNDG|129|P||Sounding|" });
-            File.WriteAllLines(Path.Combine(cm93, "CM93ATTR.DIC"), new[] { "OBJNAM|116|aSTRING|" });
+            File.WriteAllLines(Path.Combine(cm93, "CM93ATTR.DIC"), new[] { "OBJNAM|116|aSTRING|", "CATLMK|35|aBYTE|1,20|", "ORIENT|117|aFLOAT|0,360|" });
 
             var body = new MemoryStream();
             var w = new BinaryWriter(body);
@@ -86,12 +87,13 @@ namespace MarinePlotter.Tests
             w.Write((byte)71); w.Write((byte)4); w.Write((ushort)4); w.Write((ushort)1); w.Write((ushort)0); // area on record 0
             w.Write((byte)129); w.Write((byte)8); w.Write((ushort)2); w.Write((ushort)0);                  // sounding on 3D point 0
             byte[] objnam = { 116, (byte)'T', (byte)'e', (byte)'s', (byte)'t', (byte)' ', (byte)'r', (byte)'o', (byte)'c', (byte)'k', 0 };
-            w.Write((byte)74); w.Write((byte)(1 | 128)); w.Write((ushort)(7 + objnam.Length)); w.Write((ushort)0); // point on 2D point 0
-            w.Write((byte)1); w.Write(objnam);                                                             // one attribute
+            byte[] attributes = objnam.Concat(new byte[] { 35, 3, 117 }).Concat(BitConverter.GetBytes(90f)).ToArray(); // chimney, orientation 90
+            w.Write((byte)74); w.Write((byte)(1 | 128)); w.Write((ushort)(7 + attributes.Length)); w.Write((ushort)0); // point on 2D point 0
+            w.Write((byte)3); w.Write(attributes);                                                             // three attributes
             w.Flush();
 
             // A truncated cell ends where the landmark's record begins.
-            byte[] data = body.ToArray().Take((int)body.Length - (truncated ? 6 + objnam.Length + 1 : 0)).ToArray();
+            byte[] data = body.ToArray().Take((int)body.Length - (truncated ? 6 + attributes.Length + 1 : 0)).ToArray();
             var cell = new MemoryStream();
             var c = new BinaryWriter(cell);
             c.Write((ushort)10);
@@ -165,6 +167,8 @@ namespace MarinePlotter.Tests
             string text = File.ReadAllText(made);
             Assert.Contains("<a1 nm=\"LNDARE\">", text);
             Assert.Contains("<av nm=\"OBJNAM\" v=\"Test rock\" />", text);
+            Assert.Contains("<av nm=\"CATLMK\" v=\"3\" />", text);
+            Assert.Contains("<av nm=\"ORIENT\" v=\"90\" />", text);
             Assert.Contains("m=\"5.7\"", text);
         }
         private ToolStripMenuItem PlotMenu(string name) => PlotterReach.Field<ToolStripMenuItem>(form, name);
