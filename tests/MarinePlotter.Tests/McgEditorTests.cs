@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -433,6 +434,38 @@ namespace MarinePlotter.Tests
             ContextMenu(Lat(0.7), Lon(0.5), "mcgNodeDelete");
             Assert.Equal(boundaryNodes, Mcg.Nodes.Count);
             Assert.True(Mcg.IsModified(), "modified");
+        }
+
+        [Fact]
+        public void ANodeCanBeCreatedWhereAMovedNodeWas()
+        {
+            OpenForEditing("node moved away");
+            Mode(Editor.buttonNodes);
+            ContextMenu(Lat(0.5), Lon(0.5), "mcgNodeCreate");
+            int nodes = Mcg.Nodes.Count;
+
+            ContextMenu(Lat(0.5), Lon(0.5), "mcgNodeMoveNS");
+            Drag(Lat(0.5), Lon(0.5), Lat(0.7), Lon(0.5));
+            ContextMenu(Lat(0.5), Lon(0.5), "mcgNodeCreate");
+            Assert.Equal(nodes + 1, Mcg.Nodes.Count);
+        }
+
+        [Fact]
+        public void AChartSavedUnderACommaDecimalCultureOpensAgain()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                OpenForEditing("comma culture", mcg => mcg.Soundings.Add(mcg.Nodes.AddNode(Lat(0.5), Lon(0.5), false).nid, 4.5f));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            ClassMcgSounding sounding = Assert.Single(Mcg.Soundings.list);
+            Assert.Equal(4.5f, sounding.depth);
+            Near(Lat(0.5), sounding.node.lat);
         }
 
         [Fact]
