@@ -410,6 +410,13 @@ namespace MarinePlotter.Tests
                 RunningProgram.Answer(f => CatalogueUi.MessageText(f).Contains("really want to delete the catalogue") ? "Yes" : null);
                 CatalogueUi.Click(program, "menuCatalogueDelete", form);
                 Assert.False(File.Exists(catalogue));
+
+                // REF lines as in the documented sample: decimal pixels and a trailing comma.
+                string bay = Path.Combine(folder, "Bay.png.hdr");
+                File.WriteAllLines(bay, new[] { "BSB/NA=BAY,RA=40,30", "REF/1,0.50, 0.50, 48.500000, -4.600000,", "REF/2,39.50, 29.50, 48.300000, -4.300000," });
+                ClassImgCatalogueData bayData = ClassIMG.GetCatalogueData(bay);
+                Assert.Equal(48.5, bayData.latN, 6);
+                Assert.Equal(-4.3, bayData.lonE, 6);
             }
             finally
             {

@@ -354,6 +354,13 @@ namespace MarinePlotter.Tests
             Assert.Contains("soundings 1, levels 0 to 21", information());
             Assert.Contains("lines 1, levels 0 to 21", information());
             Assert.Contains("Points file not found", information());
+
+            // Deleting the last line and saving removes NCO.lines, so a restore brings no line back.
+            Ui(() => nco.Delete(nco.LineList.Single()));
+            Ui(() => Menu("tilesNcoSave").PerformClick());
+            Ui(() => Menu("tilesNcoRestore").PerformClick());
+            Assert.Empty(nco.LineList);
+            Assert.Single(nco.SoundingList);
         }
 
         [Fact]
