@@ -597,7 +597,7 @@ namespace MarinePlotter.Tests
         {
             var view = Ui(() => Plot.Get<ToolStripMenuItem>(f, "menuViewWaypoints"));
             bool shown = Ui(() => view.Checked);
-            ClassWaypoint wp = null;
+            ClassWaypoint wp = null, other = null;
             try
             {
                 Ui(() => view.Checked = true);
@@ -623,6 +623,20 @@ namespace MarinePlotter.Tests
                 Right(to);
                 Click("menuWaypointEdit");
                 Assert.Equal("moved", wp.cmt);
+                // Editing its place onto another waypoint's place is refused, and it stays listed.
+                other = AddWaypoint("E13b", C, "waypoint");
+                RunningProgram.Answer(d =>
+                {
+                    if (!(d is FormWaypointEditor e)) return null;
+                    e.textBoxLatitude.Text = other.lat.ToString("R", CultureInfo.InvariantCulture);
+                    e.textBoxLongitude.Text = other.lon.ToString("R", CultureInfo.InvariantCulture);
+                    return "Okay";
+                });
+                Say("Could not edit the waypoint", "OK");
+                Right(to);
+                Click("menuWaypointEdit");
+                Assert.Same(wp, Ui(() => ClassWaypoints.Find(wp.lat, wp.lon)));
+                RemoveWaypoints(other);
 
                 Say("Verify waypoint delete", "Yes");
                 Right(to);
@@ -637,7 +651,7 @@ namespace MarinePlotter.Tests
             finally
             {
                 Ui(() => view.Checked = shown);
-                RemoveWaypoints(wp);
+                RemoveWaypoints(wp, other);
             }
         }
 
@@ -883,6 +897,11 @@ namespace MarinePlotter.Tests
             Assert.Equal(new[] { 50.3, 50.4 }, p[1].link.points.Select(r => r.lat));
             // The end of the route is the end of its enabled alternate.
             Assert.Equal(50.4, Ui(() => ClassRoute.FindEndOfRoute().lat));
+            // Following enters the enabled alternate at its linked point and walks along it.
+            var next = Ui(() => ClassRoute.GetNextRoutePoint(new ClassWaypoint(p[1].lat, p[1].lon)));
+            Assert.Equal(50.3, next.lat);
+            Assert.Equal(50.4, Ui(() => ClassRoute.GetNextRoutePoint(next)?.lat));
+            Ui(() => ClassWaypoints.NextWaypoint = null);
 
             string copy = Path.Combine(folder, "copy.route");
             Assert.True(Ui(() => f.RouteFileSave(copy)));
