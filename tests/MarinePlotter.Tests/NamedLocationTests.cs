@@ -195,6 +195,9 @@ namespace MarinePlotter.Tests
             {
                 Line("43.5", "7.1", "Anchorage", "Rade Anchorage"),
                 Line("43.4", "7.2", "Windmill", "Old Windmill"),
+                // A line that ends after its longitude, its trailing fields empty, is skipped.
+                "2\t\t\t43.6\t7.3",
+                Line("43.3", "7.3", "Anchorage", "Baie Anchorage"),
             });
 
             AnswerForm<FormNamedLocationExtractor>(f => { Field<TextBox>(f, "textBoxFile").Text = names; return "Extract..."; });
@@ -206,7 +209,7 @@ namespace MarinePlotter.Tests
             });
             Click("fileExtract");
 
-            Assert.Equal(new[] { "Rade" }, Names);
+            Assert.Equal(new[] { "Rade", "Baie" }, Names);
             Assert.Equal("Anchorage", Rows[0][0]);
             Assert.Equal("43.5", Rows[0][6]);
         }
