@@ -1706,14 +1706,14 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Rescans the folder and saves IMG.catalogue there only if the scan found files. Returns
-        /// false only when an exception escaped.
+        /// Rescans the folder and saves IMG.catalogue there only if the scan found files and was not
+        /// stopped. Returns false only when an exception escaped.
         /// </summary>
         public bool RemakeChartCatalogues(string chartFolder)
         {
             try
             {
-                if (LoadImgCatalogue(chartFolder))
+                if (LoadImgCatalogue(chartFolder) && !bTerminate)
                     catalogue.FileSave(chartFolder + @"\IMG.catalogue");
                 ClassForms.formMarinePlotter.ShowWait(false, "", true, true);
                 return true;
