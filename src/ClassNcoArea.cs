@@ -279,11 +279,11 @@ namespace MarinePlotter
                 vector.Add(sG2D);
             }
 
-            // Attributes are copied into the record's ATTF list only when their acronym is not
-            // there yet. Values of entries already present are not replaced, so later edits to an
-            // existing attribute do not reach ad.
+            // The record's ATTF list is rebuilt from the attributes, so edited values and removed
+            // attributes reach ad.
             ad.areaVector = vector;
             List<ClassATTF> ATTFlist = ad.frid.ATTFlist;
+            ATTFlist.Clear();
             bool FoundIt = false, DidIt = false;
 
             foreach (ClassAttribute ncoattribute in  Attributes)
