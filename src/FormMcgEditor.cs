@@ -2236,7 +2236,7 @@ namespace MarinePlotter
 
       // Take the flag before the assignments below, because their change handlers mark the MCG
       // modified.
-      bool hadAnynges = this.mcg.IsModified();
+      bool hadChanges = this.mcg.IsModified();
 
       // In this custom format, '/' and ':' are replaced by the current culture's date and time
       // separators.
@@ -2269,7 +2269,7 @@ namespace MarinePlotter
       this.labelAreas.Text = this.mcg.Areas.list.Count.ToString();
 
       // Clear a modification caused only by the form update.
-      if (!hadAnynges && this.mcg.IsModified())
+      if (!hadChanges && this.mcg.IsModified())
       {
         this.mcg.ClearModified();
       }
