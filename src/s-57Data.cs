@@ -96,7 +96,7 @@ namespace MarinePlotter
 				// draw it
 				string objectAcronym = item.acronym;
 				string naturalType = "";
-				string burningDepth = "";
+				string contourDepth = "";
 
 				foreach (ClassATTF attf in frid.ATTFlist) {
 					ClassAttribute attribute;
@@ -235,7 +235,7 @@ namespace MarinePlotter
 
 							continue;
 						case "VALDCO":
-							burningDepth = attf.atvl;
+							contourDepth = attf.atvl;
 							continue;
 
 						default:
@@ -259,9 +259,9 @@ namespace MarinePlotter
 					// DEPCN is the default when VALDCO is absent. A VALDCO that does not parse
 					// draws the line with DEPCN through the token overload and ends the method.
 					colorToken = "DEPCN";
-					if (!string.IsNullOrWhiteSpace (burningDepth)) {
+					if (!string.IsNullOrWhiteSpace (contourDepth)) {
 						try {
-							float depth = float.Parse (burningDepth, CultureInfo.InvariantCulture);
+							float depth = float.Parse (contourDepth, CultureInfo.InvariantCulture);
 							colorToken = ClassSoundings.GetDepthLineColorToken (depth);
 						} catch (Exception e) {
 							ClassErrors.Write ("Error0544", "ClassEncLines", string.Format (".Draw ... FRID {0} 'DEPCNT' VALDCO\r\n{1}", frid.rcid, e.Message));
