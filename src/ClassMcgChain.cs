@@ -503,18 +503,18 @@ namespace MarinePlotter
          // lists from PushData. Anything else is popped and dropped, yet still returns true.
          if (item is DeletedItem)
          {
-            var trueco = (DeletedItem)item;
+            var deleted = (DeletedItem)item;
 
             // The saved list replaces the live one; the deleted node comes back at its old index
             // and its old coordinates are written back onto the same object.
-            Nodes = trueco.nodes;
+            Nodes = deleted.nodes;
 
             foreach(var node in Nodes)
             {
-               if (node == trueco.node)
+               if (node == deleted.node)
                {
-                  node.lon = trueco.lon;
-                  node.lat = trueco.lat;
+                  node.lon = deleted.lon;
+                  node.lat = deleted.lat;
                   break;
                }
             }
