@@ -2970,22 +2970,22 @@ namespace MarinePlotter
             };
             try
             {
-                string[] reaches = { "Z", "A", "B", "C", "D", "E", "F", "G", };
+                string[] levels = { "Z", "A", "B", "C", "D", "E", "F", "G", };
                 using (XmlWriter writer = XmlWriter.Create(pathname, settings))
                 {
-                    int offshoot = 0;
+                    int coverageNumber = 0;
                     writer.WriteStartElement("CM93V2");
-                    for (int i = 0; i < reaches.Length; i++)
+                    for (int i = 0; i < levels.Length; i++)
                     {
 
                         foreach (string key in CoverageList.Keys)
                         {
                             ClassForms.formMarinePlotter.DoPendingEvents();
                             ClassCM93Coverage cov = CoverageList[key];
-                            if (cov.level != reaches[i]) continue;
+                            if (cov.level != levels[i]) continue;
 
                             string s;
-                            writer.WriteStartElement((s = "c" + (++offshoot).ToString()));
+                            writer.WriteStartElement((s = "c" + (++coverageNumber).ToString()));
                             writer.WriteAttributeString("n", cov.coverage.North.ToString("F6", CultureInfo.InvariantCulture));
                             writer.WriteAttributeString("w", cov.coverage.West.ToString("F6", CultureInfo.InvariantCulture));
                             writer.WriteAttributeString("s", cov.coverage.South.ToString("F6", CultureInfo.InvariantCulture));
@@ -4441,12 +4441,12 @@ namespace MarinePlotter
                                     default: break;
                                 }
 
-                                foreach (var xyz in area.attributes.Keys)
+                                foreach (var attributeKey in area.attributes.Keys)
                                 {
                                     ClassForms.formMarinePlotter.DoPendingEvents();
-                                    ClassAttribute xyzz = area.attributes[xyz];
+                                    ClassAttribute attribute = area.attributes[attributeKey];
                                     // The first OBJNAM met on any area becomes the MCG title.
-                                    if (xyzz.acronym == "OBJNAM" && string.IsNullOrWhiteSpace(mcgdata.title)) mcgdata.title = xyzz.value;
+                                    if (attribute.acronym == "OBJNAM" && string.IsNullOrWhiteSpace(mcgdata.title)) mcgdata.title = attribute.value;
                                 }
 
                                 area.symbol = ClassMcgSymbols.GetSymbol(area);
@@ -4519,14 +4519,14 @@ namespace MarinePlotter
 
                         case 8: // sounding
                             ClassForms.formCM93toMCG.SetStatusWriting(" <= Soundings");
-                            int lenzz = 0;
+                            int pointCount = 0;
                             // A sounding whose index was rejected while reading has no descriptor
                             // and is skipped.
                             Geometry_descriptor zzz = fo.pGeometry as Geometry_descriptor;
                             if (zzz == null) goto NextFeatureObject;
                             Geometry_descriptor gd = zzz as Geometry_descriptor;
                             if (gd == null) goto NextFeatureObject;
-                            lenzz += gd.p_points_3d.Length;
+                            pointCount += gd.p_points_3d.Length;
                             Cm93Point3D[] points_3d = gd.p_points_3d;
                             foreach (Cm93Point3D c3 in points_3d)
                             {
@@ -4535,7 +4535,7 @@ namespace MarinePlotter
 
                                 if ((++featurePoint3dCount) % 10 == 0)
                                     ClassForms.formCM93toMCG.SetStatusWriting(string.Format(" <= Soundings {0} of {1}; object {2} of {3}",
-                                        featurePoint3dCount, lenzz, featureCounter, fos.Length));
+                                        featurePoint3dCount, pointCount, featureCounter, fos.Length));
                                 Transform(c3, 0, 0, ref lat, ref lon, CIB);
                                 if (spans180 == true) lon -= 360f;
                                 node = mcgdata.Nodes.GetNode(lat, lon);
