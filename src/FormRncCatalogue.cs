@@ -884,7 +884,7 @@ namespace MarinePlotter
             {
                 return;
             }
-            int junkFilesCount = 0;
+            int installedUpdatesCount = 0;
             try
             {
                 foreach (string zipFile in zipFiles)
@@ -967,7 +967,7 @@ namespace MarinePlotter
                         zip = null;
                         if (chartWasFound)
                         {
-                            junkFilesCount++;
+                            installedUpdatesCount++;
                         }
                     }
                 }
@@ -986,7 +986,7 @@ namespace MarinePlotter
             dataGridView.Cursor = Cursors.Default;
             MessageBox.Show(this,
                 String.Format("Total updates to install: {0}\r\n", zipFiles.Length) +
-                String.Format("Total updates installed: {0}\r\n\r\n", junkFilesCount),
+                String.Format("Total updates installed: {0}\r\n\r\n", installedUpdatesCount),
                 "RNC file installation completed");
 
         }
