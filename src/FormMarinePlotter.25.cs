@@ -830,7 +830,7 @@ continue;
 						// get min distance from gpsLat, gpsLon to line
 						// and the line's closest point to the intercept
 						d = double.MaxValue;
-						float browDistance;
+						float interceptDistance;
 						ClassCoordinate c0, c1;
 						// This reads List[0] before the loop, so each listed line needs at least
 						// one vertex. With exactly one vertex no segment is tested.
@@ -847,11 +847,11 @@ continue;
 							// Only segments where this call returns true are measured. The
 							// distance is then taken to the intercept point on that segment.
 							if ( ClassMercatorProjection.PointToSegmentIntercept(gpsLon, gpsLat, c0.lon, c0.lat, c1.lon, c1.lat, ref intercept.lon, ref intercept.lat)) {
-								// get browDistance
-								browDistance = 1000f * (float) ClassMercatorProjection.GetDistance(gpsLat, gpsLon, intercept.lat, intercept.lon);
-								if ( distance > browDistance) {
+								// get interceptDistance
+								interceptDistance = 1000f * (float) ClassMercatorProjection.GetDistance(gpsLat, gpsLon, intercept.lat, intercept.lon);
+								if ( distance > interceptDistance) {
 									obj_acronym = lineData.item.acronym;
-									distance = browDistance;
+									distance = interceptDistance;
 									obj_lat = intercept.lat;
 									obj_lon = intercept.lon;
 								}
