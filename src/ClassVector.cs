@@ -377,10 +377,10 @@ namespace MarinePlotter
         {
             int i = 0;
             FormMarinePlotter mp = ClassForms.formMarinePlotter;
-            foreach (ClassCoordinate stuff in List)
+            foreach (ClassCoordinate coordinate in List)
             {
-                int xx = (int)mp.GetXfromLon(stuff.lon);
-                int yy = (int)mp.GetYfromLat(stuff.lat);
+                int xx = (int)mp.GetXfromLon(coordinate.lon);
+                int yy = (int)mp.GetYfromLat(coordinate.lat);
                 Console.WriteLine("point {0,3}: {1,4}x {2,4}y", i++, xx, yy);
             }
         }
@@ -392,9 +392,9 @@ namespace MarinePlotter
             var points = GetGraphicPoints();
             if (points != null)
             {
-                foreach (PointF stuff in points)
+                foreach (PointF point in points)
                 {
-                    Console.WriteLine("point {0,3}: {1,4:F1}X {2,4:F1}Y", i++, (int)stuff.X, (int)stuff.Y);
+                    Console.WriteLine("point {0,3}: {1,4:F1}X {2,4:F1}Y", i++, (int)point.X, (int)point.Y);
                 }
             }
         }
@@ -402,9 +402,9 @@ namespace MarinePlotter
         public void DumpLatLon()
         {
             int i = 0;
-            foreach (ClassCoordinate stuff in List)
+            foreach (ClassCoordinate coordinate in List)
             {
-                Console.WriteLine("point {0,3}: {1,12:F6}lat {2,12:F6}lon", i++, stuff.lat, stuff.lon);
+                Console.WriteLine("point {0,3}: {1,12:F6}lat {2,12:F6}lon", i++, coordinate.lat, coordinate.lon);
             }
         }
 
