@@ -199,26 +199,26 @@ namespace MarinePlotter
                 }
                 else
                   this.formSettings.FollowingVessel = FormMarinePlotter.FollowingVessel.Off;
-                int count1 = ClassENC.EncList.Count;
-                int count2 = ClassMCG.McgList.Count;
-                int count3 = ClassRNC.RncList.Count;
-                int count4 = ClassIMG.ImgList.Count;
-                int NListItems = count1 + count2 + count3 + count4;
+                int encCount = ClassENC.EncList.Count;
+                int mcgCount = ClassMCG.McgList.Count;
+                int rncCount = ClassRNC.RncList.Count;
+                int imgCount = ClassIMG.ImgList.Count;
+                int NListItems = encCount + mcgCount + rncCount + imgCount;
                 // More than ten open charts across all four kinds asks whether to reopen them;
                 // answering No stores no chart list at all rather than a shortened one.
                 if (NListItems > 10)
                 {
-                  string str1 = "";
-                  if (count1 > 0)
-                    str1 = str1 + string.Format(" ENC {0} open charts\r\n", (object)count1);
-                  if (count2 > 0)
-                    str1 = str1 + string.Format(" MCG {0} open charts\r\n", (object)count2);
-                  if (count3 > 0)
-                    str1 = str1 + string.Format(" RNC {0} open charts\r\n", (object)count3);
-                  if (count4 > 0)
-                    str1 = str1 + string.Format(" IMG {0} open charts\r\n", (object)count4);
-                  string str2 = str1 + string.Format("\r\nTotal {0} open charts.", (object)NListItems);
-                  if (MessageBox.Show((IWin32Window) this, string.Format("There are:\r\n\r\n{0}\r\n\r\n", (object)str2) + "The program will save the chart names for when you restart the program.\r\n\r\nDo you really want to re-open these charts?", "Recent chart name list overflow", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
+                  string chartCounts = "";
+                  if (encCount > 0)
+                    chartCounts = chartCounts + string.Format(" ENC {0} open charts\r\n", (object)encCount);
+                  if (mcgCount > 0)
+                    chartCounts = chartCounts + string.Format(" MCG {0} open charts\r\n", (object)mcgCount);
+                  if (rncCount > 0)
+                    chartCounts = chartCounts + string.Format(" RNC {0} open charts\r\n", (object)rncCount);
+                  if (imgCount > 0)
+                    chartCounts = chartCounts + string.Format(" IMG {0} open charts\r\n", (object)imgCount);
+                  string summary = chartCounts + string.Format("\r\nTotal {0} open charts.", (object)NListItems);
+                  if (MessageBox.Show((IWin32Window) this, string.Format("There are:\r\n\r\n{0}\r\n\r\n", (object)summary) + "The program will save the chart names for when you restart the program.\r\n\r\nDo you really want to re-open these charts?", "Recent chart name list overflow", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
                     NListItems = 0;
                 }
                 if (NListItems > 0)
