@@ -101,31 +101,31 @@ namespace MarinePlotter
       int tx,
       int ty)
     {
-      int num1 = n2x - n1x;
-      int num2 = n2y - n1y;
-      if (num1 == 0 && num2 == 0)
+      int dx = n2x - n1x;
+      int dy = n2y - n1y;
+      if (dx == 0 && dy == 0)
         return false;
-      int num3 = p.X - tx;
-      int num4 = p.Y - ty;
+      int offsetX = p.X - tx;
+      int offsetY = p.Y - ty;
       bool adjacentTile = false;
-      // Example: tx = 512 and p.X = 511 gives num3 = -1. With the segment heading left, tp.X drops
+      // Example: tx = 512 and p.X = 511 gives offsetX = -1. With the segment heading left, tp.X drops
       // by one.
-      if (num1 < 0 && (num3 == 0 || num3 == -1))
+      if (dx < 0 && (offsetX == 0 || offsetX == -1))
       {
         adjacentTile = true;
         --tp.X;
       }
-      if (num1 > 0 && (num3 == (int) byte.MaxValue || num3 == 256))
+      if (dx > 0 && (offsetX == (int) byte.MaxValue || offsetX == 256))
       {
         adjacentTile = true;
         ++tp.X;
       }
-      if (num2 < 0 && (num4 == 0 || num4 == -1))
+      if (dy < 0 && (offsetY == 0 || offsetY == -1))
       {
         adjacentTile = true;
         --tp.Y;
       }
-      if (num2 > 0 && (num4 == (int) byte.MaxValue || num4 == 256))
+      if (dy > 0 && (offsetY == (int) byte.MaxValue || offsetY == 256))
       {
         adjacentTile = true;
         ++tp.Y;
