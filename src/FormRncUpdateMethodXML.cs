@@ -2682,7 +2682,7 @@ namespace MarinePlotter
                // Entries are extracted without their folders straight into the chart folder. Only
                // entries whose name contains the chart name are taken.
                zipFile.FlattenFoldersOnExtract = true;
-               bool should = false;
+               bool chartWasFound = false;
                foreach (string innerName in zipFile.EntryFileNames)
                {
                   if (innerName.ToUpper().Contains(chart))
@@ -2698,15 +2698,15 @@ namespace MarinePlotter
                         );
                         // One failed entry marks the whole zip as not installed, so it is kept
                         // even if deletion is enabled.
-                        should = false;
+                        chartWasFound = false;
                         break;
                      }
-                     should = true;
+                     chartWasFound = true;
                   }
                }
                zipFile.Dispose();
                zipFile = null;
-               if (should)
+               if (chartWasFound)
                {
                   nInstalled++;
                   if (menuDeleteZipFiles.Checked)
