@@ -355,7 +355,7 @@ namespace MarinePlotter
 			}
 			try
 			{
-				w.Write((byte)20);
+				w.Write(tokenNodes);
 				w.Write(count);
 				foreach (ushort nodeID in NodesByID.Keys)
 				{
@@ -384,7 +384,7 @@ namespace MarinePlotter
 		private bool WriteAttributes(BinaryWriter w, SortedDictionary<ushort, ClassAttribute> attributes, string pathname)
 		{
 			string.IsNullOrWhiteSpace(pathname);
-			w.Write((byte)10);
+			w.Write(tokenAttributes);
 			w.Write((ushort)attributes.Count);
 			foreach (ushort aid in attributes.Keys)
 			{
@@ -425,7 +425,7 @@ namespace MarinePlotter
 					return false;
 				}
 				ClassForms.formMarinePlotter.DoPendingEvents();
-				w.Write((byte)30);
+				w.Write(tokenAreas);
 				w.Write(count);
 				// Records are written grouped by drawing priority. Keys are strings, so "10" sorts
 				// before "9". An acronym with no priority is put under "99".
@@ -556,7 +556,7 @@ namespace MarinePlotter
 			}
 			try
 			{
-				w.Write((byte)40);
+				w.Write(tokenLines);
 				w.Write(count);
 				foreach (ClassNcvLine line in Lines)
 				{
@@ -608,7 +608,7 @@ namespace MarinePlotter
 			}
 			try
 			{
-				w.Write((byte)50);
+				w.Write(tokenPoints);
 				w.Write(count);
 				foreach (ClassNcvPoint point in Points)
 				{
@@ -652,7 +652,7 @@ namespace MarinePlotter
 			}
 			try
 			{
-				w.Write((byte)60);
+				w.Write(tokenSoundings);
 				w.Write(count);
 				foreach (ClassNcvSounding sounding in Soundings)
 				{
@@ -679,7 +679,7 @@ namespace MarinePlotter
 		{
 			try
 			{
-				w.Write((byte)255);
+				w.Write(tokenEND);
 			}
 			catch (Exception ex)
 			{
@@ -787,9 +787,9 @@ namespace MarinePlotter
 		private bool ReadAttributes(BinaryReader r, SortedDictionary<ushort, ClassAttribute> attributes, string pathname)
 		{
 			byte token = r.ReadByte();
-			if (token != 10)
+			if (token != tokenAttributes)
 			{
-				return InvalidRead(string.Format("Attributes start token {0}, expected {1} in\r\n{2}", token, 10, pathname));
+				return InvalidRead(string.Format("Attributes start token {0}, expected {1} in\r\n{2}", token, tokenAttributes, pathname));
 			}
 			try
 			{
@@ -1298,35 +1298,35 @@ namespace MarinePlotter
 					}
 					// Reads sections in any order until token 255. An unknown token rejects the
 					// file. The file must contain nodes before the sections that use them.
-					while ((objectType = r.ReadByte()) != byte.MaxValue)
+					while ((objectType = r.ReadByte()) != tokenEND)
 					{
 						switch (objectType)
 						{
-						case 20:
+						case tokenNodes:
 							if (!ReadNodes(r, pathname))
 							{
 								return false;
 							}
 							break;
-						case 30:
+						case tokenAreas:
 							if (!ReadAreas(r, pathname))
 							{
 								return false;
 							}
 							break;
-						case 40:
+						case tokenLines:
 							if (!ReadLines(r, pathname))
 							{
 								return false;
 							}
 							break;
-						case 50:
+						case tokenPoints:
 							if (!ReadPoints(r, pathname))
 							{
 								return false;
 							}
 							break;
-						case 60:
+						case tokenSoundings:
 							if (!ReadSoundings(r, pathname))
 							{
 								return false;
