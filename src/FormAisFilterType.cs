@@ -131,16 +131,16 @@ namespace MarinePlotter
             // Reached both when no row matched and when a matching row failed to convert.
             Console.WriteLine("FormAisFilterType.GetMinimumSeparation ... type [{0}] not found.", type);
 
-            const uint message = 666;
+            const uint defaultSeparation = ClassAIS.DefaultMinimumSeparation;
             // An unknown type is appended as a new checked row with the default distance, so the
             // next call for the same type finds it instead of adding again. A type whose
             // conversion failed already has a row and is not appended again.
             if (!matched)
             {
-                dataGridView.Rows.Add(new object[] { true, message.ToString(), type });
+                dataGridView.Rows.Add(new object[] { true, defaultSeparation.ToString(), type });
             }
 
-            return message;
+            return defaultSeparation;
         }
         #endregion
 
@@ -238,72 +238,72 @@ namespace MarinePlotter
         private void LoadAisSettings()
         {
             // ITU-R M.1371-5 Annex 8
-            string message = 666.ToString(); // default select no < 666 meters
+            string defaultSeparation = ClassAIS.DefaultMinimumSeparation.ToString(); // default select no < 666 meters
             this.dataGridView.Rows.Clear();
-            this.dataGridView.Rows.Add(new object[] { true, message, "" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Not available (default)" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "WIG" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Wing in ground" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Wing in ground (WIG)" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Wing in ground (WIG), all ships of this type" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Wing in ground (WIG), Hazardous category A" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Wing in ground (WIG), Hazardous category B" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Wing in ground (WIG), Hazardous category C" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Wing in ground (WIG), Hazardous category D" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Fishing" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Towing" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Towing: length exceeds 200m or breadth exceeds 25m" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Dredging or underwater ops" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Diving ops" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Military ops" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Sailing" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Pleasure Craft" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "HSC" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft (HSC)" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft (HSC), all ships of this type" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft (HSC), Hazardous category A" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft (HSC), Hazardous category B" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft (HSC), Hazardous category C" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft (HSC), Hazardous category D" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "High speed craft (HSC), No additional information" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Pilot Vessel" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Search and Rescue vessel" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tug" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Port Tender" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Anti-pollution equipment" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Law Enforcement" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Spare - Local Vessel" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Medical Transport" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Noncombatant ship according to RR Resolution No. 18" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Passenger" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Passenger, all ships of this type" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Passenger, Hazardous category A" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Passenger, Hazardous category B" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Passenger, Hazardous category C" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Passenger, Hazardous category D" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Passenger, No additional information" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Cargo" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Cargo, all ships of this type" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Cargo, Hazardous category A" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Cargo, Hazardous category B" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Cargo, Hazardous category C" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Cargo, Hazardous category D" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Cargo, No additional information" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tanker" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tanker, all ships of this type" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tanker, Hazardous category A" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tanker, Hazardous category B" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tanker, Hazardous category C" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tanker, Hazardous category D" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Tanker, No additional information" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Other Type" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Other Type, all ships of this type" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Other Type, Hazardous category A" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Other Type, Hazardous category B" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Other Type, Hazardous category C" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Other Type, Hazardous category D" });
-            this.dataGridView.Rows.Add(new object[] { true, message, "Other Type, no additional information" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Not available (default)" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "WIG" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Wing in ground" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Wing in ground (WIG)" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Wing in ground (WIG), all ships of this type" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Wing in ground (WIG), Hazardous category A" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Wing in ground (WIG), Hazardous category B" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Wing in ground (WIG), Hazardous category C" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Wing in ground (WIG), Hazardous category D" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Fishing" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Towing" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Towing: length exceeds 200m or breadth exceeds 25m" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Dredging or underwater ops" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Diving ops" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Military ops" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Sailing" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Pleasure Craft" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "HSC" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft (HSC)" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft (HSC), all ships of this type" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft (HSC), Hazardous category A" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft (HSC), Hazardous category B" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft (HSC), Hazardous category C" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft (HSC), Hazardous category D" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "High speed craft (HSC), No additional information" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Pilot Vessel" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Search and Rescue vessel" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tug" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Port Tender" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Anti-pollution equipment" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Law Enforcement" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Spare - Local Vessel" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Medical Transport" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Noncombatant ship according to RR Resolution No. 18" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Passenger" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Passenger, all ships of this type" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Passenger, Hazardous category A" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Passenger, Hazardous category B" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Passenger, Hazardous category C" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Passenger, Hazardous category D" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Passenger, No additional information" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Cargo" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Cargo, all ships of this type" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Cargo, Hazardous category A" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Cargo, Hazardous category B" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Cargo, Hazardous category C" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Cargo, Hazardous category D" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Cargo, No additional information" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tanker" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tanker, all ships of this type" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tanker, Hazardous category A" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tanker, Hazardous category B" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tanker, Hazardous category C" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tanker, Hazardous category D" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Tanker, No additional information" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Other Type" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Other Type, all ships of this type" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Other Type, Hazardous category A" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Other Type, Hazardous category B" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Other Type, Hazardous category C" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Other Type, Hazardous category D" });
+            this.dataGridView.Rows.Add(new object[] { true, defaultSeparation, "Other Type, no additional information" });
             string pathname = this.GetAisSettingsPathname();
             // A missing folder or file leaves the defaults in place.
             if (string.IsNullOrWhiteSpace(pathname) || (!System.IO.File.Exists(pathname)))
