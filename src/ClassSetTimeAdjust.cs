@@ -53,9 +53,6 @@ namespace MarinePlotter
                 NativeMethods.TokPriv1Luid tp;
                 IntPtr hproc = new IntPtr(0);
 
-                const int TOKEN_ADJUST_PRIVILEGES = 0x00000020;
-                const int TOKEN_QUERY = 0x00000008;
-
                 // Get a token for this process.
                 if (!NativeMethods.OpenProcessToken(myProcess, TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, ref hproc))
                 {
