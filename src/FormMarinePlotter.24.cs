@@ -27,7 +27,7 @@ namespace MarinePlotter
         nodeList.Add(node2);
         // A ring closes on the same object or on equal lat/lon, so a copied closing node still
         // counts.
-        if ((object) node1 == (object) node2 || node1.lat == node2.lat && node1.lon == node2.lon)
+        if (node1 == node2 || node1.lat == node2.lat && node1.lon == node2.lon)
         {
           nodeLists.Add(nodeList);
           nodeList = new List<ClassMcgNode>();
@@ -59,7 +59,7 @@ namespace MarinePlotter
         for (int i2 = i1 + 1; i2 < nodes.Count; ++i2)
         {
           ClassMcgNode node2 = nodes[i2];
-          if ((object) node1 == (object) node2 || node1.lat == node2.lat && node1.lon == node2.lon)
+          if (node1 == node2 || node1.lat == node2.lat && node1.lon == node2.lon)
           {
             List<ClassMcgNode> nodeList = new List<ClassMcgNode>();
             for (int index = i1; index <= i2; ++index)
@@ -70,7 +70,7 @@ namespace MarinePlotter
             if (nodeList.Count > 3)
             {
               int index = nodeList.Count - 2;
-              if ((object) nodeList[1] == (object) nodeList[index] || nodeList[1].lat == nodeList[index].lat && nodeList[1].lon == nodeList[index].lon)
+              if (nodeList[1] == nodeList[index] || nodeList[1].lat == nodeList[index].lat && nodeList[1].lon == nodeList[index].lon)
               {
                 // The later index is removed first so that removing index 0 does not shift it.
                 nodeList.RemoveAt(index + 1);
@@ -115,7 +115,7 @@ namespace MarinePlotter
         adjacentTile = true;
         --tp.X;
       }
-      if (dx > 0 && (offsetX == (int) byte.MaxValue || offsetX == 256))
+      if (dx > 0 && (offsetX == byte.MaxValue || offsetX == 256))
       {
         adjacentTile = true;
         ++tp.X;
@@ -125,7 +125,7 @@ namespace MarinePlotter
         adjacentTile = true;
         --tp.Y;
       }
-      if (dy > 0 && (offsetY == (int) byte.MaxValue || offsetY == 256))
+      if (dy > 0 && (offsetY == byte.MaxValue || offsetY == 256))
       {
         adjacentTile = true;
         ++tp.Y;
@@ -232,7 +232,7 @@ namespace MarinePlotter
       if (ClassNcvTiles.NcvTiles.Count == 0)
         return;
       if (ClassNcvTiles.NcvTiles.Count > 100)
-        this.ShowWait(true, string.Format("Saving/updating {0} tiles.", (object) ClassNcvTiles.NcvTiles.Count), true, true);
+        this.ShowWait(true, string.Format("Saving/updating {0} tiles.", ClassNcvTiles.NcvTiles.Count), true, true);
       // The caller's progress bar range and value are kept and restored after saving.
       int maximum = this.progressBar.Maximum;
       int num1 = this.progressBar.Value;
@@ -261,10 +261,10 @@ namespace MarinePlotter
 
     private void NcvMakeTileEdgeIntercepts(int tx, int ty)
     {
-      this.NcvGetLineForm((double) tx, (double) ty, (double) (tx + 256), (double) ty, out this.A2T, out this.B2T, out this.C2T);
-      this.NcvGetLineForm((double) tx, (double) ty, (double) tx, (double) (ty + 256), out this.A2L, out this.B2L, out this.C2L);
-      this.NcvGetLineForm((double) tx, (double) (ty + 256), (double) (tx + 256), (double) (ty + 256), out this.A2B, out this.B2B, out this.C2B);
-      this.NcvGetLineForm((double) (tx + 256), (double) ty, (double) (tx + 256), (double) (ty + 256), out this.A2R, out this.B2R, out this.C2R);
+      this.NcvGetLineForm(tx, ty, tx + 256, ty, out this.A2T, out this.B2T, out this.C2T);
+      this.NcvGetLineForm(tx, ty, tx, ty + 256, out this.A2L, out this.B2L, out this.C2L);
+      this.NcvGetLineForm(tx, ty + 256, tx + 256, ty + 256, out this.A2B, out this.B2B, out this.C2B);
+      this.NcvGetLineForm(tx + 256, ty, tx + 256, ty + 256, out this.A2R, out this.B2R, out this.C2R);
     }
 
     /// <summary>
@@ -360,7 +360,7 @@ namespace MarinePlotter
       x = Math.Round(x);
       y = Math.Round(y);
       // Also accepts a crossing at p1's integer x when y lies strictly between p1y and p2y.
-      return R.Left <= x && x <= R.Right && R.Top <= y && y <= R.Bottom && (p1x <= x && x <= p2x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || p2x <= x && x <= p1x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || x == (double) (int) p1x && x <= p2x && (p1y < y && y < p2y));
+      return R.Left <= x && x <= R.Right && R.Top <= y && y <= R.Bottom && (p1x <= x && x <= p2x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || p2x <= x && x <= p1x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || x == (int) p1x && x <= p2x && (p1y < y && y < p2y));
     }
 
     private bool NcvIntersectCheckRight(
@@ -375,7 +375,7 @@ namespace MarinePlotter
       x = Math.Round(x);
       y = Math.Round(y);
       // Also accepts a crossing at p1's integer y when x lies strictly between p1x and p2x.
-      return R.Left <= x && x <= R.Right && R.Top <= y && y <= R.Bottom && (p1x <= x && x <= p2x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || p2x <= x && x <= p1x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || y == (double) (int) p1y && y <= p2y && (p1x < x && x < p2x));
+      return R.Left <= x && x <= R.Right && R.Top <= y && y <= R.Bottom && (p1x <= x && x <= p2x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || p2x <= x && x <= p1x && (p1y <= y && y <= p2y || p2y <= y && y <= p1y) || y == (int) p1y && y <= p2y && (p1x < x && x < p2x));
     }
 
     /// <summary>
@@ -388,27 +388,27 @@ namespace MarinePlotter
       Point empty = Point.Empty;
       x = Math.Round(x);
       y = Math.Round(y);
-      double num = Math.Abs((double) R.Left - x);
-      if ((double) -1 < num && num < 2.0)
+      double num = Math.Abs(R.Left - x);
+      if (-1 < num && num < 2.0)
       {
-        x = (double) R.Left;
+        x = R.Left;
       }
       else
       {
-        num = Math.Abs((double) R.Right - x);
-        if ((double) -1 < num && num < 2.0)
-          x = (double) R.Right;
+        num = Math.Abs(R.Right - x);
+        if (-1 < num && num < 2.0)
+          x = R.Right;
       }
-      num = Math.Abs((double) R.Top - y);
-      if ((double) -1 < num && num < 2.0)
+      num = Math.Abs(R.Top - y);
+      if (-1 < num && num < 2.0)
       {
-        y = (double) R.Top;
+        y = R.Top;
       }
       else
       {
-        num = Math.Abs((double) R.Bottom - y);
-        if ((double) -1 < num && num < 2.0)
-          y = (double) R.Bottom;
+        num = Math.Abs(R.Bottom - y);
+        if (-1 < num && num < 2.0)
+          y = R.Bottom;
       }
       empty.X = (int) x;
       empty.Y = (int) y;
@@ -494,12 +494,12 @@ namespace MarinePlotter
       if (nodes == null)
       {
         ClassErrors.Write("Error0286", nameof (FormMarinePlotter), ".GetGraphicPoints ... node list is empty.");
-        return (PointF[]) null;
+        return null;
       }
       if (nodes.Count < 4)
       {
         ClassErrors.Write("Error0287", nameof (FormMarinePlotter), ".GetGraphicPoints ... node list length less than 4.");
-        return (PointF[]) null;
+        return null;
       }
       PointF[] pointFArray;
       int count = 0;
@@ -513,23 +513,23 @@ namespace MarinePlotter
           int y = (int) this.GetYfromLat(node.lat);
           // A node is stored only if its pixel differs from the last stored one. count then holds
           // the filled length of the array.
-          if (count <= 0 || (double) pointFArray[count - 1].X != (double) x || (double) pointFArray[count - 1].Y != (double) y)
+          if (count <= 0 || (double) pointFArray[count - 1].X != x || (double) pointFArray[count - 1].Y != y)
           {
-            pointFArray[count].X = (float) x;
-            pointFArray[count].Y = (float) y;
+            pointFArray[count].X = x;
+            pointFArray[count].Y = y;
             ++count;
           }
         }
       }
       catch (Exception ex)
       {
-        ClassErrors.Write("Error0288", nameof (FormMarinePlotter), string.Format(".GetGraphicPoints [1] ... {0}", (object) ex));
-        return (PointF[]) null;
+        ClassErrors.Write("Error0288", nameof (FormMarinePlotter), string.Format(".GetGraphicPoints [1] ... {0}", ex));
+        return null;
       }
-      float minX = (float) int.MaxValue;
-      float minY = (float) int.MaxValue;
-      float maxX = (float) -int.MaxValue;
-      float maxY = (float) -int.MaxValue;
+      float minX = int.MaxValue;
+      float minY = int.MaxValue;
+      float maxX = -int.MaxValue;
+      float maxY = -int.MaxValue;
       for (int index = 0; index < count; ++index)
       {
         PointF pf = pointFArray[index];
@@ -544,10 +544,10 @@ namespace MarinePlotter
       }
       // The view test uses only the box of the points. A ring can overlap the view yet still be
       // drawn partly outside it.
-      if ((double) minX >= (double) this.W || (double) minY >= (double) this.H || (double) maxX <= 0.0 || (double) maxY <= 0.0)
-        return (PointF[]) null;
+      if ((double) minX >= this.W || (double) minY >= this.H || (double) maxX <= 0.0 || (double) maxY <= 0.0)
+        return null;
       if (pointFArray.Length < 4)
-        return (PointF[]) null;
+        return null;
       List<PointF> pointFList1 = new List<PointF>();
       PointF pf3 = pointFArray[0];
       pointFList1.Add(pf3);
@@ -561,7 +561,7 @@ namespace MarinePlotter
         }
       }
       if (pointFList1.Count < 4)
-        return (PointF[]) null;
+        return null;
       // The array is shrunk only when points were dropped, so trailing unfilled slots are never
       // returned.
       if (pointFList1.Count < pointFArray.Length)
@@ -583,12 +583,12 @@ namespace MarinePlotter
       if (nodes == null)
       {
         ClassErrors.Write("Error0289", nameof (FormMarinePlotter), ".GetGraphicPoints ... node list is empty.");
-        return (PointF[]) null;
+        return null;
       }
       if (nodes.Count == 0)
       {
         ClassErrors.Write("Error0290", nameof (FormMarinePlotter), ".GetGraphicPoints ... node list length less than 1.");
-        return (PointF[]) null;
+        return null;
       }
       PointF[] pointFArray;
       int index1 = 0;
@@ -601,22 +601,22 @@ namespace MarinePlotter
           double lon = node.lon;
           int x = (int) this.GetXfromLon(lon);
           int y = (int) this.GetYfromLat(lat);
-          if (index1 <= 0 || (double) pointFArray[index1 - 1].X != (double) x || (double) pointFArray[index1 - 1].Y != (double) y)
+          if (index1 <= 0 || (double) pointFArray[index1 - 1].X != x || (double) pointFArray[index1 - 1].Y != y)
           {
-            pointFArray[index1].X = (float) x;
-            pointFArray[index1].Y = (float) y;
+            pointFArray[index1].X = x;
+            pointFArray[index1].Y = y;
             ++index1;
           }
         }
       }
       catch (Exception ex)
       {
-        ClassErrors.Write("Error0291", nameof (FormMarinePlotter), string.Format(".GetGraphicPoints ... {0}", (object) ex));
-        return (PointF[]) null;
+        ClassErrors.Write("Error0291", nameof (FormMarinePlotter), string.Format(".GetGraphicPoints ... {0}", ex));
+        return null;
       }
       int length = index1;
       if (length == 0)
-        return (PointF[]) null;
+        return null;
       List<PointF> pointFList1 = new List<PointF>();
       PointF pf1 = pointFArray[0];
       pointFList1.Add(pf1);
@@ -630,7 +630,7 @@ namespace MarinePlotter
         }
       }
       if (pointFList1.Count == 0)
-        return (PointF[]) null;
+        return null;
       if (pointFList1.Count < pointFArray.Length)
       {
         List<PointF> pointFList2 = pointFList1;
@@ -649,7 +649,7 @@ namespace MarinePlotter
     {
       if (files.Length == 0)
       {
-        MessageBox.Show((IWin32Window) this, "No ENC object files selected.", "Could not draw the ENC bin-file");
+        MessageBox.Show(this, "No ENC object files selected.", "Could not draw the ENC bin-file");
       }
       else
       {
@@ -671,7 +671,7 @@ namespace MarinePlotter
           }
           else
           {
-            ClassErrors.Write("Error0292", nameof (FormMarinePlotter), string.Format(".NcvDrawEncBinFiles ... invalid file {0}", (object) str));
+            ClassErrors.Write("Error0292", nameof (FormMarinePlotter), string.Format(".NcvDrawEncBinFiles ... invalid file {0}", str));
             continue;
           }
           this.ShowWait(true, "Getting the ENC bin-file . . . please wait", true, true);
@@ -680,7 +680,7 @@ namespace MarinePlotter
           List<ClassMcgLine> objectAcronymLineList = this.GetObjectAcronymLineList(file, -1) ?? new List<ClassMcgLine>();
           List<ClassMcgPoint> acronymPointList = this.GetObjectAcronymPointList(file, -1) ?? new List<ClassMcgPoint>();
           List<ClassMcgSounding> objectAcronymSoundingList = this.GetObjectAcronymSoundingList(file, -1) ?? new List<ClassMcgSounding>();
-          this.ShowWait(true, string.Format("Drawing the ENC {0} bin-file {1} of {2} . . . please wait", (object) str, (object) ++num1, (object) files.Length), true, true);
+          this.ShowWait(true, string.Format("Drawing the ENC {0} bin-file {1} of {2} . . . please wait", str, ++num1, files.Length), true, true);
           Bitmap overlayClone = ClassBitmaps.GetOverlayClone();
           using (Graphics graphics = ClassDisplay.GetGraphics(overlayClone))
           {
@@ -728,7 +728,7 @@ namespace MarinePlotter
     {
       if (files.Length == 0)
       {
-        MessageBox.Show((IWin32Window) this, "No MCG object files selected.", "Could not draw the MCG bin-file");
+        MessageBox.Show(this, "No MCG object files selected.", "Could not draw the MCG bin-file");
       }
       else
       {
@@ -746,7 +746,7 @@ namespace MarinePlotter
           }
           else
           {
-            ClassErrors.Write("Error0293", nameof (FormMarinePlotter), string.Format(".NcvDrawMcgBinFiles ... invalid file {0}", (object) str));
+            ClassErrors.Write("Error0293", nameof (FormMarinePlotter), string.Format(".NcvDrawMcgBinFiles ... invalid file {0}", str));
             continue;
           }
           this.ShowWait(true, "Getting the MCG bin-file . . . please wait", true, true);
@@ -754,7 +754,7 @@ namespace MarinePlotter
           List<ClassMcgLine> objectAcronymLineList = this.GetObjectAcronymLineList(file, -1) ?? new List<ClassMcgLine>();
           List<ClassMcgPoint> acronymPointList = this.GetObjectAcronymPointList(file, -1) ?? new List<ClassMcgPoint>();
           List<ClassMcgSounding> objectAcronymSoundingList = this.GetObjectAcronymSoundingList(file, -1) ?? new List<ClassMcgSounding>();
-          this.ShowWait(true, string.Format("Drawing the MCG {0} bin-file {1} of {2} . . . please wait", (object) str, (object) ++num1, (object) files.Length), true, true);
+          this.ShowWait(true, string.Format("Drawing the MCG {0} bin-file {1} of {2} . . . please wait", str, ++num1, files.Length), true, true);
           Bitmap overlayClone = ClassBitmaps.GetOverlayClone();
           using (Graphics graphics = ClassDisplay.GetGraphics(overlayClone))
           {
@@ -807,7 +807,7 @@ namespace MarinePlotter
       int length = newValue.LastIndexOf(Path.DirectorySeparatorChar);
       // A path with no folder separator yields null rather than an empty list.
       if (length < 0)
-        return (List<ClassMcgArea>) null;
+        return null;
       string acronym = newValue.Substring(length + 1).Replace(".ncvBin", "");
       int num;
       // Any name holding "DEPARE_" is cut just before the underscore. For example, "DEPARE_5"
@@ -818,7 +818,7 @@ namespace MarinePlotter
       // returned.
       if (!ClassForms.formNcvTileCache.ncvScript.IsObjectSelected(acronym, "A", level))
         return objectAcronymAreaList;
-      using (System.IO.BinaryReader binaryReader = new System.IO.BinaryReader((Stream) System.IO.File.Open(binFilename, FileMode.Open, FileAccess.Read, FileShare.Read)))
+      using (System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(System.IO.File.Open(binFilename, FileMode.Open, FileAccess.Read, FileShare.Read)))
       {
         try
         {
@@ -833,7 +833,7 @@ namespace MarinePlotter
             // the current stream position.
             if ((str = binaryReader.ReadString()) != "attr")
             {
-              ClassErrors.Write("Error0294", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"attr\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+              ClassErrors.Write("Error0294", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"attr\" not {0}\r\nFile: {1}", str, binFilename));
             }
             else
             {
@@ -859,16 +859,16 @@ namespace MarinePlotter
                 }
                 catch (Exception ex)
                 {
-                  ClassErrors.Write("Error0296", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... attr bad {0}\r\nFile: {1}\r\nError: {2}", (object) str, (object) binFilename, (object) ex.Message));
+                  ClassErrors.Write("Error0296", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... attr bad {0}\r\nFile: {1}\r\nError: {2}", str, binFilename, ex.Message));
                 }
               }
               if ((str = binaryReader.ReadString()) != "attrEnd")
               {
-                ClassErrors.Write("Error0297", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"attrEnd\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+                ClassErrors.Write("Error0297", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"attrEnd\" not {0}\r\nFile: {1}", str, binFilename));
               }
               else if ((str = binaryReader.ReadString()) != "nodes")
               {
-                ClassErrors.Write("Error0298", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"nodes\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+                ClassErrors.Write("Error0298", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"nodes\" not {0}\r\nFile: {1}", str, binFilename));
               }
               else
               {
@@ -879,7 +879,7 @@ namespace MarinePlotter
                   classMcgArea.Add(classMcgNode);
                 }
                 if ((str = binaryReader.ReadString()) != "nodesEnd")
-                  ClassErrors.Write("Error0299", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"nodeEnd\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+                  ClassErrors.Write("Error0299", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read expected \"nodeEnd\" not {0}\r\nFile: {1}", str, binFilename));
                 else
                   objectAcronymAreaList.Add(classMcgArea);
               }
@@ -892,8 +892,8 @@ namespace MarinePlotter
           // read error returns null.
           if (ex is EndOfStreamException)
             return objectAcronymAreaList;
-          ClassErrors.Write("Error0300", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read error\r\nFile: {0}", (object) binFilename));
-          return (List<ClassMcgArea>) null;
+          ClassErrors.Write("Error0300", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymAreaList ... read error\r\nFile: {0}", binFilename));
+          return null;
         }
       }
       return objectAcronymAreaList;
@@ -910,13 +910,13 @@ namespace MarinePlotter
       string newValue = binFilename;
       int length = newValue.LastIndexOf(Path.DirectorySeparatorChar);
       if (length < 0)
-        return (List<ClassMcgLine>) null;
+        return null;
       string acronym = newValue.Substring(length + 1).Replace(".ncvBin", "");
       // When the acronym is not selected for lines, an empty list is returned without opening the
       // file.
       if (!ClassForms.formNcvTileCache.ncvScript.IsObjectSelected(acronym, "L", level))
         return objectAcronymLineList;
-      using (System.IO.BinaryReader binaryReader = new System.IO.BinaryReader((Stream) System.IO.File.Open(binFilename, FileMode.Open, FileAccess.Read, FileShare.Read)))
+      using (System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(System.IO.File.Open(binFilename, FileMode.Open, FileAccess.Read, FileShare.Read)))
       {
         try
         {
@@ -929,7 +929,7 @@ namespace MarinePlotter
             };
             if ((str = binaryReader.ReadString()) != "attr")
             {
-              ClassErrors.Write("Error0301", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"attr\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+              ClassErrors.Write("Error0301", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"attr\" not {0}\r\nFile: {1}", str, binFilename));
             }
             else
             {
@@ -953,16 +953,16 @@ namespace MarinePlotter
                 }
                 catch (Exception ex)
                 {
-                  ClassErrors.Write("Error0303", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... invalid attr code {0}\r\nFile: {1}\r\nError: {2}", (object) str, (object) binFilename, (object) ex.Message));
+                  ClassErrors.Write("Error0303", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... invalid attr code {0}\r\nFile: {1}\r\nError: {2}", str, binFilename, ex.Message));
                 }
               }
               if ((str = binaryReader.ReadString()) != "attrEnd")
               {
-                ClassErrors.Write("Error0304", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"attrEnd\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+                ClassErrors.Write("Error0304", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"attrEnd\" not {0}\r\nFile: {1}", str, binFilename));
               }
               else if ((str = binaryReader.ReadString()) != "nodes")
               {
-                ClassErrors.Write("Error0305", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"nodes\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+                ClassErrors.Write("Error0305", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"nodes\" not {0}\r\nFile: {1}", str, binFilename));
               }
               else
               {
@@ -973,7 +973,7 @@ namespace MarinePlotter
                   classMcgLine.Add(classMcgNode);
                 }
                 if ((str = binaryReader.ReadString()) != "nodesEnd")
-                  ClassErrors.Write("Error0306", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"nodeEnd\" not {0}\r\nFile: {1}", (object) str, (object) binFilename));
+                  ClassErrors.Write("Error0306", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read expected \"nodeEnd\" not {0}\r\nFile: {1}", str, binFilename));
                 else
                   objectAcronymLineList.Add(classMcgLine);
               }
@@ -985,8 +985,8 @@ namespace MarinePlotter
           // End of file returns the lines read so far. Other errors return null.
           if (ex is EndOfStreamException)
             return objectAcronymLineList;
-          ClassErrors.Write("Error0307", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read error\r\nFile: {0}", (object) binFilename));
-          return (List<ClassMcgLine>) null;
+          ClassErrors.Write("Error0307", nameof (FormMarinePlotter), string.Format(".GetObjectAcronymLineList ... read error\r\nFile: {0}", binFilename));
+          return null;
         }
       }
       return objectAcronymLineList;
