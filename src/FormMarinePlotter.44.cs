@@ -46,7 +46,7 @@ namespace MarinePlotter
         }
         catch (Exception ex)
         {
-          string Log = string.Format(".FormClosing ClassSingleInstanceHost: {0}\r\n{1}", (object)ex.Message, (object)ex.StackTrace);
+          string Log = string.Format(".FormClosing ClassSingleInstanceHost: {0}\r\n{1}", ex.Message, ex.StackTrace);
           ClassErrors.Write("Error0429", nameof(FormMarinePlotter), Log);
         }
         // Every forced or failed-start close skips the save and only marks the program as closed,
@@ -83,7 +83,7 @@ namespace MarinePlotter
         {
           // Answering No during start-up cancels the close and leaves bProgramStarting set;
           // answering Yes goes on with a full shutdown and save.
-          if (this.bProgramStarting && MessageBox.Show((IWin32Window) this, "The MarinePlotter has not finished initializing. Please wait.\r\n\r\nIf you shutdown the Marineplotter now, your program settings will become invalid.\r\n\r\nDo you still want to shutdown now?", "Invalid MarinePlotter Shutdown", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
+          if (this.bProgramStarting && MessageBox.Show(this, "The MarinePlotter has not finished initializing. Please wait.\r\n\r\nIf you shutdown the Marineplotter now, your program settings will become invalid.\r\n\r\nDo you still want to shutdown now?", "Invalid MarinePlotter Shutdown", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
           {
             this.bProgramStarting = true;
             e.Cancel = true;
@@ -100,7 +100,7 @@ namespace MarinePlotter
             }
             catch (Exception ex)
             {
-              string Log = string.Format(".FormClosing ClassBitmaps.DisposeBitmaps: {0}\r\n{1}", (object)ex.Message, (object)ex.StackTrace);
+              string Log = string.Format(".FormClosing ClassBitmaps.DisposeBitmaps: {0}\r\n{1}", ex.Message, ex.StackTrace);
               ClassErrors.Write("Error0428", nameof(FormMarinePlotter), Log);
             }
             try
@@ -170,7 +170,7 @@ namespace MarinePlotter
             }
             catch (Exception ex)
             {
-              string Log = string.Format(".Form_Closing shutting down: {0}\r\n{1}", (object)ex.Message, (object)ex.StackTrace);
+              string Log = string.Format(".Form_Closing shutting down: {0}\r\n{1}", ex.Message, ex.StackTrace);
               ClassErrors.Write("Error0434", nameof(FormMarinePlotter), Log);
             }
             // The data folder is checked because every save below writes into it; with no folder
@@ -210,15 +210,15 @@ namespace MarinePlotter
                 {
                   string chartCounts = "";
                   if (encCount > 0)
-                    chartCounts = chartCounts + string.Format(" ENC {0} open charts\r\n", (object)encCount);
+                    chartCounts = chartCounts + string.Format(" ENC {0} open charts\r\n", encCount);
                   if (mcgCount > 0)
-                    chartCounts = chartCounts + string.Format(" MCG {0} open charts\r\n", (object)mcgCount);
+                    chartCounts = chartCounts + string.Format(" MCG {0} open charts\r\n", mcgCount);
                   if (rncCount > 0)
-                    chartCounts = chartCounts + string.Format(" RNC {0} open charts\r\n", (object)rncCount);
+                    chartCounts = chartCounts + string.Format(" RNC {0} open charts\r\n", rncCount);
                   if (imgCount > 0)
-                    chartCounts = chartCounts + string.Format(" IMG {0} open charts\r\n", (object)imgCount);
-                  string summary = chartCounts + string.Format("\r\nTotal {0} open charts.", (object)NListItems);
-                  if (MessageBox.Show((IWin32Window) this, string.Format("There are:\r\n\r\n{0}\r\n\r\n", (object)summary) + "The program will save the chart names for when you restart the program.\r\n\r\nDo you really want to re-open these charts?", "Recent chart name list overflow", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
+                    chartCounts = chartCounts + string.Format(" IMG {0} open charts\r\n", imgCount);
+                  string summary = chartCounts + string.Format("\r\nTotal {0} open charts.", NListItems);
+                  if (MessageBox.Show(this, string.Format("There are:\r\n\r\n{0}\r\n\r\n", summary) + "The program will save the chart names for when you restart the program.\r\n\r\nDo you really want to re-open these charts?", "Recent chart name list overflow", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.No)
                     NListItems = 0;
                 }
                 if (NListItems > 0)
@@ -240,7 +240,7 @@ namespace MarinePlotter
                     // charts are closed below.
                     if (mcgData.IsModified())
                     {
-                      if (MessageBox.Show((IWin32Window) this, string.Format("The {0} data has changed.\r\n\r\n", (object)mcgData.GetChartName()) + (mcgData.FixedAttributes() ? "The program has automatically fixed some attribute errors.\r\n\r\n" : "") + "Do you want to save the changes?", "The MCG data has changed", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                      if (MessageBox.Show(this, string.Format("The {0} data has changed.\r\n\r\n", mcgData.GetChartName()) + (mcgData.FixedAttributes() ? "The program has automatically fixed some attribute errors.\r\n\r\n" : "") + "Do you want to save the changes?", "The MCG data has changed", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         ClassForms.formMcgEditor.File_SaveAs(sender, e);
                       mcgData.ClearModified();
                     }
@@ -285,28 +285,28 @@ namespace MarinePlotter
                 // The bar location is taken from whichever tool strip panel holds the bar; if none
                 // of the checked panels holds it, the remaining side is assumed, and that default
                 // differs for each bar.
-                if (this.toolStripContainer.TopToolStripPanel.Controls.Contains((Control) this.plotButtons))
+                if (this.toolStripContainer.TopToolStripPanel.Controls.Contains(this.plotButtons))
                   this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Top;
-                else if (this.toolStripContainer.RightToolStripPanel.Controls.Contains((Control) this.plotButtons))
+                else if (this.toolStripContainer.RightToolStripPanel.Controls.Contains(this.plotButtons))
                   this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Right;
-                else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains((Control) this.plotButtons))
+                else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains(this.plotButtons))
                   this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Bottom;
                 else
                   this.formSettings.BarButtons = FormMarinePlotter.BarLocation.Left;
-                if (this.toolStripContainer.LeftToolStripPanel.Controls.Contains((Control) this.plotInfoBar))
+                if (this.toolStripContainer.LeftToolStripPanel.Controls.Contains(this.plotInfoBar))
                   this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Left;
-                else if (this.toolStripContainer.RightToolStripPanel.Controls.Contains((Control) this.plotInfoBar))
+                else if (this.toolStripContainer.RightToolStripPanel.Controls.Contains(this.plotInfoBar))
                   this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Right;
-                else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains((Control) this.plotInfoBar))
+                else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains(this.plotInfoBar))
                   this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Bottom;
                 else
                   this.formSettings.BarSettings = FormMarinePlotter.BarLocation.Top;
                 this.formSettings.BarNavBackColor = this.navBar.BackColor;
-                if (this.toolStripContainer.TopToolStripPanel.Controls.Contains((Control) this.navBar))
+                if (this.toolStripContainer.TopToolStripPanel.Controls.Contains(this.navBar))
                   this.formSettings.BarNav = FormMarinePlotter.BarLocation.Top;
-                else if (this.toolStripContainer.LeftToolStripPanel.Controls.Contains((Control) this.navBar))
+                else if (this.toolStripContainer.LeftToolStripPanel.Controls.Contains(this.navBar))
                   this.formSettings.BarNav = FormMarinePlotter.BarLocation.Left;
-                else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains((Control) this.navBar))
+                else if (this.toolStripContainer.BottomToolStripPanel.Controls.Contains(this.navBar))
                   this.formSettings.BarNav = FormMarinePlotter.BarLocation.Bottom;
                 else
                   this.formSettings.BarNav = FormMarinePlotter.BarLocation.Right;
@@ -343,7 +343,7 @@ namespace MarinePlotter
               }
               catch (Exception ex)
               {
-                string Log = string.Format(".Form_Closing save form settings: {0}\r\n{1}", (object)ex.Message, (object)ex.StackTrace);
+                string Log = string.Format(".Form_Closing save form settings: {0}\r\n{1}", ex.Message, ex.StackTrace);
                 ClassErrors.Write("Error0435", nameof(FormMarinePlotter), Log);
               }
               try
@@ -382,7 +382,7 @@ namespace MarinePlotter
                 }
                 catch (Exception ex)
                 {
-                  string Log = string.Format(".Form_Closing FileSave: {0}\r\n{1}", (object)ex.Message, (object)ex.StackTrace);
+                  string Log = string.Format(".Form_Closing FileSave: {0}\r\n{1}", ex.Message, ex.StackTrace);
                   ClassErrors.Write("Error0436", nameof(FormMarinePlotter), Log);
                 }
                 // Settings are written after the other forms and the charts are closed, so
@@ -394,7 +394,7 @@ namespace MarinePlotter
                 }
                 catch (Exception ex)
                 {
-                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", (object)ex.Message);
+                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", ex.Message);
                   ClassErrors.Write("Error0437", nameof(FormMarinePlotter), Log);
                 }
                 try
@@ -403,7 +403,7 @@ namespace MarinePlotter
                 }
                 catch (Exception ex)
                 {
-                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", (object)ex.Message);
+                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", ex.Message);
                   ClassErrors.Write("Error0438", nameof(FormMarinePlotter), Log);
                 }
                 try
@@ -412,7 +412,7 @@ namespace MarinePlotter
                 }
                 catch (Exception ex)
                 {
-                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", (object)ex.Message);
+                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", ex.Message);
                   ClassErrors.Write("Error0439", nameof(FormMarinePlotter), Log);
                 }
                 try
@@ -421,7 +421,7 @@ namespace MarinePlotter
                 }
                 catch (Exception ex)
                 {
-                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", (object)ex.Message);
+                  string Log = string.Format("Form_Closing @ ClassCatalogues.FileSave: {0}", ex.Message);
                   ClassErrors.Write("Error0440", nameof(FormMarinePlotter), Log);
                 }
                 // A failed backup is the one step reported to the user; the form is shown again
@@ -435,13 +435,13 @@ namespace MarinePlotter
                   catch (Exception ex)
                   {
                     this.Show();
-                    MessageBox.Show((IWin32Window) this, ex.Message, "Could not create a backup configuration file.");
+                    MessageBox.Show(this, ex.Message, "Could not create a backup configuration file.");
                   }
                 }
               }
               catch (Exception ex)
               {
-                string Log = string.Format(".Form_Closing save settings: {0}", (object)ex.Message);
+                string Log = string.Format(".Form_Closing save settings: {0}", ex.Message);
                 ClassErrors.Write("Error0441", nameof(FormMarinePlotter), Log);
               }
             }
@@ -451,7 +451,7 @@ namespace MarinePlotter
             }
             catch (Exception ex)
             {
-              string Log = string.Format(".Form_Closing: Application.Exit {0}", (object)ex.Message);
+              string Log = string.Format(".Form_Closing: Application.Exit {0}", ex.Message);
               ClassErrors.Write("Error0442", nameof(FormMarinePlotter), Log);
             }
             // The close is never cancelled once shutdown has started, even when one of the save
@@ -470,7 +470,7 @@ namespace MarinePlotter
       }
       catch (Exception ex)
       {
-        string Log = string.Format(".FormClose: {0}\r\n{1}", (object)ex.Message, (object)ex.StackTrace);
+        string Log = string.Format(".FormClose: {0}\r\n{1}", ex.Message, ex.StackTrace);
         ClassErrors.Write("Error0443", nameof(FormMarinePlotter), Log);
       }
     }
@@ -498,7 +498,7 @@ namespace MarinePlotter
       int num = executablePath.LastIndexOf(Path.DirectorySeparatorChar);
       if (num < 0)
       {
-        MessageBox.Show((IWin32Window) this, string.Format("Invalid executable path: {0}", (object) executablePath), "Could not create the shared 'Application Data' folder");
+        MessageBox.Show(this, string.Format("Invalid executable path: {0}", executablePath), "Could not create the shared 'Application Data' folder");
         Crashes.TrackError(new Exception("Error2201 CopyApplicationData: Invalid path '" + executablePath + "'"));
         return false;
       }
@@ -506,7 +506,7 @@ namespace MarinePlotter
       string path = executablePath.Substring(0, num) + "\\Application Data";
       if (!Directory.Exists(path))
       {
-        MessageBox.Show((IWin32Window) this, string.Format("Could not find the source folder:\r\n{0}", (object) path), "Could not create the shared 'Application Data' folder");
+        MessageBox.Show(this, string.Format("Could not find the source folder:\r\n{0}", path), "Could not create the shared 'Application Data' folder");
         Crashes.TrackError(new Exception("Error2202 CopyApplicationData: Could not find '" + path + "'"));
         return false;
       }
@@ -531,7 +531,7 @@ namespace MarinePlotter
         }
         catch (Exception ex)
         {
-          MessageBox.Show((IWin32Window) this, string.Format("{0}\r\n\r\n{1}", (object) dstFolder, (object) ex.Message), "Could not create the shared 'Application Data' folder");
+          MessageBox.Show(this, string.Format("{0}\r\n\r\n{1}", dstFolder, ex.Message), "Could not create the shared 'Application Data' folder");
           Crashes.TrackError(new Exception("Error2203 CopyApplicationData: Could not create '" + srcFolder + "' " + ex.Message));
           return false;
         }
@@ -542,14 +542,14 @@ namespace MarinePlotter
         if (num1 > -1)
         {
           string str1 = enumerateFile.Substring(num1 + 1);
-          string str2 = string.Format("{0}\\{1}", (object) dstFolder, (object) str1);
+          string str2 = string.Format("{0}\\{1}", dstFolder, str1);
           try
           {
             File.Copy(enumerateFile, str2);
           }
           catch (Exception ex)
           {
-            MessageBox.Show((IWin32Window) this, string.Format("from:\r\n{0}\r\n\r\nTo{1}\r\n\r\n{2}", (object) enumerateFile, (object) str2, (object) ex.Message), "Could not copy the file to the folder");
+            MessageBox.Show(this, string.Format("from:\r\n{0}\r\n\r\nTo{1}\r\n\r\n{2}", enumerateFile, str2, ex.Message), "Could not copy the file to the folder");
             Crashes.TrackError(new Exception("Error2204 CopyApplicationData: Could not copy '" + srcFolder + "' to '" + str2 + "' " + ex.Message));
             return false;
           }
@@ -561,7 +561,7 @@ namespace MarinePlotter
         if (num3 > -1)
         {
           string str = enumerateDirectory.Substring(num3 + 1);
-          string dstFolder1 = string.Format("{0}\\{1}", (object) dstFolder, (object) str);
+          string dstFolder1 = string.Format("{0}\\{1}", dstFolder, str);
           if (!this.CopyApplicationData(enumerateDirectory, dstFolder1))
             return false;
         }
@@ -601,7 +601,7 @@ namespace MarinePlotter
         if (this.Tracing())
         {
           this.ButtonStop();
-          MessageBox.Show((IWin32Window) this, "You are trying to resize window during a trace.\r\n\r\nTrace terminated.", "Could not resize the window.", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+          MessageBox.Show(this, "You are trying to resize window during a trace.\r\n\r\nTrace terminated.", "Could not resize the window.", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         this.SetRefreshBackColor(Color.Red);
         if (this.timerShouldBuild != null)
@@ -612,7 +612,7 @@ namespace MarinePlotter
         }
         catch (Exception ex)
         {
-          string Log = string.Format(".FormResize ... ZoomStackClear, {0}\r\n{1}", (object) ex.Message, (object) ex.StackTrace);
+          string Log = string.Format(".FormResize ... ZoomStackClear, {0}\r\n{1}", ex.Message, ex.StackTrace);
           ClassErrors.Write("Error0444", nameof(FormMarinePlotter), Log);
         }
         // Minimising only records the state; the first resize after restoring clears that state
@@ -640,7 +640,7 @@ namespace MarinePlotter
               ClassErrors.Write("Error0445", nameof(FormMarinePlotter), ".Form_Resize ... invalid window size.");
               try
               {
-                this.SetImage((Bitmap) null, true);
+                this.SetImage(null, true);
               }
               catch (Exception)
               {
@@ -650,7 +650,7 @@ namespace MarinePlotter
           }
           catch (Exception ex)
           {
-            string Log = string.Format(".FormResize ... plot window, {0}\r\n{1}", (object) ex.Message, (object) ex.StackTrace);
+            string Log = string.Format(".FormResize ... plot window, {0}\r\n{1}", ex.Message, ex.StackTrace);
             ClassErrors.Write("Error0446", nameof(FormMarinePlotter), Log);
           }
           if (!resizeAbandoned)
@@ -664,7 +664,7 @@ namespace MarinePlotter
               // With a rotated orientation the bitmap must cover the view at any angle, so both
               // sides become the window diagonal, rounded up. Example: an 800 by 600 plot gives
               // sqrt(640000 + 360000) = 1000, so a 1000 by 1000 bitmap.
-              int num2 = (int) Math.Ceiling(Math.Sqrt((double) (this.W * this.W + this.H * this.H)));
+              int num2 = (int) Math.Ceiling(Math.Sqrt(this.W * this.W + this.H * this.H));
               this.W = num2;
               this.H = num2;
             }
@@ -674,7 +674,7 @@ namespace MarinePlotter
             {
               try
               {
-                this.SetImage((Bitmap) null, true);
+                this.SetImage(null, true);
               }
               catch (Exception ex)
               {
@@ -710,7 +710,7 @@ namespace MarinePlotter
       }
       catch (Exception ex)
       {
-        string Log = string.Format(".FormResize ... {0}\r\n{1}", (object) ex.Message, (object) ex.StackTrace);
+        string Log = string.Format(".FormResize ... {0}\r\n{1}", ex.Message, ex.StackTrace);
         ClassErrors.Write("Error0447", nameof(FormMarinePlotter), Log);
         this.SetRefreshBackColor(SystemColors.Control);
         this.menuFile.Enabled = true;
@@ -736,7 +736,7 @@ namespace MarinePlotter
     private void Form_DragDrop(object sender, DragEventArgs e)
     {
       // A drop with an empty file list keeps the previous chart list and starts nothing.
-      if (((IEnumerable<string>) (string[]) e.Data.GetData(DataFormats.FileDrop)).Count<string>() == 0)
+      if (((string[]) e.Data.GetData(DataFormats.FileDrop)).Count<string>() == 0)
         return;
       this.ChartPathNameList.Clear();
       foreach (string str in (string[]) e.Data.GetData(DataFormats.FileDrop))
@@ -836,7 +836,7 @@ namespace MarinePlotter
           ClassNcoLine selectedLine = this.ncoSelectedLine;
           if (selectedLine != null)
             selectedLine.UpdateBound();
-          this.ncoSelectedLine = (ClassNcoLine) null;
+          this.ncoSelectedLine = null;
           e.Handled = true;
         }
         else if (this.NCO.NcoMode == NCOMODE.EditLinePointInsert)
@@ -844,7 +844,7 @@ namespace MarinePlotter
           ClassNcoLine selectedLine = this.ncoSelectedLine;
           if (selectedLine != null)
             selectedLine.UpdateBound();
-          this.ncoSelectedLine = (ClassNcoLine) null;
+          this.ncoSelectedLine = null;
           e.Handled = true;
         }
         else
