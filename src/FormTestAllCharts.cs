@@ -153,12 +153,12 @@ namespace MarinePlotter
             }
             this.buttonContinue.Enabled = this.numericStart.Value < this.numericEnd.Value;
             this.buttonStartStop.Text = "&Start test...";
-            this.buttonInitialize.Enabled = this.numericStart.Value > (decimal)0;
-            this.buttonContinue.Enabled = this.numericStart.Value > (decimal)0;
-            this.buttonReset.Enabled = this.numericStart.Value > (decimal)0;
-            this.buttonPrior.Enabled = this.numericStart.Value > (decimal)0;
+            this.buttonInitialize.Enabled = this.numericStart.Value > 0;
+            this.buttonContinue.Enabled = this.numericStart.Value > 0;
+            this.buttonReset.Enabled = this.numericStart.Value > 0;
+            this.buttonPrior.Enabled = this.numericStart.Value > 0;
             this.buttonTest.Enabled = true;
-            this.buttonNext.Enabled = this.numericStart.Value < this.numericEnd.Value - (decimal)1;
+            this.buttonNext.Enabled = this.numericStart.Value < this.numericEnd.Value - 1;
             this.numericStart.Enabled = true;
             this.numericEnd.Enabled = true;
             this.labelStatus.Text = text;
@@ -242,8 +242,8 @@ namespace MarinePlotter
         public void SetLimit(int value)
         {
             this.labelChart.Text = "";
-            this.numericEnd.Value = (decimal)0;
-            this.numericStart.Value = (decimal)0;
+            this.numericEnd.Value = 0;
+            this.numericStart.Value = 0;
             this.numericStart.Maximum = value;
             this.numericEnd.Maximum = value;
             this.numericEnd.Value = value;
@@ -446,7 +446,7 @@ namespace MarinePlotter
                 {
                     this.labelStatus.Text = "Initializing the test . . .";
                     this.labelStatus.Show();
-                    if ((decimal)0 == this.numericEnd.Value)
+                    if (0 == this.numericEnd.Value)
                     {
                         MessageBox.Show(this, "There are no charts.\r\n\r\nSelect an ENC_ROOT folder with charts.\r\nReference: Chart Catalogue", "Could not start the test");
                         return;
@@ -484,12 +484,12 @@ namespace MarinePlotter
                 this.buttonContinue.Enabled = this.numericStart.Value < this.numericEnd.Value;
                 this.buttonStartStop.Enabled = true;
                 this.buttonStartStop.Text = "&Start test...";
-                this.buttonInitialize.Enabled = this.numericStart.Value > (decimal)0;
-                this.buttonContinue.Enabled = this.numericStart.Value > (decimal)0;
-                this.buttonReset.Enabled = this.numericStart.Value > (decimal)0;
-                this.buttonPrior.Enabled = this.numericStart.Value > (decimal)0;
+                this.buttonInitialize.Enabled = this.numericStart.Value > 0;
+                this.buttonContinue.Enabled = this.numericStart.Value > 0;
+                this.buttonReset.Enabled = this.numericStart.Value > 0;
+                this.buttonPrior.Enabled = this.numericStart.Value > 0;
                 this.buttonTest.Enabled = true;
-                this.buttonNext.Enabled = this.numericStart.Value < this.numericEnd.Value - (decimal)1;
+                this.buttonNext.Enabled = this.numericStart.Value < this.numericEnd.Value - 1;
                 this.numericStart.Enabled = true;
                 this.numericEnd.Enabled = true;
                 this.labelStatus.Hide();
@@ -511,7 +511,7 @@ namespace MarinePlotter
 
         private void Button_Initialize(object sender, EventArgs e)
         {
-            this.formSettings.StartValue = (decimal)0;
+            this.formSettings.StartValue = 0;
             ClassForms.formMarinePlotter.TestAllChartsReset(this.ChartType);
         }
 
@@ -549,14 +549,14 @@ namespace MarinePlotter
                 // Reset is offered only when the current start differs from the saved start, since
                 // it returns to that saved point.
                 this.buttonReset.Enabled = this.numericStart.Value != this.formSettings.StartValue;
-                this.buttonInitialize.Enabled = this.numericStart.Value > (decimal)0;
+                this.buttonInitialize.Enabled = this.numericStart.Value > 0;
                 this.buttonStartStop.Enabled = this.numericStart.Value < this.numericEnd.Value;
                 this.buttonContinue.Enabled = this.numericStart.Value < this.numericEnd.Value;
-                this.buttonPrior.Enabled = this.numericStart.Value > (decimal)0;
+                this.buttonPrior.Enabled = this.numericStart.Value > 0;
                 this.buttonTest.Enabled = this.numericStart.Value < this.numericEnd.Value;
                 // Next needs room for one more chart: with end 10, start 8 allows Next to 9, and
                 // start 9 does not.
-                this.buttonNext.Enabled = this.numericStart.Value + (decimal)1 < this.numericEnd.Value;
+                this.buttonNext.Enabled = this.numericStart.Value + 1 < this.numericEnd.Value;
                 this.buttonSelectFiles.Enabled = true;
             }
         }
@@ -572,7 +572,7 @@ namespace MarinePlotter
             {
                 // The start is cleared before the reset so the new collection begins at its first
                 // chart; a false reset leaves the title and window as they were.
-                this.numericStart.Value = (decimal)0;
+                this.numericStart.Value = 0;
                 if (!ClassForms.formMarinePlotter.TestAllChartsReset("ENC"))
                 {
                     return;
@@ -594,7 +594,7 @@ namespace MarinePlotter
         {
             try
             {
-                this.numericStart.Value = (decimal)0;
+                this.numericStart.Value = 0;
                 if (!ClassForms.formMarinePlotter.TestAllChartsReset("Image"))
                 {
                     return;
@@ -615,7 +615,7 @@ namespace MarinePlotter
         {
             try
             {
-                this.numericStart.Value = (decimal)0;
+                this.numericStart.Value = 0;
                 if (!ClassForms.formMarinePlotter.TestAllChartsReset("MCG"))
                 {
                     return;
@@ -636,7 +636,7 @@ namespace MarinePlotter
         {
             try
             {
-                this.numericStart.Value = (decimal)0;
+                this.numericStart.Value = 0;
                 if (!ClassForms.formMarinePlotter.TestAllChartsReset("RNC"))
                 {
                     return;
@@ -665,8 +665,8 @@ namespace MarinePlotter
             base.Size = formSize;
             // Values are zeroed before the maxima are loaded so a smaller saved maximum cannot
             // leave a value out of range.
-            this.numericEnd.Value = (decimal)0;
-            this.numericStart.Value = (decimal)0;
+            this.numericEnd.Value = 0;
+            this.numericStart.Value = 0;
             this.numericEnd.Maximum = this.formSettings.MaxValue;
             this.numericStart.Maximum = this.formSettings.MaxValue;
             if (this.formSettings.EndValue <= this.numericEnd.Maximum)
@@ -675,7 +675,7 @@ namespace MarinePlotter
             }
             else
             {
-                this.numericEnd.Value = (decimal)0;
+                this.numericEnd.Value = 0;
             }
             if (this.formSettings.StartValue <= this.numericStart.Maximum)
             {
@@ -683,7 +683,7 @@ namespace MarinePlotter
             }
             else
             {
-                this.numericStart.Value = (decimal)0;
+                this.numericStart.Value = 0;
             }
             // The start never exceeds the end: a saved start of 12 with an end of 10 becomes 10.
             if (this.numericStart.Value > this.numericEnd.Value)
