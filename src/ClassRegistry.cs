@@ -239,7 +239,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("Charts");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the specified path is.
@@ -287,7 +287,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             string _value = (String)rk1.GetValue(name);
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         #endregion Folder and subfolder locations
         #region Setup related registry methods
@@ -412,7 +412,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             string _value = (String)rk1.GetValue("VesselName");
-            return (string)_value ?? "My Vessel";
+            return _value ?? "My Vessel";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the setting files are backed up to.
@@ -562,7 +562,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             string _value = (String)rk1.GetValue("HelpFile");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Gets the folder containing the NamedLocations show in the Settings dialog methods.
@@ -638,7 +638,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             string _value = (String)rk1.GetValue("Named Locations CSV Folder");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the coastline folder is.
@@ -687,7 +687,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("Coastline");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating what the currently active tile cache source is.
@@ -792,7 +792,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("TileCache\\" + source);
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the IMG root folder is.
@@ -841,7 +841,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("IMG");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the NCI Tile Cache folder is.
@@ -890,7 +890,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("NciTileCache");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the NCO folder is.
@@ -939,7 +939,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("NcoFolder");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the NOAA Tile Cache folder is.
@@ -988,7 +988,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("NOAATileCache");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the NOAA chart listing file is located.
@@ -1035,7 +1035,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("NoaaChartListingFile");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the NOAA Vector Tile Cache folder is.
@@ -1084,7 +1084,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("NcvTileCache");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the RNC root folder is.
@@ -1133,7 +1133,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("RNC");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the ENC root folder is.
@@ -1182,7 +1182,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("ENC");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the MCG root folder is.
@@ -1231,7 +1231,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("MCG");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the Waypoints XML file is.
@@ -1280,7 +1280,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("Waypoints");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         /// <summary>
         /// Sets the 'registry' value indicating where the AIS simulator CSV file is.
@@ -1323,7 +1323,7 @@ namespace MarinePlotter
                 rk1 = rk.CreateSubKey(MarinePlotterFolder);
             }
             String _value = (String)rk1.GetValue("AisSimulatorFile");
-            return (string)_value ?? "";
+            return _value ?? "";
         }
         #region Error reporting
         /// <summary>
