@@ -89,7 +89,7 @@ namespace MarinePlotter
 						CreateSegment ();
 					}
 					if (segment.points.Count > 0) {
-						ClassCoordinate previousPoint = (ClassCoordinate)segment.points [segment.points.Count - 1];
+						ClassCoordinate previousPoint = segment.points [segment.points.Count - 1];
 						if (priorCOG == 361) {
 							priorCOG = (int)(ClassGPS.GetCOG ());
 						} else {
@@ -154,11 +154,11 @@ namespace MarinePlotter
 					if (cs.points.Count >= 2) {
 						ClassCoordinate p;
 						int i = 0;
-						p = (ClassCoordinate)cs.points [i];
+						p = cs.points [i];
 						PointF pt1 = ClassForms.formMarinePlotter.GetGraphicPoint (p);
 						i++;
 						for (; i < cs.points.Count; i++) {
-							p = (ClassCoordinate)cs.points [i];
+							p = cs.points [i];
 							PointF pt2 = ClassForms.formMarinePlotter.GetGraphicPoint (p);
 							// Skips a line only when both ends are outside the plot, so a line
 							// that enters the view from off screen is still drawn. A line that
@@ -214,7 +214,7 @@ namespace MarinePlotter
 
 		public static void SetWidth(int value)
 		{
-			pen.Width = (float)value;
+			pen.Width = value;
 		}
 
 
@@ -445,7 +445,7 @@ namespace MarinePlotter
 			if (i > 1) {
 				// Duplicates are checked only when the segment already holds two or more points,
 				// so a second point equal to the first is still added.
-				if ((lat == ((ClassCoordinate)segment.points [i - 1]).lat) && (lon == ((ClassCoordinate)segment.points [i - 1]).lon)) {
+				if ((lat == segment.points [i - 1].lat) && (lon == segment.points [i - 1].lon)) {
 					return; // don't add consecutive redundant records
 				}
 			}

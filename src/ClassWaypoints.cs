@@ -35,7 +35,7 @@ namespace MarinePlotter
 			}
 			SortedDictionary<double, ClassWaypoint> L;
 			if (points.ContainsKey (lat)) {
-				L = (SortedDictionary<double, ClassWaypoint>)points [lat];
+				L = points [lat];
 				L.Add (lon, wp);
 				Modified = true;
 				return;
@@ -52,7 +52,7 @@ namespace MarinePlotter
 			if (!points.ContainsKey (lat)) {
 				return null;
 			}
-			SortedDictionary<double, ClassWaypoint> listLon = (SortedDictionary<double, ClassWaypoint>)points [lat];
+			SortedDictionary<double, ClassWaypoint> listLon = points [lat];
 			if (!listLon.ContainsKey (lon)) {
 				return null;
 			}
@@ -70,11 +70,11 @@ namespace MarinePlotter
 			foreach (double lat in points.Keys) {
 				if ((lat <= north) && (lat >= south)) {
 					// latitude is in the rectangle
-					SortedDictionary<double, ClassWaypoint> rowDic = (SortedDictionary<double, ClassWaypoint>)points [lat];
+					SortedDictionary<double, ClassWaypoint> rowDic = points [lat];
 					foreach (double lon in rowDic.Keys) {
 						if ((lon >= west) && (lon <= east)) {
 							// latitude and longitude are in the rectangle
-							wp = (ClassWaypoint)rowDic [lon];
+							wp = rowDic [lon];
 							return wp;
 						}
 					}
@@ -116,9 +116,9 @@ namespace MarinePlotter
 			double lat = wp.lat;
 			double lon = wp.lon;
 			if (points.ContainsKey (lat)) {
-				SortedDictionary<double, ClassWaypoint> listLon = (SortedDictionary<double, ClassWaypoint>)points [lat];
+				SortedDictionary<double, ClassWaypoint> listLon = points [lat];
 				if (listLon.ContainsKey (lon)) {
-					ClassWaypoint compareWp = (ClassWaypoint)listLon [lon];
+					ClassWaypoint compareWp = listLon [lon];
 					// Removes only when the stored object is this same instance, not merely one at
 					// the same position. An emptied latitude entry goes too, so points.Count stays
 					// the number of waypoint rows (the menus and Display > Waypoints read it).
@@ -139,9 +139,9 @@ namespace MarinePlotter
 		public static ClassWaypoint FindWaypoint(string name)
 		{
 			foreach (double lat in points.Keys) {
-				SortedDictionary<double, ClassWaypoint> rowDic = (SortedDictionary<double, ClassWaypoint>)points [lat];
+				SortedDictionary<double, ClassWaypoint> rowDic = points [lat];
 				foreach (double lon in rowDic.Keys) {
-						ClassWaypoint wp = (ClassWaypoint)rowDic [lon];
+						ClassWaypoint wp = rowDic [lon];
 						// The name match ignores case. A null name in the argument or in a
 						// waypoint throws.
 						if (wp.name.ToUpper() == name.ToUpper()) {
@@ -157,9 +157,9 @@ namespace MarinePlotter
 		{
 			// must have been intitialized with .Clear() or .NewInstance
 			foreach (double lat in points.Keys) {
-				var listLon = (SortedDictionary<double, ClassWaypoint>)points [lat];
+				var listLon = points [lat];
 				foreach (double lon in listLon.Keys) {
-					ClassWaypoint wp = (ClassWaypoint)listLon [lon];
+					ClassWaypoint wp = listLon [lon];
 					list.Add (new ClassCoordinate (wp.lat, wp.lon));
 				}
 			}
@@ -172,7 +172,7 @@ namespace MarinePlotter
 			if (!points.ContainsKey (lat)) {
 				return false;
 			}
-			var listLon = (SortedDictionary<double, ClassWaypoint>)points [lat];
+			var listLon = points [lat];
 			if (listLon.ContainsKey (lon)) {
 				return true;
 			}
@@ -184,11 +184,11 @@ namespace MarinePlotter
 			foreach (double lat in points.Keys) {
 				if ((lat >= south) && (lat <= north)) {
 					// latitude is in the rectangle
-					var rowDic = (SortedDictionary<double, ClassWaypoint>)points [lat];
+					var rowDic = points [lat];
 					foreach (double lon in rowDic.Keys) {
 						if ((lon >= west) && (lon <= east)) {
 							// latitude and longitude are in the rectangle
-							ClassWaypoint wp = (ClassWaypoint)rowDic [lon];
+							ClassWaypoint wp = rowDic [lon];
 							SelectedWaypoint = wp;
 							return; // first waypoint in this rectangle
 						}
@@ -225,9 +225,9 @@ namespace MarinePlotter
 			double east = double.MinValue;
 			foreach (double lat in points.Keys) {
 				if (points.ContainsKey (lat)) {
-					var listLon = (SortedDictionary<double, ClassWaypoint>)points [lat];
+					var listLon = points [lat];
 					foreach (double lon in listLon.Keys) {
-						ClassWaypoint wp = (ClassWaypoint)listLon [lon];
+						ClassWaypoint wp = listLon [lon];
 						if (wp != null) {
 							if (north < wp.lat) {
 								north = wp.lat;
@@ -256,9 +256,9 @@ namespace MarinePlotter
 			List<ClassWaypoint> listWp = new List<ClassWaypoint> ();
 			// returm a list of waypoints completely within the rectangle
 			foreach (double lat in points.Keys) {
-				var listLon = (SortedDictionary<double, ClassWaypoint>)points [lat];
+				var listLon = points [lat];
 				foreach (double lon in listLon.Keys) {
-					ClassWaypoint wp = (ClassWaypoint)listLon [lon];
+					ClassWaypoint wp = listLon [lon];
 					if (R != null) {
 						if (R.Contains (lat, lon)) {
 							listWp.Add (wp);
