@@ -81,10 +81,10 @@ namespace MarinePlotter {
                     // If the master bitmap cannot be created, the form is re-laid out and another
                     // pass is tried.
                     if (bmpMaster == null) { ClassErrors.Write("Error0062", "FormMarinePlotter", ".RedrawStart ... ClassBitmaps.CreateMaster bitmap == null."); FormResize(); continue; }
-                    float xB = (float)bmpMaster.Width / (float)2.0;
-                    float yB = (float)bmpMaster.Height / (float)2.0;
-                    float xW = (float)W / (float)2.0;
-                    float yW = (float)H / (float)2.0;
+                    float xB = bmpMaster.Width / (float)2.0;
+                    float yB = bmpMaster.Height / (float)2.0;
+                    float xW = W / (float)2.0;
+                    float yW = H / (float)2.0;
                     // With following and centring both on, the map is re-centred only when the
                     // vessel's pixel position has changed, so a vessel standing still does not
                     // move the view.
@@ -103,8 +103,8 @@ namespace MarinePlotter {
                         if (menuDisplayFollowingVesselEnabled.Checked && menuDisplayFollowingVesselCentered.Checked) {
                             // Pixel positions are truncated to int, so sub-pixel drift does not
                             // trigger a re-centre.
-                            int dx = (int)priorFollowVesselPoint.X - xLon;
-                            int dy = (int)priorFollowVesselPoint.Y - yLat;
+                            int dx = priorFollowVesselPoint.X - xLon;
+                            int dy = priorFollowVesselPoint.Y - yLat;
                             if ((dx != 0) || (dy != 0)) {
                                 priorFollowVesselPoint.X = xLon;
                                 priorFollowVesselPoint.Y = yLat;
@@ -264,7 +264,7 @@ namespace MarinePlotter {
                                                                 // The buffer is copied back even when the loop
                                                                 // threw, so any pixels recoloured before the error
                                                                 // are still shown.
-                                                                Marshal.Copy(rgbValues, 0, ptr, (int)bytes);
+                                                                Marshal.Copy(rgbValues, 0, ptr, bytes);
                                                                 bmp.UnlockBits(bmpData);
                                                                 if ((0 <= transparency) && (transparency < 1)) {
                                                                     ImageAttributes imgTile = GetImageAttributes(transparency);
@@ -360,9 +360,9 @@ namespace MarinePlotter {
                                                         if (img.visible) {
                                                             if (img.spans && ClassDisplay.bDrawImgSpanTwin) {
                                                                 // Toggle=> view earth twice
-                                                                float X = (float)(256.55 * Math.Pow((double)2, (double)MP.GetScale()));
+                                                                float X = (float)(256.55 * Math.Pow(2, (double)MP.GetScale()));
                                                                 Matrix matrix = g.Transform.Clone();
-                                                                g.TranslateTransform(X, (float)0);
+                                                                g.TranslateTransform(X, 0);
                                                                 DrawIMG(g, img);
                                                                 // Restoring the cloned transform keeps the shift
                                                                 // from carrying over into the normal draw that
@@ -398,9 +398,9 @@ namespace MarinePlotter {
                                                         if (ClassRectangles.IsValidRectangle(rRNC, "ChkPnt06") && rnc.visible) {
                                                             if (rnc.spans && ClassDisplay.bDrawRncSpanTwin) {
                                                                 // Toggle=> view earth twice
-                                                                float X = (float)(256.55 * Math.Pow((double)2, (double)MP.GetScale()));
+                                                                float X = (float)(256.55 * Math.Pow(2, (double)MP.GetScale()));
                                                                 Matrix matrix = g.Transform.Clone();
-                                                                g.TranslateTransform(X, (float)0);
+                                                                g.TranslateTransform(X, 0);
                                                                 DrawRNC(g, rnc, false);
                                                                 g.Transform = matrix;
                                                                 SetImage(bmpMaster, true);
@@ -611,7 +611,7 @@ L4:
                                         // direct path below checks only that the path is not
                                         // empty.
                                         if (!string.IsNullOrWhiteSpace(pathname) && File.Exists(pathname)) {
-                                            tile = new ClassTileDownloadParameters("", pathname, tileSource, (float)X, (float)Y, null, z);
+                                            tile = new ClassTileDownloadParameters("", pathname, tileSource, X, Y, null, z);
                                             tile.image = GetTileImage(tile);
                                             if (bTerminate) { return false; }
                                             if ((tile != null) && (tile.image != null)) {
@@ -641,7 +641,7 @@ L4:
                             while (yTile < y + ny) {
                                 pathname = ClassTiles.GetNciTilePath(tileFolder, xTile, yTile, z);
                                 if (!string.IsNullOrWhiteSpace(pathname)) {
-                                    tile = new ClassTileDownloadParameters("", pathname, tileSource, (float)X, (float)Y, null, z);
+                                    tile = new ClassTileDownloadParameters("", pathname, tileSource, X, Y, null, z);
                                     tile.image = GetTileImage(tile);
                                     if (bTerminate) { return false; }
                                     if ((tile != null) && (tile.image != null)) {
