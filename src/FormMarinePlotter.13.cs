@@ -1141,7 +1141,7 @@ namespace MarinePlotter
                     uint radius = ClassForms.formAlarmProximity.Radius;
                     // The minimum safe depth from the depth alarm form is the limit passed to
                     // every depth check.
-                    float safetyDepth = (float)(decimal)ClassForms.formAlarmDepth.numericMinSafe.Value;
+                    float safetyDepth = (float)ClassForms.formAlarmDepth.numericMinSafe.Value;
 
                     try
                     {

@@ -202,7 +202,7 @@ namespace MarinePlotter
             if (formNciTileEditor == null) formNciTileEditor = new FormNciTileEditor();
 
             var dstFile = ClassTiles.GetNciTilePath(ClassRegistry.GetNciTileCacheFolder(), tl);
-            var loc = ClassTiles.TileToWorldPos((int) tl.X, (int) tl.Y, tl.Z);
+            var loc = ClassTiles.TileToWorldPos(tl.X, tl.Y, tl.Z);
 
             Bitmap bitmap = null;
             // With background enabled, the editor receives a screen grab of the plotted area under

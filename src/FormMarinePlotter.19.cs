@@ -277,8 +277,8 @@ namespace MarinePlotter
                                         foreach (ClassMcgNode nn in nodes)
                                         {
                                             writer.Write(nn.nid);
-                                            writer.Write((double)nn.lat);
-                                            writer.Write((double)nn.lon);
+                                            writer.Write(nn.lat);
+                                            writer.Write(nn.lon);
                                         }
                                         writer.Write("nodesEnd");
                                     }
@@ -402,8 +402,8 @@ namespace MarinePlotter
                                         foreach (ClassMcgNode nn in nodes)
                                         {
                                             writer.Write(nn.nid);
-                                            writer.Write((double)nn.lat);
-                                            writer.Write((double)nn.lon);
+                                            writer.Write(nn.lat);
+                                            writer.Write(nn.lon);
                                         }
                                         writer.Write("nodesEnd");
                                     }
@@ -533,8 +533,8 @@ namespace MarinePlotter
                                             // layout.
                                             writer.Write((uint)1);  // a point has one node
                                             writer.Write(nn.nid);
-                                            writer.Write((double)nn.lat);
-                                            writer.Write((double)nn.lon);
+                                            writer.Write(nn.lat);
+                                            writer.Write(nn.lon);
                                             writer.Write("nodesEnd");
                                         }
                                     }
@@ -631,8 +631,8 @@ namespace MarinePlotter
                                             writer.Write("Sounding");
                                             writer.Write(nn.nid);
 
-                                            writer.Write((double)nn.lat);
-                                            writer.Write((double)nn.lon);
+                                            writer.Write(nn.lat);
+                                            writer.Write(nn.lon);
 
                                             // Soundings store the depth as a scaled integer instead of a float to save space.
                                             writer.Write((int)(10.0f * pointObject.depth));

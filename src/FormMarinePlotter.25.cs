@@ -143,7 +143,7 @@ namespace MarinePlotter {
 						double lat = reader.ReadDouble();
 						double lon = reader.ReadDouble();
 						// convert depth to meters using one decimal resolution
-						float depth = ((float)reader.ReadInt32())/10f;
+						float depth = reader.ReadInt32()/10f;
 						ClassMcgNode node = new ClassMcgNode(classMcgData, code, lat, lon);
 						ClassMcgSounding sounding = new ClassMcgSounding(classMcgData, node, depth);
 						sounding.acronym = "SOUNDG";

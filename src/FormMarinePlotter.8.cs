@@ -314,7 +314,7 @@ namespace MarinePlotter
             // Ten pixels of padding are added, and x is set so the label sits flush against the
             // right edge of the plot.
             var dw = ds.Width + 10;
-            var x = (float)W - dw;
+            var x = W - dw;
             // When the navigation bar sits on the right, the label moves left by the bar's width
             // plus 2 so the bar does not cover it.
             if( navBar.Visible && formSettings.BarNav == BarLocation.Right) x -= (navBar.Width + 2);

@@ -657,15 +657,15 @@ namespace MarinePlotter
                     }
 
                     // Targets slower than the minimum SOG fall through to None.
-                    if ((double) data.sog >= (double) (float) ClassForms.formAlarmProximity.numericMinimumSOG.Value)
+                    if (data.sog >= (double) (float) ClassForms.formAlarmProximity.numericMinimumSOG.Value)
                     {
                         separation = (float) (1000.0 * ClassMercatorProjection.GetDistance(ownShipLat, ownShipLon, data.lat, data.lon));
                         uint iSep = ClassForms.formAisFilter.GetMinimumSeparation(data);
-                        if ((double) separation < (double) alarmRadius || separation < (float) iSep)
+                        if ((double) separation < alarmRadius || separation < iSep)
                         {
                             // An alarm fires only while the separation is steady or shrinking; a
                             // target moving away is muted.
-                            if ((double) separation <= (double) data.separation)
+                            if ((double) separation <= data.separation)
                             {
                                 data.alarmType = ClassAIS.AlarmType.AIS;
                                 data.separation = separation;
@@ -787,7 +787,7 @@ namespace MarinePlotter
             }
 
             string time;
-            if (1f < alarm.minutes && (double)alarm.minutes < 2.0)
+            if (1f < alarm.minutes && alarm.minutes < 2.0)
                 time = "less than 2 minutes";
             else if (alarm.minutes <= 1.0)
             {

@@ -139,10 +139,10 @@ namespace MarinePlotter
                         var end = ClassTiles.WorldToTilePos(rect.South, rect.East, item.Z);
                         // Both sides are truncated to int, so a tile whose fractional start lies
                         // inside the rectangle still counts, and the end tile is inclusive.
-                        if ((int)item.X >= (int)start.X && (int)item.X <= (int)end.X && (int)item.Y >= (int)start.Y && (int)item.Y <= (int)end.Y)
+                        if (item.X >= (int)start.X && item.X <= (int)end.X && item.Y >= (int)start.Y && item.Y <= (int)end.Y)
                         {
                             // something to delete
-                            var file = ClassTiles.GetTilePath(tileCacheFolder, item.Z, (int)item.X, (int)item.Y);
+                            var file = ClassTiles.GetTilePath(tileCacheFolder, item.Z, item.X, item.Y);
                             // A file that is missing is not counted as deleted and is not an
                             // error, but it still advances the progress bar.
                             if (File.Exists(file))
@@ -227,10 +227,10 @@ namespace MarinePlotter
                         var item = ClassTiles.ScannedTileLocationList[key];
                         var start = ClassTiles.WorldToTilePos(rect.North, rect.West, item.Z);
                         var end = ClassTiles.WorldToTilePos(rect.South, rect.East, item.Z);
-                        if ((int)item.X >= (int)start.X && (int)item.X <= (int)end.X && (int)item.Y >= (int)start.Y && (int)item.Y <= (int)end.Y)
+                        if (item.X >= (int)start.X && item.X <= (int)end.X && item.Y >= (int)start.Y && item.Y <= (int)end.Y)
                         {
                             // something to delete
-                            var file = ClassTiles.GetTilePath(tileCacheFolder, item.Z, (int)item.X, (int)item.Y);
+                            var file = ClassTiles.GetTilePath(tileCacheFolder, item.Z, item.X, item.Y);
                             // A file that is missing or cannot be decoded reads as not blank, so
                             // it is kept.
                             if (IsBlankTile(file))
@@ -553,7 +553,7 @@ namespace MarinePlotter
                     {
                         if (graphics != null)
                         {
-                            ((IDisposable)graphics).Dispose();
+                            graphics.Dispose();
                         }
                     }
                 }

@@ -489,11 +489,11 @@ void GetTileDrawData(ClassTileDownloadParameters data)
 				while (origin.X > 0) origin.X -= 256;
 				while (origin.Y > 0) origin.Y -= 256;
 
-				float x_min = (float)origin.X;
-				float y_min = (float)origin.Y;
+				float x_min = origin.X;
+				float y_min = origin.Y;
 
-				float x_max = (float)W;
-				float y_max = (float)H;
+				float x_max = W;
+				float y_max = H;
 
 				// When tracing, the scan covers a square one tile wider than the view on every
 				// side. Tiles just off screen are then also looked up or queued.
