@@ -537,7 +537,7 @@ namespace MarinePlotter
             CIB.n_vector_records = hd.n_vector_records;
             // One descriptor per vector record. ReadVectorRecordTable fills them in this order,
             // and features refer to them by index.
-            CIB.geometry_descriptors = new Geometry_descriptor[(int)hd.n_vector_records];
+            CIB.geometry_descriptors = new Geometry_descriptor[hd.n_vector_records];
             { // log it
                 string s = string.Format("ClassCM93.ReadHeader: CIB.geometry_descriptors {0}",
                     hd.n_vector_records);
@@ -816,7 +816,7 @@ namespace MarinePlotter
                             if (count != 0)
                             {
                                 l = 0;
-                                vector_record_descriptors = new Vector_record_descriptor[(int)count];
+                                vector_record_descriptors = new Vector_record_descriptor[count];
                                 for (int i2 = 0; i2 < vector_record_descriptors.Length; i2++)
                                 {
                                     ClassForms.formMarinePlotter.DoPendingEvents();
@@ -861,7 +861,7 @@ namespace MarinePlotter
                             if (count != 0)
                             {
                                 l = 0;
-                                vector_record_descriptors = new Vector_record_descriptor[(int)count];
+                                vector_record_descriptors = new Vector_record_descriptor[count];
                                 for (int i2 = 0; i2 < vector_record_descriptors.Length; i2++)
                                 {
                                     ClassForms.formMarinePlotter.DoPendingEvents();
@@ -928,7 +928,7 @@ namespace MarinePlotter
                     {
                         byte i2 = 0;
                         if (!Read(br, ref i2)) return false;
-                        n2 = (ushort)((int)i2 * 2 + 1);
+                        n2 = (ushort)(i2 * 2 + 1);
                         n_attributes -= n2;
                         foe.n_related_objects = i2;
                         for (int j = 0; j < i2 && !terminate; j++)
@@ -982,7 +982,7 @@ namespace MarinePlotter
                             // The block is sized from the remaining length, not from the attribute
                             // count. GetAttributes walks it by byte position.
                             foe.attributes_block = new byte[n_attributes];
-                            if (!Read(br, ref foe.attributes_block, (int)n_attributes)) return false;
+                            if (!Read(br, ref foe.attributes_block, n_attributes)) return false;
                         }
                     }
                 }
@@ -1018,8 +1018,8 @@ namespace MarinePlotter
             CellInfoBlock CIB)
         {
 
-            double num = (double)x * CIB.transform_x_rate + CIB.transform_x_origin;
-            double num2 = (double)y * CIB.transform_y_rate + CIB.transform_y_origin;
+            double num = x * CIB.transform_x_rate + CIB.transform_x_origin;
+            double num2 = y * CIB.transform_y_rate + CIB.transform_y_origin;
             num -= trans_x;
             num2 -= trans_y;
             lat = (2.0 * System.Math.Atan(System.Math.Exp(num2 / CM93_semimajor_axis_meters)) - 1.5707963267948966) / DEGREE;
@@ -2116,9 +2116,9 @@ namespace MarinePlotter
             }
             byte code = fo.attributes_block[i++]; // next
 
-            if (dicAttributes.ContainsKey((uint)code))
+            if (dicAttributes.ContainsKey(code))
             {
-                ClassCM93DicDataAttribute cm93att = dicAttributes[(uint)code];
+                ClassCM93DicDataAttribute cm93att = dicAttributes[code];
                 string aname = cm93att.acronym;
                 int n1;
                 ClassCM93AttributeType cm93atttype = cm93att.type;
@@ -2738,14 +2738,14 @@ namespace MarinePlotter
                 // The encode table is Table0 with each byte XORed with 8. The decode table is its
                 // inverse, so Table0 must be a permutation of 0 to 255 for decoding to be
                 // one-to-one.
-                EncodeTable[i] = (byte)((uint)Table0[i] ^ 8U);
+                EncodeTable[i] = (byte)(Table0[i] ^ 8U);
             }
 
             for (int i = 0; i < 256; i++)
             {
                 ClassForms.formMarinePlotter.DoPendingEvents();
                 byte index = EncodeTable[i];
-                DecodeTable[(int)index] = (byte)i;
+                DecodeTable[index] = (byte)i;
             }
             cm93Folder = cm93_folder;
             mcgFolder = mcg_folder;
