@@ -1771,7 +1771,7 @@ namespace MarinePlotter
                         // shorts (two bytes each), matching ReadInt16 on open.
                         b.Write((float)sounding.lat);
                         b.Write((float)sounding.lon);
-                        b.Write((float)sounding.depth);
+                        b.Write(sounding.depth);
                     }
                 }
             }

@@ -103,7 +103,7 @@ namespace MarinePlotter
 
             if (object_information != null)
             {
-                res += string.Format("{0}\r\n", (object)object_information.title);
+                res += string.Format("{0}\r\n", object_information.title);
             }
 
             // Attributes are handled in list order, so the text follows their order. One attribute

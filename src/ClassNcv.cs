@@ -226,8 +226,8 @@ namespace MarinePlotter
         {
             string mainCachePath = ClassRegistry.GetNcvTileCacheFolder();
 
-            int x = (int)tl.X;
-            int y = (int)tl.Y;
+            int x = tl.X;
+            int y = tl.Y;
             int z = tl.Z;
 
             return $@"{mainCachePath}\{z}\{x}\{y}.ncv";

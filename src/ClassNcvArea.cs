@@ -425,7 +425,7 @@ namespace MarinePlotter
 
                         if (maxLength < line.length)
                         {
-                            maxLength = (int)line.length;
+                            maxLength = line.length;
                             maxX = Node.x;
                             maxY = Node.y;
                         }

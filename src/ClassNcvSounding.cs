@@ -43,7 +43,7 @@ namespace MarinePlotter
             }
             int tx = x + node.x;
             int ty = y + node.y;
-            ClassSoundings.DrawText(g, (float)tx, (float)ty, depth);
+            ClassSoundings.DrawText(g, tx, ty, depth);
         }
         /// <summary>
         /// This overload and the next one return without drawing when node is null.

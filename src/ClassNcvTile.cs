@@ -826,7 +826,7 @@ namespace MarinePlotter
 					ClassForms.formMarinePlotter.DoPendingEvents();
 					ushort objectCode = r.ReadUInt16();
 					uint fid = r.ReadUInt32();
-					ClassObject obj = ClassObjects.FindObject((uint)objectCode);
+					ClassObject obj = ClassObjects.FindObject(objectCode);
 					ClassNcvArea area = new ClassNcvArea(this, fid, obj.acronym);
 					if (!ReadAttributes(r, area.attributes, pathname))
 					{
@@ -921,7 +921,7 @@ namespace MarinePlotter
 				{
 					ushort objectCode = r.ReadUInt16();
 					uint fid = r.ReadUInt32();
-					ClassObject obj = ClassObjects.FindObject((uint)objectCode);
+					ClassObject obj = ClassObjects.FindObject(objectCode);
 					if (obj == null)
 					{
 						ClassNcvLog.Write(string.Format("ClassNcvTile.ReadLines ... line fid {0}, invalid object code {1}\r\nFile: {2}", fid, objectCode, pathname));
@@ -988,7 +988,7 @@ namespace MarinePlotter
 					ClassForms.formMarinePlotter.DoPendingEvents();
 					ushort objectCode = r.ReadUInt16();
 					uint fid = r.ReadUInt32();
-					ClassObject obj = ClassObjects.FindObject((uint)objectCode);
+					ClassObject obj = ClassObjects.FindObject(objectCode);
 					if (obj == null)
 					{
 						ClassNcvLog.Write(string.Format("ClassNcvTile.ReadLines ... line fid {0}, invalid object code {1}\r\nFile: {2}", fid, objectCode, pathname));
@@ -1037,7 +1037,7 @@ namespace MarinePlotter
 				for (int i = 0; i < count; i++)
 				{
 					ushort nid = r.ReadUInt16();
-					float depth = (float)r.ReadInt32() / 10f;
+					float depth = r.ReadInt32() / 10f;
 					// When one node appears twice, the first depth read is kept.
 					ClassNcvSounding sounding = GetSounding(nid);
 					if (sounding == null)
@@ -1073,8 +1073,8 @@ namespace MarinePlotter
 		/// </summary>
 		public ClassCoordinate DecompressNode(byte nodeX, byte nodeY)
 		{
-			double dx = (double)tpx + (double)nodeX / 255.0;
-			double dy = (double)tpy + (double)nodeY / 255.0;
+			double dx = tpx + nodeX / 255.0;
+			double dy = tpy + nodeY / 255.0;
 			return ClassTiles.TileToWorldPos(dx, dy, tpz);
 		}
 
@@ -1185,7 +1185,7 @@ namespace MarinePlotter
 			}
 			int endx = nodeList.Count;
 			// Adding the same node as the last one in the list is a no-op.
-			if (endx > 0 && (object)newNode == (object)nodeList[endx - 1])
+			if (endx > 0 && newNode == nodeList[endx - 1])
 			{
 				return newNode;
 			}
@@ -1509,7 +1509,7 @@ namespace MarinePlotter
 
 		public ClassTilePosition GetTilePosition()
 		{
-			return new ClassTilePosition((double)tpx, (double)tpy);
+			return new ClassTilePosition(tpx, tpy);
 		}
 
 		public int GetTileZ()
