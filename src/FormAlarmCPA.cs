@@ -741,11 +741,11 @@ namespace MarinePlotter
 			int minRadius = ( int )scanRadius.Value;
 			
 			// Does the alarm exceed the scan radius
-			if ( alarmDistance.Value > ( decimal )minRadius )
+			if ( alarmDistance.Value > minRadius )
 			{
 				// Yes
 				alarmDistance.Maximum	= scanRadius.Value;
-				alarmDistance.Value		= ( decimal )minRadius;
+				alarmDistance.Value		= minRadius;
 			}
             SetScanNM( string.Format( "{0:F3} nm", minRadius / 1852.0F ));
 			// Ask the AIS tab to remove vessels that are now out of range
@@ -765,27 +765,27 @@ namespace MarinePlotter
 			// current zone. Automatic has no branch, so the button keeps its prior state there.
 			if ( formSettings.ScanZone == ScanZone.ScanMeters )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusScanMeters	!= ( decimal )minRadius;
+				buttonSetRadius.Enabled = formSettings.RadiusScanMeters	!= minRadius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Ocean )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusOcean	!= ( decimal )minRadius;
+				buttonSetRadius.Enabled = formSettings.RadiusOcean	!= minRadius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Coastal )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusCoastal != ( decimal )minRadius;
+				buttonSetRadius.Enabled = formSettings.RadiusCoastal != minRadius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Approach )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusApproach != ( decimal )minRadius;
+				buttonSetRadius.Enabled = formSettings.RadiusApproach != minRadius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Harbour )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusHarbour != ( decimal )minRadius;
+				buttonSetRadius.Enabled = formSettings.RadiusHarbour != minRadius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Local )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusLocal != ( decimal )minRadius;
+				buttonSetRadius.Enabled = formSettings.RadiusLocal != minRadius;
 			}
 		}
 
@@ -808,27 +808,27 @@ namespace MarinePlotter
 
 			if ( formSettings.ScanZone == ScanZone.ScanMeters )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusScanMeters	!= ( decimal )radius;
+				buttonSetRadius.Enabled = formSettings.RadiusScanMeters	!= radius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Ocean )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusOcean	!= ( decimal )radius;
+				buttonSetRadius.Enabled = formSettings.RadiusOcean	!= radius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Coastal )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusCoastal != ( decimal )radius;
+				buttonSetRadius.Enabled = formSettings.RadiusCoastal != radius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Approach )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusApproach != ( decimal )radius;
+				buttonSetRadius.Enabled = formSettings.RadiusApproach != radius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Harbour )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusHarbour != ( decimal )radius;
+				buttonSetRadius.Enabled = formSettings.RadiusHarbour != radius;
 			}
 			else if ( formSettings.ScanZone == ScanZone.Local )
 			{
-				buttonSetRadius.Enabled = formSettings.RadiusLocal != ( decimal )radius;
+				buttonSetRadius.Enabled = formSettings.RadiusLocal != radius;
 			}
 			
 		}

@@ -23,7 +23,7 @@ namespace MarinePlotter
                 }
                 set
                 {
-                    this["BEnabled"] = (bool)value;
+                    this["BEnabled"] = value;
                 }
             }
 
@@ -37,7 +37,7 @@ namespace MarinePlotter
                 }
                 set
                 {
-                    this["BSteer"] = (bool)value;
+                    this["BSteer"] = value;
                 }
             }
 
@@ -51,7 +51,7 @@ namespace MarinePlotter
                 }
                 set
                 {
-                    this["BVoice"] = (bool)value;
+                    this["BVoice"] = value;
                 }
             }
 
@@ -65,7 +65,7 @@ namespace MarinePlotter
                 }
                 set
                 {
-                    this["BSound"] = (bool)value;
+                    this["BSound"] = value;
                 }
             }
 
@@ -79,7 +79,7 @@ namespace MarinePlotter
                 }
                 set
                 {
-                    this["OptionalWording"] = (Wording)value;
+                    this["OptionalWording"] = value;
                 }
             }
 
@@ -93,7 +93,7 @@ namespace MarinePlotter
                 }
                 set
                 {
-                    this["Interval"] = (string)value;
+                    this["Interval"] = value;
                 }
             }
         }

@@ -36,7 +36,7 @@ namespace MarinePlotter
                return ((bool)this["BEnabled"]);
             }
             set {
-               this["BEnabled"] = (bool)value;
+               this["BEnabled"] = value;
             }
          }
 
@@ -47,7 +47,7 @@ namespace MarinePlotter
                return ((bool)this["BVoice"]);
             }
             set {
-               this["BVoice"] = (bool)value;
+               this["BVoice"] = value;
             }
          }
 
@@ -58,7 +58,7 @@ namespace MarinePlotter
                return ((bool)this["BSound"]);
             }
             set {
-               this["BSound"] = (bool)value;
+               this["BSound"] = value;
             }
          }
 
@@ -69,7 +69,7 @@ namespace MarinePlotter
                return ((decimal)this["Margin"]);
             }
             set {
-               this["Margin"] = (decimal)value;
+               this["Margin"] = value;
             }
          }
       }
