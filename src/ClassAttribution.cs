@@ -288,7 +288,7 @@ namespace MarinePlotter
             string[] retval = new string[list.Count];
             for (int i = 0; i < list.Count; i++)
             {
-                retval[i] = (string)list[i];
+                retval[i] = list[i];
             }
             return retval;
         }

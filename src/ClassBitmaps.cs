@@ -68,12 +68,12 @@ namespace MarinePlotter
 
         public static bool IsBitmapMaster(Bitmap bitmap)
         {
-            return (object)bitmapMaster == (object)bitmap;
+            return bitmapMaster == bitmap;
         }
 
         public static bool IsBitmapOverlay(Bitmap bitmap)
         {
-            return (object)bitmapOverlay == (object)bitmap;
+            return bitmapOverlay == bitmap;
         }
 
         public static Bitmap GetNewOverlay()

@@ -334,7 +334,7 @@ namespace MarinePlotter
             {
               // CROT estimate target rotation and estimate how COG will change in CPA time steps (initial guess)
               // 120 degrees per minute = 2 degrees per second = 2 degrees per 0.5 seconds
-              rotationTargetDegreesPerTimerTickTarget = (float)Math.Sqrt((double)Math.Abs(target.rot));
+              rotationTargetDegreesPerTimerTickTarget = (float)Math.Sqrt(Math.Abs(target.rot));
               // A rate of turn of 100 gives sqrt(100) / (2π) ≈ 1.59 degrees per minute, which is
               // then scaled by the step length.
               rotationTargetDegreesPerTimerTickTarget /= 2.0 * Math.PI;
@@ -357,7 +357,7 @@ namespace MarinePlotter
             {
               // CROT estimate target rotation and estimate how COG will change in CPA time steps (initial guess)
               // 120 degrees per minute = 2 degrees per second = 2 degrees per 0.5 seconds
-              rotationDegreesPerTimerTickMy = Math.Sign(ClassGPS.rot) * (float)Math.Sqrt((double)Math.Abs(ClassGPS.rot));
+              rotationDegreesPerTimerTickMy = Math.Sign(ClassGPS.rot) * (float)Math.Sqrt(Math.Abs(ClassGPS.rot));
               rotationDegreesPerTimerTickMy /= 2.0 * Math.PI;
               rotationDegreesPerTimerTickMy *= (double)timeSlice;  // for time slice
             }

@@ -70,10 +70,10 @@ namespace MarinePlotter
 		private static double south = double.NaN;
 		private static double east = double.NaN;
 
-		private static readonly byte tkRectangle = (byte)(1);
-		private static readonly byte tkArea = (byte)(2);
-		private static readonly byte tkPolygon = (byte)(3);
-		private static readonly byte tkEndofStream = (byte)(4);
+		private static readonly byte tkRectangle = 1;
+		private static readonly byte tkArea = 2;
+		private static readonly byte tkPolygon = 3;
+		private static readonly byte tkEndofStream = 4;
 
 		public static List<ClassCoastArea> Areas
 		{

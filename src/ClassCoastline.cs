@@ -12,9 +12,9 @@ namespace MarinePlotter
 		private static string filePath = "";
 
 		// file of gps only tokens
-		private static readonly byte tkCoordinates = (byte)(1);
-		private static readonly byte tkCoordinate = (byte)(2);
-		private static readonly byte tkEndofStream = (byte)(3);
+		private static readonly byte tkCoordinates = 1;
+		private static readonly byte tkCoordinate = 2;
+		private static readonly byte tkEndofStream = 3;
 
 		public static string FilePath
 		{
@@ -55,7 +55,7 @@ namespace MarinePlotter
 					// Stream layout is one list token, then a coordinate token followed by two
 					// doubles per point. The end-of-stream token is never written by Save; end of
 					// file is mapped to it by GetToken instead.
-					while ((bToken = GetToken (r)) != (byte)tkEndofStream) {
+					while ((bToken = GetToken (r)) != tkEndofStream) {
 						// Any token value other than the two known ones is skipped as a single
 						// byte, so the reader can go out of step with the stream.
 						if (bToken == tkCoordinates) {

@@ -16,8 +16,8 @@ namespace MarinePlotter
         public float COG;
 
         // EncPosition
-        public double lat = (double)double.NaN;	// latitude  in decimal degrees
-        public double lon = (double)double.NaN;	// longitude  Greenwich positive meridian system degrees
+        public double lat = double.NaN;	// latitude  in decimal degrees
+        public double lon = double.NaN;	// longitude  Greenwich positive meridian system degrees
 
         public string dateTime = "";		// data recorded date and time
         public string status = "";

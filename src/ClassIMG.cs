@@ -296,8 +296,8 @@ namespace MarinePlotter
       latMin = rlat1 - rlat2;
       lonMax = rlon2 - rlon1;
 
-      factorX = (double)bmW / (double)ix1;
-      factorY = (double)bmH / (double)iy1;
+      factorX = bmW / (double)ix1;
+      factorY = bmH / (double)iy1;
 
       //simple solution not exact
       double factorLon = (factorX * lonMax - lonMax) / 2.0;

@@ -749,7 +749,7 @@ namespace MarinePlotter
 
             // Shrinks length to the number of fields actually parsed, so a text with fewer fields
             // than requested combines only those.
-            length = (int)i;
+            length = i;
 
             // When the text holds no comma-terminated field, bts[0] is still zero, so the result
             // is 0. Bytes are combined most significant first, unlike GetIntb: "1,2," with length

@@ -103,7 +103,7 @@ namespace MarinePlotter
             rowData = new byte[(int)Math.Ceiling(imageData.Stride / 32.0) * 32]; //stride is DWORD aligned
 
             // Set up progressbar
-            formMarinePlotter.ProgressBarSetMaximum((int)(bsbHeight / 10));
+            formMarinePlotter.ProgressBarSetMaximum(bsbHeight / 10);
             formMarinePlotter.ProgressBarShow(true);
 
             try
@@ -290,7 +290,7 @@ namespace MarinePlotter
                 return false;
             }
 
-            i = (int)k;
+            i = k;
 
             while ((k >= 128) && (rPos < fs.Length))
             {
@@ -338,7 +338,7 @@ namespace MarinePlotter
                 // Colour index is bits 6..(7-depth) of the byte. With depth 4 and byte 0x35, (0x35
                 // & 0x7f) >> 3 gives colour 6 and the mask gives run bits 5.
                 n = (b & 0x7f) >> 7 - bsbDepth;
-                run = (int)(b) & Masks[bsbDepth];
+                run = b & Masks[bsbDepth];
 
                 // Bit 7 set means another byte follows carrying 7 more run bits; the colour bits
                 // come only from the first byte.
@@ -360,7 +360,7 @@ namespace MarinePlotter
                         return false;
                     }
 
-                    run = (int)((run << 7) + (b & 0x7f));
+                    run = (run << 7) + (b & 0x7f);
                 }
 
                 // Stored run is one less than the pixel count, so a stored 0 paints a single

@@ -486,7 +486,7 @@ namespace MarinePlotter
       // -1, not from DRVAL2.
       if (mcgDRVAL1 == null || string.IsNullOrWhiteSpace(mcgDRVAL1.value))
       {
-        attributes[att] = mcgDRVAL1 = new ClassAttribute((uint)att, "-1");
+        attributes[att] = mcgDRVAL1 = new ClassAttribute(att, "-1");
       }
 
       float depth1 = 0f;
@@ -507,7 +507,7 @@ namespace MarinePlotter
       if (mcgDRVAL2 == null)
       {
         attributes.Add(att2,
-          mcgDRVAL2 = new ClassAttribute((uint)att2, (depth1 + 0.01f).ToString("F2", CultureInfo.InvariantCulture)));
+          mcgDRVAL2 = new ClassAttribute(att2, (depth1 + 0.01f).ToString("F2", CultureInfo.InvariantCulture)));
       }
       else if (string.IsNullOrWhiteSpace(mcgDRVAL2.value))
       {

@@ -2843,7 +2843,7 @@ namespace MarinePlotter
                             WriteAttributes(bw, s.attributes);
                             bw.Write((int)(1e6 * s.node.lat));
                             bw.Write((int)(1e6 * s.node.lon));
-                            bw.Write((float)s.depth);
+                            bw.Write(s.depth);
                         }
                     }
                 }

@@ -1476,8 +1476,8 @@ namespace MarinePlotter
             int x = (int)mp.GetXfromLon(pointList[0].lon);
             int y = (int)mp.GetYfromLat(pointList[0].lat);
 
-            localpoints[localcount].X = (float)x;
-            localpoints[localcount].Y = (float)y;
+            localpoints[localcount].X = x;
+            localpoints[localcount].Y = y;
             localcount++;
 
             try
@@ -1490,8 +1490,8 @@ namespace MarinePlotter
                         x = (int)mp.GetXfromLon(pointList[i].lon);
                         y = (int)mp.GetYfromLat(pointList[i].lat);
 
-                        localpoints[localcount].X = (float)x;
-                        localpoints[localcount].Y = (float)y;
+                        localpoints[localcount].X = x;
+                        localpoints[localcount].Y = y;
                         localcount++;
 
                         PointF[] newline = new PointF[localcount];
@@ -1530,8 +1530,8 @@ namespace MarinePlotter
                         x = (int)mp.GetXfromLon(pointList[i].lon);
                         y = (int)mp.GetYfromLat(pointList[i].lat);
 
-                        localpoints[localcount].X = (float)x;
-                        localpoints[localcount].Y = (float)y;
+                        localpoints[localcount].X = x;
+                        localpoints[localcount].Y = y;
                         localcount++;
                     }
                     else
@@ -1543,8 +1543,8 @@ namespace MarinePlotter
                             (localpoints[localcount - 1].X != x ||
                              localpoints[localcount - 1].Y != y))
                         {
-                            localpoints[localcount].X = (float)x;
-                            localpoints[localcount].Y = (float)y;
+                            localpoints[localcount].X = x;
+                            localpoints[localcount].Y = y;
                             localcount++;
                         }
                     }

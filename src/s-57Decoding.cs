@@ -540,7 +540,7 @@ namespace MarinePlotter
 			if (x < 0 || x > box.ClientRectangle.Width || y < 0 || y > box.ClientRectangle.Height)
 				return;
 
-			DrawText (g, (float)x, (float)y, depth);
+			DrawText (g, x, y, depth);
 
 		} // DrawText
 
