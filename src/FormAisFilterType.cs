@@ -83,7 +83,7 @@ namespace MarinePlotter
 
             // Both sides go through GetTypeName so that a long label and its short form compare
             // equal, e.g. "Wing in ground (WIG)" and "WIG" both become "wing".
-            string type = (string)this.GetTypeName(vd.type);
+            string type = this.GetTypeName(vd.type);
             bool matched = false;
 
             foreach (DataGridViewRow row in this.dataGridView.Rows)

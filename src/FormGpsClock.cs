@@ -638,7 +638,7 @@ namespace MarinePlotter {
 			// Auto-synchronize needs the error at or above the limit and no running countdown, so
 			// automatic sets happen at most once per 60 s.
 			if(checkBoxSyncTime.Checked) {
-				if((decimal) absAvgError < maxTimeError.Value) {
+				if(absAvgError < maxTimeError.Value) {
 					return;
 				}
 				if(timerClockResetDelay.Enabled) {

@@ -157,7 +157,7 @@ namespace MarinePlotter
                 // be filled from the same GetChartName values.
                 if (img.GetChartName() == pathName)
                 {
-                    textBox.Text = (string)img.header;
+                    textBox.Text = img.header;
                     return;
                 }
             }

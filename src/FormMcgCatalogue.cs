@@ -1424,7 +1424,7 @@ namespace MarinePlotter
                                         relativePathname,
                                         data.title,
                                         data.scale,
-                                        (uint)data.area,
+                                        data.area,
                                         data.latN,
                                         data.lonW,
                                         data.latS,

@@ -1572,14 +1572,14 @@ namespace MarinePlotter
         {
             foreach( DataGridViewRow row in dataGridView.Rows)
             {
-                row.Cells["ColumnX"].Value = (bool)true;
+                row.Cells["ColumnX"].Value = true;
             }
         }
         private void Menu_UnselectAll(object sender, EventArgs e)
         {
             foreach (DataGridViewRow row in dataGridView.Rows)
             {
-                row.Cells["ColumnX"].Value = (bool)false;
+                row.Cells["ColumnX"].Value = false;
             }
         }
         /// <summary>

@@ -12,7 +12,7 @@ namespace MarinePlotter
         public FormObjectQuery()
         {
             InitializeComponent();
-            this.Owner = (Form)ClassForms.formMarinePlotter;
+            this.Owner = ClassForms.formMarinePlotter;
             LoadFormSettings();
         }
 

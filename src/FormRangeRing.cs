@@ -138,7 +138,7 @@ namespace MarinePlotter
             InitializeComponent();
             // Owner is reactivated when this dialog hides, so focus goes back to the main plotter
             // window.
-            Owner = (Form)ClassForms.formMarinePlotter;
+            Owner = ClassForms.formMarinePlotter;
 
             LoadFormSettings();
         }

@@ -157,7 +157,7 @@ namespace MarinePlotter
                 // "harbour".
                 if (FormMarinePlotter.GetChartName(rnc.pathname).ToLower() == pathName)
                 {
-                    textBox.Text = (string)rnc.header;
+                    textBox.Text = rnc.header;
                     return;
                 }
             }

@@ -176,7 +176,7 @@ namespace MarinePlotter
 			// Indexes are 1-based in the tables above. The array size chosen in LoadColors must be
 			// at least the highest index passed in.
 			i--;
-			newColors[i] = Color.FromArgb(255,(int)r,(int)g,(int)b);
+			newColors[i] = Color.FromArgb(255,r,g,b);
 			Color color = newColors[i];
 			int rowIndex = dataGridViewNew.Rows.Add(new object[] { "" });
 			if (rowIndex > -1)

@@ -53,7 +53,7 @@ namespace MarinePlotter
         {
             InitializeComponent();
 
-            Owner = (Form)ClassForms.formTileCacheAttribution;
+            Owner = ClassForms.formTileCacheAttribution;
 
             LoadFormSettings();
         }

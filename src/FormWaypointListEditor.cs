@@ -60,7 +60,7 @@ namespace MarinePlotter
 		public FormWaypointListEditor()
 		{
 			InitializeComponent();
-			Owner = (Form)ClassForms.formMarinePlotter;
+			Owner = ClassForms.formMarinePlotter;
 			LoadFormSettings();
 		}
 
