@@ -4522,9 +4522,7 @@ namespace MarinePlotter
                             int pointCount = 0;
                             // A sounding whose index was rejected while reading has no descriptor
                             // and is skipped.
-                            Geometry_descriptor zzz = fo.pGeometry as Geometry_descriptor;
-                            if (zzz == null) goto NextFeatureObject;
-                            Geometry_descriptor gd = zzz as Geometry_descriptor;
+                            Geometry_descriptor gd = fo.pGeometry as Geometry_descriptor;
                             if (gd == null) goto NextFeatureObject;
                             pointCount += gd.p_points_3d.Length;
                             Cm93Point3D[] points_3d = gd.p_points_3d;
