@@ -355,7 +355,7 @@ namespace MarinePlotter
 					ProgressBarSetValue(prevz = TL.Z);
 				}
 
-				ClassCoordinate c = ClassTiles.TileToWorldPos(TL.X, TL.Y, (int)TL.Z);
+				ClassCoordinate c = ClassTiles.TileToWorldPos(TL.X, TL.Y, TL.Z);
 
 				float Lx = GetXfromLon(c.lon);
 
@@ -366,7 +366,7 @@ namespace MarinePlotter
 				// On screen a tile is 256 pixels halved for each level deeper than the current
 				// one. Example: tile level 14 at scale 12 gives 64 pixels. A tile at a coarser
 				// level is doubled for each level coarser than the current one instead.
-				int dz = (int)TL.Z - scale;
+				int dz = TL.Z - scale;
 				cpixels = (dz >= 0) ? (cpixels >> dz) : (cpixels << -dz);
 
 				// Keep at least 1 pixel so very deep tiles still show as points.

@@ -143,10 +143,10 @@ namespace MarinePlotter
                     PushCurrentView();
                     // Adding 0.5 to X and Y aims at the tile's centre, not its top-left corner;
                     // for example, tile 3,5 at zoom 4 is converted at 3.5,5.5.
-                    ClassCoordinate latlong = ClassTiles.TileToWorldPos((double)tileX + 0.5, (double)tileY + 0.5, tileZoom);
+                    ClassCoordinate latlong = ClassTiles.TileToWorldPos(tileX + 0.5, tileY + 0.5, tileZoom);
                     // The tile zoom becomes the plot scale, so the chosen tile fills one tile
                     // cell.
-                    SetPlotScale((float)tileZoom, false);
+                    SetPlotScale(tileZoom, false);
                     SetCenter(latlong.lat, latlong.lon, true);
                     ShouldRedraw();
                 }

@@ -123,13 +123,13 @@ namespace MarinePlotter
             // redrawn.
             if (null == ClassWaypoints.PriorWaypoint)
             {
-                MessageBox.Show((IWin32Window)this, "The start position (your vessel) is undefined.", "Could not start the waypoint \"GoTo\"");
+                MessageBox.Show(this, "The start position (your vessel) is undefined.", "Could not start the waypoint \"GoTo\"");
                 return;
             }
 
             if (null == ClassWaypoints.NextWaypoint)
             {
-                MessageBox.Show((IWin32Window)this, "The waypoint is undefined.", "Could not start the waypoint \"GoTo\"");
+                MessageBox.Show(this, "The waypoint is undefined.", "Could not start the waypoint \"GoTo\"");
                 return;
             }
 

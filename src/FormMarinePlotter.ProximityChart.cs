@@ -1106,7 +1106,7 @@ namespace MarinePlotter
                 {
                     // The decimal up-down value is converted to float to compare with the parsed
                     // VERCLR.
-                    float verticalClearance = (float)(decimal)ClassForms.formAlarmProximity.SafeVerticalClearance.Value;
+                    float verticalClearance = (float)ClassForms.formAlarmProximity.SafeVerticalClearance.Value;
                     float value;
                     foreach (ClassAttribute att in data.Attributes)
                     {
