@@ -714,14 +714,7 @@ namespace MarinePlotter
                             if (east > 180)
                             {
                                 if (west < 180)
-                                {
-                                    ClassTiles.tileRangeZ = level;
-                                    ClassTiles.tileRangePosition1 =
-                                        ClassTiles.WorldToTilePos(north, west, level, false);
-                                    ClassTiles.tileRangePosition2 =
-                                        ClassTiles.WorldToTilePos(south, 180, level, false);
-                                    ClassTiles.SelectTileRange();
-                                }
+                                    SelectTileRangeAt(level, north, west, south, 180);
                                 east -= 360;
                                 west -= 360;
                             }
@@ -737,12 +730,7 @@ namespace MarinePlotter
                             R = new ClassRectangleLatLon(north, west, south, east);
                             // Range fields are global state and are overwritten for each chart, so
                             // SelectTileRange must run before the next chart is processed.
-                            ClassTiles.tileRangeZ = level;
-                            ClassTiles.tileRangePosition1 =
-                                ClassTiles.WorldToTilePos(R.North, R.West, level, false);
-                            ClassTiles.tileRangePosition2 =
-                                ClassTiles.WorldToTilePos(R.South, R.East, level, false);
-                            ClassTiles.SelectTileRange();
+                            SelectTileRangeAt(level, R.North, R.West, R.South, R.East);
                             ShouldDrawNewOverlay();
                         }
                 }
@@ -765,14 +753,7 @@ namespace MarinePlotter
                             if (east > 180)
                             {
                                 if (west < 180)
-                                {
-                                    ClassTiles.tileRangeZ = level;
-                                    ClassTiles.tileRangePosition1 =
-                                        ClassTiles.WorldToTilePos(north, west, level, false);
-                                    ClassTiles.tileRangePosition2 =
-                                        ClassTiles.WorldToTilePos(south, 180, level, false);
-                                    ClassTiles.SelectTileRange();
-                                }
+                                    SelectTileRangeAt(level, north, west, south, 180);
                                 east -= 360;
                                 west -= 360;
                             }
@@ -784,12 +765,7 @@ namespace MarinePlotter
                             if (west >= 180) continue;
                             if (east <= -180) continue;
                             R = new ClassRectangleLatLon(north, west, south, east);
-                            ClassTiles.tileRangeZ = level;
-                            ClassTiles.tileRangePosition1 =
-                                ClassTiles.WorldToTilePos(R.North, R.West, level, false);
-                            ClassTiles.tileRangePosition2 =
-                                ClassTiles.WorldToTilePos(R.South, R.East, level, false);
-                            ClassTiles.SelectTileRange();
+                            SelectTileRangeAt(level, R.North, R.West, R.South, R.East);
                             ShouldDrawNewOverlay();
                         }
                 }
@@ -812,14 +788,7 @@ namespace MarinePlotter
                             if (east > 180)
                             {
                                 if (west < 180)
-                                {
-                                    ClassTiles.tileRangeZ = level;
-                                    ClassTiles.tileRangePosition1 =
-                                        ClassTiles.WorldToTilePos(north, west, level, false);
-                                    ClassTiles.tileRangePosition2 =
-                                        ClassTiles.WorldToTilePos(south, 180, level, false);
-                                    ClassTiles.SelectTileRange();
-                                }
+                                    SelectTileRangeAt(level, north, west, south, 180);
                                 east -= 360;
                                 west -= 360;
                             }
@@ -831,12 +800,7 @@ namespace MarinePlotter
                             if (west >= 180) continue;
                             if (east <= -180) continue;
                             R = new ClassRectangleLatLon(north, west, south, east);
-                            ClassTiles.tileRangeZ = level;
-                            ClassTiles.tileRangePosition1 =
-                                ClassTiles.WorldToTilePos(R.North, R.West, level, false);
-                            ClassTiles.tileRangePosition2 =
-                                ClassTiles.WorldToTilePos(R.South, R.East, level, false);
-                            ClassTiles.SelectTileRange();
+                            SelectTileRangeAt(level, R.North, R.West, R.South, R.East);
                             ShouldDrawNewOverlay();
                         }
                 }
@@ -859,14 +823,7 @@ namespace MarinePlotter
                             if (east > 180)
                             {
                                 if (west < 180)
-                                {
-                                    ClassTiles.tileRangeZ = level;
-                                    ClassTiles.tileRangePosition1 =
-                                        ClassTiles.WorldToTilePos(north, west, level, false);
-                                    ClassTiles.tileRangePosition2 =
-                                        ClassTiles.WorldToTilePos(south, 180, level, false);
-                                    ClassTiles.SelectTileRange();
-                                }
+                                    SelectTileRangeAt(level, north, west, south, 180);
                                 east -= 360;
                                 west -= 360;
                             }
@@ -881,12 +838,7 @@ namespace MarinePlotter
                             if (east <= -180) continue;
 
                             R = new ClassRectangleLatLon(north, west, south, east);
-                            ClassTiles.tileRangeZ = level;
-                            ClassTiles.tileRangePosition1 =
-                                ClassTiles.WorldToTilePos(R.North, R.West, level, false);
-                            ClassTiles.tileRangePosition2 =
-                                ClassTiles.WorldToTilePos(R.South, R.East, level, false);
-                            ClassTiles.SelectTileRange();
+                            SelectTileRangeAt(level, R.North, R.West, R.South, R.East);
                             ShouldDrawNewOverlay();
                         }
                 }
@@ -896,6 +848,17 @@ namespace MarinePlotter
                 ClassErrors.Write("Error0258", "FormMarinePlotter",
                     string.Format(".NcvSelectChartTileLocations ... {0}", ex.Message));
             }
+        }
+
+        /// <summary>
+        /// Selects the tiles of the given level that the bounds cover.
+        /// </summary>
+        private static void SelectTileRangeAt(int level, double north, double west, double south, double east)
+        {
+            ClassTiles.tileRangeZ = level;
+            ClassTiles.tileRangePosition1 = ClassTiles.WorldToTilePos(north, west, level, false);
+            ClassTiles.tileRangePosition2 = ClassTiles.WorldToTilePos(south, east, level, false);
+            ClassTiles.SelectTileRange();
         }
 
         // ReSharper disable once InconsistentNaming
