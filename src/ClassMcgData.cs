@@ -2699,12 +2699,12 @@ namespace MarinePlotter
                         bw.Write((int)(1e6 * West));
                         bw.Write((int)(1e6 * South));
                         bw.Write((int)(1e6 * East));
-                        // The counts written leave out M_COVR areas and the features skipped
-                        // below, so each count matches the number of records that follow.
-                        bw.Write("Areas"); bw.Write((UInt32)Areas.list.Count(ar => ar.acronym != "M_COVR" && ClassObjects.FindObject(ar.acronym) != null));
-                        foreach (ClassMcgArea a in Areas.list)
+                        // M_COVR areas and features with an unknown acronym or no node are left
+                        // out, and each count is that of the records that follow.
+                        var areas = Areas.list.Where(ar => ar.acronym != "M_COVR" && ClassObjects.FindObject(ar.acronym) != null).ToList();
+                        bw.Write("Areas"); bw.Write((UInt32)areas.Count);
+                        foreach (ClassMcgArea a in areas)
                         {
-                            if (a.acronym == "M_COVR" || ClassObjects.FindObject(a.acronym) == null) continue;
                             if (a.item == null)
                             {
                                 a.item = ClassSymbolTables.AreaTableLookup(a.acronym, a.attributes);
@@ -2749,10 +2749,10 @@ namespace MarinePlotter
                             }
                         }
 
-                        bw.Write("Lines"); bw.Write((UInt32)Lines.list.Count(ln => ClassObjects.FindObject(ln.acronym) != null));
-                        foreach (ClassMcgLine l in Lines.list)
+                        var lines = Lines.list.Where(ln => ClassObjects.FindObject(ln.acronym) != null).ToList();
+                        bw.Write("Lines"); bw.Write((UInt32)lines.Count);
+                        foreach (ClassMcgLine l in lines)
                         {
-                            if (ClassObjects.FindObject(l.acronym) == null) continue;
                             if (l.item == null)
                             {
                                 l.item = ClassSymbolTables.LineTableLookup(l.acronym, l.attributes);
@@ -2789,10 +2789,10 @@ namespace MarinePlotter
                             }
                         }
 
-                        bw.Write("Points"); bw.Write((UInt32)Points.list.Count(pt => pt.node != null && ClassObjects.FindObject(pt.acronym) != null));
-                        foreach (ClassMcgPoint p in Points.list)
+                        var points = Points.list.Where(pt => pt.node != null && ClassObjects.FindObject(pt.acronym) != null).ToList();
+                        bw.Write("Points"); bw.Write((UInt32)points.Count);
+                        foreach (ClassMcgPoint p in points)
                         {
-                            if (p.node == null || ClassObjects.FindObject(p.acronym) == null) continue;
                             if (p.item == null)
                             {
                                 p.item = ClassSymbolTables.PointTableLookup(p.acronym, p.attributes);
