@@ -29,8 +29,8 @@ namespace MarinePlotter
         {
             this.frid = frid;
             this.chartName = chartName;
-            size = CalculateArea();
             areaVector = vector;
+            size = vector == null ? 0 : CalculateArea();
             item = ClassSymbolTables.GetItem(this);  //  initializes area fill pattern
             GetAttributes("AREA");
         }

@@ -62,6 +62,7 @@ namespace MarinePlotter.Tests
             ClassFRID buoy = chart.s57Data.FindFRID(5);
             Assert.Equal("Updated Buoy", buoy.ATTFlist.Single(a => a.attl == 116).atvl);
             Assert.Equal(new[] { "DEPARE", "LNDARE" }, chart.Areas.List.Select(a => a.item.acronym).OrderBy(a => a));
+            Assert.All(chart.Areas.List, a => Assert.True(a.size != 0));
             Assert.Equal(3, chart.Points.List.Count(p => p.item.acronym == "SOUNDG"));
             Assert.Equal(20.1, chart.GetChartRectangle().North, 6);
             // Its points are all valid, so none of them is logged as invalid.
