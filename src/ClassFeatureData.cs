@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace MarinePlotter
@@ -97,25 +98,22 @@ namespace MarinePlotter
       return await;
     }
     /// <summary>
-    /// Picks the restricted area symbol from the RESTRN value. The value is compared as one whole
-    /// string, so a list such as "7,9" matches no branch and falls through to RSRDEF51. The result
-    /// is null when RESTRN is absent.
+    /// Picks the restricted area symbol from the RESTRN list of values. For example, "7,13" gives
+    /// ENTRES61 and "7" alone gives ENTRES51. The result is null when RESTRN is absent.
     /// </summary>
     public ClassSymbol RESTRN01()
     {
       if (HasAttribute("RESTRN"))
       {
-        string restrictionValue = GetAttributeValue("RESTRN");
-        // Only one value is compared at a time, so none of the nested tests in each branch can
-        // match, and each branch ends in its 51 symbol.
-        if ((restrictionValue == "7") || (restrictionValue == "8") || (restrictionValue == "14"))
+        string[] restrictionValues = GetAttributeValue("RESTRN").Split(',').Select(v => v.Trim()).ToArray();
+        if (restrictionValues.Contains("7") || restrictionValues.Contains("8") || restrictionValues.Contains("14"))
         {
-          if ((restrictionValue == "1") || (restrictionValue == "2") || (restrictionValue == "3") || (restrictionValue == "4") || (restrictionValue == "5") || (restrictionValue == "6") || (restrictionValue == "13") || (restrictionValue == "16") || (restrictionValue == "17") || (restrictionValue == "23") || (restrictionValue == "24") || (restrictionValue == "25") || (restrictionValue == "26") || (restrictionValue == "27"))
+          if (restrictionValues.Contains("1") || restrictionValues.Contains("2") || restrictionValues.Contains("3") || restrictionValues.Contains("4") || restrictionValues.Contains("5") || restrictionValues.Contains("6") || restrictionValues.Contains("13") || restrictionValues.Contains("16") || restrictionValues.Contains("17") || restrictionValues.Contains("23") || restrictionValues.Contains("24") || restrictionValues.Contains("25") || restrictionValues.Contains("26") || restrictionValues.Contains("27"))
           {
             // ENTRES61
             return ClassSymbols.GetSymbol("ENTRES61", "SYM");
           }
-          if ((restrictionValue == "9") || (restrictionValue == "10") || (restrictionValue == "11") || (restrictionValue == "12") || (restrictionValue == "15") || (restrictionValue == "18") || (restrictionValue == "19") || (restrictionValue == "20") || (restrictionValue == "21") || (restrictionValue == "22"))
+          if (restrictionValues.Contains("9") || restrictionValues.Contains("10") || restrictionValues.Contains("11") || restrictionValues.Contains("12") || restrictionValues.Contains("15") || restrictionValues.Contains("18") || restrictionValues.Contains("19") || restrictionValues.Contains("20") || restrictionValues.Contains("21") || restrictionValues.Contains("22"))
           {
             // ENTRES71
             return ClassSymbols.GetSymbol("ENTRES71", "SYM");
@@ -123,14 +121,14 @@ namespace MarinePlotter
           // ENTRES51
           return ClassSymbols.GetSymbol("ENTRES51", "SYM");
         }
-        else if ((restrictionValue == "1") || (restrictionValue == "2"))
+        else if (restrictionValues.Contains("1") || restrictionValues.Contains("2"))
         {
-          if ((restrictionValue == "3") || (restrictionValue == "4") || (restrictionValue == "5") || (restrictionValue == "6") || (restrictionValue == "13") || (restrictionValue == "16") || (restrictionValue == "17") || (restrictionValue == "23") || (restrictionValue == "24") || (restrictionValue == "25") || (restrictionValue == "26") || (restrictionValue == "27"))
+          if (restrictionValues.Contains("3") || restrictionValues.Contains("4") || restrictionValues.Contains("5") || restrictionValues.Contains("6") || restrictionValues.Contains("13") || restrictionValues.Contains("16") || restrictionValues.Contains("17") || restrictionValues.Contains("23") || restrictionValues.Contains("24") || restrictionValues.Contains("25") || restrictionValues.Contains("26") || restrictionValues.Contains("27"))
           {
             // ACHRES61
             return ClassSymbols.GetSymbol("ACHRES61", "SYM");
           }
-          if ((restrictionValue == "9") || (restrictionValue == "10") || (restrictionValue == "11") || (restrictionValue == "12") || (restrictionValue == "15") || (restrictionValue == "18") || (restrictionValue == "19") || (restrictionValue == "20") || (restrictionValue == "21") || (restrictionValue == "22"))
+          if (restrictionValues.Contains("9") || restrictionValues.Contains("10") || restrictionValues.Contains("11") || restrictionValues.Contains("12") || restrictionValues.Contains("15") || restrictionValues.Contains("18") || restrictionValues.Contains("19") || restrictionValues.Contains("20") || restrictionValues.Contains("21") || restrictionValues.Contains("22"))
           {
             // ACHRES71
             return ClassSymbols.GetSymbol("ACHRES71", "SYM");
@@ -138,14 +136,14 @@ namespace MarinePlotter
           // ACHRES51
           return ClassSymbols.GetSymbol("ACHRES51", "SYM");
         }
-        else if ((restrictionValue == "3") || (restrictionValue == "4") || (restrictionValue == "5") || (restrictionValue == "6") || (restrictionValue == "24"))
+        else if (restrictionValues.Contains("3") || restrictionValues.Contains("4") || restrictionValues.Contains("5") || restrictionValues.Contains("6") || restrictionValues.Contains("24"))
         {
-          if ((restrictionValue == "13") || (restrictionValue == "16") || (restrictionValue == "17") || (restrictionValue == "23") || (restrictionValue == "25") || (restrictionValue == "26") || (restrictionValue == "27"))
+          if (restrictionValues.Contains("13") || restrictionValues.Contains("16") || restrictionValues.Contains("17") || restrictionValues.Contains("23") || restrictionValues.Contains("25") || restrictionValues.Contains("26") || restrictionValues.Contains("27"))
           {
             // FSHRES61
             return ClassSymbols.GetSymbol("FSHRES61", "SYM");
           }
-          if ((restrictionValue == "9") || (restrictionValue == "10") || (restrictionValue == "11") || (restrictionValue == "12") || (restrictionValue == "15") || (restrictionValue == "18") || (restrictionValue == "19") || (restrictionValue == "20") || (restrictionValue == "21") || (restrictionValue == "22"))
+          if (restrictionValues.Contains("9") || restrictionValues.Contains("10") || restrictionValues.Contains("11") || restrictionValues.Contains("12") || restrictionValues.Contains("15") || restrictionValues.Contains("18") || restrictionValues.Contains("19") || restrictionValues.Contains("20") || restrictionValues.Contains("21") || restrictionValues.Contains("22"))
           {
             // FSHRES71
             return ClassSymbols.GetSymbol("FSHRES71", "SYM");
@@ -153,9 +151,9 @@ namespace MarinePlotter
           // FSHRES51
           return ClassSymbols.GetSymbol("FSHRES51", "SYM");
         }
-        else if ((restrictionValue == "13") || (restrictionValue == "16") || (restrictionValue == "17") || (restrictionValue == "23") || (restrictionValue == "25") || (restrictionValue == "26") || (restrictionValue == "27"))
+        else if (restrictionValues.Contains("13") || restrictionValues.Contains("16") || restrictionValues.Contains("17") || restrictionValues.Contains("23") || restrictionValues.Contains("25") || restrictionValues.Contains("26") || restrictionValues.Contains("27"))
         {
-          if ((restrictionValue == "9") || (restrictionValue == "10") || (restrictionValue == "11") || (restrictionValue == "12") || (restrictionValue == "15") || (restrictionValue == "18") || (restrictionValue == "19") || (restrictionValue == "20") || (restrictionValue == "21") || (restrictionValue == "22"))
+          if (restrictionValues.Contains("9") || restrictionValues.Contains("10") || restrictionValues.Contains("11") || restrictionValues.Contains("12") || restrictionValues.Contains("15") || restrictionValues.Contains("18") || restrictionValues.Contains("19") || restrictionValues.Contains("20") || restrictionValues.Contains("21") || restrictionValues.Contains("22"))
           {
             // CTYARE71
             return ClassSymbols.GetSymbol("CTYARE71", "SYM");
@@ -163,7 +161,7 @@ namespace MarinePlotter
           // CTYARE51
           return ClassSymbols.GetSymbol("CTYARE51", "SYM");
         }
-        else if ((restrictionValue == "9") || (restrictionValue == "10") || (restrictionValue == "11") || (restrictionValue == "12") || (restrictionValue == "15") || (restrictionValue == "18") || (restrictionValue == "19") || (restrictionValue == "20") || (restrictionValue == "21") || (restrictionValue == "22"))
+        else if (restrictionValues.Contains("9") || restrictionValues.Contains("10") || restrictionValues.Contains("11") || restrictionValues.Contains("12") || restrictionValues.Contains("15") || restrictionValues.Contains("18") || restrictionValues.Contains("19") || restrictionValues.Contains("20") || restrictionValues.Contains("21") || restrictionValues.Contains("22"))
         {
           // INFARE51
           return ClassSymbols.GetSymbol("INFARE51", "SYM");

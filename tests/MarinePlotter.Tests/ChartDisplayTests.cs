@@ -63,6 +63,10 @@ namespace MarinePlotter.Tests
             Assert.Equal("Updated Buoy", buoy.ATTFlist.Single(a => a.attl == 116).atvl);
             Assert.Equal(new[] { "DEPARE", "LNDARE" }, chart.Areas.List.Select(a => a.item.acronym).OrderBy(a => a));
             Assert.All(chart.Areas.List, a => Assert.True(a.size != 0));
+            // A restriction list picks its area symbol: entry prohibited with no wake.
+            var restricted = new ClassFeatureData { frid = new ClassFRID() };
+            restricted.frid.ATTFlist.Add(new ClassATTF { attl = 131, atvl = "7,13" });
+            Assert.Equal("ENTRES61", program.Ui(() => restricted.RESTRN01().acronym));
             Assert.Equal(3, chart.Points.List.Count(p => p.item.acronym == "SOUNDG"));
             Assert.Equal(20.1, chart.GetChartRectangle().North, 6);
             // Its points are all valid, so none of them is logged as invalid.
