@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Globalization;
 
@@ -96,9 +97,10 @@ namespace MarinePlotter
         }
 
         /// <summary>
-        /// Returns null when the feature has no RESTRN attribute. The first matching outer group
-        /// chooses the symbol family: entry, anchoring, fishing, caution area or information area.
-        /// Any other value falls back to RSRDEF51.
+        /// Returns null when the feature has no RESTRN attribute. RESTRN holds a comma-separated
+        /// list; the first outer group that one of its values matches chooses the symbol family:
+        /// entry, anchoring, fishing, caution area or information area, and the other values
+        /// choose its 61 or 71 variant. Any other value falls back to RSRDEF51.
         /// </summary>
         public ClassSymbol RESTRN01()
         {
@@ -106,38 +108,38 @@ namespace MarinePlotter
             if (!attributes.ContainsKey(code))
                 return null;
 
-            var restrn = attributes[code].value;
-            if (restrn == "7" || restrn == "8" || restrn == "14")
+            var restrn = attributes[code].value.Split(',').Select(v => v.Trim()).ToArray();
+            if (restrn.Contains("7") || restrn.Contains("8") || restrn.Contains("14"))
             {
-                if (restrn == "1" || restrn == "2" || restrn == "3" || restrn == "4" || restrn == "5" || restrn == "6" || restrn == "13" || restrn == "16" || restrn == "17" || restrn == "23" || restrn == "24" || restrn == "25" || restrn == "26" || restrn == "27")
+                if (restrn.Contains("1") || restrn.Contains("2") || restrn.Contains("3") || restrn.Contains("4") || restrn.Contains("5") || restrn.Contains("6") || restrn.Contains("13") || restrn.Contains("16") || restrn.Contains("17") || restrn.Contains("23") || restrn.Contains("24") || restrn.Contains("25") || restrn.Contains("26") || restrn.Contains("27"))
                     return ClassSymbols.GetSymbol("ENTRES61", "SYM");
-                if (restrn == "9" || restrn == "10" || restrn == "11" || restrn == "12" || restrn == "15" || restrn == "18" || restrn == "19" || restrn == "20" || restrn == "21" || restrn == "22")
+                if (restrn.Contains("9") || restrn.Contains("10") || restrn.Contains("11") || restrn.Contains("12") || restrn.Contains("15") || restrn.Contains("18") || restrn.Contains("19") || restrn.Contains("20") || restrn.Contains("21") || restrn.Contains("22"))
                     return ClassSymbols.GetSymbol("ENTRES71", "SYM");
                 return ClassSymbols.GetSymbol("ENTRES51", "SYM");
             }
-            if (restrn == "1" || restrn == "2")
+            if (restrn.Contains("1") || restrn.Contains("2"))
             {
-                if (restrn == "3" || restrn == "4" || restrn == "5" || restrn == "6" || restrn == "13" || restrn == "16" || restrn == "17" || restrn == "23" || restrn == "24" || restrn == "25" || restrn == "26" || restrn == "27")
+                if (restrn.Contains("3") || restrn.Contains("4") || restrn.Contains("5") || restrn.Contains("6") || restrn.Contains("13") || restrn.Contains("16") || restrn.Contains("17") || restrn.Contains("23") || restrn.Contains("24") || restrn.Contains("25") || restrn.Contains("26") || restrn.Contains("27"))
                     return ClassSymbols.GetSymbol("ACHRES61", "SYM");
-                if (restrn == "9" || restrn == "10" || restrn == "11" || restrn == "12" || restrn == "15" || restrn == "18" || restrn == "19" || restrn == "20" || restrn == "21" || restrn == "22")
+                if (restrn.Contains("9") || restrn.Contains("10") || restrn.Contains("11") || restrn.Contains("12") || restrn.Contains("15") || restrn.Contains("18") || restrn.Contains("19") || restrn.Contains("20") || restrn.Contains("21") || restrn.Contains("22"))
                     return ClassSymbols.GetSymbol("ACHRES71", "SYM");
                 return ClassSymbols.GetSymbol("ACHRES51", "SYM");
             }
-            if (restrn == "3" || restrn == "4" || restrn == "5" || restrn == "6" || restrn == "24")
+            if (restrn.Contains("3") || restrn.Contains("4") || restrn.Contains("5") || restrn.Contains("6") || restrn.Contains("24"))
             {
-                if (restrn == "13" || restrn == "16" || restrn == "17" || restrn == "23" || restrn == "25" || restrn == "26" || restrn == "27")
+                if (restrn.Contains("13") || restrn.Contains("16") || restrn.Contains("17") || restrn.Contains("23") || restrn.Contains("25") || restrn.Contains("26") || restrn.Contains("27"))
                     return ClassSymbols.GetSymbol("FSHRES61", "SYM");
-                if (restrn == "9" || restrn == "10" || restrn == "11" || restrn == "12" || restrn == "15" || restrn == "18" || restrn == "19" || restrn == "20" || restrn == "21" || restrn == "22")
+                if (restrn.Contains("9") || restrn.Contains("10") || restrn.Contains("11") || restrn.Contains("12") || restrn.Contains("15") || restrn.Contains("18") || restrn.Contains("19") || restrn.Contains("20") || restrn.Contains("21") || restrn.Contains("22"))
                     return ClassSymbols.GetSymbol("FSHRES71", "SYM");
                 return ClassSymbols.GetSymbol("FSHRES51", "SYM");
             }
-            if (restrn == "13" || restrn == "16" || restrn == "17" || restrn == "23" || restrn == "25" || restrn == "26" || restrn == "27")
+            if (restrn.Contains("13") || restrn.Contains("16") || restrn.Contains("17") || restrn.Contains("23") || restrn.Contains("25") || restrn.Contains("26") || restrn.Contains("27"))
             {
-                if (restrn == "9" || restrn == "10" || restrn == "11" || restrn == "12" || restrn == "15" || restrn == "18" || restrn == "19" || restrn == "20" || restrn == "21" || restrn == "22")
+                if (restrn.Contains("9") || restrn.Contains("10") || restrn.Contains("11") || restrn.Contains("12") || restrn.Contains("15") || restrn.Contains("18") || restrn.Contains("19") || restrn.Contains("20") || restrn.Contains("21") || restrn.Contains("22"))
                     return ClassSymbols.GetSymbol("CTYARE71", "SYM");
                 return ClassSymbols.GetSymbol("CTYARE51", "SYM");
             }
-            if (restrn == "9" || restrn == "10" || restrn == "11" || restrn == "12" || restrn == "15" || restrn == "18" || restrn == "19" || restrn == "20" || restrn == "21" || restrn == "22")
+            if (restrn.Contains("9") || restrn.Contains("10") || restrn.Contains("11") || restrn.Contains("12") || restrn.Contains("15") || restrn.Contains("18") || restrn.Contains("19") || restrn.Contains("20") || restrn.Contains("21") || restrn.Contains("22"))
                 return ClassSymbols.GetSymbol("INFARE51", "SYM");
             return ClassSymbols.GetSymbol("RSRDEF51", "SYM");
         }

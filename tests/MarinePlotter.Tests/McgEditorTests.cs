@@ -624,6 +624,12 @@ namespace MarinePlotter.Tests
             ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaCreate");
             ClassMcgArea area = Assert.Single(Mcg.Areas.list);
             Assert.Equal("LNDARE", area.acronym);
+            // A restriction list picks its area symbol: fishing prohibited with no wake.
+            Assert.Equal("FSHRES61", program.Ui(() =>
+            {
+                area.attributes[(ushort)ClassAttributes.GetCode("RESTRN")] = new ClassAttribute("RESTRN", "3,13");
+                return area.RESTRN01().acronym;
+            }));
 
             ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaAppendNode");
             LeftClick(Lat(0.8), Lon(0.8));
