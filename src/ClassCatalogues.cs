@@ -129,15 +129,15 @@ namespace MarinePlotter
                         if (x2 >= viewR.Left)
                         {
                             float y1 = ClassForms.formMarinePlotter.GetYfromLat(CD.LatN);
-                            // The comparisons on y assume the rectangle's Top is numerically
-                            // larger than its Bottom, the reverse of the usual screen rectangle.
-                            if (y1 >= viewR.Bottom)
+                            // Screen y grows southward, so the north edge y1 lies above the
+                            // south edge y2.
+                            if (y1 <= viewR.Bottom)
                             {
                                 float y2 = ClassForms.formMarinePlotter.GetYfromLat(CD.LatS);
-                                if (y2 <= viewR.Top)
+                                if (y2 >= viewR.Top)
                                 {
                                     float w = x2 - x1;
-                                    float h = y1 - y2;
+                                    float h = y2 - y1;
                                     g.DrawRectangle(Pens.Red, x1, y1, w, h);
                                 }
                             }

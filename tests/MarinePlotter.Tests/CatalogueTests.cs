@@ -365,6 +365,21 @@ namespace MarinePlotter.Tests
 
                 RunningProgram.WaitUntil(() => CatalogueUi.OnUi(program, () => drawn.Count) == 1, 20);
                 Assert.Equal(85, CatalogueUi.OnUi(program, () => drawn[0].North));
+
+                // The catalogue's own outline of a chart of that scale in the middle of the view
+                // runs along the chart's north edge.
+                var middle = new ClassCatalogues(ChartType.RNC);
+                Color edge = CatalogueUi.OnUi(program, () =>
+                {
+                    FormMarinePlotter f = program.Form;
+                    int w = CatalogueUi.Field<int>(f, "W"), h = CatalogueUi.Field<int>(f, "H");
+                    var R = new ClassRectangleLatLon(f.GetLatFromY(h / 4.0), f.GetLonFromX(w / 4.0), f.GetLatFromY(h * 3 / 4.0), f.GetLonFromX(w * 3 / 4.0));
+                    middle.Add(new ClassCatalogueData(R, 20000, 0, "MIDDLE", "/charts/middle.kap", ""));
+                    using var bitmap = new Bitmap(w, h);
+                    using (Graphics g = Graphics.FromImage(bitmap)) middle.Draw(g, new RectangleF(0, 0, w, h), 20000);
+                    return bitmap.GetPixel(w / 2, (int)Math.Round(f.GetYfromLat(R.North)));
+                });
+                Assert.Equal(Color.Red.ToArgb(), edge.ToArgb());
             }
             finally
             {
