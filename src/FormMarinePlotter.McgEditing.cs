@@ -192,13 +192,13 @@ namespace MarinePlotter
                 }
                 return true;
             }
-            // A cancelled dialog leaves a lone start node. If the line's only item is a node, that
-            // node is removed from the MCG, so cancelling a new line leaves no stray node. This
-            // applies to existing one-item lines as well.
+            // A cancelled dialog leaves a lone start node. If the line's only item is a node that no
+            // feature uses, that node is removed from the MCG, so cancelling a new line leaves no
+            // stray node, while an existing line or a feature sharing the node keeps it.
             if (line.LineItems.Count == 1)
             {
                 ClassMcgNode node = line.LineItems[0] as ClassMcgNode;
-                if (node != null)
+                if (node != null && !mcg.InUse(node))
                 {
                     mcg.Nodes.Remove(node);
                 }
@@ -291,12 +291,13 @@ namespace MarinePlotter
                 }
                 return true;
             }
-            // A cancelled dialog leaves a lone start node. If the area's only item is a node, that
-            // node is removed from the MCG, so an abandoned new area leaves no stray node.
+            // A cancelled dialog leaves a lone start node. If the area's only item is a node that no
+            // feature uses, that node is removed from the MCG, so an abandoned new area leaves no
+            // stray node, while an existing area or a feature sharing the node keeps it.
             if (area.LineItems.Count == 1)
             {
                 ClassMcgNode node = area.LineItems[0] as ClassMcgNode;
-                if (node != null)
+                if (node != null && !mcg.InUse(node))
                 {
                     mcg.Nodes.Remove(node);
                 }

@@ -605,6 +605,14 @@ namespace MarinePlotter.Tests
             ClassMcgLine line = Assert.Single(Mcg.Lines.list);
             Assert.Equal("COALNE", line.acronym);
 
+            // Cancelling the one-node line's form, or a new line begun on its node, keeps that node.
+            AnswerForm<FormMcgEditFeatureLine>(f => "Close");
+            ContextMenu(Lat(0.2), Lon(0.2), "mcgLineModify");
+            AnswerForm<FormMcgEditFeatureLine>(f => "Close");
+            ContextMenu(Lat(0.2), Lon(0.2), "mcgLineCreate");
+            Assert.Single(Mcg.Lines.list);
+            Assert.Same(line.GetNodeList()[0], Mcg.Nodes.GetNode(Lat(0.2), Lon(0.2)));
+
             ContextMenu(Lat(0.2), Lon(0.2), "mcgLineAppendNode");
             LeftClick(Lat(0.5), Lon(0.6));
             LeftClick(Lat(0.8), Lon(0.6));
@@ -624,6 +632,11 @@ namespace MarinePlotter.Tests
             ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaCreate");
             ClassMcgArea area = Assert.Single(Mcg.Areas.list);
             Assert.Equal("LNDARE", area.acronym);
+
+            // Cancelling the one-node area's form keeps its node.
+            AnswerForm<FormMcgEditFeatureArea>(f => "Close");
+            ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaModify");
+            Assert.Same(area.GetNodeList()[0], Mcg.Nodes.GetNode(Lat(0.8), Lon(0.2)));
 
             ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaAppendNode");
             LeftClick(Lat(0.8), Lon(0.8));
