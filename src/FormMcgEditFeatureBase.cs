@@ -142,12 +142,12 @@ namespace MarinePlotter
             buttonSet.Enabled = !bAcronymDefined;
             buttonReset.Enabled = bAcronymDefined;
             dataGridViewAttributes.Rows.Clear();
-            // The attribute grid is cleared and each stored attribute key is looked up by acronym,
-            // but the result of Exists is not used to add rows.
+            // The attribute grid is refilled with the object's attributes, each acronym once.
             foreach (var l in attributes.Keys)
             {
                 var acr = ClassAttributes.GetAcronym(l);
-                Exists(acr);
+                if (!Exists(acr))
+                    dataGridViewAttributes.Rows.Add(acr, ClassAttributes.GetTitle(l));
             }
             // Scrolls the chosen row to the top of the grid so it stays visible after reselection.
             dataGridViewObjects.FirstDisplayedScrollingRowIndex = row.Index;

@@ -605,9 +605,13 @@ namespace MarinePlotter.Tests
             ClassMcgLine line = Assert.Single(Mcg.Lines.list);
             Assert.Equal("COALNE", line.acronym);
 
-            // Cancelling the one-node line's form, or a new line begun on its node, keeps that node.
-            AnswerForm<FormMcgEditFeatureLine>(f => "Close");
+            // The one-node line's form lists its attributes; cancelling it, or a new line begun on
+            // its node, keeps that node.
+            program.Ui(() => line.attributes[(ushort)ClassAttributes.GetCode("OBJNAM")] = new ClassAttribute("OBJNAM", "Shore"));
+            string[] shown = null;
+            AnswerForm<FormMcgEditFeatureLine>(f => { shown = Field<DataGridView>(f, "dataGridViewAttributes").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray(); return "Close"; });
             ContextMenu(Lat(0.2), Lon(0.2), "mcgLineModify");
+            Assert.Equal(new[] { "OBJNAM" }, shown);
             AnswerForm<FormMcgEditFeatureLine>(f => "Close");
             ContextMenu(Lat(0.2), Lon(0.2), "mcgLineCreate");
             Assert.Single(Mcg.Lines.list);
