@@ -605,6 +605,18 @@ namespace MarinePlotter.Tests
             ClassMcgLine line = Assert.Single(Mcg.Lines.list);
             Assert.Equal("COALNE", line.acronym);
 
+            // The one-node line's form lists its attributes; cancelling it, or a new line begun on
+            // its node, keeps that node.
+            program.Ui(() => line.attributes[(ushort)ClassAttributes.GetCode("OBJNAM")] = new ClassAttribute("OBJNAM", "Shore"));
+            string[] shown = null;
+            AnswerForm<FormMcgEditFeatureLine>(f => { shown = Field<DataGridView>(f, "dataGridViewAttributes").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray(); return "Close"; });
+            ContextMenu(Lat(0.2), Lon(0.2), "mcgLineModify");
+            Assert.Equal(new[] { "OBJNAM" }, shown);
+            AnswerForm<FormMcgEditFeatureLine>(f => "Close");
+            ContextMenu(Lat(0.2), Lon(0.2), "mcgLineCreate");
+            Assert.Single(Mcg.Lines.list);
+            Assert.Same(line.GetNodeList()[0], Mcg.Nodes.GetNode(Lat(0.2), Lon(0.2)));
+
             ContextMenu(Lat(0.2), Lon(0.2), "mcgLineAppendNode");
             LeftClick(Lat(0.5), Lon(0.6));
             LeftClick(Lat(0.8), Lon(0.6));
@@ -630,6 +642,11 @@ namespace MarinePlotter.Tests
                 area.attributes[(ushort)ClassAttributes.GetCode("RESTRN")] = new ClassAttribute("RESTRN", "3,13");
                 return area.RESTRN01().acronym;
             }));
+
+            // Cancelling the one-node area's form keeps its node.
+            AnswerForm<FormMcgEditFeatureArea>(f => "Close");
+            ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaModify");
+            Assert.Same(area.GetNodeList()[0], Mcg.Nodes.GetNode(Lat(0.8), Lon(0.2)));
 
             ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaAppendNode");
             LeftClick(Lat(0.8), Lon(0.8));
