@@ -770,6 +770,12 @@ namespace MarinePlotter
                             ClassRoute.AddAlternate(alt);
                         }
 
+                        // An alternate without points is written self-closing: it has no end tag,
+                        // and the points that follow are the next alternate's.
+                        if (XMLReader.IsEmptyElement)
+                        {
+                            continue;
+                        }
 
                         // Read the points of this alternate until its end tag.
                         while (XMLReader.Read())

@@ -909,6 +909,12 @@ namespace MarinePlotter.Tests
             p = Ui(() => ClassRoute.points.ToArray());
             Assert.Equal(new[] { 50.1, 50.2 }, p.Select(r => r.lat));
             Assert.Equal(2, p[1].link.points.Count);
+            // An alternate with no points yet, saved before another, keeps none of that one's points.
+            Ui(() => ClassRoute.alternates.Insert(0, new ClassRouteAlternate("east")));
+            Assert.True(Ui(() => f.RouteFileSave(copy)));
+            Assert.True(Ui(() => f.RouteFileOpen(copy)));
+            Assert.Empty(Ui(() => ClassRoute.GetAlternate("east").points));
+            Assert.Equal(2, Ui(() => ClassRoute.points[1].link.points.Count));
 
             // A file that is not a MarinePlotter route is refused.
             File.WriteAllText(file, "<gpx><rte><name>Other</name><rtept lat=\"50\" lon=\"-1\" /></rte></gpx>");
