@@ -140,16 +140,12 @@ namespace MarinePlotter
 				{	// route point column found, update the speed into the route
 					ClassRoute.IsModified = true;
 					rp.speed = speed;
-					foreach (ClassRoutePoint route_point in ClassRoute.points)
-					{	// find the route point and update the speed
-						// The route point is matched by exact latitude and longitude. If two
-						// points share a position, only the first is updated.
-						if (rp.lat == route_point.lat && rp.lon == route_point.lon)
-						{
-							route_point.speed = rp.speed;
-							break;
-						}
-					}
+					// The route point, on the main route or on the enabled alternate the table
+					// follows, is matched by exact latitude and longitude. If two points share a
+					// position, only the first is updated.
+					ClassRoutePoint route_point = ClassRoute.Find(rp.lat, rp.lon);
+					if (route_point != null)
+						route_point.speed = rp.speed;
 				}
 			}
 			else if (row.Cells[e.ColumnIndex] == row.Cells["ColumnNotes"])
@@ -159,14 +155,9 @@ namespace MarinePlotter
 				{	// route point column found, update the note into the route
 					ClassRoute.IsModified = true;
 					rp.note = (string)row.Cells["ColumnNotes"].Value;
-					foreach (ClassRoutePoint route_point in ClassRoute.points)
-					{	// find the route point and update the note
-						if (rp.lat == route_point.lat && rp.lon == route_point.lon)
-						{
-							route_point.note = rp.note;
-							break;
-						}
-					}
+					ClassRoutePoint route_point = ClassRoute.Find(rp.lat, rp.lon);
+					if (route_point != null)
+						route_point.note = rp.note;
 				}
 			}
 				

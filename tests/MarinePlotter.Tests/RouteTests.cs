@@ -902,6 +902,16 @@ namespace MarinePlotter.Tests
             Assert.Equal(50.3, next.lat);
             Assert.Equal(50.4, Ui(() => ClassRoute.GetNextRoutePoint(next)?.lat));
             Ui(() => ClassWaypoints.NextWaypoint = null);
+            // A speed typed in the plan for the alternate's first leg is that alternate point's.
+            Click("menuRoutePlan");
+            var grid = Ui(() => Plot.Get<DataGridView>(ClassForms.formRouteReport, "dataGridView"));
+            Ui(() =>
+            {
+                grid.CurrentCell = grid.Rows[1].Cells["ColumnSpeed"];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "4";
+                grid.CurrentCell = grid.Rows[1].Cells["ColumnNotes"];
+            });
 
             string copy = Path.Combine(folder, "copy.route");
             Assert.True(Ui(() => f.RouteFileSave(copy)));
@@ -909,6 +919,7 @@ namespace MarinePlotter.Tests
             p = Ui(() => ClassRoute.points.ToArray());
             Assert.Equal(new[] { 50.1, 50.2 }, p.Select(r => r.lat));
             Assert.Equal(2, p[1].link.points.Count);
+            Assert.Equal(4f, p[1].link.points[0].speed);
             // An alternate with no points yet, saved before another, keeps none of that one's points.
             Ui(() => ClassRoute.alternates.Insert(0, new ClassRouteAlternate("east")));
             Assert.True(Ui(() => f.RouteFileSave(copy)));
