@@ -250,12 +250,13 @@ namespace MarinePlotter
                   foreach (ClassRncData rncData in ClassRNC.RncList)
                   {
                     string str = rncData.pathname;
-                    // RNC entries are stored under a .kap name: anything after the first dot is
-                    // replaced. Example: "chart.bsb" becomes "chart.kap"; a path with a dot in a
-                    // folder name is cut at that dot. A name with no dot is kept as it is.
-                    if (str.IndexOf(".kap") < 0)
+                    // RNC entries are stored under a .kap name: the extension after the last dot
+                    // is replaced. Example: "chart.bsb" becomes "chart.kap"; a path that holds
+                    // ".kap" in any case, as "chart.KAP", is kept as it is, and so is a name with
+                    // no dot.
+                    if (str.ToLower().IndexOf(".kap") < 0)
                     {
-                      int length = str.IndexOf('.');
+                      int length = str.LastIndexOf('.');
                       if (length > -1)
                         str = str.Substring(0, length) + ".kap";
                     }
