@@ -373,7 +373,7 @@ namespace MarinePlotter.Tests
                 {
                     FormMarinePlotter f = program.Form;
                     int w = CatalogueUi.Field<int>(f, "W"), h = CatalogueUi.Field<int>(f, "H");
-                    var R = new ClassRectangleLatLon(f.GetLatFromY(h / 4.0), f.GetLonFromX(w / 4.0), f.GetLatFromY(h * 3 / 4.0), f.GetLonFromX(w * 3 / 4.0));
+                    var R = new ClassRectangleLatLon(f.GetLatFromY(h / 4), f.GetLonFromX(w / 4.0), f.GetLatFromY(h * 3 / 4.0), f.GetLonFromX(w * 3 / 4.0));
                     middle.Add(new ClassCatalogueData(R, 20000, 0, "MIDDLE", "/charts/middle.kap", ""));
                     using var bitmap = new Bitmap(w, h);
                     using (Graphics g = Graphics.FromImage(bitmap)) middle.Draw(g, new RectangleF(0, 0, w, h), 20000);
