@@ -76,14 +76,6 @@ namespace MarinePlotter
         // created for Forms operations
         public void SetSOG(string text)
         {
-            // Empty text returns before the VMG form is updated and before any thread switch.
-            if (string.IsNullOrWhiteSpace(text))
-            {
-                navBarSOG.Text = "SOG ??";
-                return;
-            }
-            ClassForms.formVMG.SetSOG(text);
-            if (!navBar.Visible) return;
             if (navBar.InvokeRequired)
             {
                 SetSOGDelegate d = SetSOG;
@@ -91,6 +83,14 @@ namespace MarinePlotter
                 catch (Exception ex) { ClassErrors.Write("Error0215", "FormMarinePlotter", string.Format(".SetSOG: Invoke failed ... {0}", ex.Message)); }
                 return;
             }
+            // Empty text returns before the VMG form is updated.
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                navBarSOG.Text = "SOG ??";
+                return;
+            }
+            ClassForms.formVMG.SetSOG(text);
+            if (!navBar.Visible) return;
             // The raw text is shown first. The parse below only logs bad input and does not change
             // the label.
             navBarSOG.Text = string.Format("SOG {0} knots", text);

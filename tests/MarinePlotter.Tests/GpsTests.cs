@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -465,6 +466,17 @@ namespace MarinePlotter.Tests
                 RunningProgram.WaitUntil(() => Ui(() => Plot.Get<PictureBox>(f, "plot").Image?.Size == Plot.Get<PictureBox>(f, "plot").ClientSize), 30);
                 Assert.Equal("COG 060º T", Ui(() => Plot.Get<ToolStripItem>(f, "navBarCOG").Text));
                 Assert.Equal("SOG 10.0 knots", Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG").Text));
+                // An empty speed given on another thread is shown on the UI thread.
+                var sog = Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG"));
+                int uiThread = Ui(() => Thread.CurrentThread.ManagedThreadId), blankedOn = 0;
+                EventHandler blanked = (s, e) => { if (sog.Text == "SOG ??") blankedOn = Thread.CurrentThread.ManagedThreadId; };
+                program.Ui(() => sog.TextChanged += blanked);
+                var gps = new Thread(() => f.SetSOG(""));
+                gps.Start();
+                gps.Join();
+                RunningProgram.WaitUntil(() => blankedOn != 0, 10);
+                program.Ui(() => sog.TextChanged -= blanked);
+                Assert.Equal(uiThread, blankedOn);
 
                 var compute = Ui(() => Plot.Get<CheckBox>(ClassForms.formGpsFixData, "checkBoxComputeVariation"));
                 bool computed = Ui(() => compute.Checked);
