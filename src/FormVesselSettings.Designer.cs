@@ -69,6 +69,7 @@ namespace MarinePlotter
 		public System.Windows.Forms.RadioButton radioButtonOther;
 		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		public System.Windows.Forms.CheckBox checkBoxCROT;
+		private bool finalClose; // Set by FormFinalClose, so the close goes through
 
 		public FormVesselSettings()
 		{
@@ -813,6 +814,8 @@ namespace MarinePlotter
 		private void Form_Closing(object sender, FormClosingEventArgs e)
 		{
 			ClassHelp.Close(this, "");
+			if (finalClose || e.CloseReason != CloseReason.UserClosing)
+				return;
 
 			e.Cancel = true;
 			this.Hide();
@@ -830,6 +833,7 @@ namespace MarinePlotter
 		public void FormFinalClose()
 		{
 			SaveFormSettings();
+			finalClose = true;
 			Close();
 		} // FormFinalClose
 

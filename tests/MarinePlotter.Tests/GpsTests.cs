@@ -581,9 +581,16 @@ namespace MarinePlotter.Tests
                 program.Ui(() => Plot.Click(f, "menuDisplayVesselSettings"));
                 Choose(Color.Blue, "buttonTrackColor");
                 Choose(Color.FromArgb(255, 128, 0), "buttonVectorColor");
-                // Files > Exit saves the window's settings; the next start reads them.
-                program.Ui(() => { vessel.FormFinalClose(); Plot.Call(vessel, "LoadFormSettings"); });
+                // Files > Exit saves the window's settings (its final close, which then closes it
+                // for good, so here the save alone); the next start reads them.
+                program.Ui(() => { Plot.Call(vessel, "SaveFormSettings"); Plot.Call(vessel, "LoadFormSettings"); });
                 Assert.Equal(Color.Blue.ToArgb(), Ui(() => ((Color)settings["TrackColor"]).ToArgb()));
+                // A user's close only hides the window; the final close closes it.
+                var spare = Ui(() => new FormVesselSettings());
+                program.Ui(() => { spare.Show(); spare.Close(); });
+                Assert.False(Ui(() => spare.IsDisposed));
+                program.Ui(() => spare.FormFinalClose());
+                Assert.True(Ui(() => spare.IsDisposed));
             }
             finally
             {
