@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -465,6 +466,17 @@ namespace MarinePlotter.Tests
                 RunningProgram.WaitUntil(() => Ui(() => Plot.Get<PictureBox>(f, "plot").Image?.Size == Plot.Get<PictureBox>(f, "plot").ClientSize), 30);
                 Assert.Equal("COG 060º T", Ui(() => Plot.Get<ToolStripItem>(f, "navBarCOG").Text));
                 Assert.Equal("SOG 10.0 knots", Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG").Text));
+                // An empty speed given on another thread is shown on the UI thread.
+                var sog = Ui(() => Plot.Get<ToolStripItem>(f, "navBarSOG"));
+                int uiThread = Ui(() => Thread.CurrentThread.ManagedThreadId), blankedOn = 0;
+                EventHandler blanked = (s, e) => { if (sog.Text == "SOG ??") blankedOn = Thread.CurrentThread.ManagedThreadId; };
+                program.Ui(() => sog.TextChanged += blanked);
+                var gps = new Thread(() => f.SetSOG(""));
+                gps.Start();
+                gps.Join();
+                RunningProgram.WaitUntil(() => blankedOn != 0, 10);
+                program.Ui(() => sog.TextChanged -= blanked);
+                Assert.Equal(uiThread, blankedOn);
 
                 var compute = Ui(() => Plot.Get<CheckBox>(ClassForms.formGpsFixData, "checkBoxComputeVariation"));
                 bool computed = Ui(() => compute.Checked);
@@ -569,9 +581,16 @@ namespace MarinePlotter.Tests
                 program.Ui(() => Plot.Click(f, "menuDisplayVesselSettings"));
                 Choose(Color.Blue, "buttonTrackColor");
                 Choose(Color.FromArgb(255, 128, 0), "buttonVectorColor");
-                // Files > Exit saves the window's settings; the next start reads them.
-                program.Ui(() => { vessel.FormFinalClose(); Plot.Call(vessel, "LoadFormSettings"); });
+                // Files > Exit saves the window's settings (its final close, which then closes it
+                // for good, so here the save alone); the next start reads them.
+                program.Ui(() => { Plot.Call(vessel, "SaveFormSettings"); Plot.Call(vessel, "LoadFormSettings"); });
                 Assert.Equal(Color.Blue.ToArgb(), Ui(() => ((Color)settings["TrackColor"]).ToArgb()));
+                // A user's close only hides the window; the final close closes it.
+                var spare = Ui(() => new FormVesselSettings());
+                program.Ui(() => { spare.Show(); spare.Close(); });
+                Assert.False(Ui(() => spare.IsDisposed));
+                program.Ui(() => spare.FormFinalClose());
+                Assert.True(Ui(() => spare.IsDisposed));
             }
             finally
             {
