@@ -2056,8 +2056,8 @@ namespace MarinePlotter
                 data.bRgbModified)
             {
                 // The modified flags are cleared once loading finishes. Only later edits in the
-                // program set them again, so ChartPaletteWrite writes only the palettes changed in
-                // this session.
+                // program set them again, so ChartPaletteWrite writes from the chart only the
+                // palettes changed in this session and keeps the file's others.
                 data.bDayModified = data.bDskModified = data.bNgtModified = data.bRgbModified = false;
                 if (ClassForms.formRncWarningOptions.checkBoxPalette.Checked)
                 {
@@ -2075,17 +2075,17 @@ namespace MarinePlotter
             if (string.IsNullOrWhiteSpace(filename))
                 return false;
             StreamWriter writer;
+            var oldText = "";
 
             if (File.Exists(filename))
-                try { File.Delete(filename); }
+                try { oldText = File.ReadAllText(filename); File.Delete(filename); }
                 catch (Exception ex) { ClassErrors.Write("Error1930", "ClassRNC", string.Format(".ChartPaletteWrite ... Could not replace the chart's current palette file: \r\n{0}\r\n{1}", filename, ex.Message)); return false; }
 
             try { writer = File.CreateText(filename); } catch (Exception) { ClassErrors.Write("Error1931", "ClassRNC", string.Format(".ChartPaletteWrite ... Could not create the chart's new palette file: \r\n{0}", filename)); return false; }
             using (writer)
             {
-                // A palette is written only when its modified flag is set. Rewriting the file
-                // after several edits can therefore drop palettes that were in the old file but
-                // were not modified again.
+                // A palette is written from the chart when its modified flag is set; the lines of
+                // an unmodified palette are kept from the old file.
                 if (data.bDayModified)
                 {
                     for (int i = 0; i < data.iDAY; i++)
@@ -2097,6 +2097,9 @@ namespace MarinePlotter
                     }
                     data.bDayModified = false;
                 }
+                else
+                    foreach (Match m in Regex.Matches(oldText, @"DAY\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
+                        writer.WriteLine(m.Value);
                 if (data.bDskModified)
                 {
                     for (int i = 0; i < data.iDSK; i++)
@@ -2106,6 +2109,9 @@ namespace MarinePlotter
                     }
                     data.bDskModified = false;
                 }
+                else
+                    foreach (Match m in Regex.Matches(oldText, @"DSK\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
+                        writer.WriteLine(m.Value);
                 if (data.bNgtModified)
                 {
                     for (int i = 0; i < data.iNGT; i++)
@@ -2115,6 +2121,9 @@ namespace MarinePlotter
                     }
                     data.bNgtModified = false;
                 }
+                else
+                    foreach (Match m in Regex.Matches(oldText, @"NGT\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
+                        writer.WriteLine(m.Value);
                 if (data.bRgbModified)
                 {
                     for (int i = 0; i < data.iRGB; i++)
@@ -2124,6 +2133,9 @@ namespace MarinePlotter
                     }
                     data.bRgbModified = false;
                 }
+                else
+                    foreach (Match m in Regex.Matches(oldText, @"RGB\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
+                        writer.WriteLine(m.Value);
             }
             return true;
         }

@@ -252,6 +252,13 @@ namespace MarinePlotter.Tests
 
                 program.Ui(() => palettes.Hide());
                 CatalogueUi.Click(program, "menuRncPalettes");
+                // A second palette edited and saved: the DAY palette read from the file stays in it.
+                program.Ui(() => CatalogueUi.Field<ComboBox>(palettes, "comboBoxPalette").SelectedIndex = 2);
+                RunningProgram.Answer(f => f.Text == " RNC Color Palette Edit: NIGHT" ? "Okay" : null);
+                program.Ui(() => CatalogueUi.Field<Button>(palettes, "buttonEdit").PerformClick());
+                program.Ui(() => CatalogueUi.Field<Button>(palettes, "buttonSave").PerformClick());
+                Assert.Equal(new[] { "DAY/1,201,231,255", "DAY/2,251,231,181", "DAY/3,1,1,1", "NGT/1,20,23,26", "NGT/2,25,23,18", "NGT/3,60,60,60" }, File.ReadAllLines(paletteFile));
+
                 RunningProgram.Answer(f => f.Text == "Reset the chart palettes" ? "Yes" : null);
                 program.Ui(() => CatalogueUi.Field<Button>(palettes, "buttonReset").PerformClick());
                 Assert.False(File.Exists(paletteFile));
