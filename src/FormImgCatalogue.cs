@@ -80,10 +80,10 @@ namespace MarinePlotter
             {
                 throw;
             }
-            // String.Replace returns a new string, and the result is not assigned here. chartPath
-            // therefore keeps any ".hdr" text when it reaches File.Exists and the row.
-            chartPath.Replace(@".hdr", "");
-            bool fileExists = File.Exists(chartPath);
+            // The X column tells whether the image file exists, so it is tested on the path
+            // without ".hdr"; the row and the catalogue keep the header path, which the loaded
+            // charts are known by.
+            bool fileExists = File.Exists(chartPath.Replace(@".hdr", ""));
             // This duplicate check compares the new name against the ColumnName of every existing
             // row. That makes each add linear in the row count.
             foreach (DataGridViewRow row in dataGridView.Rows)             // make sure there are no duplicates
@@ -638,7 +638,7 @@ namespace MarinePlotter
             foreach (string key in catalogue.Items.Keys)
             {
                 ClassCatalogueData cd = catalogue.Items[key];
-                bool fileExists = File.Exists(cd.ChartPath);
+                bool fileExists = File.Exists(cd.ChartPath.Replace(@".hdr", ""));
                 string name = ClassForms.formMarinePlotter.GetFileName(cd.ChartPath);
                 int i = dataGridView.Rows.Add(new Object[] { fileExists, name, cd.ChartTitle, cd.Scale, cd.Area, cd.LatN, cd.LonW, cd.LatS, cd.LonE, cd.ChartPath, cd.ZipFile });
                 DataGridViewRow row = dataGridView.Rows[i];

@@ -384,6 +384,7 @@ namespace MarinePlotter.Tests
             string folder = Path.Combine(RunningProgram.ChartsFolder, "IMG_ROOT", "Catalogued");
             string cove = CatalogueUi.MakeImg(folder, "Cove", 48.5, -4.6, 48.3, -4.3, 25000);
             CatalogueUi.MakeImg(Path.Combine(folder, "Sub"), "Reef", 47.5, -3.6, 47.3, -3.3, 50000);
+            File.Delete(Path.Combine(folder, "Sub", "Reef.png"));   // its header alone still makes a row
             string before = ClassRegistry.GetImgRootFolder();
             FormImgCatalogue form = ClassForms.formImgCatalogue;
             string catalogue = Path.Combine(folder, "IMG.catalogue");
@@ -399,6 +400,11 @@ namespace MarinePlotter.Tests
                 Assert.Equal(new[] { "COVE", "REEF" }, saved.Items.Values.Select(c => c.ChartTitle).OrderBy(t => t).ToArray());
 
                 DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+                // The X column ticks the rows whose image file exists, as made and as read back from the saved catalogue.
+                Func<bool[]> ticks = () => CatalogueUi.OnUi(program, () => grid.Rows.Cast<DataGridViewRow>().OrderBy(r => (string)r.Cells["ColumnTitle"].Value).Select(r => (bool)r.Cells["ColumnX"].Value).ToArray());
+                Assert.Equal(new[] { true, false }, ticks());
+                CatalogueUi.OnUi(program, () => { form.Hide(); form.Show(); });
+                Assert.Equal(new[] { true, false }, ticks());
                 CatalogueUi.OnUi(program, () =>
                 {
                     grid.ClearSelection();
