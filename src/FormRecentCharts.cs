@@ -529,11 +529,7 @@ namespace MarinePlotter
 					if (img.pathname.ToLower() == ((string)row.Cells["ColumnPath"].Value).ToLower())
 					{
 						row.Visible = false;
-					}
-					else
-					{
-						// Every loaded chart whose path differs overwrites the title with its own
-						// catalogue title, so the last non-matching chart in the lists wins.
+						// The row takes the catalogue title of its own chart only.
 						row.Cells["ColumnTitle"].Value = ClassForms.formImgCatalogue.GetTitle(img.GetChartName(), true);
 					}
 				}
@@ -543,9 +539,6 @@ namespace MarinePlotter
 					if (rnc.pathname.ToLower() == ((string)row.Cells["ColumnPath"].Value).ToLower())
 					{
 						row.Visible = false;
-					}
-					else
-					{
 						row.Cells["ColumnTitle"].Value = ClassForms.formRncCatalogue.GetTitle(rnc.GetChartName(), true);
 					}
 				}
@@ -555,9 +548,6 @@ namespace MarinePlotter
 					if (mcg.pathname.ToLower() == ((string)row.Cells["ColumnPath"].Value).ToLower())
 					{
 						row.Visible = false;
-					}
-					else
-					{
 						row.Cells["ColumnTitle"].Value = ClassForms.formMcgCatalogue.GetTitle(mcg.GetChartName(), true);
 					}
 				}
@@ -567,9 +557,6 @@ namespace MarinePlotter
 					if (enc.pathname.ToLower() == ((string)row.Cells["ColumnPath"].Value).ToLower())
 					{
 						row.Visible = false;
-					}
-					else
-					{
 						row.Cells["ColumnTitle"].Value = ClassForms.formEncCatalogue.GetTitle(enc.GetChartName(), true);
 					}
 				}
