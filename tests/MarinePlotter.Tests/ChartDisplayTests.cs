@@ -233,6 +233,20 @@ namespace MarinePlotter.Tests
 
             Assert.Equal(second, ClassENC.EncList.Single().pathname);
             Assert.False(ClassForms.formRecentCharts.Visible);
+
+            // While B, which the ENC catalogue knows, is loaded, A's row keeps a title of its own.
+            var catalogue = (DataGridView)FormField(ClassForms.formEncCatalogue, "dataGridView");
+            int added = program.Ui(() => catalogue.Rows.Add());
+            program.Ui(() => { catalogue.Rows[added].Cells["ColumnName"].Value = Id("B"); catalogue.Rows[added].Cells["ColumnTitle"].Value = "BAY B"; });
+            try
+            {
+                Click("fileRecent");
+                Assert.NotEqual("BAY B", program.Ui(() => RecentRows().Single(r => (string)r.Cells["ColumnChart"].Value == Id("A")).Cells["ColumnTitle"].Value));
+            }
+            finally
+            {
+                program.Ui(() => { catalogue.Rows.RemoveAt(added); ClassForms.formRecentCharts.Hide(); });
+            }
         }
 
         [Fact]

@@ -260,7 +260,8 @@ namespace MarinePlotter.Tests
         {
             FormVesselSettings form = ClassForms.formVesselSettings;
             program.Ui(() => form.Handle);
-            program.Ui(() => form.FormFinalClose());
+            // The save of its final close, which would then close it for good.
+            program.Ui(() => Plot.Call(form, "SaveFormSettings"));
             program.Ui(() => form.FormSettingsUpgrade());
             Assert.Equal(Color.Orange, program.Ui(() => form.GetVectorColor()));
         }
