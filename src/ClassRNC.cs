@@ -2086,6 +2086,11 @@ namespace MarinePlotter
             {
                 // A palette is written from the chart when its modified flag is set; the lines of
                 // an unmodified palette are kept from the old file.
+                void KeepOldPalette(string key)
+                {
+                    foreach (Match m in Regex.Matches(oldText, key + @"\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
+                        writer.WriteLine(m.Value);
+                }
                 if (data.bDayModified)
                 {
                     for (int i = 0; i < data.iDAY; i++)
@@ -2098,8 +2103,7 @@ namespace MarinePlotter
                     data.bDayModified = false;
                 }
                 else
-                    foreach (Match m in Regex.Matches(oldText, @"DAY\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
-                        writer.WriteLine(m.Value);
+                    KeepOldPalette("DAY");
                 if (data.bDskModified)
                 {
                     for (int i = 0; i < data.iDSK; i++)
@@ -2110,8 +2114,7 @@ namespace MarinePlotter
                     data.bDskModified = false;
                 }
                 else
-                    foreach (Match m in Regex.Matches(oldText, @"DSK\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
-                        writer.WriteLine(m.Value);
+                    KeepOldPalette("DSK");
                 if (data.bNgtModified)
                 {
                     for (int i = 0; i < data.iNGT; i++)
@@ -2122,8 +2125,7 @@ namespace MarinePlotter
                     data.bNgtModified = false;
                 }
                 else
-                    foreach (Match m in Regex.Matches(oldText, @"NGT\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
-                        writer.WriteLine(m.Value);
+                    KeepOldPalette("NGT");
                 if (data.bRgbModified)
                 {
                     for (int i = 0; i < data.iRGB; i++)
@@ -2134,8 +2136,7 @@ namespace MarinePlotter
                     data.bRgbModified = false;
                 }
                 else
-                    foreach (Match m in Regex.Matches(oldText, @"RGB\/ *(\d+), *(\d+), *(\d+), *(\d+)", RegexOptions.IgnoreCase))
-                        writer.WriteLine(m.Value);
+                    KeepOldPalette("RGB");
             }
             return true;
         }
