@@ -70,6 +70,9 @@ namespace MarinePlotter.Tests
             AnswerFileDialog(pathname);
             Click("fileOpen");
             Assert.True(Mcg != null, ErrorLog());
+            // The open closed the editor's empty file first, which starts its watch for a single
+            // loaded MCG; its tick opens the file again and clears the fields typed meanwhile.
+            RunningProgram.WaitUntil(() => !program.Ui(() => Field<Timer>(Editor, "timerFileWatch").Enabled), 5);
             ShowChart();
             return pathname;
         }
