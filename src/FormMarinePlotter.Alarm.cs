@@ -280,17 +280,15 @@ namespace MarinePlotter
                 /* Zero start point */
                 ClassCoordinate cstart;
                 ClassCoordinate cend = line.lineVector.List[0];
-                ClassCoordinate cintercept = new ClassCoordinate();
-                // The loop stops at Count - 1, so the last vertex is never used as a segment end;
-                // a line with fewer than three vertices yields no intercept. A line with no
-                // vertices throws at List[0].
-                for (int i = 1; i < line.lineVector.List.Count - 1; i++)
+                ClassCoordinate cintercept;
+                // Each vertex after the first ends a segment. A line with no vertices throws at
+                // List[0].
+                for (int i = 1; i < line.lineVector.List.Count; i++)
                 {
                     cstart = cend;
-                    // The intercept is reset to NaN before each segment so a failed projection
-                    // cannot leave the previous segment's values behind.
-                    cintercept.lat = double.NaN;
-                    cintercept.lon = double.NaN;
+                    // Each segment gets an intercept of its own (NaN until projected), as a stored
+                    // one is a dictionary key and must not change.
+                    cintercept = new ClassCoordinate();
                     cend = line.lineVector.List[i];
                     if (!ClassMercatorProjection.PointToSegmentIntercept(ownShipLon, ownShipLat, cstart.lon,
                             cstart.lat, cend.lon, cend.lat, ref cintercept.lon, ref cintercept.lat)) continue;

@@ -592,6 +592,23 @@ namespace MarinePlotter.Tests
                         // With depth areas the vessel is inside one 5 m deep: the alarm is at the vessel.
                         program.Ui(() => { depth.checkBoxDEPARE.Checked = true; ClassForms.formAlarmPopup.Hide(); });
                         RunningProgram.WaitUntil(() => Popup().EndsWith("\r\ndepth 5.0 meters"), 20);
+
+                        // The 10 m contour, with a safe depth of 11 m, alarms 90 m off the middle of
+                        // its last segment (1.7 km from its first); 180 m south of its middle vertex,
+                        // each of its two segments keeps its own nearest point.
+                        var lines = Ui(() => Plot.Get<System.Collections.Generic.SortedDictionary<ClassCoordinate, ClassAisVesselData>>(f, "proximityLineCoordinates"));
+                        program.Ui(() => { depth.checkBoxDEPARE.Checked = false; depth.numericMinSafe.Value = 11; Plot.Get<Button>(ClassForms.formGPS, "buttonOpen").PerformClick(); });
+                        foreach (var (position, lat, segments) in new[] { ("5001.2600,N,00101.8000,W", 50.021, 1), ("5001.6800,N,00103.0000,W", 50.028, 2) })
+                        {
+                            using (new GpsFeed(program, $"GPRMC,101500.00,A,{position},0.0,0.0,150325,2.0,W,A"))
+                            {
+                                Fixes(0);
+                                RunningProgram.WaitUntil(() => Math.Abs(ClassGPS.latFix - lat) < 1e-6, 20);
+                                program.Ui(() => { f.ClearProximityAlarms(); ClassForms.formAlarmPopup.Hide(); });
+                                RunningProgram.WaitUntil(() => Popup().Contains("\r\ndepth 10.0 meters\r\n"), 20);
+                                Assert.Equal(segments, Ui(() => lines.Keys.Select(c => (c.lat, c.lon)).Distinct().Count()));
+                            }
+                        }
                     }
                     finally
                     {
