@@ -715,8 +715,6 @@ namespace MarinePlotter
             // the vessel starts where the user clicked.
             double lat = GetLatFromY(plotMouseBU.Y);
             double lon = GetLonFromX(plotMouseBU.X);
-            ClassTrack.Clear(all: true);
-            ClearProximityAlarms();
             if (ClassForms.formGPS.PortOpened())
             {
                 if (MessageBox.Show(this,
@@ -725,6 +723,8 @@ namespace MarinePlotter
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) { return; }
                 ClassForms.formGPS.PortClose();
             }
+            ClassTrack.Clear(all: true);
+            ClearProximityAlarms();
             ClassForms.formGPS.DisableGPS();
             // The max value makes the first distance check count as a change.
             priorDistance = double.MaxValue;

@@ -545,10 +545,22 @@ namespace MarinePlotter.Tests
         public void WithTheNavigationBarShowingTheSimulationStartsAtTheRightClick()
         {
             var plot = Ui(() => Plot.Get<PictureBox>(f, "plot"));
-            using (new GpsFeed(program, Receiver))
+            var recording = Ui(() => Plot.Get<CheckBox>(ClassForms.formVesselSettings, "checkBoxTrackEnabled"));
+            bool recorded = Ui(() => recording.Checked);
+            // The fix moves to and fro on its course, so a recorded track holds a point.
+            using (new GpsFeed(program, Receiver.Concat(new[] { Receiver[0].Replace("4930.0000", "4930.0100") }).ToArray()))
             {
                 RunningProgram.WaitUntil(() => Ui(() => Plot.Get<ToolStrip>(f, "navBar").Visible && plot.Image?.Size == plot.ClientSize), 30);
                 Plot.Idle(program);
+                program.Ui(() => recording.Checked = true);
+                try { RunningProgram.WaitUntil(() => ClassTrack.GetTotalPointCount() > 0, 10); }
+                finally { program.Ui(() => recording.Checked = recorded); }
+                // Declined, the port stays open and the vessel's track is kept.
+                int points = ClassTrack.GetTotalPointCount();
+                RunningProgram.Answer(d => d.Text == "The GPS is connect to an open serial port" ? "No" : null);
+                program.Ui(() => Plot.Simulate(f, 140, 120));
+                Assert.True(Ui(() => ClassForms.formGPS.PortOpened()));
+                Assert.Equal(points, ClassTrack.GetTotalPointCount());
                 double lat = 0, lon = 0;
                 RunningProgram.Answer(d => d.Text == "The GPS is connect to an open serial port" ? "Yes" : null);
                 program.Ui(() =>
