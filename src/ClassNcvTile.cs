@@ -1226,7 +1226,7 @@ namespace MarinePlotter
 			ClassNcvNode node1 = GetNode(x, y);
 			if (node1 == null)
 			{
-				node1 = new ClassNcvNode((ushort)GetNodeCount(), x, y);
+				node1 = new ClassNcvNode(GetNextNodeID(), x, y);
 				AddNode(node1);
 			}
 			ClassNcvSounding sounding1 = GetSounding(node1.nid);
@@ -1764,8 +1764,8 @@ namespace MarinePlotter
 		}
 
 		/// <summary>
-		/// Drawing stops at the first sounding that the depth filter rejects, or at once if
-		/// soundings are switched off.
+		/// Soundings that the depth filter rejects are skipped; drawing stops at once if soundings
+		/// are switched off.
 		/// </summary>
 		public void DrawSoundings(System.Drawing.Graphics g, int x, int y, int w, int h)
 		{
@@ -1787,7 +1787,7 @@ namespace MarinePlotter
 						}
 						if (!ClassForms.formObjectDisplayFilter.CanDraw(sounding.depth))
 						{
-							break;
+							continue;
 						}
 						else
 						{

@@ -1043,12 +1043,6 @@ namespace MarinePlotter
               }
             }
           }
-          // A closed polyline with at least five points is also filled cyan.
-          int k = data.points.Length - 1;
-          if (k > 3)
-            if (data.points[0] == data.points[k])
-              g.FillPolygon(Brushes.Cyan, data.points);
-          
           g.DrawLines(data.pen, data.points);
         }
 

@@ -131,6 +131,8 @@ namespace MarinePlotter.Tests
                     using (Bitmap drawn = Targets.Draw(program))
                     {
                         Assert.True(Targets.Shown(drawn, at), "the target is not drawn");
+                        // The symbol is an outline without a fill: its inside stays white.
+                        Assert.Equal(Color.White.ToArgb(), drawn.GetPixel((int)at.X + 3, (int)at.Y - 3).ToArgb());
                         // The vector leads east of the target, the tail trails west of it.
                         Assert.True(Targets.Marked(drawn, (int)at.X + 30, (int)at.X + 200, (int)at.Y) > 0, "no vector ahead of the target");
                         Assert.True(Targets.Marked(drawn, (int)at.X - 200, (int)at.X - 30, (int)at.Y) > 0, "no tail behind the target");

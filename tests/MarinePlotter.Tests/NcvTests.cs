@@ -245,6 +245,36 @@ namespace MarinePlotter.Tests
             Ui(() => PlotterReach.Field<ToolStripButton>(form, "plotButtonZI").PerformClick());
             Assert.Equal(scale + 1, Ui(() => form.MP.GetScale()));
             Ui(() => PlotterReach.Field<ToolStripButton>(form, "plotButtonZoomPop").PerformClick());
+
+            // Displayed, a depth filter that hides the 3.5 m sounding still draws the 12.5 m one
+            // after it.
+            CheckBox soundings = PlotterReach.Field<CheckBox>(ClassForms.formObjectDisplayFilter, "checkBoxSoundings");
+            NumericUpDown shallow = PlotterReach.Field<NumericUpDown>(ClassForms.formObjectDisplayFilter, "numericShallow");
+            bool soundingsWere = Ui(() => soundings.Checked);
+            decimal shallowWas = Ui(() => shallow.Value);
+            try
+            {
+                Ui(() =>
+                {
+                    soundings.Checked = true;
+                    shallow.Value = 20;
+                    form.DisplayLocation(50.065, -1.075, 13);
+                    Menu("menuNcvTiles").ShowDropDown();
+                    Menu("menuNcvTiles").HideDropDown();
+                    Menu("menuTilesDisplayNCV").PerformClick();
+                });
+                ClassCoordinate deeper = ClassTiles.TileToWorldPos((int)p.X + 0.6, (int)p.Y + 0.6, 13);
+                Point d = Ui(() => new Point((int)form.GetXfromLon(deeper.lon), (int)form.GetYfromLat(deeper.lat)));
+                program.Pump(1000);
+                Plot.Idle(program);
+                Bitmap none = PlotterReach.PlotImage(program);
+                Ui(() => shallow.Value = 5);
+                PlotterReach.PlotImage(program, after => PlotterReach.Differences(none, after, new Rectangle(d.X - 20, d.Y - 20, 40, 40)) > 10);
+            }
+            finally
+            {
+                Ui(() => { shallow.Value = shallowWas; soundings.Checked = soundingsWere; });
+            }
         }
         [Fact]
         public void AScriptMadeFromTheEncsIsSavedReadAgainAndMakesTheTiles()
