@@ -69,8 +69,9 @@ namespace MarinePlotter
 			else
 			{
 				// The undo item shows the pending undo count, for example "Undo 3". It stays
-				// disabled and reads plain "Undo" when there is no data or no undo step.
-				if (mcg.Nodes.CanUndo())
+				// disabled and reads plain "Undo" when there is no data, no node under the cursor
+				// or no undo step.
+				if (mcgSelectedNode != null && mcg.Nodes.CanUndo())
 				{
 					mcgNodeUndo.Enabled = true;
 					mcgNodeUndo.Text = "&Undo " + mcg.Nodes.UndoCount().ToString();
@@ -135,9 +136,9 @@ namespace MarinePlotter
 				return;
 			}
 
-			// The node is removed from the ID map only. The selection is cleared afterwards so
-			// later handlers cannot act on the removed node.
-			nodes.NodesByID.Remove(node.nid);
+			// The node is removed from the ID map and the position map. The selection is cleared
+			// afterwards so later handlers cannot act on the removed node.
+			nodes.Remove(node);
 			mcg.SetModified(true);
 			ShouldRedraw();
 			mcgSelectedNode = null;

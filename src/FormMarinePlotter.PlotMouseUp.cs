@@ -774,7 +774,7 @@ namespace MarinePlotter
                      List<ClassCoordinate> newLine = new List<ClassCoordinate>();
                      List<ClassCoordinate> splitLine = new List<ClassCoordinate>();
                      // Vertices up to and including the chosen vertex stay on the original line.
-                     // Vertices after it form the new line.
+                     // A copy of the chosen vertex and the vertices after it form the new line.
                      int n = ncoSelectedLine.Coordinates.Count;
                      for (int item = 0; item < n; item++)
                      {
@@ -784,6 +784,7 @@ namespace MarinePlotter
                         // held in Coordinates.
                         if (point == ncoSelectedLinePoint)
                         {
+                           splitLine.Add(new ClassCoordinate(point.lat, point.lon));
                            for (int item2 = item + 1; item2 < n; item2++)
                            {
                               point = ncoSelectedLine.Coordinates[item2];
@@ -1617,6 +1618,7 @@ namespace MarinePlotter
                            // Apply to all visible MCGs.
                            foreach (ClassMcgData mcg in ClassMCG.McgList)
                            {
+                              if (!mcg.Visible) continue;
                               // Each MCG gets its own try block, so one failure is logged and the
                               // rest still get the offset.
                               try
@@ -2521,7 +2523,7 @@ namespace MarinePlotter
                                        // Inserting a chain into an area switches to append-node
                                        // mode, not insert-node mode, unlike the matching line
                                        // branch.
-                                       mcgAreaAppendChainNode.Checked = false;
+                                       mcgAreaInsertChainNode.Checked = false;
                                        mcgAreaAppendNode.Checked = true;
                                        mcgChainReference = null;
                                        mcgSelectedNode = referenceNode;

@@ -121,8 +121,8 @@ namespace MarinePlotter.Tests
             });
         }
 
-        /// <summary>Right-clicks the plot and picks an item of the context menu it shows.</summary>
-        private void ContextMenu(double lat, double lon, string item)
+        /// <summary>Right-clicks the plot and picks an item of the context menu it shows (or, not offered, finds it disabled).</summary>
+        private void ContextMenu(double lat, double lon, string item, bool offered = true)
         {
             Point p = Px(lat, lon);
             program.Ui(() =>
@@ -134,9 +134,9 @@ namespace MarinePlotter.Tests
                 menu.Show(Plot, p);
                 ToolStripMenuItem menuItem = Field<ToolStripMenuItem>(Main, item);
                 bool enabled = menuItem.Enabled;
-                if (enabled) menuItem.PerformClick();
+                if (enabled && offered) menuItem.PerformClick();
                 menu.Close();
-                Assert.True(enabled, item + " is disabled");
+                Assert.True(enabled == offered, item + (offered ? " is disabled" : " is offered"));
             });
         }
 
@@ -434,9 +434,18 @@ namespace MarinePlotter.Tests
             Near(Lat(0.7), node.lat);
             Near(Lon(0.5), node.lon);
 
-            ContextMenu(Lat(0.7), Lon(0.5), "mcgNodeDelete");
+            // Undo takes back the move of the node under the mouse; with no node there it is not offered.
+            ContextMenu(Lat(0.3), Lon(0.3), "mcgNodeUndo", offered: false);
+            ContextMenu(Lat(0.7), Lon(0.5), "mcgNodeUndo");
+            Near(Lat(0.5), node.lat);
+
+            ContextMenu(Lat(0.5), Lon(0.5), "mcgNodeDelete");
             Assert.Equal(boundaryNodes, Mcg.Nodes.Count);
             Assert.True(Mcg.IsModified(), "modified");
+
+            // A node can be created again where one was deleted.
+            ContextMenu(Lat(0.5), Lon(0.5), "mcgNodeCreate");
+            Assert.Equal(boundaryNodes + 1, Mcg.Nodes.Count);
         }
 
         [Fact]
@@ -632,7 +641,13 @@ namespace MarinePlotter.Tests
         [Fact]
         public void AnAreaFeatureIsCreatedClosedAndDeleted()
         {
-            OpenForEditing("areas", mcg => AddNodes(mcg, (Lat(0.8), Lon(0.2)), (Lat(0.8), Lon(0.8)), (Lat(0.2), Lon(0.8))));
+            OpenForEditing("areas", mcg =>
+            {
+                AddNodes(mcg, (Lat(0.8), Lon(0.2)), (Lat(0.8), Lon(0.8)), (Lat(0.2), Lon(0.8)));
+                ClassMcgChain chain = mcg.Chains.Create();
+                chain.Add(Lat(0.6), Lon(0.9));
+                chain.Add(Lat(0.4), Lon(0.9));
+            });
             Mode(Editor.buttonAreas);
 
             AnswerFeature<FormMcgEditFeatureArea>("LNDARE");
@@ -654,6 +669,13 @@ namespace MarinePlotter.Tests
             ContextMenu(Lat(0.8), Lon(0.2), "mcgAreaAppendNode");
             LeftClick(Lat(0.8), Lon(0.8));
             LeftClick(Lat(0.2), Lon(0.8));
+            // A chain inserted before the last node, from its entry to its exit node, ends the
+            // chain insert.
+            ContextMenu(Lat(0.2), Lon(0.8), "mcgAreaInsertChainNode");
+            LeftClick(Lat(0.6), Lon(0.9));
+            LeftClick(Lat(0.4), Lon(0.9));
+            Assert.IsType<ClassMcgChainReference>(area.LineItems[2]);
+            Assert.False(program.Ui(() => Field<ToolStripMenuItem>(Main, "mcgAreaInsertChainNode").Checked), "the chain insert is still on");
             ContextMenu(Lat(0.2), Lon(0.8), "mcgAreaEnd");
             Assert.True(area.IsClosed());
             Assert.True(area.CalculateArea() > 0);
@@ -705,6 +727,15 @@ namespace MarinePlotter.Tests
         {
             OpenForEditing("align", mcg => mcg.Nodes.AddNode(Lat(0.5), Lon(0.5), false));
             ClassMcgNode node = Mcg.Nodes.NodesByID.Values.Single(n => Math.Abs(n.lat - Lat(0.5)) < 1e-6);
+            // Two more MCGs, one of them hidden: the visible ones are offset together.
+            string visible = Make(program, folder, "align visible", N, W, S, E);
+            string hidden = Make(program, folder, "align hidden", N, W, S, E);
+            program.Ui(() => Main.FileOpenMCG(visible) && Main.FileOpenMCG(hidden));
+            ClassMcgData visibleMcg = ClassMCG.McgList.Single(m => m.pathname == visible);
+            ClassMcgData hiddenMcg = ClassMCG.McgList.Single(m => m.pathname == hidden);
+            program.Ui(() => hiddenMcg.Visible = false);
+            ShowChart();
+            AnswerMessage("offset the visible MCGs together", "Yes");
             // The align button is in the coverage mode's group.
             Mode(Editor.buttonCoverage);
             ClickButton("buttonAlign");
@@ -720,6 +751,9 @@ namespace MarinePlotter.Tests
             Near(Lon(0.55), node.lon);
             Near(N + dLat, Mcg.coverage.North);
             Assert.True(Mcg.IsModified(), "modified");
+            Near(N + dLat, visibleMcg.coverage.North);
+            Assert.Equal(N, hiddenMcg.coverage.North, 6);
+            program.Ui(() => { visibleMcg.SetModified(false); hiddenMcg.SetModified(false); });
         }
 
         [Fact]

@@ -297,6 +297,12 @@ namespace MarinePlotter.Tests
             Assert.Equal(3, line.Coordinates.Count);
             Assert.Empty(nco.GetLineCoordinates());
 
+            // A split at the middle vertex leaves two lines that both hold it.
+            Mode(NCOMODE.EditLineSplit);
+            Ui(() => PlotterReach.Click(form, c.X, c.Y - 40));
+            Assert.Equal(new[] { 2, 2 }, nco.LineList.Select(l => l.Coordinates.Count));
+            Assert.Equal(line.Coordinates[1].lat, nco.LineList[1].Coordinates[0].lat);
+
             Mode(NCOMODE.AddArea);
             foreach (Point p in new[] { new Point(c.X - 50, c.Y + 50), new Point(c.X - 50, c.Y + 90), new Point(c.X + 50, c.Y + 90), new Point(c.X + 50, c.Y + 50) })
             {
