@@ -2064,9 +2064,8 @@ namespace MarinePlotter
             {
                 if (name.CompareTo((string)row.Cells["ColumnName"].Value) == 0)
                 {
-                    // The grid defines no column named "ColumnDescription", so indexing that cell
-                    // by name throws when a name matches.
-                    string d = (string)row.Cells["ColumnDescription"].Value;
+                    // The chart's title is its description.
+                    string d = (string)row.Cells["ColumnTitle"].Value;
                     if (!string.IsNullOrWhiteSpace(d))
                         return d;
                 }

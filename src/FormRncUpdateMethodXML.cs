@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Cache;
@@ -913,10 +914,10 @@ namespace MarinePlotter
             );
             return "";
          }
-         // The custom "/" format character is culture dependent and can yield "-". The Replace
-         // forces slashes so the result matches the normalised catalogue zip dates.
+         // The catalogue zip dates are UTC and normalised to slashes and colons, so the server time
+         // is taken in UTC and formatted with the invariant culture's separators.
          string dat =
-         httpWebResponse.LastModified.ToString("yyyy/MM/dd HH:mm:ss").Replace('-', '/');
+         httpWebResponse.LastModified.ToUniversalTime().ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
          httpWebResponse.Close();
          return dat;
       }
@@ -1018,7 +1019,7 @@ namespace MarinePlotter
          }
          // This layout differs from GetLastModified on purpose of matching ShouldDownloadXml. The
          // two formats must not be mixed in one comparison.
-         string date = httpWebResponse.LastModified.ToString("yyyy MM dd HH mm ss");
+         string date = httpWebResponse.LastModified.ToUniversalTime().ToString("yyyy MM dd HH mm ss", CultureInfo.InvariantCulture);
          httpWebResponse.Close();
          return date;
       }
@@ -1028,7 +1029,7 @@ namespace MarinePlotter
          // The local side uses the file creation time in UTC, formatted in the same
          // space-separated layout as GetLastModifiedDate. This keeps the ordinal CompareTo a valid
          // date order, for example "2020 03 04 05 06 07".
-         string date = File.GetCreationTimeUtc(catalogue).ToString("yyyy MM dd HH mm ss");
+         string date = File.GetCreationTimeUtc(catalogue).ToString("yyyy MM dd HH mm ss", CultureInfo.InvariantCulture);
          // This returns true only when the server date is strictly newer. Equal stamps keep the
          // existing catalogue.
          return srcDate.CompareTo(date)>0;
@@ -1574,29 +1575,31 @@ namespace MarinePlotter
                }
                if (reader.IsEmptyElement) continue;
                if (string.IsNullOrWhiteSpace(reader.Name)) continue;
+               // ReadString stops on the value's end tag, so the loop's Read moves on to the
+               // element that follows instead of stepping past it.
                try
                {
                   if (reader.Name == "title")
                   {
                      // Chart names are upper-cased so that GetChartDataRow, which also
                      // upper-cases, finds them.
-                     chart = reader.ReadElementString().ToUpper();
+                     chart = reader.ReadString().ToUpper();
                      continue;
                   }
                   if (reader.Name == "alternateTitle")
                   {
-                     description = reader.ReadElementString();
+                     description = reader.ReadString();
                      continue;
                   }
                   if (reader.Name == "edition")
                   {
-                     edition = reader.ReadElementString();
+                     edition = reader.ReadString();
                      continue;
                   }
                   if (reader.Name == "gco:Date")
-                     date = reader.ReadElementString();
+                     date = reader.ReadString();
                   else if (reader.Name == "CI_DateTypeCode")
-                     dateType = reader.ReadElementString();
+                     dateType = reader.ReadString();
 
                   // A date is only assigned once its type code has been seen. A publication date
                   // fills CEDD and a revision date fills NTMD, and both buffers are then cleared
@@ -1641,12 +1644,12 @@ namespace MarinePlotter
                if (reader.NodeType==XmlNodeType.EndElement && reader.Name == "CI_OnlineResource") break;
                if (reader.Name == "URL")
                {
-                  zipFile = reader.ReadElementString();
+                  zipFile = reader.ReadString();
                   continue;
                }
                if (reader.Name == "description")
                {
-                  zipDate = reader.ReadElementString();
+                  zipDate = reader.ReadString();
                   continue;
                }
             }
@@ -2006,6 +2009,7 @@ namespace MarinePlotter
          }
          else
          {
+            dataGridView.Rows[index].Selected = true;
             dataGridView.FirstDisplayedScrollingRowIndex = index;
          }
       }
@@ -2210,23 +2214,26 @@ namespace MarinePlotter
                int i = 0;
                int totalDownloads = 0;
                SetDataGridViewReadonly(true);
-               foreach (DataGridViewRow row in dataGridView.Rows)
+               // The rows are changed on the UI thread, which owns the grid. Cancelled rows lose
+               // their check mark so they are neither counted nor downloaded.
+               this.Invoke((MethodInvoker) delegate
                {
-                  // This runs on the worker thread. Cancelled rows lose their check mark so they
-                  // are neither counted nor downloaded.
-                  row.Selected = false;
-                  if ((bool)row.Cells["ColumnX"].Value)
+                  foreach (DataGridViewRow row in dataGridView.Rows)
                   {
-                     if (((string)row.Cells["ColumnStatus"].Value).ToUpper() == "CANCELLED")
+                     row.Selected = false;
+                     if ((bool)row.Cells["ColumnX"].Value)
                      {
-                        row.Cells["ColumnX"].Value = false;
-                     }
-                     else
-                     {
-                        totalDownloads++;
+                        if (((string)row.Cells["ColumnStatus"].Value).ToUpper() == "CANCELLED")
+                        {
+                           row.Cells["ColumnX"].Value = false;
+                        }
+                        else
+                        {
+                           totalDownloads++;
+                        }
                      }
                   }
-               }
+               });
                WebClient serverFile = new WebClient();
                serverFile.Headers.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; .NET CLR 1.0.3705;)");
                serverFile.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
@@ -2235,7 +2242,6 @@ namespace MarinePlotter
                {
                   if ((bool)row.Cells["ColumnX"].Value)
                   {
-                     row.Selected = true;
                      ProgressBarIncrement();
                      DataGridViewRowSelect(row.Index);
 

@@ -519,15 +519,19 @@ namespace MarinePlotter.Tests
             CatalogueUi.SetRoot("RNC", rootBefore);
         }
 
-        // A catalogue named "...19115..." is read in that layout (the loader steps past the node
-        // after each value it reads, so each value is wrapped); the local chart it lacks is Extra.
+        // A catalogue named "...19115..." is read in that layout, each value following the one
+        // before (22222) or wrapped (11111); the local chart it lacks is Extra.
         [Fact]
         public void TheRncUpdate19115CatalogueListsTheLocalChartItLacksAsExtra()
         {
             string root = Root("RNC", "FormRnc19115");
             foreach (string number in new[] { "11111", "33333" })
                 TestCharts.WriteKap(Directory.CreateDirectory(Path.Combine(root, number)).FullName, number + "_1");
-            File.WriteAllText(Path.Combine(root, "RNCProdCat_19115.xml"), "<?xml version=\"1.0\"?>\r\n<DS_Series xmlns:gco=\"http://www.isotc211.org/2005/gco\"><composedOf><DS_DataSet><has><MD_Metadata><MD_DataIdentification>"
+            File.WriteAllText(Path.Combine(root, "RNCProdCat_19115.xml"), "<?xml version=\"1.0\"?>\r\n<DS_Series xmlns:gco=\"http://www.isotc211.org/2005/gco\">"
+                + "<composedOf><DS_DataSet><has><MD_Metadata><MD_DataIdentification><title>22222</title><alternateTitle>Chart 22222</alternateTitle><edition>source edition: 1; raster edition: 1; ntm edition: 1</edition>"
+                + "<gco:Date>2024-03-01</gco:Date><CI_DateTypeCode>publication</CI_DateTypeCode><gco:Date>2024-03-02</gco:Date><CI_DateTypeCode>revision</CI_DateTypeCode></MD_DataIdentification>"
+                + "<CI_OnlineResource><URL>http://www.charts.noaa.gov/RNCs/22222.zip</URL><description>zip: 2024-03-02T00:00:00Z</description></CI_OnlineResource></MD_Metadata></has></DS_DataSet></composedOf>"
+                + "<composedOf><DS_DataSet><has><MD_Metadata><MD_DataIdentification>"
                 + "<c><title>11111</title></c><a><alternateTitle>Chart 11111</alternateTitle></a><e><edition>source edition: 1; raster edition: 1; ntm edition: 1</edition></e>"
                 + "<d><gco:Date>2024-03-01</gco:Date></d><t><CI_DateTypeCode>publication</CI_DateTypeCode></t><d><gco:Date>2024-03-01</gco:Date></d><t><CI_DateTypeCode>revision</CI_DateTypeCode></t></MD_DataIdentification>"
                 + "<CI_OnlineResource><l><URL>http://www.charts.noaa.gov/RNCs/11111.zip</URL></l><s><description>zip: 2024-03-01T00:00:00Z</description></s></CI_OnlineResource></MD_Metadata></has></DS_DataSet></composedOf></DS_Series>\r\n");
@@ -536,7 +540,10 @@ namespace MarinePlotter.Tests
             try
             {
                 urlBefore = LoadRncCatalogue(form, root, "RNCProdCat_19115.xml");
-                Assert.Equal(new[] { "11111=", "33333=Extra" }, program.Ui(() => Statuses(CatalogueUi.Field<DataGridView>(form, "dataGridView")).Select(s => s.Key + "=" + s.Value).OrderBy(s => s).ToArray()));
+                DataGridView grid = CatalogueUi.Field<DataGridView>(form, "dataGridView");
+                Assert.Equal(new[] { "11111=", "22222=", "33333=Extra" }, program.Ui(() => Statuses(grid).Select(s => s.Key + "=" + s.Value).OrderBy(s => s).ToArray()));
+                Assert.Equal(new[] { "Chart 22222", "Chart 11111", "Existing chart not in catalogue" }, program.Ui(() => Column(grid, "ColumnDescription")));
+                Assert.Equal(new[] { "http://www.charts.noaa.gov/RNCs/22222.zip", "http://www.charts.noaa.gov/RNCs/11111.zip", "" }, program.Ui(() => Column(grid, "ColumnZipFile")));
             }
             finally
             {
@@ -560,9 +567,9 @@ namespace MarinePlotter.Tests
             string catalogue = Web.File("http://www.charts.noaa.gov/RNCs/RNCProdCat.xml");
             File.WriteAllText(catalogue, "<?xml version=\"1.0\"?>\r\n<RncProductCatalog><Header><title>RNC Product Catalog</title></Header>\r\n"
                 + RncChart("44444", "2024-03-01") + RncChart("55555", "2024-03-01") + "</RncProductCatalog>\r\n");
-            // The catalogue's zip date is 2024-03-01: 44444's zip-file on the site is newer, 55555's older.
+            // The catalogue's zip date is 2024-03-01 (UTC): 44444's zip-file on the site is newer, 55555's older.
             var served = new Dictionary<string, string>();
-            foreach (var made in new Dictionary<string, DateTime> { ["44444"] = new DateTime(2024, 6, 1), ["55555"] = new DateTime(2024, 1, 1) })
+            foreach (var made in new Dictionary<string, DateTime> { ["44444"] = new DateTime(2024, 6, 1), ["55555"] = new DateTime(2024, 2, 29, 22, 0, 0) })
             {
                 string kap = TestCharts.WriteKap(Temp.Folder(), made.Key + "_2");
                 served[made.Key] = Web.File("http://www.charts.noaa.gov/RNCs/" + made.Key + ".zip");
@@ -591,9 +598,23 @@ namespace MarinePlotter.Tests
 
                 bool summarised = false;
                 RunningProgram.Answer(f => f.Text == "Completed the chart update data comparison" && (summarised = true) ? "OK" : null);
-                CatalogueUi.Click(program, "byZipDateToolStripMenuItem", form);
-                // The summary is answered before its box returns; Download is enabled after it.
-                RunningProgram.WaitUntil(() => summarised && program.Ui(() => CatalogueUi.Field<ToolStripMenuItem>(form, "menuDownload").Enabled), 60);
+                // On a machine east of UTC, whose culture writes dates with dots.
+                string zone = Environment.GetEnvironmentVariable("TZ");
+                try
+                {
+                    Environment.SetEnvironmentVariable("TZ", "Etc/GMT-3");
+                    TimeZoneInfo.ClearCachedData();
+                    CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+                    CatalogueUi.Click(program, "byZipDateToolStripMenuItem", form);
+                    // The summary is answered before its box returns; Download is enabled after it.
+                    RunningProgram.WaitUntil(() => summarised && program.Ui(() => CatalogueUi.Field<ToolStripMenuItem>(form, "menuDownload").Enabled), 60);
+                }
+                finally
+                {
+                    CultureInfo.DefaultThreadCurrentCulture = null;
+                    Environment.SetEnvironmentVariable("TZ", zone);
+                    TimeZoneInfo.ClearCachedData();
+                }
                 var statuses = program.Ui(() => Statuses(grid));
                 Assert.Equal("UPDATE", statuses["44444"]);
                 Assert.Equal("okay", statuses["55555"]);

@@ -420,6 +420,8 @@ namespace MarinePlotter.Tests
                 Assert.Equal(new[] { true, false }, ticks());
                 CatalogueUi.OnUi(program, () => { form.Hide(); form.Show(); });
                 Assert.Equal(new[] { true, false }, ticks());
+                // A chart's description, asked for by the name in its row, is its title.
+                Assert.Equal("COVE", CatalogueUi.OnUi(program, () => form.GetChartDescription((string)grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["ColumnTitle"].Value == "COVE").Cells["ColumnName"].Value)));
                 CatalogueUi.OnUi(program, () =>
                 {
                     grid.ClearSelection();
