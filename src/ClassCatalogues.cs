@@ -399,8 +399,8 @@ namespace MarinePlotter
         }
         public bool IsOpened() => catalogue.Count > 0;
         /// <summary>
-        /// Deletes the singular ".catalogue" file in the data folder, not the plural master written
-        /// by RebuildMasterCatalogue. The folder is created even though only a delete follows.
+        /// Deletes the plural ".catalogues" master in the data folder, written by
+        /// RebuildMasterCatalogue. The folder is created even though only a delete follows.
         /// </summary>
         public void Delete()
         {
@@ -744,7 +744,7 @@ namespace MarinePlotter
         }
 
         private string GetCatalogueTitle() => string.Format("{0} {1}", chartType, chartCatalogueTitle);
-        private string CataloguePath() => string.Format("{0}\\Catalogues\\{1}.catalogue", ClassRegistry.GetMarinePlotterDataFolder(), chartType);
+        private string CataloguePath() => string.Format("{0}\\Catalogues\\{1}.catalogues", ClassRegistry.GetMarinePlotterDataFolder(), chartType);
         private string CataloguesFolder() => string.Format("{0}\\Catalogues", ClassRegistry.GetMarinePlotterDataFolder());
     }
 

@@ -967,10 +967,13 @@ namespace MarinePlotter
                                 }
                                 else if (XMLReader.Name.ToUpper() == "LNK")
                                 {
-                                    // Unlike the alternate points, a main-route lnk always creates
-                                    // a new alternate, even when one by that name exists.
-                                    link = new ClassRouteAlternate(XMLReader.Value);
-                                    ClassRoute.AddAlternate(link);
+                                    // As for the alternate points, a main-route lnk reuses the
+                                    // alternate by that name, so points that share one link to it.
+                                    if ((link = ClassRoute.GetAlternate(XMLReader.Value)) == null)
+                                    {
+                                        link = new ClassRouteAlternate(XMLReader.Value);
+                                        ClassRoute.AddAlternate(link);
+                                    }
                                 }
                                 else if (XMLReader.Name.ToUpper() == "ENABLED")
                                 {

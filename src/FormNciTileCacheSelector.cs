@@ -14,6 +14,7 @@ namespace MarinePlotter
     {
         private bool renameSource = false;
         private bool busySelectingSource = false;
+        private bool finalClose = false; // Set by FormFinalClose, so the close goes through
         private IContainer components = null;
         private Button buttonClose;
 
@@ -1254,12 +1255,14 @@ namespace MarinePlotter
                 SaveFormSettings();
             }
             ClassHelp.Close(this, "");
+            if (finalClose || e.CloseReason != CloseReason.UserClosing)
+                return;
             // Don't leave the window
             e.Cancel = true;
             this.Hide();
             if (this.Owner != null)
             {
-                // Closing is always cancelled and the form is hidden, so the same instance and its
+                // A user's close is cancelled and the form is hidden, so the same instance and its
                 // grid state are reused next time it is shown.
                 this.Owner.Activate();
             }
@@ -1272,9 +1275,9 @@ namespace MarinePlotter
         // Used when closing was initiated from the parent form
         public void FormFinalClose()
         {
-            // Settings are saved first because Form_Closing saves only on the host and then
-            // cancels the close.
+            // Settings are saved first because Form_Closing saves only on the host.
             SaveFormSettings();
+            finalClose = true;
             Close();
         }
 

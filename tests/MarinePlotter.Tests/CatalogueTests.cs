@@ -76,6 +76,10 @@ namespace MarinePlotter.Tests
                 CatalogueUi.WriteCatalogue(rnc, ChartType.IMG, CatalogueUi.Record(80000, 10, 20, 9, 21, "WRONG TYPE", "/x/y.kap"));
                 CatalogueUi.Click(program, "menuRncOpenMasterCatalogue");
                 Assert.Equal(0, CatalogueUi.OnUi(program, () => master.Count()));
+
+                // Deleting the master catalogue removes its file.
+                CatalogueUi.OnUi(program, () => master.Delete());
+                Assert.False(File.Exists(rnc));
             }
             finally
             {

@@ -229,6 +229,13 @@ namespace MarinePlotter.Tests
 
             DeleteTestGroup();
             Assert.DoesNotContain("Test group", Ui(() => groups.Items.Cast<string>().ToArray()));
+
+            // A user's close only hides a selector; the final close at Exit closes it.
+            var spare = Ui(() => new FormNciTileCacheSelector());
+            Ui(() => { spare.Show(); spare.Close(); });
+            Assert.False(Ui(() => spare.IsDisposed));
+            Ui(() => spare.FormFinalClose());
+            Assert.True(Ui(() => spare.IsDisposed));
         }
 
         /// <summary>

@@ -926,6 +926,12 @@ namespace MarinePlotter.Tests
             Assert.True(Ui(() => f.RouteFileOpen(copy)));
             Assert.Empty(Ui(() => ClassRoute.GetAlternate("east").points));
             Assert.Equal(2, Ui(() => ClassRoute.points[1].link.points.Count));
+            // An alternate linked from two main points is still one alternate, with its points, for both.
+            Ui(() => ClassRoute.points[0].link = ClassRoute.points[1].link);
+            Assert.True(Ui(() => f.RouteFileSave(copy)));
+            Assert.True(Ui(() => f.RouteFileOpen(copy)));
+            Assert.Same(Ui(() => ClassRoute.points[1].link), Ui(() => ClassRoute.points[0].link));
+            Assert.Equal(2, Ui(() => ClassRoute.points[0].link.points.Count));
 
             // A file that is not a MarinePlotter route is refused.
             File.WriteAllText(file, "<gpx><rte><name>Other</name><rtept lat=\"50\" lon=\"-1\" /></rte></gpx>");
