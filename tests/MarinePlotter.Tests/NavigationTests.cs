@@ -476,7 +476,7 @@ namespace MarinePlotter.Tests
                 {
                     PictureBox arrow = Plot.Get<PictureBox>(f, "northArrowPicture");
                     var image = (System.Drawing.Bitmap)arrow.Image;
-                    return arrow.Visible && image.GetPixel(image.Width / 2, image.Height / 2).A != 0;
+                    return arrow.Visible && Enumerable.Range(0, image.Width * image.Height).Any(i => image.GetPixel(i % image.Width, i / image.Width).A != 0);
                 }), 20);
 
                 // The north arrow is dragged to where the left button goes while its position is

@@ -252,6 +252,7 @@ namespace MarinePlotter.Tests
             NumericUpDown shallow = PlotterReach.Field<NumericUpDown>(ClassForms.formObjectDisplayFilter, "numericShallow");
             bool soundingsWere = Ui(() => soundings.Checked);
             decimal shallowWas = Ui(() => shallow.Value);
+            bool displayed = Ui(() => Menu("menuTilesDisplayNCV").Checked);
             try
             {
                 Ui(() =>
@@ -273,7 +274,12 @@ namespace MarinePlotter.Tests
             }
             finally
             {
-                Ui(() => { shallow.Value = shallowWas; soundings.Checked = soundingsWere; });
+                Ui(() =>
+                {
+                    shallow.Value = shallowWas;
+                    soundings.Checked = soundingsWere;
+                    if (Menu("menuTilesDisplayNCV").Checked != displayed) Menu("menuTilesDisplayNCV").PerformClick();
+                });
             }
         }
         [Fact]
